@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// One list entry; sprite is never read here, as the icon comes from spell.
+/// </summary>
+public class ASpellsData
+{
+    public ArenaSpell spell;
+    public Sprite sprite;
+}

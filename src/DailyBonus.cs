@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Attaching it to an object does nothing yet.
+/// </summary>
+public class DailyBonus : MonoBehaviour {
+
+}
