@@ -108,10 +108,9 @@ public class ArenaCollection :MonoBehaviour {
 				JsonData datax = data ["collection"];
 				JsonData getData = data ["got"];
 
+				arrayGot.Clear ();
 				for(int j = 0; j < getData.Count; j++){
 					string gg = getData [j] ["spellimg"].ToString ();
-					// arrayGot is never cleared, so owned ids build up across repeated calls.
-					// Contains still gives the right answer, but the list grows each time.
 					arrayGot.Add (gg);
 				}
 

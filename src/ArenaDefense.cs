@@ -634,7 +634,7 @@ public class ArenaDefense : MonoBehaviour
                 pSpellud = "0";
             }
 
-            this.UpdateDefSpell(pArenaOb.bind_id, "" + arenaSpell.slot, pSpellud, pArenaOb.slotdata_id,  pImage, arenaSpell, pArenaOb, pCardArenaOb);
+            this.UpdateDefSpell(pArenaOb.bind_id, "" + pArenaOb.slot, pSpellud, pArenaOb.slotdata_id,  pImage, arenaSpell, pArenaOb, pCardArenaOb);
 
             arenaHome.GetArenaPickSelect().Hide();
         });
@@ -779,6 +779,8 @@ public class ArenaDefense : MonoBehaviour
                     
                     pArenaOb.SetSpellSet(true);
                     pImage.sprite = CardManager.cardManager.getFSpellSprite(pArenaSpell.SpellId);
+                    this.listSpellIds.Remove(pArenaOb.spell_uid);
+                    this.listSpellIds1.Remove(pArenaOb.spell_imgid);
 
                     pArenaOb.spell_uid = pArenaSpell.spell_uid;
                     pArenaOb.spell_imgid = pArenaSpell.SpellId;

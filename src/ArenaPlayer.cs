@@ -346,7 +346,7 @@ public class ArenaPlayer : MonoBehaviour
 
 		if (HasDeBuff(ArenaSpell.OPCODE_DEBUFF_BUFFSBLOCKED))
 		{
-			ShowEffect("Buffs Blocked", pPlayer, 3);
+			ShowEffect("Buffs Blocked", this, 3);
 			return;
 		}
 
@@ -411,7 +411,7 @@ public class ArenaPlayer : MonoBehaviour
 				break;
 			case ArenaSpell.OPCODE_BUFF_CRITUP:
 				buff.percent = 0.3f;
-				ShowEffect("CRIT TUP", this, EFFECT_COLOR_GOLD);
+				ShowEffect("CRIT UP", this, EFFECT_COLOR_GOLD);
 				break;
 			case ArenaSpell.OPCODE_BUFF_IMMUNITY:
 				ShowEffect("IMMUNITY", this, EFFECT_COLOR_GOLD);
@@ -724,7 +724,7 @@ public class ArenaPlayer : MonoBehaviour
 		yield return StartCoroutine(doPlayAttackType1(pTarget));
 
 		float dps_reduce = atk_total * normal_atk_dp;
-		atk_total = (long)((float)atk_total);
+		atk_total = (long)dps_reduce;
 		if (atk_total <= 0)
 			atk_total = 1;
 

@@ -102,9 +102,7 @@ public class Card_Water {
 		cost = "70";
 
 		key = "grand_cleric_water_evo1";
-		// This element value stays in force for all four Grand Cleric stages, until the Arobasta
-		// block sets t1 again.
-		t1 = FCard.WIND;
+		t1 = FCard.WATER;
 		rare = FCard.MR;
 		extra = "Holy Smite, Medium + Large, Awakens with another water card.";
 		path = "cards/MR/Water/grand_cleric_water/1";

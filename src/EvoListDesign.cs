@@ -75,6 +75,10 @@ public class EvoListDesign : IUListItemView
 		this.btnSelect.onClick.AddListener (() => {
 			this.onClickSelect (mCard, btnSelect, btnSelectChecked, data);
 		});
+		this.btnSelectChecked.onClick.RemoveAllListeners ();
+		this.btnSelectChecked.onClick.AddListener (() => {
+			this.onClickSelectChecked (mCard, btnSelect, btnSelectChecked, data);
+		});
 
 		if (_evoSelectCard != null) {
 			bool inList = _evoSelectCard.evoInt.CheckCardInList (mCard.cardUID);

@@ -6,7 +6,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using LitJson;
 using System;
-using Stores;
 /// <summary>
 /// Armory screen: switches between the upgrades, enhance and card-select panels, loads the player's
 /// cards and sends enhance requests.

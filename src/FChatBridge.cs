@@ -149,6 +149,8 @@ public class FChatBridge : MonoBehaviour, IPointerClickHandler
         FMessageBox.mb.fchat.registerOnMessageGotNormal(null);
 
         FMessageBox.mb.fchat.registerOnMessageGotGuild(null);
+
+        FMessageBox.mb.fchat.registerOnChannelChangeNormal(null);
     }
 
     public void SendMessageX()

@@ -343,11 +343,10 @@ public class FStoreHome : MonoBehaviour
 		yield return www.Send();
 		FMessageBox.mb.EndSpinner(ob_spinner);
 
-		// Execution goes on to parse the body even after a network error, so the catch below can
-		// also show its message.
 		if (www.isError)
 		{
 			GameOffManage.gamemanage.OnHostError();
+			yield break;
 		}
 		JsonData mdata = null;
 		try

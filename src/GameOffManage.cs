@@ -63,7 +63,6 @@ public class GameOffManage : MonoBehaviour {
 				if(pError == "invaild_user") {
 					LogOut();
 					Debug.Log("GM: OnLoginInvaild");
-					switchScene.OpenScene("sceneLogin");
 				}
 			}
 		} catch (System.Exception e){
@@ -91,6 +90,7 @@ public class GameOffManage : MonoBehaviour {
 		if(pMsg.Length < 5) {
 			pMsg = "We are performing scheduled maintenance. We should be back online shortly.";
 		}
+		PlayerStatus.MANINTENANCE_MSG = pMsg;
 
 		Debug.Log("GM: OnMaintanence");
 		switchScene.OpenScene("sceneMaintenance");

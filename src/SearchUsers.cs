@@ -494,9 +494,7 @@ public class SearchUsers : MonoBehaviour {
                     try
                     {
 
-                        // textName is looked up from "textLevel", so both fields point at the same
-                        // Text and the level written second replaces the name.
-                        Text textName = tt.transform.Find("textLevel").GetComponent<Text>();
+                        Text textName = tt.transform.Find("textName").GetComponent<Text>();
                         Text textLevel = tt.transform.Find("textLevel").GetComponent<Text>();
                         Text textType = tt.transform.Find("textType").GetComponent<Text>();
                         Text textFpGained = tt.transform.Find("textFpGained").GetComponent<Text>();

@@ -311,6 +311,7 @@ public class SpellBindBuy : MonoBehaviour
         if (www.isError)
         {
             GameOffManage.gamemanage.OnHostError();
+            yield break;
         }
 
         try

@@ -340,6 +340,7 @@ public class UserLogin : MonoBehaviour {
         if (CODE_VAILD.Length < 3) {
             //this means we did not do the validation set for password reset so we close and reset
             CloseResetPass();
+            return;
         }
 
         if (pNew.Length < 6) {

@@ -318,9 +318,7 @@ public class UserLoginCheck : MonoBehaviour {
 					int data_update_num = int.Parse( ((object)jData1 ["var"]).ToString () );
 					string data_update_explain = string.Empty + jData1 ["data_text"];
 					string data_update_title = string.Empty + jData1 ["data_title"];
-					// When the server version is newer, the method returns without continuing, so
-					// the login screen is not shown; the title and text defaults are set but not
-					// used here.
+					// When the server version is newer, the update scene shows the title and text.
 					if (data_update_num > PlayerStatus.game_version) {
 						if (data_update_explain.Length < 3) {
 							data_update_explain = "New update";
@@ -328,6 +326,7 @@ public class UserLoginCheck : MonoBehaviour {
 						if (data_update_title.Length < 3) {
 							data_update_title = "Update";
 						}
+						GameOffManage.gamemanage.OnUpdate (data_update_explain, UPDATE_URL, data_update_title);
 						return;
 					}
 					processSuccessData (jData1);

@@ -389,7 +389,7 @@ public class ViewFriendRequests : MonoBehaviour {
                     GameObject passPanel = profilePopup.transform.GetChild(0).gameObject;
                     
                     try {
-                        Text textName = passPanel.transform.Find("textLevel").GetComponent<Text>();
+                        Text textName = passPanel.transform.Find("textName").GetComponent<Text>();
                         Text textLevel = passPanel.transform.Find("textLevel").GetComponent<Text>();
                         Text textType = passPanel.transform.Find("textType").GetComponent<Text>();
                         Text textFpGained = passPanel.transform.Find("textFpGained").GetComponent<Text>();

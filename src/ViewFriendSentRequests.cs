@@ -324,7 +324,7 @@ public class ViewFriendSentRequests : MonoBehaviour {
                         GameObject ob_panel = xxob.transform.GetChild(0).gameObject;
 
                         try {
-							Text textName = ob_panel.transform.Find("textLevel").GetComponent<Text>();
+							Text textName = ob_panel.transform.Find("textName").GetComponent<Text>();
                             Text textLevel = ob_panel.transform.Find("textLevel").GetComponent<Text>();
                             Text textType = ob_panel.transform.Find("textType").GetComponent<Text>();
                             Text textFpGained = ob_panel.transform.Find("textFpGained").GetComponent<Text>();

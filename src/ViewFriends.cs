@@ -452,9 +452,7 @@ public class ViewFriends : MonoBehaviour
                         try
                         {
                             // Find
-                            Text textName = passProfilePopupInstance.transform.Find("textLevel").GetComponent<Text>();
-                            // textName and textLevel both resolve to "textLevel". The level text
-                            // set afterwards overwrites the name.
+                            Text textName = passProfilePopupInstance.transform.Find("textName").GetComponent<Text>();
                             Text textLevel = passProfilePopupInstance.transform.Find("textLevel").GetComponent<Text>();
                             Text textGuildType = passProfilePopupInstance.transform.Find("textType").GetComponent<Text>();
                             Text textFpGained = passProfilePopupInstance.transform.Find("textFpGained").GetComponent<Text>();

@@ -813,7 +813,7 @@ public class ViewGuildMembers : MonoBehaviour
 
                     try
                     {
-                        Text tName = ob7.transform.Find("textLevel").GetComponent<Text>();
+                        Text tName = ob7.transform.Find("textName").GetComponent<Text>();
                         Text tLevel = ob7.transform.Find("textLevel").GetComponent<Text>();
                         Text tType = ob7.transform.Find("textType").GetComponent<Text>();
                         Text tFpGained = ob7.transform.Find("textFpGained").GetComponent<Text>();

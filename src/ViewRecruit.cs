@@ -377,7 +377,7 @@ public class ViewRecruit : MonoBehaviour
             Button ButtonX = null;
 
             try {
-                textName = obst.transform.Find("textLevel").GetComponent<Text> ();
+                textName = obst.transform.Find("textName").GetComponent<Text> ();
                 textLevel = obst.transform.Find("textLevel").GetComponent<Text> ();
                 textType = obst.transform.Find("textType").GetComponent<Text> ();
                 textFpGained = obst.transform.Find("textFpGained").GetComponent<Text> ();

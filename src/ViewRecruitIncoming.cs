@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using TMPro;
-using battlecard;
 using LitJson;
 
 /// <summary>
@@ -367,6 +366,7 @@ public class ViewRecruitIncoming : MonoBehaviour {
 
         if (www1.isError) {//If an error occured 
             GameOffManage.gamemanage.OnHostError(); 
+            yield break;
         }
 
 
@@ -522,6 +522,7 @@ public class ViewRecruitIncoming : MonoBehaviour {
 
         if (www1.isError) {//If an error occured 
             GameOffManage.gamemanage.OnHostError();
+            yield break;
         }
 
         //the object used to save the response 
@@ -699,7 +700,7 @@ public class ViewRecruitIncoming : MonoBehaviour {
                     try {//search the objects 
                         // All labels are looked up under the first child of the popup, not under
                         // the popup root.
-                        Text textName = subOb.transform.Find("textLevel").GetComponent<Text>();
+                        Text textName = subOb.transform.Find("textName").GetComponent<Text>();
                         Text textLevel = subOb.transform.Find("textLevel").GetComponent<Text>();
                         Text textType = subOb.transform.Find("textType").GetComponent<Text>();
                         Text textFpGained = subOb.transform.Find("textFpGained").GetComponent<Text>();

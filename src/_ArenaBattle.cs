@@ -332,7 +332,7 @@ public class _ArenaBattle : MonoBehaviour
 				switch (spellData.SpellId)
 				{
 					case "stronghold":
-						teamPlayer.damage_reduction = teamPlayer.damage_reduction + spellData.percent;
+						teamEnemy.damage_reduction = teamEnemy.damage_reduction + spellData.percent;
 						break;
 				}
 

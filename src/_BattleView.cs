@@ -1270,11 +1270,10 @@ public class _BattleView : MonoBehaviour
         FMessageBox.mb.EndSpinner(ob_spinner);
         JsonData mData = null;
 
-        // On a network error the code does not return; it goes on to parse the body, which usually
-        // throws and shows a second host error message.
         if (www1.isError)
         {
             GameOffManage.gamemanage.OnHostError(); ;
+            yield break;
         }
 
         try
@@ -1356,6 +1355,7 @@ public class _BattleView : MonoBehaviour
         if (www1.isError)
         {
             GameOffManage.gamemanage.OnHostError();
+            yield break;
         }
 
         try
@@ -1442,6 +1442,7 @@ public class _BattleView : MonoBehaviour
         if (www1.isError)
         {
             GameOffManage.gamemanage.OnHostError();
+            yield break;
         }
 
         try

@@ -457,10 +457,9 @@ public class _EventRaidHome : MonoBehaviour {
 	}
 
 	private void DoSetUpBossImages(JsonData mData){
-		// An empty list still goes on. A stale cache version then sets images_size to 0 and opens
-		// the download screen with no requests, and the observer never fires again to close it.
 		if (mData.Count <= 0) {
 			Debug.Log ("no image to download");
+			return;
 		}
 
 		// Reset so that failures from an earlier call are not counted. current_download itself is

@@ -813,10 +813,6 @@ public class _EvoInt : MonoBehaviour
                     // The position is set exactly at the end so the panel is not left slightly off
                     // after the tween.
                     PopUpScreen.transform.localPosition = new Vector2(0,0);
-
-                    _DeckSelectCards _sCards = PopUpScreen.GetComponent<_DeckSelectCards>();
-
-                    _sCards.ShowCardSelect();
                         });
         
     }
@@ -849,10 +845,6 @@ public class _EvoInt : MonoBehaviour
 
                 mySequence.OnComplete(()=>{
                     PopUpScreen.transform.localPosition = new Vector2(0,0);
-
-                    _DeckSelectCards _sCards = PopUpScreen.GetComponent<_DeckSelectCards>();
-
-                    _sCards.ShowCardSelect();
                         });
         
     }

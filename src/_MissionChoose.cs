@@ -1,4 +1,3 @@
-using DataErrors;
 using LitJson;
 using System;
 using System.Collections;

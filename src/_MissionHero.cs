@@ -4,9 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LitJson;
-using DataErrors;
 using DG.Tweening;
-using FantasyRPG;
 using UnityEngine.Networking;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using LitJson;
 using System;
-using kakera;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
 using DG.Tweening;

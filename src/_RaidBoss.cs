@@ -157,10 +157,7 @@ public class _RaidBoss : MonoBehaviour {
                 string _error = (string)mData["error"];
                 if (_error == errorInvaildUser) {
                     GameOffManage.gamemanage.OnLoginInvaild(_json);
-                }
-                // This is a separate if, not an else-if, so an invalid-user response also falls
-                // through to the chain below and reaches its final else branch.
-                if (_error == errorNoBoss) {
+                } else if (_error == errorNoBoss) {
                     FMessageBox.mb.Show_MessageBoxInfo("Escaped", "The boss has escaped, press ok to continue", passCanvas, (string a) => {
                         switchScene.OpenScene("sceneEventRaidHome");
                     });
@@ -500,16 +497,12 @@ public class _RaidBoss : MonoBehaviour {
                 string _error = (string)mData["error"];
                 if (_error == errorInvaildUser) {
                     GameOffManage.gamemanage.OnLoginInvaild(_json);
-                } 
-                // This check and the energy check are separate ifs. Because of that, a no_deck
-                // reply also falls through to the final else and shows the host error on top.
-                if (_error == errorNoDeck) {
+                } else if (_error == errorNoDeck) {
                     FMessageBox.mb.Show_MessageBoxInfo("No Deck", "Please create a deck to play, press ok to continue", passCanvas, (string a) => {
                         switchScene.OpenScene("sceneDecks");
                     });
 
-                }
-                if (_error == errorEnergy) {
+                } else if (_error == errorEnergy) {
                                 LoadEnegryScreen();
                 } else if (_error == errorServer) {
                     string s_title = ((System.Object)mData["s_title"]).ToString();

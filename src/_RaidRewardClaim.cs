@@ -214,7 +214,7 @@ public class _RaidRewardClaim : MonoBehaviour {
         Debug.Log("on add: " + pid);
 	}
 	void OnRemove(GameObject pOb, string pid, GameObject pCounter, GameObject pBtnx, Text pCountText) {
-		for(int i=0; i < arraycards.Count; i ++) {
+		for(int i = arraycards.Count - 1; i >= 0; i--) {
 			string xval = arraycards[i];
             if (xval == pid)
             {

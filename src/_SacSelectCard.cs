@@ -188,12 +188,10 @@ public class _SacSelectCard : MonoBehaviour
 			{
 				fCard.hasSkill = true;
 			}
-			// An entry with no local card stops the whole loop, so cards after it are dropped and
-			// the adaptor is never refreshed for this load.
 			if (card == null)
 			{
 				Debug.Log("local card is null: " + text2 + " type: " + text11 + " ele type: " + text10);
-				return;
+				continue;
 			}
 			fCard.CardInit(card.cardName, text2, card.cardInfo, text6, text10, text11, card.cardSkillInfo, card.cardImagePath);
 			if (text14 == "true")

@@ -157,19 +157,17 @@ public class _ViewTradeAddedItems : MonoBehaviour
     private void ApplyTradeItems(JsonData mData)
     {
         no_items_ui.SetActive(false);
-        // On an empty list the method returns before the old rows are destroyed, so rows from the
-        // last load stay under the empty notice.
-        if (mData.Count <= 0)
-        {
-            no_items_ui.SetActive(true);
-            return;
-        }
         foreach (GameObject go in listitems)
         {
 
             Destroy(go);
         }
         listitems.Clear();
+        if (mData.Count <= 0)
+        {
+            no_items_ui.SetActive(true);
+            return;
+        }
 
 
 

@@ -178,19 +178,17 @@ public class _ViewTradeListItem : MonoBehaviour
     /// </summary>
     private void ApplyRequestedItem(JsonData mData)
     {
-        // An empty list returns before the old rows are destroyed, so rows from a previously
-        // opened listing stay visible.
-        if (mData.Count <= 0)
-        {
-            Debug.Log("no items");
-            return;
-        }
         foreach (GameObject go in listitems)
         {
 
             Destroy(go);
         }
         listitems.Clear();
+        if (mData.Count <= 0)
+        {
+            Debug.Log("no items");
+            return;
+        }
 
         int count = mData.Count;
         for (int i = 0; i < count; i++)
@@ -327,13 +325,12 @@ public class _ViewTradeListItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from the picker. The check passes the slot's xid, not the card uid, so it matches
-    /// only when a row's card_uid equals that xid.
+    /// Called from the picker.
     /// </summary>
     private void OnSelectCard(FCard pCard, string pidx)
     {
         Debug.Log("on select card: " + pCard.cardUID);
-        if (CheckCardSelected(pidx))
+        if (CheckCardSelected(pCard.cardUID))
         {
             FMessageBox.mb.Show_MessageBoxInfo("Error", "You already selected this card", passCanvas);
             return;

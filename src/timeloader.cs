@@ -24,10 +24,7 @@ public class timeloader : MonoBehaviour
     public Text textsec;
 
 
-    /// <summary>
-    /// A fixed local address, so this only works where that server is reachable.
-    /// </summary>
-    string clock = "http://localhost/game1/secure_api/gifting/battletimer.php";
+    string clock = "/secure_api/gifting/battletimer.php";
 
 
 
@@ -39,6 +36,7 @@ public class timeloader : MonoBehaviour
 
 
 
+        clock = FastLinks.fastLink.HOST + clock;
         // The reply is read by fixed character offsets: hours before "|", minutes from index 3 up
         // to ":", and seconds from index 6.
         WWW itemsData = new WWW(clock);
@@ -77,7 +75,6 @@ public class timeloader : MonoBehaviour
         SEC = float.Parse(sec) + ct;
 
         // The rollover thresholds use greater-than, so 60 itself is still shown before wrapping.
-        // Hours wrap only after 60.
         if (SEC > 60)
         {
             sec = "0";
@@ -89,7 +86,7 @@ public class timeloader : MonoBehaviour
             MINS = 0;
             HOURS++;
         }
-        if (HOURS > 60)
+        if (HOURS > 23)
         {
             HOURS = 0;
         }
@@ -101,24 +98,23 @@ public class timeloader : MonoBehaviour
         // these branches runs and hoursleft keeps its old value.
         if (HOURS < 2)
         {
-            hoursleft = 2 - HOURS;
+            hoursleft = 2 - HOURS - 1;
         }
         if (HOURS > 2 && HOURS < 5)
         {
-            hoursleft = 5 - HOURS;
+            hoursleft = 5 - HOURS - 1;
         }
         if (HOURS > 5 && HOURS < 17)
         {
-            hoursleft = 17 - HOURS;
+            hoursleft = 17 - HOURS - 1;
         }
         if (HOURS > 17 && HOURS < 23)
         {
-            hoursleft = 23 - HOURS;
+            hoursleft = 23 - HOURS - 1;
         }
-        if (HOURS > 23)
+        if (HOURS >= 23)
         {
-            // After 23 this gives a negative number, e.g. 3 - 24 = -21.
-            hoursleft = 3 - HOURS;
+            hoursleft = 26 - HOURS - 1;
         }
 
         texthrs.text = hoursleft.ToString("00.");

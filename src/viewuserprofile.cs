@@ -234,7 +234,7 @@ public class viewuserprofile : MonoBehaviour {
                         try
                         {
 
-                            Text textName = xxgob.transform.Find("textLevel").GetComponent<Text>() as Text;
+                            Text textName = xxgob.transform.Find("textName").GetComponent<Text>() as Text;
                             Text textLevel = xxgob.transform.Find("textLevel").GetComponent<Text>() as Text;
                             Text textType = xxgob.transform.Find("textType").GetComponent<Text>() as Text;
                             Text textFpGained = xxgob.transform.Find("textFpGained").GetComponent<Text>() as Text;

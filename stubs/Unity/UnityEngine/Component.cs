@@ -1,0 +1,196 @@
+// Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour: the life cycle (Awake, OnEnable, Start,
+// Update, LateUpdate, OnDisable, OnDestroy), coroutines and Invoke timers, run by EngineLoop. Plain stand-in.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public partial class Component : Object
+	{
+		internal GameObject go;
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go?.transform; } }
+		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public bool CompareTag(string t) { return go.tag == t; }
+
+		public T GetComponent<T>() { return go.GetComponent<T>(); }
+		public Component GetComponent(Type t) { return go.GetComponent(t); }
+		public Component GetComponent(string type) { return go.GetComponent(type); }
+		public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
+		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+		public Component[] GetComponents(Type t) { return go.GetComponents(t); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+		public Component GetComponentInChildren(Type t, bool includeInactive = false) { return go.GetComponentInChildren(t, includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
+
+		internal override void DestroyNow()
+		{
+			if (destroyed || this is Transform) return;
+			if (this is MonoBehaviour mb) { mb.TurnOff(true); mb.CallDestroy(); }
+			go?.components.Remove(this);
+			destroyed = true;
+		}
+	}
+
+	public partial class Behaviour : Component
+	{
+		internal bool enabledField = true;
+		public bool enabled
+		{
+			get { return enabledField; }
+			set { if (enabledField == value) return; enabledField = value; if (this is MonoBehaviour mb) mb.Refresh(); }
+		}
+		public bool isActiveAndEnabled { get { return enabledField && go != null && go.activeInHierarchy; } }
+	}
+
+	public partial class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, isOn, started, destroyCalled;
+
+		public bool useGUILayout { get; set; } = true;
+		public static void print(object message) { Debug.Log(message); }
+
+		// ---- messages ----
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+		internal static MethodInfo FindMethod(Type t, string name, int args)
+		{
+			var key = (t, name, args);
+			if (methods.TryGetValue(key, out MethodInfo m)) return m;
+			for (Type bt = t; m == null && bt != null && bt != typeof(MonoBehaviour); bt = bt.BaseType)
+				m = bt.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.ContainsGenericParameters);
+			return methods[key] = m;
+		}
+
+		internal object Call(string name)
+		{
+			MethodInfo m = FindMethod(GetType(), name, 0);
+			if (m == null) return null;
+			return Run(m, null);
+		}
+		object Run(MethodInfo m, object[] args)
+		{
+			try { return m.Invoke(this, args); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, this); }
+			catch (Exception e) { Debug.LogException(e, this); }
+			return null;
+		}
+
+		internal bool CallMessage(string name, object value)
+		{
+			MethodInfo m = FindMethod(GetType(), name, 1);
+			if (m != null)
+			{
+				Type pt = m.GetParameters()[0].ParameterType;
+				object arg = value;
+				if (arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible) arg = Convert.ChangeType(arg, pt);
+				else if (arg == null && pt.IsValueType) arg = Activator.CreateInstance(pt);
+				RunMessage(m, new[] { arg });
+				return true;
+			}
+			m = FindMethod(GetType(), name, 0);
+			if (m == null) return false;
+			RunMessage(m, null);
+			return true;
+		}
+		void RunMessage(MethodInfo m, object[] args)
+		{
+			if (Run(m, args) is IEnumerator e) StartCoroutine(e);
+		}
+
+		// ---- life cycle ----
+		internal void Refresh()
+		{
+			if (destroyed || go == null) return;
+			bool act = go.activeInHierarchy;
+			if (act && !awoken) { awoken = true; Call("Awake"); if (destroyed) return; act = go.activeInHierarchy; }
+			bool on = act && enabledField;
+			if (on && !isOn) { isOn = true; Call("OnEnable"); }
+			else if (!on) TurnOff(!act);
+		}
+		internal void TurnOff(bool deactivated)
+		{
+			if (isOn) { isOn = false; Call("OnDisable"); }
+			if (deactivated) StopAllCoroutines();
+		}
+		internal void CallDestroy()
+		{
+			if (destroyCalled) return;
+			destroyCalled = true;
+			StopAllCoroutines();
+			CancelInvoke();
+			if (awoken) Call("OnDestroy");
+		}
+		internal void DoStart()
+		{
+			started = true;
+			MethodInfo m = FindMethod(GetType(), "Start", 0);
+			if (m != null) RunMessage(m, null);
+		}
+
+		// ---- coroutines ----
+		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = FindMethod(GetType(), methodName, value == null ? 0 : 1) ?? FindMethod(GetType(), methodName, 1);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
+			return m.Invoke(this, args) is IEnumerator e ? Begin(e, methodName) : null;
+		}
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+
+		Coroutine Begin(IEnumerator routine, string methodName)
+		{
+			if (routine == null) throw new NullReferenceException("routine is null");
+			if (go == null || !go.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			var co = new Coroutine(this, routine, methodName);
+			EngineLoop.coroutines.Add(co);
+			co.Resume();
+			return co;
+		}
+
+		public void StopCoroutine(Coroutine routine) { routine?.Finish(); }
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this && c.root == routine) c.Finish();
+		}
+		public void StopCoroutine(string methodName)
+		{
+			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this && c.methodName == methodName) c.Finish();
+		}
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this) c.Finish();
+		}
+
+		// ---- Invoke ----
+		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			var e = new EngineLoop.Timer { owner = this, method = methodName, time = Time.time + Math.Max(0f, time), rate = repeatRate };
+			e.action = () => { if (!IsNull(this)) Call(methodName); };
+			EngineLoop.timers.Add(e);
+		}
+		public void CancelInvoke() { EngineLoop.timers.RemoveAll(t => t.owner == this); }
+		public void CancelInvoke(string methodName) { EngineLoop.timers.RemoveAll(t => t.owner == this && t.method == methodName); }
+		public bool IsInvoking() { return EngineLoop.timers.Any(t => t.owner == this); }
+		public bool IsInvoking(string methodName) { return EngineLoop.timers.Any(t => t.owner == this && t.method == methodName); }
+	}
+}

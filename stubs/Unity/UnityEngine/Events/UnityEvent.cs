@@ -1,0 +1,52 @@
+// Stand-in for the Unity engine's UnityEvent / UnityAction: listener lists invoked in order. Plain stand-in.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+	public abstract partial class UnityEventBase
+	{
+		protected readonly List<Delegate> listeners = new List<Delegate>();
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public int GetPersistentEventCount() { return 0; }
+		/// <summary>Number of listeners added from code.</summary>
+		public int ListenerCount { get { return listeners.Count; } }
+		protected void Each(Action<Delegate> call)
+		{
+			foreach (Delegate d in listeners.ToArray())
+			{
+				try { call(d); }
+				catch (Exception e) { Debug.LogException(e); }
+			}
+		}
+	}
+
+	[Serializable]
+	public partial class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+		public void Invoke() { Each(d => ((UnityAction)d)()); }
+	}
+
+	[Serializable]
+	public partial class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+		public void Invoke(T0 arg0) { Each(d => ((UnityAction<T0>)d)(arg0)); }
+	}
+
+	[Serializable]
+	public partial class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1) { Each(d => ((UnityAction<T0, T1>)d)(arg0, arg1)); }
+	}
+}
