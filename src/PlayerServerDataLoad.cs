@@ -6,10 +6,15 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Reloads the player's currencies, energy and boost from the server and writes them to the
-/// scene's top bar (the object named "TopNavBar") and to PlayerStatus.
+/// Loads the player's currencies, energy and boost from the server when the scene starts and
+/// again on DoLoadData, and writes them to the scene's top bar (the object named "TopNavBar")
+/// and to PlayerStatus.
 /// </summary>
 public class PlayerServerDataLoad : MonoBehaviour {
+
+	void Start() {
+		DoLoadData();
+	}
 
 	public void DoLoadData() {
 		StartCoroutine(LoadData());
@@ -48,7 +53,8 @@ public class PlayerServerDataLoad : MonoBehaviour {
 		string coins = ReadKey(pData, "coins");
 		string mithril = ReadKey(pData, "mithril");
 		string energy = ReadKey(pData, "energy");
-		string energyMax = ReadKey(pData, "energy_max");
+		string energyMax = ReadKey(pData, "max_energy");
+		string mpMax = ReadKey(pData, "max_mp");
 		string mp = ReadKey(pData, "mp");
 
 		int value;
@@ -79,7 +85,7 @@ public class PlayerServerDataLoad : MonoBehaviour {
 		SetBarText(bar, "textCoins", coins);
 		SetBarText(bar, "textMithril", mithril);
 		SetBarText(bar, "textEnergy", energyMax.Length > 0 ? energy + "/" + energyMax : energy);
-		SetBarText(bar, "textMp", mp);
+		SetBarText(bar, "textMp", mpMax.Length > 0 ? mp + "/" + mpMax : mp);
 	}
 
 	static string ReadKey(JsonData pData, string pKey) {

@@ -52,6 +52,17 @@ public class _DataLoader : MonoBehaviour {
 		prefabHolder = new GameObject("EnemyPrefabs");
 		prefabHolder.transform.SetParent(transform, false);
 		prefabHolder.SetActive(false);
+		SceneManager.sceneLoaded += OnSceneLoaded;
+	}
+
+	private void OnDestroy() {
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+	}
+
+	private void OnSceneLoaded(Scene pScene, LoadSceneMode pMode) {
+		if(pScene.name == "sceneLoadData") {
+			LoadGameData();
+		}
 	}
 
 	#region load data

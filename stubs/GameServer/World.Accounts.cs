@@ -25,6 +25,9 @@ public partial class World
 		public int DailyDay = 1;
 		public bool DailyClaimed;
 		public int InvSlots = 30, InvSlotsMax = 100;
+		/// <summary>An active boost (none seeded): until when, and what view_currency.php tells of it.</summary>
+		public DateTime BoostUntil;
+		public string BoostName = "", BoostInfo = "", BoostItemId = "";
 		public int GiftStock = 10;
 		public List<InvItem> Items = new();
 		public List<Gift> GiftBox = new();
@@ -70,6 +73,8 @@ public partial class World
 
 	// ---- start-up settings a test may set ----
 	/// <summary>Not null: verify (and guest login) answer {"isMaintenance":"1","msg":Maintenance} → sceneMaintenance.</summary>
+	/// <summary>The time battletimer.php tells, when set (else the real time).</summary>
+	public DateTime? Clock;
 	public string Maintenance;
 	/// <summary>Not null: verify (and guest login) answer {"isUpdate":"1","msg":UpdateMsg,"url":UpdateUrl,"title":UpdateTitle} → sceneUpdate.</summary>
 	public string UpdateMsg;

@@ -39,8 +39,14 @@ public partial class World
 		var rareBase = new Dictionary<string, int> { ["c"] = 100, ["uc"] = 180, ["r"] = 300, ["hr"] = 450, ["sr"] = 650, ["mr"] = 900 };
 		var rareCost = new Dictionary<string, int> { ["c"] = 4, ["uc"] = 6, ["r"] = 9, ["hr"] = 12, ["sr"] = 16, ["mr"] = 20 };
 		var d = new Dictionary<string, CardInfo>();
-		foreach (var r in CardCatalogueData.Rows)
+		// the client's own card data (Card_Fire, Card_Water, Card_Wind) fills a card registry
+		var registry = new CardManager();
+		new Card_Fire(registry);
+		new Card_Water(registry);
+		new Card_Wind(registry);
+		foreach (var f in registry.array_C.Values)
 		{
+			var r = (Id: f.cardId, Name: f.cardName, Info: f.cardInfo, LvlMax: f.cardMaxLevel, Element: f.cardType, Rarity: f.cardRareType, Skill: f.cardSkillInfo, Img: f.cardImagePath);
 			int stage = int.TryParse(r.Id[^1..], out var s) && r.Id.Contains("_evo") ? s : 1;
 			int b = rareBase.GetValueOrDefault(r.Rarity, 100) * (2 + stage) / 3;
 			d[r.Id] = new CardInfo

@@ -58,6 +58,19 @@ public partial class World
 		return d;
 	}
 
+	/// <summary>The dungeon boss's card, which the map's boss preview takes from the card catalogue.</summary>
+	public const string DungeonBossCard = "great_wyrm_draxsul_evo4";
+
+	void SeedDungeons()
+	{
+		Catalogue.TryAdd(DungeonBossCard, new CardInfo
+		{
+			Id = DungeonBossCard, Name = "Great Wyrm Draxsul", Info = "The wyrm that guards the dungeon's depths.", LvlMax = "100",
+			Element = "fire", Rarity = "mr", Skill = "none", Img = "cards/MR/Fire/great_wyrm_draxsul/4", Stage = 4,
+			Atk = 1200, Def = 960, Speed = 30, PartyCost = 20, MpCost = 11, Value = 1200,
+		});
+	}
+
 	/// <summary>Dungeon XP: level up refills the dungeon energy.</summary>
 	public static void DungeonXp(Dungeon d, int xp)
 	{

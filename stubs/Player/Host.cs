@@ -68,7 +68,7 @@ namespace Player
 			for (int round = 0; round < 20; round++)
 			{
 				EngineLoop.RunFor(gameSeconds);
-				if (EngineLoop.PendingWork == 0) break;
+				if (EngineLoop.Idle) break;
 				EngineLoop.RunUntilIdle(PlayerStatus.TIMEOUT + 5);
 			}
 			WatchBoxes();
@@ -152,7 +152,10 @@ namespace Player
 			var go = Get(path);
 			var tmp = Has<TMP_InputField>(go);
 			if (tmp != null) { tmp.text = text; tmp.onEndEdit.Invoke(text); return; }
-			var input = Has<InputField>(go) ?? throw new ArgumentException("no input field at " + path);
+			var input = Has<InputField>(go);
+			// a screen that reads the input's Text component (an InputField's textComponent) directly
+			if (input == null && Has<Text>(go) is Text shown) { shown.text = text; return; }
+			if (input == null) throw new ArgumentException("no input field at " + path);
 			input.text = text;
 			input.onEndEdit.Invoke(text);
 		}

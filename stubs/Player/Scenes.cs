@@ -10,27 +10,38 @@ using UnityEngine;
 
 namespace Player
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		/// <summary>The kept-alive manager object of the game's first scene.</summary>
 		public static readonly string[] ManagerComponents =
 		{
 			"_DataEnabler", "FMessageBox", "FastDataManager", "FastLinks", "FTimer", "CardManager", "DataErrors",
-			"GameOffManage", "SwitchScene", "_DataLoader", "PreLoadData", "FChat",
+			"GameOffManage", "SwitchScene", "_DataLoader", "PreLoadData", "FChat", "FInAppPurchase", "FIconLoader", "DataInventory",
 		};
 
 		/// <summary>
-		/// Scene name -> root objects, each "Name:Component,Component" with optional ";field=size" for the
-		/// array and list fields the scene fills. Every scene also holds a root "Canvas" with a Canvas.
+		/// Scene name -> root objects, each "Name:Component,Component" followed by ";field=size" for an array
+		/// or list field the scene fills, or ";field.field=Type" for an object the scene gives a field (a list's
+		/// row template): a hidden child holding a Type. Every scene also holds a root "Canvas" with a Canvas;
+		/// a name "Canvas/Name" puts the object under that root (or another root listed before it).
+		/// Each area of the game keeps its scenes in a file of its own (Scenes.Area.cs).
 		/// </summary>
-		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
+		public static readonly Dictionary<string, string[]> Table = new[] { StartScenes, CardScenes, MissionScenes, ArenaScenes, EventScenes, SocialScenes }
+			.SelectMany(d => d).ToDictionary(kv => kv.Key, kv => kv.Value);
+
+		static Dictionary<string, string[]> StartScenes => new Dictionary<string, string[]>
 		{
-			["sceneStart"] = new[] { "StartScreen:UserLoginCheck,SwitchScene" },
+			["sceneStart"] = new[] { "StartScreen:UserLoginCheck,_PlayGuest,SwitchScene" },
 			["sceneLogin"] = new[] { "LoginScreen:UserLogin,SwitchScene" },
 			["sceneRegister"] = new[] { "RegisterScreen:UserRegister,SwitchScene" },
-			["sceneCharacterSelect"] = new[] { "CharacterSelect:UserCreatePlayer,SwitchScene" },
-			["sceneLoadData"] = new[] { "LoadData:FAssetLoad,FIconLoader,SwitchScene" },
-			["sceneHome"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Home:FHome,SwitchScene" },
+			["sceneCharacterSelect"] = new[] { "CharacterSelect:UserCreatePlayer,SwitchScene;mRedirectFailScene=sceneLogin" },
+			["sceneLoadData"] = new[] { "LoadData:FAssetLoad,SwitchScene" },
+			["sceneHome"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "TopNavBar/Boost:FBoostView", "Home:FHome,_eventLoader,SwitchScene;scrollPromote=@promoteScrollRect/Viewport/Content", "Canvas/ChatNotify:FChatNotify",
+				"LinkAccount:UserLinkAccount,SwitchScene", "BattleTimer:timeloader", "GiftBox:_ViewGiftBox;giftAdaptor.listView.itemTemplate=GiftBoxListItem" },
+			["sceneNavMenu"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "NavMenu:_menu,UserLogOut,volumeController,_HelpScenes,SwitchScene" },
+			["sceneProfile"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Profile:viewuserprofile,SwitchScene", "Profile/PassProfile/popup:UnityEngine.UI.Image" },
+			["sceneInventory"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Inventory:FInventory,PlayerServerDataLoad,SwitchScene" },
+			["sceneItems"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Items:ViewInventory,PlayerServerDataLoad,SwitchScene" },
 			["sceneUpdate"] = new[] { "UpdateScreen:_UpdateScene" },
 			["sceneMaintenance"] = new[] { "MaintenanceScreen:_MaintenanceScene" },
 			["sceneError"] = new[] { "ErrorScreen:_ErrorScene" },
@@ -50,42 +61,110 @@ namespace Player
 			{
 				string[] parts = spec.Split(';');
 				string[] head = parts[0].Split(':');
-				var go = new GameObject(head[0]);
+				string[] names = head[0].Split('/'); // "Parent/Name" or "Root/child/Name": an object under one made before it
+				var go = new GameObject(names[names.Length - 1]);
 				go.SetActive(false);
+				if (names.Length > 1) go.transform.SetParent(GameObject.Find(string.Join("/", names.Take(names.Length - 1))).transform, false);
 				var components = head[1].Split(',').Select(n => go.AddComponent(Find(n))).ToList();
-				foreach (string size in parts.Skip(1)) Fill(components, size);
+				foreach (string field in parts.Skip(1)) Fill(components, field);
 				go.SetActive(true);
 			}
 		}
 
-		/// <summary>Sizes an array or list field "name=count" with blank children, as a scene's prefab would.</summary>
-		static void Fill(List<Component> components, string size)
+		/// <summary>"name=count" sizes an array or list field with blank children; "a.b=Type" gives field b of the
+		/// object in field a a hidden child holding a Type, as a scene's prefab would; "a=@path" points field a at
+		/// the object at path from the root (or its component of the field's type).</summary>
+		static int prefabs;
+
+		static void Fill(List<Component> components, string spec)
 		{
-			string[] kv = size.Split('=');
-			int count = int.Parse(kv[1]);
+			string[] kv = spec.Split('=');
+			string[] path = kv[0].Split('.');
 			foreach (var c in components)
 			{
-				var field = c.GetType().GetField(kv[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				object owner = c;
+				FieldInfo field = null;
+				// "Component.field..." names the component when two on the root have that field
+				foreach (string name in path[0] == c.GetType().Name ? path.Skip(1) : path)
+				{
+					if (field != null) owner = field.GetValue(owner);
+					// a GameObject field: go on into the component of that object that has the next field
+					if (owner is GameObject g) owner = g.GetComponents<Component>().FirstOrDefault(k => k.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) != null);
+					field = owner?.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+					if (field == null) break;
+				}
 				if (field == null) continue;
+				// "field=text" on a string field: a scene name set in the inspector ("field=3" on a number or flag field)
+				if (field.FieldType == typeof(string)) { field.SetValue(owner, kv[1]); return; }
+				if (field.FieldType.IsPrimitive) { field.SetValue(owner, Convert.ChangeType(kv[1], field.FieldType, System.Globalization.CultureInfo.InvariantCulture)); return; }
+				var parent = ((Component)owner).transform;
+				if (kv[1].StartsWith("@"))
+				{
+					// "field=@path": the object at that path from the root (a screen's panel that holds another component)
+					var at = c.transform.Find(kv[1].Substring(1)).gameObject;
+					field.SetValue(owner, field.FieldType == typeof(GameObject) ? at : (object)at.GetComponent(field.FieldType));
+					return;
+				}
+				// "field=5:Type": five children, each holding a Type (the rows of a GameObject list that carry a component)
+				string[] countType = kv[1].Split(':');
+				if (!int.TryParse(countType[0], out int count))
+				{
+					// it replaces the blank object a GameObject or Component field was given (no second object of that name)
+					if (field.GetValue(owner) is GameObject blank) UnityEngine.Object.DestroyImmediate(blank);
+					else if (field.GetValue(owner) is Component held0 && held0.gameObject.name == field.Name) UnityEngine.Object.DestroyImmediate(held0.gameObject);
+					GameObject template;
+					string type = kv[1];
+					if (type.StartsWith("prefab:"))
+					{
+						// "field=prefab:Type": an active prefab outside the scene, for a field the code Instantiates
+						type = type.Substring(7);
+						template = Resources.Load<GameObject>("prefabs/" + field.Name + "#" + (++prefabs));
+						template.name = field.Name;
+					}
+					else
+					{
+						template = new GameObject(field.Name);
+						template.SetActive(false);
+						template.transform.SetParent(parent, false);
+					}
+					var held = template.AddComponent(Find(type));
+					// a template given inside another object points at that object's game components, as a prefab's own references do
+					foreach (var f in held.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+					{
+						if (f.FieldType.Assembly != assemblies[0] || !(f.GetValue(held) is Component blankRef) || blankRef.transform.parent != template.transform
+							|| blankRef.gameObject.name != f.Name) continue; // a game class the blank filler put on a child of its own
+						for (var up = parent; up != null; up = up.parent)
+						{
+							var own = up.gameObject.GetComponents<Component>().FirstOrDefault(f.FieldType.IsInstanceOfType);
+							if (own == null) continue;
+							UnityEngine.Object.DestroyImmediate(blankRef.gameObject);
+							f.SetValue(held, own);
+							break;
+						}
+					}
+					field.SetValue(owner, field.FieldType == typeof(GameObject) ? template : (object)held);
+					return;
+				}
 				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 				var items = new List<object>();
 				for (int i = 0; i < count; i++)
 				{
-					var child = new GameObject(kv[0] + i);
-					child.transform.SetParent(c.transform, false);
+					var child = new GameObject(field.Name + i);
+					child.transform.SetParent(parent, false);
+					if (countType.Length > 1) child.AddComponent(Find(countType[1]));
 					items.Add(element == typeof(GameObject) ? child : (object)child.AddComponent(element));
 				}
 				if (field.FieldType.IsArray)
 				{
 					var array = Array.CreateInstance(element, count);
 					for (int i = 0; i < count; i++) array.SetValue(items[i], i);
-					field.SetValue(c, array);
+					field.SetValue(owner, array);
 				}
 				else
 				{
 					var list = (IList)Activator.CreateInstance(field.FieldType);
 					foreach (var item in items) list.Add(item);
-					field.SetValue(c, list);
+					field.SetValue(owner, list);
 				}
 				return;
 			}

@@ -42,15 +42,38 @@ public sealed class TestGame : IDisposable
 		return this;
 	}
 
-	/// <summary>Boots with the seeded player's saved login, passes the start-up check and opens scene.</summary>
+	/// <summary>
+	/// Boots with the seeded player's saved login, passes the start-up check, continues through the data load
+	/// (card catalogue, art, icons) to the home screen, as the player does, and opens scene.
+	/// </summary>
 	public TestGame LogIn(string scene)
 	{
 		Boot();
 		FastDataManager.fastData.saveDataLogin("demotoken1", "Demo", "1", "1", "f");
+		// the start-up screen asks the game-config address again, as on a new start
+		FastLinks.fastLink.HOST = Url + "/secure_api/server/gameconfig.php";
 		UnityEngine.SceneManagement.SceneManager.LoadScene(Host.FirstScene);
 		Host.Settle();
+		Host.Command("call UserLoginCheck.userHome");
+		if (scene == "sceneLoadData") return this;
+		Host.Command("call FAssetLoad.DoDownloadData");
+		for (int i = 0; i < 60 && Host.Loaded[^1] != "sceneHome"; i++) Host.Command("wait 1");
+		if (scene != "sceneHome") Host.Command("scene " + scene);
+		return this;
+	}
+
+	/// <summary>Opens a scene, as the game does by name.</summary>
+	public TestGame Open(string scene)
+	{
 		Host.Command("scene " + scene);
 		return this;
+	}
+
+	/// <summary>Closes the game and starts it again on the same data folder (a saved login stays).</summary>
+	public void Restart()
+	{
+		Host.Shutdown();
+		Host.Boot(Url + "/secure_api/server/gameconfig.php", data);
 	}
 
 	public string Text(string path) => Host.TextOf(Host.Get(path));

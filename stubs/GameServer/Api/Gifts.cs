@@ -17,7 +17,8 @@ public static class GiftsApi
 				("max", "" + World.ItemDefs["coins"].MaxPerGift), ("tag", "coins")));
 			var friends = p.Friends.Select(w.FindPlayer).Where(f => f != null).Select(f => (JsonNode)Obj(("id", "" + f.Id), ("name", f.Name),
 				("userLevel", "" + f.Level), ("element", World.ElementName(f.Element)), ("profile_img", w.RepCardId(f)))).ToList();
-			return Ok(("items", items.Count > 0 ? Arr(items) : Err("no_items")), ("friends", friends.Count > 0 ? Arr(friends) : Err("no_friends")),
+			// a good answer has no "error" key (the screen takes any "error" as a failure)
+			return Obj(("items", items.Count > 0 ? Arr(items) : Err("no_items")), ("friends", friends.Count > 0 ? Arr(friends) : Err("no_friends")),
 				("other_data", Obj(("stock_count", "" + p.GiftStock))));
 		});
 

@@ -45,9 +45,14 @@ public static class HomeApi
 			return Ok(("isClaimed", "1"), ("reward_id", g.RewardId), ("amount", "" + g.Amount));
 		});
 
-		Routes1.On(app, w, "/secure_api/view_currency.php", (r, p) => Ok(("coins", "" + p.Coins), ("gems", "" + p.Gems),
-			("mithril", "" + p.Mithril), ("sb", "" + p.Sb), ("energy", "" + p.Energy), ("max_energy", "" + p.MaxEnergy),
-			("mp", "" + p.Mp), ("max_mp", "" + p.MaxMp), ("level", "" + p.Level), ("xp", "" + p.Xp), ("xp_next", "" + p.XpNext)));
+		Routes1.On(app, w, "/secure_api/view_currency.php", (r, p) =>
+		{
+			var o = Ok(("coins", "" + p.Coins), ("gems", "" + p.Gems),
+				("mithril", "" + p.Mithril), ("sb", "" + p.Sb), ("energy", "" + p.Energy), ("max_energy", "" + p.MaxEnergy),
+				("mp", "" + p.Mp), ("max_mp", "" + p.MaxMp), ("level", "" + p.Level), ("xp", "" + p.Xp), ("xp_next", "" + p.XpNext));
+			long boost = (long)(p.BoostUntil - DateTime.UtcNow).TotalSeconds;
+			return boost > 0 ? o.With(("boost_time", "" + boost), ("boost_name", p.BoostName), ("boost_info", p.BoostInfo), ("boost_item_id", p.BoostItemId)) : o;
+		});
 
 		// FastLinks.DoUpdateTutorial(task): the finished task leaves the player's tutorial lists
 		Routes1.On(app, w, "/secure_api/tutorial/update_tutorial.php", (r, p) =>
@@ -67,7 +72,7 @@ public static class HomeApi
 		});
 
 		// timeloader: "HH|MM:SS" of the server's clock (UTC)
-		Open(app, w, "/secure_api/gifting/battletimer.php", r => Results.Text(DateTime.UtcNow.ToString("HH'|'mm':'ss"), "text/plain"));
+		Open(app, w, "/secure_api/gifting/battletimer.php", r => Results.Text((w.Clock ?? DateTime.UtcNow).ToString("HH'|'mm':'ss"), "text/plain"));
 	}
 
 	static JsonObject DailyJson(World w, World.Player p) => Obj(("cday", "" + p.DailyDay), ("claim", p.DailyClaimed ? "1" : "0"),

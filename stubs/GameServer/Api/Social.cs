@@ -118,9 +118,10 @@ public static class SocialApi
 			if (g == null) return Err("no_guild");
 			var ms = w.MembersOf(g).OrderByDescending(m => m.Fp).ToList();
 			if (ms.Count == 0) return Err("no_members");
-			return Arr(ms.Select((m, i) => (JsonNode)Obj(("name", m.Name), ("atk", "" + Atk(w, m)), ("def", "" + Def(w, m)), ("lvl", "" + m.Level),
-				("role", Cap(g.Roles[m.Id])), ("fp", "" + m.Fp), ("lastlogin", "Active"), ("id", "" + m.Id), ("guild_id", g.Id),
-				("rank", "" + (i + 1)), ("profile_img", w.RepCardId(m)), ("power", g.Roles[m.Id]))));
+			// role: the battle line-up role; rank: the member type, which promote/demote rewrite on the row
+			return Arr(ms.Select(m => (JsonNode)Obj(("name", m.Name), ("atk", "" + Atk(w, m)), ("def", "" + Def(w, m)), ("lvl", "" + m.Level),
+				("role", Cap(g.Lineup.GetValueOrDefault(m.Id, "sub"))), ("fp", "" + m.Fp), ("lastlogin", "Active"), ("id", "" + m.Id), ("guild_id", g.Id),
+				("rank", Cap(g.Roles[m.Id])), ("profile_img", w.RepCardId(m)), ("power", g.Roles[m.Id]))));
 		});
 		On(app, w, G + "kick_member.php", (r, p) => MemberAction(w, p, r, (g, o, myRole, role) =>
 		{

@@ -132,10 +132,13 @@ public static class WarApi
 		On(app, w, "thebattle/view_win_lose.php", (r, p) =>
 		{
 			var war = w.TheWar;
+			const string times = "Battles start at 02:00, 05:00, 17:00 and 23:00";
+			// a faction that has fought no war yet has no result to show
+			if (war.LastWon == "") return Fail("no_battle", ("is_cot", "0"), ("server_time", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", times));
 			long next = war.Active ? 0 : (long)Math.Max(0, (war.Ends.AddSeconds(war.NextAfter) - DateTime.UtcNow).TotalSeconds);
 			return Ok(("won", war.LastWon), ("player", war.LastPlayer), ("enemy", war.LastEnemy), ("next_battle", "" + next),
 				("reward", war.LastReward), ("server_time", "" + DateTimeOffset.UtcNow.ToUnixTimeSeconds()),
-				("server_time_n", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", "Battles start at 02:00, 05:00, 17:00 and 23:00"));
+				("server_time_n", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", times));
 		});
 	}
 }

@@ -10,7 +10,7 @@ namespace TMPro
 		[SerializeField] protected string m_text = string.Empty;
 		[System.NonSerialized] TMP_TextInfo m_textInfo;
 
-		public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
+		public virtual string text { get { return m_text; } set { ThrowIfDestroyed(); m_text = value ?? string.Empty; } }
 
 		public TMP_TextInfo textInfo { get { return m_textInfo ?? (m_textInfo = new TMP_TextInfo()); } }
 	}

@@ -7,9 +7,8 @@ namespace UnityEngine
 	[Serializable]
 	public partial struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
@@ -17,17 +16,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-		public AnimationCurve() : this(new Keyframe[0]) { }
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int index] { get { return keys[index]; } }
-		public int AddKey(float time, float value)
-		{
-			var k = new Keyframe[keys.Length + 1];
-			keys.CopyTo(k, 0); k[keys.Length] = new Keyframe(time, value);
-			Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
-			keys = k;
-			return Array.FindIndex(k, x => x.time == time);
-		}
 		public float Evaluate(float time)
 		{
 			if (keys.Length == 0) return 0f;
@@ -41,7 +29,5 @@ namespace UnityEngine
 			return keys[keys.Length - 1].value;
 		}
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) { return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd)); }
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) { return Linear(timeStart, valueStart, timeEnd, valueEnd); }
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) { return Linear(timeStart, value, timeEnd, value); }
 	}
 }

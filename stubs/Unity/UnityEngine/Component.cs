@@ -15,25 +15,19 @@ namespace UnityEngine
 		public Transform transform { get { return go?.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type t) { return go.GetComponents(t); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public Component GetComponentInChildren(Type t, bool includeInactive = false) { return go.GetComponentInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 
 		internal override void DestroyNow()
 		{
@@ -58,9 +52,6 @@ namespace UnityEngine
 	public partial class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, isOn, started, destroyCalled;
-
-		public bool useGUILayout { get; set; } = true;
-		public static void print(object message) { Debug.Log(message); }
 
 		// ---- messages ----
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -95,8 +86,12 @@ namespace UnityEngine
 			{
 				Type pt = m.GetParameters()[0].ParameterType;
 				object arg = value;
-				if (arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible) arg = Convert.ChangeType(arg, pt);
-				else if (arg == null && pt.IsValueType) arg = Activator.CreateInstance(pt);
+				try
+				{
+					if (arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible) arg = Convert.ChangeType(arg, pt);
+					else if (arg == null && pt.IsValueType) arg = Activator.CreateInstance(pt);
+				}
+				catch (Exception e) { Debug.LogException(e, this); return true; }
 				RunMessage(m, new[] { arg });
 				return true;
 			}
@@ -141,18 +136,7 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = FindMethod(GetType(), methodName, value == null ? 0 : 1) ?? FindMethod(GetType(), methodName, 1);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-			return m.Invoke(this, args) is IEnumerator e ? Begin(e, methodName) : null;
-		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
-		Coroutine Begin(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (go == null || !go.activeInHierarchy)
@@ -160,7 +144,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine(this, routine, methodName);
+			var co = new Coroutine(this, routine);
 			EngineLoop.coroutines.Add(co);
 			co.Resume();
 			return co;
@@ -173,7 +157,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName)
 		{
-			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this && c.methodName == methodName) c.Finish();
+			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this && c.root.GetType().Name.StartsWith("<" + methodName + ">")) c.Finish();
 		}
 		public void StopAllCoroutines()
 		{

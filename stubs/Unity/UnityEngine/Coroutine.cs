@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's coroutine types: Coroutine, YieldInstruction, WaitForSeconds(Realtime),
-// WaitForEndOfFrame, WaitUntil/WaitWhile, CustomYieldInstruction and AsyncOperation, stepped by EngineLoop.
+// Stand-in for the Unity engine's coroutine types: Coroutine, YieldInstruction, WaitForSeconds,
+// WaitForEndOfFrame, CustomYieldInstruction and AsyncOperation, stepped by EngineLoop.
 // Plain stand-in, not the engine.
 using System;
 using System.Collections;
@@ -15,7 +15,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract partial class CustomYieldInstruction : IEnumerator
 	{
@@ -24,55 +23,22 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 
 	// An operation that completes later; the frame loop polls isDone. Subclasses either override isDone or call Complete().
 	public partial class AsyncOperation : YieldInstruction
 	{
 		bool done;
 		float prog;
-		Action<AsyncOperation> onCompleted;
 		public virtual bool isDone { get { return done; } }
 		public virtual float progress { get { return done ? 1f : prog; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
-		public event Action<AsyncOperation> completed
-		{
-			add { if (isDone) value(this); else onCompleted += value; }
-			remove { onCompleted -= value; }
-		}
 		protected internal void SetProgress(float p) { prog = p; }
-		protected internal void Complete()
-		{
-			if (done) return;
-			done = true;
-			var c = onCompleted; onCompleted = null;
-			c?.Invoke(this);
-		}
+		protected internal void Complete() { done = true; }
 	}
 
 	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator root;
-		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		object wait;
@@ -80,9 +46,9 @@ namespace UnityEngine
 		double readyTime;
 		internal bool atEndOfFrame;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator root)
 		{
-			this.owner = owner; this.root = root; this.methodName = methodName;
+			this.owner = owner; this.root = root;
 			stack.Push(root);
 		}
 

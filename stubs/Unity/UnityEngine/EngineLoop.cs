@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: one Frame() advances simulated time and runs posted actions,
-// Start/Update, coroutines, Invoke timers, Tick handlers, LateUpdate, end-of-frame coroutines, deferred destroys
+// Start/FixedUpdate/Update, coroutines, Invoke timers, Tick handlers, LateUpdate, end-of-frame coroutines, deferred destroys
 // and scene loads. Driven by the Player and the tests. Plain stand-in, not the engine.
 using System;
 using System.Collections.Concurrent;
@@ -32,6 +32,8 @@ namespace UnityEngine
 		public static void BeginWork() { Interlocked.Increment(ref pending); }
 		public static void EndWork() { if (Interlocked.Decrement(ref pending) < 0) Interlocked.Exchange(ref pending, 0); }
 		public static int PendingWork { get { return Volatile.Read(ref pending); } }
+		/// <summary>No request in flight and no reply waiting to run (a reply is posted before its work ends).</summary>
+		public static bool Idle { get { return PendingWork == 0 && posted.IsEmpty; } }
 
 		/// <summary>The root objects of every scene, kept (DontDestroyOnLoad) ones included, in order.</summary>
 		public static GameObject[] Roots { get { return Transform.roots.Select(t => t.gameObject).Where(g => !Object.IsNull(g)).ToArray(); } }
@@ -47,6 +49,11 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			if (inFrame) return;
+			// A reply takes no game time: while a request is out and nothing has come back, the frame waits
+			// for it (in real time, as long as a request may take), so a run does not hang on how fast the
+			// network answers.
+			var waited = Stopwatch.StartNew();
+			while (PendingWork > 0 && posted.IsEmpty && waited.Elapsed.TotalSeconds < 60) Thread.Sleep(1);
 			inFrame = true;
 			try
 			{
@@ -54,6 +61,7 @@ namespace UnityEngine
 				while (posted.TryDequeue(out Action a)) Safe(a);
 				MonoBehaviour[] snap = behaviours.ToArray();
 				foreach (MonoBehaviour mb in snap) if (!mb.destroyed && mb.isOn && !mb.started) mb.DoStart();
+				foreach (MonoBehaviour mb in snap) if (!mb.destroyed && mb.isOn && mb.started) mb.Call("FixedUpdate");
 				foreach (MonoBehaviour mb in snap) if (!mb.destroyed && mb.isOn && mb.started) mb.Call("Update");
 				foreach (Coroutine c in coroutines.ToArray())
 				{

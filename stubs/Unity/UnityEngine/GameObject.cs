@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed partial class GameObject : Object
 	{
@@ -36,11 +35,7 @@ namespace UnityEngine
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
-		public bool isStatic { get; set; }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 		public bool activeSelf { get { return activeFlag; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy
 		{
 			get
@@ -50,7 +45,6 @@ namespace UnityEngine
 				return p == null ? !isAsset : p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -103,24 +97,8 @@ namespace UnityEngine
 			if (c == null && !destroyed && CanAdd(t)) c = AddComponent(t);
 			return c;
 		}
-		public Component GetComponent(string type)
-		{
-			Type t = FindType(type);
-			return t == null ? null : GetComponent(t);
-		}
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-				if (t != null) return t;
-			}
-			return null;
-		}
-		public bool TryGetComponent<T>(out T component) { component = (T)(object)Existing(typeof(T)); return component != null; }
 
 		public T[] GetComponents<T>() { return components.Where(c => !IsNull(c) && c is T).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type t) { return components.Where(c => !IsNull(c) && t.IsInstanceOfType(c)).ToArray(); }
 
 		internal IEnumerable<GameObject> Subtree(bool includeInactive)
 		{
@@ -144,7 +122,6 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return Subtree(includeInactive).SelectMany(g => g.GetComponents(t)).ToArray(); }
 
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 		public Component GetComponentInParent(Type t)
@@ -155,12 +132,6 @@ namespace UnityEngine
 				if (c != null) return c;
 			}
 			return null;
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (Transform p = tr; p != null; p = p.parentTr) list.AddRange(p.gameObject.GetComponents<T>());
-			return list.ToArray();
 		}
 
 		// ---- messages ----
@@ -174,10 +145,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !IsNull(mb)) received |= mb.CallMessage(methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject g in Subtree(true).ToArray()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -208,7 +175,6 @@ namespace UnityEngine
 		{
 			return all.Where(g => !IsNull(g) && g.tag == tag && g.activeInHierarchy).ToArray();
 		}
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
 
 		// ---- destroy ----
 		internal override void DestroyNow()

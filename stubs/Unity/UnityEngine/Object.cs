@@ -10,7 +10,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
 
 	public partial class Object
 	{
@@ -21,13 +20,16 @@ namespace UnityEngine
 		internal bool destroyPending;
 
 		public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && IsNull(this)); }
 		public override int GetHashCode() { return id; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		/// <summary>As in Unity, drawing through a destroyed object throws.</summary>
+		internal void ThrowIfDestroyed()
+		{
+			if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+		}
 		public static bool operator ==(Object a, Object b)
 		{
 			bool an = IsNull(a), bn = IsNull(b);
@@ -126,7 +128,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(src.name, src.activeSelf);
-			go.tag = src.tag; go.layer = src.layer;
+			go.tag = src.tag;
 			map[src] = go;
 			Transform st = src.transform, dt = go.transform;
 			map[st] = dt;
@@ -197,6 +199,7 @@ namespace UnityEngine
 
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
+		static int depth;
 		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v == null) return null;
@@ -216,10 +219,16 @@ namespace UnityEngine
 				return nl;
 			}
 			if (t.IsValueType || !Ser(t)) return v;
-			object copy = Activator.CreateInstance(t, true);
-			for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
-				foreach (FieldInfo f in bt.GetFields(Inst))
-					if (!f.IsStatic && !f.IsLiteral) f.SetValue(copy, CopyValue(f.GetValue(v), map));
+			if (depth > 10) return v;
+			object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+			depth++;
+			try
+			{
+				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+					foreach (FieldInfo f in bt.GetFields(Inst))
+						if (!f.IsStatic && !f.IsLiteral) f.SetValue(copy, CopyValue(f.GetValue(v), map));
+			}
+			finally { depth--; }
 			return copy;
 		}
 

@@ -21,19 +21,14 @@ namespace UnityEngine
 		/// <summary>Scaled frame length; setting it sets the unscaled frame length.</summary>
 		public static float deltaTime { get { return unscaledDeltaTime * timeScale; } set { unscaledDeltaTime = value; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)timeD; } }
 		public static float time { get { return (float)timeD; } }
-		public static float unscaledTime { get { return (float)unscaledD; } }
-		public static float timeSinceLevelLoad { get { return (float)(timeD - levelLoadTime); } }
-		internal static double levelLoadTime;
 		public static float realtimeSinceStartup { get { return (float)real.Elapsed.TotalSeconds; } }
 		public static int frameCount { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 
 		internal static void Advance() { frameCount++; timeD += deltaTime; unscaledD += unscaledDeltaTime; }
 		internal static void ResetTime()
 		{
-			timeD = unscaledD = levelLoadTime = 0; frameCount = 0;
+			timeD = unscaledD = 0; frameCount = 0;
 			timeScale = 1f; unscaledDeltaTime = 1f / 30f; fixedDeltaTime = 0.02f;
 		}
 	}
@@ -46,7 +41,6 @@ namespace UnityEngine
 		public static bool Echo = true;
 		/// <summary>Exceptions that game code threw into the engine (logged and swallowed, as Unity does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(string kind, object message)
 		{
@@ -54,47 +48,27 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { Write("", message); }
 		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
 		public static void LogException(Exception exception) { LogException(exception, null); }
 		public static void LogException(Exception exception, Object context)
 		{
 			lock (Exceptions) Exceptions.Add(exception);
 			Write("Exception: ", exception);
 		}
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void Break() { }
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public static partial class Screen
 	{
 		public static int width { get; set; } = 1920;
 		public static int height { get; set; } = 1080;
-		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public partial struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static partial class Input
@@ -104,18 +78,12 @@ namespace UnityEngine
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static Vector3 mousePosition { get; set; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 
 	public static partial class SystemInfo
 	{
 		public static string deviceUniqueIdentifier { get; set; } =
 			((uint)Environment.MachineName.GetHashCode()).ToString("x8") + "0000000000000000000000000000000a";
-		public static string deviceModel { get; set; } = "PC";
-		public static string deviceName { get; set; } = Environment.MachineName;
-		public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
 	}
 
 	public enum RuntimePlatform
@@ -123,31 +91,20 @@ namespace UnityEngine
 		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
 		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
 	}
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static partial class Application
 	{
 		static string dataPath = Path.Combine(Path.GetTempPath(), "unity-standin-data");
 		/// <summary>Folder for PlayerPrefs and caches; the Player or a test sets it.</summary>
 		public static string persistentDataPath { get { return dataPath; } set { dataPath = value; } }
-		public static string temporaryCachePath { get { return Path.Combine(dataPath, "cache"); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string version { get; set; } = "1.0";
-		public static string identifier { get; set; } = "com.game.client";
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		/// <summary>The last URL given to OpenURL (recorded, never opened).</summary>
 		public static string LastOpenedURL { get; set; }
 		/// <summary>Set when Quit was called.</summary>
 		public static bool QuitRequested { get; set; }
 		public static void OpenURL(string url) { LastOpenedURL = url; }
 		public static void Quit() { QuitRequested = true; }
-		public static void Quit(int exitCode) { QuitRequested = true; }
 		internal static void ResetState() { LastOpenedURL = null; QuitRequested = false; }
 	}
 
@@ -170,7 +127,7 @@ namespace UnityEngine
 				return cache ??= new Dictionary<string, string[]>();
 			}
 		}
-		public static void Drop() { cache = null; cachePath = null; }
+		internal static void Drop() { cache = null; cachePath = null; }
 
 		static void Set(string key, string type, string value) { Prefs[key] = new[] { type, value }; Save(); }
 		static string Get(string key, string type) { return Prefs.TryGetValue(key, out string[] v) && v[0] == type ? v[1] : null; }

@@ -8,7 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
 
 	public partial class Transform : Component, IEnumerable
 	{
@@ -24,7 +23,6 @@ namespace UnityEngine
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
 		public int childCount { get { return children.Count; } }
-		public bool hasChanged { get; set; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -94,7 +92,6 @@ namespace UnityEngine
 			}
 			return cur;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 
 		Transform NewChild(string name)
 		{
@@ -128,26 +125,8 @@ namespace UnityEngine
 		}
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? rotation * t : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRot = localRot * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
-		public void LookAt(Transform target) { }
-		public void LookAt(Vector3 worldPosition) { }
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
-		public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
+		public void Rotate(Vector3 euler) { localRot = localRot * Quaternion.Euler(euler); }
 
 		internal virtual void CopyTo(Transform d)
 		{
@@ -158,7 +137,6 @@ namespace UnityEngine
 	public sealed partial class RectTransform : Transform
 	{
 		public enum Axis { Horizontal, Vertical }
-		public enum Edge { Left, Right, Top, Bottom }
 
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
@@ -188,17 +166,6 @@ namespace UnityEngine
 			if (axis == Axis.Horizontal) s.x = size; else s.y = size;
 			sizeDelta = s;
 		}
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			Rect r = rect; Vector3 p = position;
-			corners[0] = p + new Vector3(r.xMin, r.yMin); corners[1] = p + new Vector3(r.xMin, r.yMax);
-			corners[2] = p + new Vector3(r.xMax, r.yMax); corners[3] = p + new Vector3(r.xMax, r.yMin);
-		}
-		public void ForceUpdateRectTransforms() { }
 
 		internal override void CopyTo(Transform d)
 		{
@@ -212,5 +179,9 @@ namespace UnityEngine
 		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
-	public class MissingReferenceException : Exception { public MissingReferenceException(string m) : base(m) { } }
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
+	}
 }

@@ -14,12 +14,13 @@ namespace UnityEngine.UI.Extensions
 
         protected IListDataAdapter _dataAdapter;
 
-        /// <summary>Index of the adapter item the row shows, -1 before it is bound.</summary>
-        public int dataIndex { get; protected set; }
+        private int _dataIndex = -1;
 
-        public ItemRendererView()
+        /// <summary>Index of the adapter item the row shows, -1 before it is bound.</summary>
+        public int dataIndex
         {
-            dataIndex = -1;
+            get { return _dataIndex; }
+            protected set { _dataIndex = value; }
         }
 
         public virtual Vector2 GetSize()

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's UnityEvent / UnityAction: listener lists invoked in order. Plain stand-in.
+// Stand-in for the Unity engine's UnityEvent / UnityAction: listener lists invoked in order (a throwing listener
+// is logged and the rest still run, as in Unity). Plain stand-in, not the engine.
 using System;
 using System.Collections.Generic;
 
@@ -6,16 +7,11 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	public abstract partial class UnityEventBase
 	{
 		protected readonly List<Delegate> listeners = new List<Delegate>();
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		/// <summary>Number of listeners added from code.</summary>
-		public int ListenerCount { get { return listeners.Count; } }
 		protected void Each(Action<Delegate> call)
 		{
 			foreach (Delegate d in listeners.ToArray())
@@ -40,13 +36,5 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { Each(d => ((UnityAction<T0>)d)(arg0)); }
-	}
-
-	[Serializable]
-	public partial class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { Each(d => ((UnityAction<T0, T1>)d)(arg0, arg1)); }
 	}
 }

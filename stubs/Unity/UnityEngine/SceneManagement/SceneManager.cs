@@ -12,10 +12,6 @@ namespace UnityEngine.SceneManagement
 	public partial struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return true; } }
-		public bool IsValid() { return name != null; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
 		/// <summary>The root objects of the scene (kept DontDestroyOnLoad objects excluded).</summary>
 		public GameObject[] GetRootGameObjects() { return Transform.roots.Select(t => t.gameObject).Where(g => !g.kept && !Object.IsNull(g)).ToArray(); }
 	}
@@ -24,22 +20,14 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>Builds the named scene's content; set by the Player or a test.</summary>
 		public static Action<string> Loader;
-		/// <summary>Scene names by build index, for LoadScene(int).</summary>
-		public static readonly List<string> BuildScenes = new List<string>();
-		/// <summary>Every scene loaded, in order.</summary>
-		public static readonly List<string> LoadedLog = new List<string>();
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		static string current = "";
 		static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
 
-		public static int sceneCount { get { return 1; } }
-		public static int sceneCountInBuildSettings { get { return BuildScenes.Count; } }
-		public static Scene GetActiveScene() { return new Scene { name = current, buildIndex = BuildScenes.IndexOf(current) }; }
+		public static Scene GetActiveScene() { return new Scene { name = current }; }
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex), mode); }
 		/// <summary>Inside a frame the load happens at the end of the frame (as in Unity); outside one, at once.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
@@ -47,8 +35,7 @@ namespace UnityEngine.SceneManagement
 			else Load(sceneName, mode);
 		}
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex)); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(NameOf(sceneBuildIndex), mode); }
+		/// <summary>The load happens at the end of the current (or next) frame; the operation is then done.</summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			var op = new AsyncOperation();
@@ -57,14 +44,11 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
-		static string NameOf(int index) { return index >= 0 && index < BuildScenes.Count ? BuildScenes[index] : "scene" + index; }
-
 		internal static void ProcessPending()
 		{
 			while (pending.Count > 0)
 			{
 				var p = pending[0];
-				if (p.op != null && !p.op.allowSceneActivation) return;
 				pending.RemoveAt(0);
 				Load(p.name, p.mode);
 				p.op?.Complete();
@@ -78,13 +62,11 @@ namespace UnityEngine.SceneManagement
 				foreach (Transform t in Transform.roots.ToArray())
 					if (!t.gameObject.kept && !Object.IsNull(t.gameObject)) t.gameObject.DestroyNow();
 				current = name;
-				Time.levelLoadTime = Time.timeD;
 			}
-			LoadedLog.Add(name);
 			Loader?.Invoke(name);
 			sceneLoaded?.Invoke(GetActiveScene(), mode);
 		}
 
-		internal static void ResetState() { current = ""; pending.Clear(); LoadedLog.Clear(); }
+		internal static void ResetState() { current = ""; pending.Clear(); }
 	}
 }

@@ -6,6 +6,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] protected string m_Text = string.Empty;
 
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		public virtual string text { get { return m_Text; } set { ThrowIfDestroyed(); m_Text = value ?? string.Empty; } }
 	}
 }

@@ -1,0 +1,90 @@
+using Player;
+using Xunit;
+
+namespace Game.Tests;
+
+/// <summary>The bazaar, forge and mine, the gem and spellbind packs, the store and the market.</summary>
+public class ShopTests
+{
+	static GameServer.World.Player Demo(TestGame g) => g.World.Players[1];
+
+	/// <summary>Presses Yes on the confirm box that is open.</summary>
+	static void Yes(TestGame g)
+	{
+		var box = UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().Last(t => t.name == "ConfirmBox");
+		Host.Has<UnityEngine.UI.Button>(box.Find("ButtonYes").gameObject).onClick.Invoke();
+		g.Host.Settle();
+	}
+
+	[Fact]
+	public void BuyInTheBazaar()
+	{
+		using var game = new TestGame().LogIn("sceneBazaar");
+		long gems = Demo(game).Gems;
+		var item = game.World.Bazaar.First(s => s.Id == "bz_sb");
+		long sb = Demo(game).Sb;
+		var row = UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().First(t => t.name == "textID" && Host.TextOf(t.gameObject) == "bz_sb").parent;
+		Host.Has<UnityEngine.UI.Button>(row.Find("ButtonBuy").gameObject).onClick.Invoke();
+		Yes(game);
+		Assert.Contains("Success: You bought " + item.Title, game.Host.Boxes);
+		Assert.Equal(gems - item.Cost, Demo(game).Gems);
+		Assert.Equal(sb + item.Amount, Demo(game).Sb);
+	}
+
+	[Theory]
+	[InlineData("sceneForge", "Forge")]
+	[InlineData("sceneMine", "Mine")]
+	public void BuyInTheForgeAndTheMine(string scene, string root)
+	{
+		using var game = new TestGame().LogIn(scene);
+		var item = (root == "Forge" ? game.World.Forge : game.World.Mine)[0];
+		long mit = Demo(game).Mithril;
+		game.Host.Command($"click {root}/scrollBody/passForgeItem(Clone)/ButtonForge");
+		Yes(game);
+		Assert.Contains($"Acquired: You acquired {item.Amount}x {item.Title}", game.Host.Boxes);
+		Assert.Equal(mit - item.Cost, Demo(game).Mithril);
+		Assert.Equal($"{game.World.ShopStock - 1} LEFT", game.Text($"{root}/scrollBody/passForgeItem(Clone)/TextStock"));
+	}
+
+	[Theory]
+	[InlineData("sceneGems", "Gems")]
+	[InlineData("sceneSpellBind", "SpellBind")]
+	public void BuyACardPackAndTheRevealPlays(string scene, string root)
+	{
+		using var game = new TestGame().LogIn(scene);
+		var pack = (root == "Gems" ? game.World.GemPacks : game.World.SbPacks)[0];
+		long before = root == "Gems" ? Demo(game).Gems : Demo(game).Sb;
+		int cards = game.World.CardsOf(Demo(game)).Count();
+		game.Host.Command($"click {root}/scrollView/itemDesign(Clone)");
+		Yes(game);
+		Assert.Equal(before - pack.Price, root == "Gems" ? Demo(game).Gems : Demo(game).Sb);
+		Assert.Equal(cards + pack.Count, game.World.CardsOf(Demo(game)).Count());
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FSummon>());
+		if (root == "Gems") game.Host.Command("click Gems/passCanvas/SceneSummon(Clone)/target"); // tap to open (spellbind skips the effects)
+		game.Host.Command("wait 5");
+		Assert.Equal(pack.Count, UnityEngine.Object.FindObjectsOfType<FSummonCard>().Length);
+	}
+
+	[Fact]
+	public void TheStoresRealMoneyPurchaseIsRefused()
+	{
+		using var game = new TestGame().LogIn("sceneStore");
+		long gems = Demo(game).Gems;
+		game.Host.Command("click Store/scrollBody/gemItemUi(Clone)/Button");
+		Yes(game);
+		Assert.Contains("Error: Purchase failed, please reload the store to try and buy again, press ok to continue", game.Host.Boxes);
+		Assert.Equal(gems, Demo(game).Gems);
+	}
+
+	[Fact]
+	public void TheMarketShowsItsPacksAndItsPurchaseIsRefused()
+	{
+		using var game = new TestGame().LogIn("sceneMarket");
+		Assert.Equal(game.World.MarketPacks[0].Title, game.Text("Market/scrollPackage/rowDesign(Clone)/textTitle"));
+		Host.Has<FStoreItemData>(game.Host.Get("Market/scrollPackage/rowDesign(Clone)")).OnClick(); // the row's own button
+		game.Host.Settle();
+		Assert.Equal(game.World.MarketPacks[0].Title, game.Text("Market/passCanvas/scenePreview(Clone)/content/header/textTitle"));
+		game.Host.Command("click Market/passCanvas/scenePreview(Clone)/content/ButtonBuy");
+		Assert.Equal(new[] { "Error: PaymentDeclined" }, game.Host.Boxes); // the billing stand-in declines; nothing reaches the server
+	}
+}

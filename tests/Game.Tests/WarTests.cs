@@ -1,0 +1,145 @@
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests;
+
+/// <summary>The faction war: the battlefield and its actions, the log pages, the battle report and the war's end screen.</summary>
+public class WarTests
+{
+	static World.Player Demo(TestGame g) => g.World.Players[1];
+	static void Select(TestGame g, int card) => g.Host.Get("BattleView/arrayCards" + card).GetComponent<_BattleCard>().SelectCard();
+	static TestGame War(Action<World> setup = null) => new TestGame(w => { w.Players[1].Mp = 60; setup?.Invoke(w); }).LogIn("sceneBattle");
+
+	[Fact]
+	public void TheBattlefieldShowsBothFactionsAndTheHand()
+	{
+		using var game = War();
+		Assert.Equal("Night Pact", game.Text("BattleView/txt_en_guildname"));
+		Assert.Equal("Order of Dawn", game.Text("BattleView/txt_player_guildname"));
+		var me = game.World.WarUnit(Demo(game));
+		Assert.Equal(me.Hp + "/" + me.HpMax, game.Text("BattleView/txt_player_hp"));
+		Assert.Equal(5, Enumerable.Range(0, 5).Count(i => game.Host.Get("BattleView/arrayCards" + i).activeSelf));
+	}
+
+	[Fact]
+	public void SelectedCardsAttackTheEnemy()
+	{
+		using var game = War();
+		Select(game, 0);
+		Select(game, 1);
+		game.Host.Command("call _BattleView.DoAttack");
+		game.Host.Command("wait 5");
+		var hit = game.World.TheWar.Enemies[0];
+		Assert.True(hit.Hp < hit.HpMax);
+		Assert.StartsWith("Demo attacked Grimm for ", game.Text("BattleView/txtLastAttack"));
+		Assert.Equal(2, game.World.Ext(Demo(game)).WarUsed.Count);
+		Assert.Throws<ArgumentException>(() => game.Host.Get("BattleView/arrayCards4")); // three cards left in the hand
+	}
+
+	[Fact]
+	public void AnAttackNeedsSelectedCardsAndAStriker()
+	{
+		using var game = War(w => w.WarUnit(w.Players[1]).Role = "support");
+		game.Host.Command("call _BattleView.DoAttack");
+		Assert.Equal("Select Cards: Please select cards to perform attack", game.Host.Boxes.Last());
+		Select(game, 0);
+		game.Host.Command("call _BattleView.DoAttack");
+		Assert.Equal("Failed Attack: You must be a striker to perform this attack", game.Host.Boxes.Last());
+		Assert.Empty(game.World.Ext(Demo(game)).WarUsed);
+	}
+
+	[Fact]
+	public void RefillHpAfterConfirmFillsHpForMp()
+	{
+		using var game = War(w => w.WarUnit(w.Players[1]).Hp = 100);
+		game.Host.Command("call _BattleView.DoRefillHp");
+		Assert.Equal("Recover Hp: Are you sure you want to recover hp for 20 MP?", game.Host.Boxes.Last());
+		game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
+		var me = game.World.WarUnit(Demo(game));
+		Assert.Equal(me.HpMax, me.Hp);
+		Assert.Equal(40, Demo(game).Mp);
+		Assert.Equal("40", game.Text("BattleView/txt_player_mp"));
+	}
+
+	[Fact]
+	public void RefreshCardsShowsOnceTheHandIsUsedAndGivesItBack()
+	{
+		using var game = War(w => w.Ext(w.Players[1]).WarUsed.UnionWith(w.WarHand(w.Players[1]).Select(c => c.Uid)));
+		Assert.Throws<ArgumentException>(() => game.Host.Get("BattleView/arrayCards0"));
+		Assert.True(game.Host.Get("BattleView/btnDeckRefresh").activeSelf);
+		game.Host.Command("call _BattleView.DoRefreshCards");
+		Assert.Empty(game.World.Ext(Demo(game)).WarUsed);
+		Assert.True(game.Host.Get("BattleView/arrayCards4").activeSelf);
+	}
+
+	[Fact]
+	public void SupportAfterConfirmHealsAnAlly()
+	{
+		using var game = War();
+		game.Host.Command("call _BattleView.DoSupport");
+		game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
+		game.Host.Command("wait 3");
+		Assert.Equal("Demo supported Halden, HP 1080/1200", game.Text("BattleView/txtLastAttack"));
+		Assert.Equal(1, game.World.WarUnit(Demo(game)).Supports);
+	}
+
+	[Fact]
+	public void ANetworkErrorOnAnActionShowsOneBoxOnly()
+	{
+		using var game = War();
+		game.Server.StopAsync().GetAwaiter().GetResult();
+		int before = game.Host.Boxes.Count;
+		game.Host.Command("call _BattleView.DoRefreshCards");
+		Assert.Equal(new[] { "Host Error: Server is currently down or maintenance, make sure you have working internet connection." },
+			game.Host.Boxes.Skip(before));
+	}
+
+	[Fact]
+	public void TheLogPagesAndTheBattleReport()
+	{
+		using var game = new TestGame(w => { for (int i = 1; i <= 12; i++) w.WarLog("line " + i); }).LogIn("sceneBattleLog");
+		Assert.Equal("1/2", game.Text("BattleLog/textPages"));
+		Assert.Contains("line 12", game.Text("BattleLog/textData"));
+		game.Host.Command("call _LogBattleDisplay.NextPage");
+		Assert.Equal("2/2", game.Text("BattleLog/textPages"));
+		Assert.Contains("The battle between Order of Dawn and Night Pact has begun", game.Text("BattleLog/textData"));
+		Assert.DoesNotContain("line 12", game.Text("BattleLog/textData"));
+		var row = game.Host.Get("BattleLog/scrollBody").transform.GetChild(0);
+		Assert.Equal("Halden", Host.TextOf(row.Find("textName").gameObject));
+		Assert.Equal("1", Host.TextOf(row.Find("textRank").gameObject));
+	}
+
+	[Fact]
+	public void TheEndedWarShowsItsResultAndCountsDownToTheNext()
+	{
+		using var game = new TestGame(w => { w.TheWar.Ends = DateTime.UtcNow.AddMinutes(-1); w.TheWar.NextAfter = 3600; }).LogIn("sceneBattleStarter");
+		Assert.True(game.Host.Get("NoBattle/ui_won").activeSelf);
+		Assert.Equal("500 coins, 2 Large Energy Jars", game.Text("NoBattle/txtReward"));
+		game.Host.Command("wait 1");
+		string first = game.Text("NoBattle/txtNextBattleTime");
+		Assert.StartsWith("Next Battle in: ", first);
+		game.Host.Command("wait 5");
+		Assert.NotEqual(first, game.Text("NoBattle/txtNextBattleTime"));
+	}
+
+	[Fact]
+	public void AFactionWithNoWarYetIsToldToWait()
+	{
+		using var game = new TestGame(w => w.TheWar.LastWon = "").LogIn("sceneBattleStarter");
+		Assert.Equal("No battle active for this guild, please wait for next battle.", game.Text("NoBattle/txtNextBattleTime"));
+		Assert.Equal("Battles start at 02:00, 05:00, 17:00 and 23:00", game.Text("NoBattle/txtGuildTimes"));
+	}
+
+	[Fact]
+	public void TheWarCheckOpensTheBattlefieldOnceAWarIsOn()
+	{
+		using var game = new TestGame(w => w.TheWar.Ends = DateTime.UtcNow.AddMinutes(-1)).LogIn("sceneBattleStarter");
+		game.Host.Command("call _BattleCheck.CheckBattle");
+		Assert.Equal("sceneBattleStarter", game.Host.Loaded.Last());
+		game.World.TheWar.Ends = DateTime.UtcNow.AddHours(1);
+		game.Host.Command("call _BattleCheck.CheckBattle");
+		Assert.Equal("sceneBattle", game.Host.Loaded.Last());
+	}
+}
