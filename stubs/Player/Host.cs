@@ -62,14 +62,18 @@ namespace Player
 			Scenes.Build(scene);
 		}
 
-		/// <summary>Runs frames until no request is pending and the screens had time to react.</summary>
+		/// <summary>
+		/// Runs frames until no request is pending and the screens had time to react: a round of frames in which
+		/// nothing was in flight and no request was sent (a frame waits for a reply that is out, see EngineLoop.Frame).
+		/// </summary>
 		public void Settle(float gameSeconds = 1f)
 		{
 			for (int round = 0; round < 20; round++)
 			{
+				bool idle = EngineLoop.Idle;
+				long sent = EngineLoop.WorkStarted;
 				EngineLoop.RunFor(gameSeconds);
-				if (EngineLoop.Idle) break;
-				EngineLoop.RunUntilIdle(PlayerStatus.TIMEOUT + 5);
+				if (idle && EngineLoop.Idle && sent == EngineLoop.WorkStarted) break;
 			}
 			WatchBoxes();
 		}

@@ -7,8 +7,7 @@ namespace Game.Tests;
 /// <summary>The card screens: decks, evolve and XP upgrade, sacrifice, sell, manage and the hall of eternals.</summary>
 public class CardTests
 {
-	static GameServer.World.Player Demo(TestGame g) => g.World.Players[1];
-	static List<GameServer.OwnedCard> Mine(TestGame g) => g.World.CardsOf(Demo(g)).ToList();
+	static List<GameServer.OwnedCard> Mine(TestGame g) => g.World.CardsOf(g.Demo).ToList();
 	/// <summary>The rows a list view of the scene shows, by the row's component type.</summary>
 	static List<T> Rows<T>(string listPath, TestGame g) where T : IUListItemView =>
 		Host.Has<IUListView>(g.Host.Get(listPath)).Rows.Cast<T>().ToList();
@@ -28,20 +27,19 @@ public class CardTests
 	}
 	const string EvoList = "Evo/PopUpScreen/mAdaptor/listView";
 
-
 	[Fact]
 	public void DeckShowsItsCardsAndPagesToTheNextDeck()
 	{
 		using var game = new TestGame().LogIn("sceneDecks");
-		var deck = game.World.DeckCards(Demo(game), 1);
+		var deck = game.World.DeckCards(game.Demo, 1);
 		int cost = deck.Sum(c => GameServer.World.Info(c).PartyCost);
-		Assert.Equal($"Party Cost: {cost}/{game.World.Ext(Demo(game)).PartyCost}", game.Text("Decks/textPC"));
+		Assert.Equal($"Party Cost: {cost}/{game.World.Ext(game.Demo).PartyCost}", game.Text("Decks/textPC"));
 		Assert.Equal("Attack: " + deck.Sum(GameServer.World.CardAtk), game.Text("Decks/textAtk"));
 		Assert.True(game.Host.Get("Decks/btnActive").activeSelf);
 		game.Host.Command("call _DeckInit.NextDeck");
 		Assert.Equal("DECK: 2", game.Text("Decks/txtCurrentDeck"));
 		Assert.Contains(": Empty Deck", game.Host.Boxes);
-		Assert.Equal("Party Cost: 0/" + game.World.Ext(Demo(game)).PartyCost, game.Text("Decks/textPC"));
+		Assert.Equal("Party Cost: 0/" + game.World.Ext(game.Demo).PartyCost, game.Text("Decks/textPC"));
 		Assert.True(game.Host.Get("Decks/btnSetActive").activeSelf);
 	}
 
@@ -49,7 +47,7 @@ public class CardTests
 	public void AddRemoveSaveAndSetActiveChangeTheServersDeck()
 	{
 		using var game = new TestGame().LogIn("sceneDecks");
-		var deck = game.World.Ext(Demo(game)).Decks[1];
+		var deck = game.World.Ext(game.Demo).Decks[1];
 		int gone = deck[0];
 		game.Host.Command("click Decks/DeckContentView/DeckCardPrefab(Clone)/ButtonX"); // the first slot's card goes
 		game.Host.Command("click Decks/DeckContentView/DeckCardPrefab(Clone)/ButtonAdd"); // the picker flips in, then lists the cards
@@ -61,11 +59,11 @@ public class CardTests
 		Assert.True(pick.btnSelectChecked.gameObject.activeSelf);
 		game.Host.Command("call _DeckInit.SaveCards");
 		Assert.Contains(": Updated Deck", game.Host.Boxes);
-		Assert.DoesNotContain(gone, game.World.Ext(Demo(game)).Decks[1]);
-		Assert.Contains(int.Parse(CardOf(pick).cardUID), game.World.Ext(Demo(game)).Decks[1]);
+		Assert.DoesNotContain(gone, game.World.Ext(game.Demo).Decks[1]);
+		Assert.Contains(int.Parse(CardOf(pick).cardUID), game.World.Ext(game.Demo).Decks[1]);
 		game.Host.Command("call _DeckInit.NextDeck");
 		game.Host.Command("call _DeckInit.SetDeckActive");
-		Assert.Equal(2, game.World.Ext(Demo(game)).ActiveDeck);
+		Assert.Equal(2, game.World.Ext(game.Demo).ActiveDeck);
 		Assert.True(game.Host.Get("Decks/btnActive").activeSelf);
 	}
 
@@ -90,7 +88,7 @@ public class CardTests
 		Press(game, free[1].btnSelect);
 		Assert.Contains("Max Cards Selected: You already selected maximum cards allowed", game.Host.Boxes);
 		Assert.Equal(10, UnityEngine.Object.FindObjectOfType<_DeckInit>().SelectedCardsCount());
-		game.World.Ext(Demo(game)).PartyCost = 41; // the deck is loaded again with room for 5 more
+		game.World.Ext(game.Demo).PartyCost = 41; // the deck is loaded again with room for 5 more
 		game.Host.Command("call _DeckInit.NextDeck");
 		game.Host.Command("call _DeckInit.PreviousDeck");
 		game.Host.Command("click " + slot + "ButtonX");
@@ -106,7 +104,7 @@ public class CardTests
 	{
 		GameServer.OwnedCard target = null, offer = null;
 		using var game = new TestGame(w => { target = w.GiveCard(w.Players[1], "cave_imp_evo1"); offer = w.GiveCard(w.Players[1], "cave_imp_evo1"); }).LogIn("sceneEvo");
-		long coins = Demo(game).Coins;
+		long coins = game.Demo.Coins;
 		game.Host.Command("call _EvoInt.StartEvo");
 		Assert.Contains("Select Target: Please select a target card", game.Host.Boxes);
 		game.Host.Command("call _EvoInt.ShowSelectionScreenTarget");
@@ -127,7 +125,7 @@ public class CardTests
 		game.Host.Command("click Evo/passCanvasObject/ConfirmBox/ButtonYes");
 		Assert.Equal("cave_imp_evo2", target.CardId);
 		Assert.DoesNotContain(offer, game.World.Cards);
-		Assert.Equal(coins - 400, Demo(game).Coins);
+		Assert.Equal(coins - 400, game.Demo.Coins);
 		Assert.Equal("Coins: <color=#ffffff>400</color>/" + (coins - 400), game.Text("Evo/textCoins"));
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<EvoEffectSc>()); // the evolve effect plays, then goes
 		game.Host.Command("wait 8");
@@ -178,7 +176,7 @@ public class CardTests
 			target = w.GiveCard(p, "fire_fox_evo1"); a = w.GiveCard(p, "cave_imp_evo1"); b = w.GiveCard(p, "angelmon_fire_evo1");
 		}).LogIn("sceneSacrifice");
 		const string list = "Sacrifice/PopUpScreen/mAdaptor/listView";
-		long coins = Demo(game).Coins;
+		long coins = game.Demo.Coins;
 		game.Host.Command("call _SacInt.ShowSelectionScreen");
 		Assert.Contains("Select Target: Please select a target card first", game.Host.Boxes);
 		game.Host.Command("call _SacInt.StartConsume");
@@ -198,7 +196,7 @@ public class CardTests
 		Assert.DoesNotContain(a, game.World.Cards);
 		Assert.DoesNotContain(b, game.World.Cards);
 		Assert.True(target.Level > 1);
-		Assert.Equal(coins - 2 * GameServer.World.Info(target).Value, Demo(game).Coins);
+		Assert.Equal(coins - 2 * GameServer.World.Info(target).Value, game.Demo.Coins);
 		game.Host.Command("wait 3");
 		Assert.Equal("Level 1 to " + target.Level, game.Text("Sacrifice/passCanvasObject/sceneEffect(Clone)/textInfo")); // the server's info
 		game.Host.Command("click Sacrifice/passCanvasObject/sceneEffect(Clone)/buttonContinue");
@@ -210,17 +208,17 @@ public class CardTests
 	{
 		using var game = new TestGame(w => { for (int i = 0; i < 21; i++) w.GiveCard(w.Players[1], "cave_imp_evo1"); }).LogIn("sceneSellEternals");
 		const string list = "Sell/mAdaptor/listView";
-		long coins = Demo(game).Coins;
+		long coins = game.Demo.Coins;
 		game.Host.Command("call _SellEternalViewCards.OnClickSell");
 		Assert.Contains("No Cards Selected: Please select cards to sell", game.Host.Boxes);
-		var imps = Mine(game).Where(c => c.CardId == "cave_imp_evo1" && c.Uid != Demo(game).RepCardUid && !c.Locked).Take(21).ToList();
+		var imps = Mine(game).Where(c => c.CardId == "cave_imp_evo1" && c.Uid != game.Demo.RepCardUid && !c.Locked).Take(21).ToList();
 		foreach (var c in imps) PickRow(game, list, "" + c.Uid);
 		Assert.Contains("Max Cards Selected: You can't select more than 20 cards", game.Host.Boxes);
 		Assert.Equal("Selected: 20/20", game.Text("Sell/textSelectedCards"));
 		game.Host.Command("call _SellEternalViewCards.OnClickSell");
 		game.Host.Command("click Sell/passCanvas/ConfirmBox/ButtonYes");
 		Assert.Contains("Cards Sold: You sold cards and 4000 coins are added to your account!", game.Host.Boxes);
-		Assert.Equal(coins + 4000, Demo(game).Coins);
+		Assert.Equal(coins + 4000, game.Demo.Coins);
 		Assert.Single(imps, c => game.World.Cards.Contains(c)); // the 21st stays
 	}
 
@@ -240,7 +238,7 @@ public class CardTests
 		Assert.False(fox.Locked);
 		game.Host.Command("call _ManageShowCard.OnClickShowcase");
 		Assert.Contains("Showcased Card: Card was set as showcase successfully!", game.Host.Boxes);
-		Assert.Equal(fox.Uid, Demo(game).RepCardUid);
+		Assert.Equal(fox.Uid, game.Demo.RepCardUid);
 		game.Host.Command("call _ManageShowCard.OnClickUnLockCard"); // the showcase card stays protected
 		Assert.Contains("Showcased Card: This card can't be unlocked as it's set as showcase card. please change showcase card", game.Host.Boxes);
 		Assert.True(fox.Locked);
@@ -253,7 +251,7 @@ public class CardTests
 	public void HallOfEternalsCountsTheSeenCards()
 	{
 		using var game = new TestGame().LogIn("sceneHallEternals");
-		int seen = game.World.Ext(Demo(game)).Seen.Count, all = GameServer.World.Catalogue.Count;
+		int seen = game.World.Ext(game.Demo).Seen.Count, all = GameServer.World.Catalogue.Count;
 		Assert.StartsWith($"Eternals gathered: {seen}/{all}", game.Text("Hall/textSeenCards"));
 		Assert.Equal(all, Rows<HallListDesign>("Hall/mAdaptor/listView", game).Count);
 	}

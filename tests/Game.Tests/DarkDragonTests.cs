@@ -9,14 +9,6 @@ namespace Game.Tests;
 /// <summary>The dark dragon event: its home, matchmaking with stones, the boss fight, the tomb feed, ranking and shop.</summary>
 public class DarkDragonTests
 {
-	static World.Player Demo(TestGame g) => g.World.Players[1];
-
-	static TestGame Open(string scene, Action<World> setup = null)
-	{
-		var game = new TestGame(setup).LogIn("sceneLoadData");
-		game.Host.Command("scene " + scene);
-		return game;
-	}
 
 	/// <summary>A fight of Demo and Aria, on the battle screen.</summary>
 	static TestGame Fight(Action<World.DkBoss> setup = null)
@@ -34,7 +26,7 @@ public class DarkDragonTests
 	[Fact]
 	public void TheHomeCountsDownAndAnEndedEventShowsTheEndNotice()
 	{
-		using var game = Open("sceneDarkDragon", w => w.DkEnds = DateTime.UtcNow.AddHours(5));
+		using var game = TestGame.In("sceneDarkDragon", w => w.DkEnds = DateTime.UtcNow.AddHours(5));
 		game.Host.Command("wait 2");
 		Assert.StartsWith("Event ends in:  4h59m", game.Text("DarkDragon/TextTime"));
 		Assert.False(Active(game, "DarkDragon/sceneEnd"));
@@ -47,7 +39,7 @@ public class DarkDragonTests
 	[Fact]
 	public void AStoneIsAddedToTheMatchAndTheThirdStoneStartsTheFight()
 	{
-		using var game = Open("sceneDarkDragon", w => w.DkCurrentMatch.Stones["i_moonstone"] = 3);
+		using var game = TestGame.In("sceneDarkDragon", w => w.DkCurrentMatch.Stones["i_moonstone"] = 3);
 		game.Host.Command("call _DeckDragonHome.ShowFightBoss");
 		game.Host.Command("call _DarkDragonBossData.BeginMathcMaking");
 		Assert.Equal("1/1", game.Text("DkMatch/sceneMatch/stone_con/TextSun"));
@@ -57,7 +49,7 @@ public class DarkDragonTests
 		game.Host.Command("call _DarkDragonBossData.AddStone i_sunstone");
 		Assert.Equal("Match: This stone was already added", game.Host.Boxes.Last());
 		game.Host.Command("call _DarkDragonBossData.AddStone i_seastone");
-		var boss = game.World.DkBossOf(Demo(game));
+		var boss = game.World.DkBossOf(game.Demo);
 		Assert.Equal(new[] { 2, 3, 1 }.OrderBy(x => x), boss.Users.Select(u => u.Id).OrderBy(x => x));
 		Assert.Equal("sceneDarkDragonBattle", game.Host.Loaded.Last());
 		Assert.Equal(boss.Uid, _DarkDragonBattle.boss_uid);
@@ -69,7 +61,7 @@ public class DarkDragonTests
 	{
 		using var game = Fight();
 		var rows = game.Host.Get("DarkDragonBattle/scrollBody").transform;
-		Assert.Equal(game.World.CardsOf(Demo(game)).Count(), rows.childCount);
+		Assert.Equal(game.World.CardsOf(game.Demo).Count(), rows.childCount);
 		game.Host.Command("call _DarkDragonBattle.PlayerAttack");
 		Assert.Equal("Error: Please select a card to attack!", game.Host.Boxes.Last());
 		for (int i = 0; i < 6; i++) Press(rows.GetChild(i), "ButtonSelect");
@@ -82,21 +74,21 @@ public class DarkDragonTests
 		Assert.Equal(hit, boss.Users.First(u => u.Id == 1).Dmg);
 		Assert.Equal($"Demo dealt {hit} damage", game.Text("DarkDragonBattle/textLastAtk"));
 		Assert.Equal(850, boss.Users.First(u => u.Id == 1).Hp);
-		Assert.Equal(game.World.CardsOf(Demo(game)).Count() - 5, game.Host.Get("DarkDragonBattle/scrollBody").transform.childCount);
+		Assert.Equal(game.World.CardsOf(game.Demo).Count() - 5, game.Host.Get("DarkDragonBattle/scrollBody").transform.childCount);
 	}
 
 	[Fact]
 	public void ADeadFighterMustReviveForGemsBeforeAttacking()
 	{
 		using var game = Fight(b => b.Users[0].Hp = 0);
-		long gems = Demo(game).Gems;
+		long gems = game.Demo.Gems;
 		Assert.True(Active(game, "DarkDragonBattle/btnRevive"));
 		Assert.Equal("Revive (10 gems)", game.Text("DarkDragonBattle/btnRevive/Text"));
 		game.Host.Command("call _DarkDragonBattle.PlayerAttack");
 		Assert.Equal("Dead: Please revive to attack!", game.Host.Boxes.Last());
 		game.Host.Command("call _DarkDragonBattle.PerformReiveRequest");
 		game.Host.Command("click DarkDragonBattle/passCanvas/ConfirmBox/ButtonYes");
-		Assert.Equal(gems - 10, Demo(game).Gems);
+		Assert.Equal(gems - 10, game.Demo.Gems);
 		Assert.Equal(1000, game.World.DkBosses.Last().Users[0].Hp);
 		Assert.False(Active(game, "DarkDragonBattle/btnRevive"));
 	}
@@ -104,29 +96,29 @@ public class DarkDragonTests
 	[Fact]
 	public void CardsAreFedToAStoneAndAFullStoneIsClaimed()
 	{
-		using var game = Open("sceneDarkDragon");
+		using var game = TestGame.In("sceneDarkDragon");
 		game.Host.Command("call _DeckDragonHome.ShowTombScene");
 		Assert.Equal("320 Points", game.Text("DarkDragon/txtSun"));
 		Assert.StartsWith("<color=yellow>Stone Tickets 5/5</color>", game.Text("DarkDragon/txtTimeTickets"));
-		int cards = game.World.CardsOf(Demo(game)).Count();
+		int cards = game.World.CardsOf(game.Demo).Count();
 		game.Host.Command("call _DarkDragonCardFeed.ShowScene moon");
 		game.Host.Command("call _DarkDragonCardFeed.AutoAddCards");
 		Assert.Equal("Selected 10/20", game.Text("DarkDragon/txtSelectedCards"));
 		game.Host.Command("call _DarkDragonCardFeed.PerformSac");
 		game.Host.Command("click DarkDragon/passParentCanvas/ConfirmBox/ButtonYes");
-		Assert.Equal(cards - 10, game.World.CardsOf(Demo(game)).Count());
-		Assert.Equal(4, game.World.TombOf(Demo(game)).Tickets);
-		Assert.True(game.World.TombOf(Demo(game)).Points[2] > 80);
+		Assert.Equal(cards - 10, game.World.CardsOf(game.Demo).Count());
+		Assert.Equal(4, game.World.TombOf(game.Demo).Tickets);
+		Assert.True(game.World.TombOf(game.Demo).Points[2] > 80);
 		game.Host.Command("call _DarkDragonCardFeed.PerformClaim sun");
 		Assert.Equal("Success: Stone sent to your giftbox", game.Host.Boxes.Last());
-		Assert.Contains(Demo(game).GiftBox, g => g.ItemId == "i_sunstone");
-		Assert.Equal(0, game.World.TombOf(Demo(game)).Frag[0]);
+		Assert.Contains(game.Demo.GiftBox, g => g.ItemId == "i_sunstone");
+		Assert.Equal(0, game.World.TombOf(game.Demo).Frag[0]);
 	}
 
 	[Fact]
 	public void TheRankingListsDamageAndRewards()
 	{
-		using var game = Open("sceneDarkDragon");
+		using var game = TestGame.In("sceneDarkDragon");
 		game.Host.Command("call _DarkDragonRanking.ShowRanking");
 		var first = game.Host.Get("DkRank/scrollBody").transform.GetChild(0);
 		Assert.Equal("Damage: 40000", first.Find("TextInfo").GetComponent<Text>().text);
@@ -139,9 +131,9 @@ public class DarkDragonTests
 	[Fact]
 	public void APackIsPreviewedAndBought()
 	{
-		using var game = Open("sceneDarkDragon");
-		long gems = Demo(game).Gems;
-		int cards = game.World.CardsOf(Demo(game)).Count();
+		using var game = TestGame.In("sceneDarkDragon");
+		long gems = game.Demo.Gems;
+		int cards = game.World.CardsOf(game.Demo).Count();
 		game.Host.Command("call _DarkDragonShop.ShowShop");
 		Assert.Equal("Dragon Pack", game.Text("DkShop/scrollBodyShop/rowDesignShop(Clone)/TextTitle"));
 		game.Host.Command("click DkShop/scrollBodyShop/rowDesignShop(Clone)/ButtonBuy");
@@ -150,7 +142,7 @@ public class DarkDragonTests
 		Assert.Equal(3, game.Host.Get("DkShop/scrollBody").transform.childCount);
 		game.Host.Command("click DkShop/btnBuy");
 		game.Host.Command("click DkShop/passParentCanvas/ConfirmBox/ButtonYes");
-		Assert.Equal(gems - 50, Demo(game).Gems);
-		Assert.Equal(cards + 1, game.World.CardsOf(Demo(game)).Count());
+		Assert.Equal(gems - 50, game.Demo.Gems);
+		Assert.Equal(cards + 1, game.World.CardsOf(game.Demo).Count());
 	}
 }

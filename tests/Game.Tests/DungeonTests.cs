@@ -8,21 +8,13 @@ namespace Game.Tests;
 /// <summary>The dungeon map (fights, boss, chests, mine, deck) and the armory (upgrades, card enhance).</summary>
 public class DungeonTests
 {
-	static World.Player Demo(TestGame g) => g.World.Players[1];
-	static World.Dungeon Dungeon(TestGame g) => g.World.DungeonOf(Demo(g));
-	/// <summary>Logs in through the data load (the card catalogue the fights and card rows read) and opens scene.</summary>
-	static TestGame Open(string scene, Action<World> setup = null)
-	{
-		var game = new TestGame(setup).LogIn("sceneLoadData");
-		game.Host.Command("scene " + scene);
-		return game;
-	}
+	static World.Dungeon Dungeon(TestGame g) => g.World.DungeonOf(g.Demo);
 	static FDungeonTile Tile(TestGame g, int n) => g.Host.Get("Dungeon/tilesContainer/tile" + n).GetComponent<FDungeonTile>();
 
 	[Fact]
 	public void TheMapShowsEachTileByItsKindAndHidesLockedOnes()
 	{
-		using var game = Open("sceneDunegons");
+		using var game = TestGame.In("sceneDunegons");
 		Assert.True(game.Host.Get("Dungeon/tilesContainer/tile1/enemy").activeSelf);
 		Assert.Equal("chestSilver", Host.Has<UnityEngine.UI.Image>(game.Host.Get("Dungeon/tilesContainer/tile4/chest")).sprite.name);
 		Assert.True(game.Host.Get("Dungeon/tilesContainer/tile6/mine").activeSelf);
@@ -34,7 +26,7 @@ public class DungeonTests
 	[Fact]
 	public void AnEnemyTileFightIsWonAndRewarded()
 	{
-		using var game = Open("sceneDunegons");
+		using var game = TestGame.In("sceneDunegons");
 		Tile(game, 1).OnEnemyClick();
 		game.Host.Settle();
 		Assert.Equal("-5 Attack", game.Text("Dungeon/textAttackEnegryCost"));
@@ -50,7 +42,7 @@ public class DungeonTests
 	[Fact]
 	public void AnEnemyTileFightIsLostAgainstAStrongerPack()
 	{
-		using var game = Open("sceneDunegons");
+		using var game = TestGame.In("sceneDunegons");
 		Tile(game, 2).OnEnemyClick();
 		game.Host.Settle();
 		game.Host.Command("click Dungeon/btnAttack");
@@ -64,7 +56,7 @@ public class DungeonTests
 	[Fact]
 	public void TheBossFightReportsItsDamage()
 	{
-		using var game = Open("sceneDunegons");
+		using var game = TestGame.In("sceneDunegons");
 		game.Host.Command("click Dungeon/btnBoss");
 		game.Host.Command("click Dungeon/sceneBossPreview/content/ButtonAtk");
 		game.Host.Command("wait 40");
@@ -77,7 +69,7 @@ public class DungeonTests
 	[Fact]
 	public void AChestOpensWithAKeyOfItsColour()
 	{
-		using var game = Open("sceneDunegons", w => w.DungeonOf(w.Players[1]).KeySilver = 0);
+		using var game = TestGame.In("sceneDunegons", w => w.DungeonOf(w.Players[1]).KeySilver = 0);
 		Tile(game, 4).OnClickChest();
 		game.Host.Settle();
 		Assert.Equal("You have 0 keys", game.Text("Dungeon/sceneChestPreview/con/textAmountLeft"));
@@ -85,17 +77,17 @@ public class DungeonTests
 		Assert.Equal("No Key: You need a Silver key to open this chest", game.Host.Boxes.Last());
 		Tile(game, 3).OnClickChest();
 		game.Host.Settle();
-		int jars = Demo(game).Items.Where(i => i.ItemId == "104").Sum(i => i.Amount);
+		int jars = game.Demo.Items.Where(i => i.ItemId == "104").Sum(i => i.Amount);
 		game.Host.Command("click Dungeon/sceneChestPreview/con/ButtonOpen");
 		Assert.StartsWith("You found ", game.Text("Dungeon/popupChestOpened/content/textInfo"));
 		Assert.Equal(1, Dungeon(game).KeyBronze);
-		Assert.Equal(jars + 1, Demo(game).Items.Where(i => i.ItemId == "104").Sum(i => i.Amount));
+		Assert.Equal(jars + 1, game.Demo.Items.Where(i => i.ItemId == "104").Sum(i => i.Amount));
 	}
 
 	[Fact]
 	public void TheMineIsCollectedAndUpgraded()
 	{
-		using var game = Open("sceneDunegons");
+		using var game = TestGame.In("sceneDunegons");
 		Tile(game, 6).OnMineClick();
 		game.Host.Settle();
 		Assert.Equal("Mine Lv.1", game.Text("Dungeon/sceneMineView/con/header/textTitle"));
@@ -115,7 +107,7 @@ public class DungeonTests
 	[Fact]
 	public void TheDungeonDeckIsChangedAfterConfirm()
 	{
-		using var game = Open("sceneDunegons");
+		using var game = TestGame.In("sceneDunegons");
 		game.Host.Command("call FDungeonOther.SetDeckDate 2");
 		game.Host.Command("click Dungeon/passCanvas/ConfirmBox/ButtonYes");
 		Assert.Equal(2, Dungeon(game).Deck);
@@ -125,13 +117,13 @@ public class DungeonTests
 	[Fact]
 	public void AnArmoryUpgradeIsBoughtAfterConfirm()
 	{
-		using var game = Open("sceneArmory");
+		using var game = TestGame.In("sceneArmory");
 		var row = game.Host.Get("Armory/scrollView").transform.GetChild(0);
 		Assert.Equal("Sharpened Blades", Host.TextOf(row.Find("textTitle").gameObject));
 		Host.Has<UnityEngine.UI.Button>(row.Find("btnUpgrade").gameObject).onClick.Invoke();
 		game.Host.Settle();
 		game.Host.Command("click Armory/passCanvas/ConfirmBox/ButtonYes");
-		Assert.Equal(1, game.World.Ext(Demo(game)).Armory["blades"]);
+		Assert.Equal(1, game.World.Ext(game.Demo).Armory["blades"]);
 		Assert.Equal(700, Dungeon(game).Shards);
 		Assert.Equal("700", game.Text("Armory/textMShards"));
 	}
@@ -139,7 +131,7 @@ public class DungeonTests
 	[Fact]
 	public void ACardPickedInTheArmoryIsEnhanced()
 	{
-		using var game = Open("sceneArmory");
+		using var game = TestGame.In("sceneArmory");
 		game.Host.Command("call FArmoryUpgrades.ShowCardSelect");
 		var rows = game.Host.Get("Armory/mAdaptor/listView");
 		Assert.True(rows.transform.childCount > 1);
@@ -148,7 +140,7 @@ public class DungeonTests
 		Assert.Equal("150", game.Text("Armory/textShardsCost"));
 		game.Host.Command("click Armory/btnUpgrade");
 		game.Host.Command("click Armory/passCanvas/ConfirmBox/ButtonYes");
-		Assert.Equal(1, game.World.Ext(Demo(game)).Enhance.Values.Sum());
+		Assert.Equal(1, game.World.Ext(game.Demo).Enhance.Values.Sum());
 		Assert.Equal(650, Dungeon(game).Shards);
 	}
 }

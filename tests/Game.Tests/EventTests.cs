@@ -9,14 +9,6 @@ namespace Game.Tests;
 /// <summary>The challenge of time, the battle royal and the lunar wheel.</summary>
 public class EventTests
 {
-	static World.Player Demo(TestGame g) => g.World.Players[1];
-
-	static TestGame Open(string scene, Action<World> setup = null)
-	{
-		var game = new TestGame(setup).LogIn("sceneLoadData");
-		game.Host.Command("scene " + scene);
-		return game;
-	}
 
 	static bool Active(TestGame g, string path) { try { return g.Host.Get(path) != null; } catch (ArgumentException) { return false; } }
 	static string Row(TestGame g, string list, int i, string child) => Host.TextOf(g.Host.Get(list).transform.GetChild(i).Find(child).gameObject);
@@ -24,7 +16,7 @@ public class EventTests
 	[Fact]
 	public void TheChallengeShowsTheFactionRanksTeamsAndCountdowns()
 	{
-		using var game = Open("sceneEventCot");
+		using var game = TestGame.In("sceneEventCot");
 		game.Host.Command("wait 2");
 		Assert.Equal("#1 Demo Knights", Row(game, "Cot/passScoll", 0, "TextRank"));
 		Assert.Equal("rankSilver", game.Host.Get("Cot/passScoll").transform.GetChild(1).Find("rankIcon").GetComponent<Image>().sprite.name);
@@ -38,7 +30,7 @@ public class EventTests
 	[Fact]
 	public void AChallengeRewardCardIsChosenAndClaimed()
 	{
-		using var game = Open("sceneEventCot");
+		using var game = TestGame.In("sceneEventCot");
 		Assert.Equal(2, game.Host.Get("Cot/passRewardScroll").transform.childCount);
 		game.Host.Command("click Cot/passRewardScroll/rewardRowDesign(Clone)/ButtonChoose");
 		Assert.Equal("Choose Wyvern", Row(game, "Cot/selectionScroll", 1, "TextInfo"));
@@ -46,7 +38,7 @@ public class EventTests
 		game.Host.Command("click Cot/passCanvasObject/ConfirmBox/ButtonYes");
 		Assert.Equal("Success: You received Wyvern", game.Host.Boxes.Last());
 		Assert.Contains((1, "r1"), game.World.CotClaimed);
-		Assert.Contains(game.World.CardsOf(Demo(game)), c => c.CardId == "wyvern_evo1");
+		Assert.Contains(game.World.CardsOf(game.Demo), c => c.CardId == "wyvern_evo1");
 		game.Host.Command("click Cot/passCanvasObject/MessageBox/ButtonOK");
 		Assert.Equal(1, game.Host.Get("Cot/passRewardScroll").transform.childCount);
 	}
@@ -54,10 +46,10 @@ public class EventTests
 	[Fact]
 	public void TheBattleRoyalShowsRanksAndAnotherFactionsMembers()
 	{
-		using var game = Open("sceneEventBattleRoyal");
+		using var game = TestGame.In("sceneEventBattleRoyal");
 		game.Host.Command("wait 2");
 		Assert.Equal("Demo Knights", Row(game, "Royal/passScoll", 0, "TextName"));
-		Assert.Equal("FactionIcons/" + game.World.GuildOf(Demo(game)).IconId, game.Host.Get("Royal/passScoll").transform.GetChild(0).Find("icon").GetComponent<Image>().sprite.name);
+		Assert.Equal("FactionIcons/" + game.World.GuildOf(game.Demo).IconId, game.Host.Get("Royal/passScoll").transform.GetChild(0).Find("icon").GetComponent<Image>().sprite.name);
 		Assert.Equal("You Ranked 1", game.Text("Royal/txtOwnRank"));
 		Assert.StartsWith("Round ends in: 1d23h59m", game.Text("Royal/txtTimeLeft"));
 		var other = game.World.Guilds.Values.First(g => g.Name == "Shadow Clan");
@@ -72,22 +64,22 @@ public class EventTests
 	[Fact]
 	public void TheBattleRoyalRewardIsClaimedOnce()
 	{
-		using var game = Open("sceneEventBattleRoyal");
-		long gems = Demo(game).Gems;
+		using var game = TestGame.In("sceneEventBattleRoyal");
+		long gems = game.Demo.Gems;
 		Assert.Equal("Your reward of the last round: 100 gems", game.Text("Royal/txtReward"));
 		game.Host.Command("call _EventRoyalHome.ClaimReward");
 		Assert.Equal("Reward: You received 100 gems", game.Host.Boxes.Last());
-		Assert.Equal(gems + 100, Demo(game).Gems);
+		Assert.Equal(gems + 100, game.Demo.Gems);
 		Assert.Equal("You Ranked 1", game.Text("Royal/txtReward"));
 		game.Host.Command("call _EventRoyalHome.ClaimReward");
 		Assert.Equal("Reward: You have no reward to claim", game.Host.Boxes.Last());
-		Assert.Equal(gems + 100, Demo(game).Gems);
+		Assert.Equal(gems + 100, game.Demo.Gems);
 	}
 
 	[Fact]
 	public void TheLunarWheelLoadsItsSlotsAndShowsAnItemsInfo()
 	{
-		using var game = Open("sceneLunarmoon");
+		using var game = TestGame.In("sceneLunarmoon");
 		Assert.Equal("50", game.Text("Lunar/textCurrentPoints"));
 		Assert.Equal("Spin (10 points)", game.Text("Lunar/textBtnCost"));
 		Assert.Equal("Lunar Festival", game.Text("Lunar/txtRuleTitle"));
@@ -100,20 +92,20 @@ public class EventTests
 	[Fact]
 	public void TheWheelRollsToTheDropAndTheItemIsWon()
 	{
-		using var game = Open("sceneLunarmoon", w => w.LunarFixedDrop = 2);
-		long gems = Demo(game).Gems;
+		using var game = TestGame.In("sceneLunarmoon", w => w.LunarFixedDrop = 2);
+		long gems = game.Demo.Gems;
 		game.Host.Command("call _EventLunarHome.RollWheel");
 		game.Host.Command("wait 12");
 		Assert.Equal("Won!: You won <color=yellow>Gems </color>", game.Host.Boxes.Last());
 		Assert.Equal("40", game.Text("Lunar/textCurrentPoints"));
 		Assert.Equal(40, game.World.LunarPoints[1]);
-		Assert.Equal(gems + 20, Demo(game).Gems);
+		Assert.Equal(gems + 20, game.Demo.Gems);
 	}
 
 	[Fact]
 	public void AnEndedWheelShowsTheEndScreenAndARollWithoutPointsIsRefused()
 	{
-		using var game = Open("sceneLunarmoon", w => w.LunarPoints[1] = 5);
+		using var game = TestGame.In("sceneLunarmoon", w => w.LunarPoints[1] = 5);
 		game.Host.Command("call _EventLunarHome.RollWheel");
 		Assert.Equal("Not enough points: You need 10 lunar points to spin", game.Host.Boxes.Last());
 		Assert.Equal(5, game.World.LunarPoints[1]);

@@ -9,7 +9,6 @@ namespace Game.Tests;
 /// <summary>The missions: the map, a mission's attacks, the boss with friends' cards, the MP missions and the stat points.</summary>
 public class MissionTests
 {
-	static World.Player Demo(TestGame g) => g.World.Players[1];
 	static string Sprite(TestGame g, string path) => Host.Has<Image>(g.Host.Get(path)).sprite.name;
 	static TestGame Mission(int current, int pro, Action<World.Player> setup = null) => new TestGame(w =>
 	{
@@ -49,14 +48,13 @@ public class MissionTests
 		using var game = Mission(6, 50);
 		game.Host.Command("call _MissionChoose.DoMission 6");
 		game.Host.Command("call _MissionHero.PerformAttackButton");
-		Assert.Equal(75, game.World.Ext(Demo(game)).MissionPro[6]);
-		Assert.Equal(98, Demo(game).Energy);
+		Assert.Equal(75, game.World.Ext(game.Demo).MissionPro[6]);
+		Assert.Equal(98, game.Demo.Energy);
 		game.Host.Command("wait 2");
 		game.Host.Command("call _MissionHero.PerformAttackButton");
-		game.Host.Command("wait 1");
 		Assert.NotNull(game.Host.Get("MissionPlay/passCanvas/efStageClear(Clone)"));
 		game.Host.Command("wait 3");
-		Assert.Equal(7, game.World.Ext(Demo(game)).MissionCurrent);
+		Assert.Equal(7, game.World.Ext(game.Demo).MissionCurrent);
 		Assert.Equal("MissionChoose", game.Host.Loaded.Last());
 		Assert.Equal("spCurrentStage", Sprite(game, "MissionChoose/arrayButtons6"));
 	}
@@ -69,8 +67,8 @@ public class MissionTests
 		game.Host.Command("call _MissionHero.SetAutoQuest");
 		Assert.Equal("AUTO QUESTING IS <color=lime>ENABLED</color>", game.Text("MissionPlay/textAutoQuest"));
 		game.Host.Command("wait 8");
-		Assert.Equal(7, game.World.Ext(Demo(game)).MissionCurrent);
-		Assert.Equal(2, game.World.Ext(Demo(game)).MissionAttacks[6]);
+		Assert.Equal(7, game.World.Ext(game.Demo).MissionCurrent);
+		Assert.Equal(2, game.World.Ext(game.Demo).MissionAttacks[6]);
 		Assert.Equal("MissionChoose", game.Host.Loaded.Last());
 	}
 
@@ -81,7 +79,7 @@ public class MissionTests
 		game.Host.Command("call _MissionChoose.DoMission 6");
 		game.Host.Call("_MissionHero.PerformAttackButton");
 		EngineLoop.RunUntilIdle(); // the effect shows for a second
-		Assert.Equal(5, Demo(game).Level);
+		Assert.Equal(5, game.Demo.Level);
 		Assert.NotNull(game.Host.Get("MissionPlay/passCanvas/efLvl(Clone)"));
 	}
 
@@ -89,13 +87,13 @@ public class MissionTests
 	public void OutOfEnergyOpensTheEnergyPopupWhoseJarRestoresAndGoesBackToTheMap()
 	{
 		using var game = Mission(6, 0, p => p.Energy = 1);
-		game.World.AddItem(Demo(game), "103", 1);
+		game.World.AddItem(game.Demo, "103", 1);
 		game.Host.Command("call _MissionChoose.DoMission 6");
 		game.Host.Command("call _MissionHero.PerformAttackButton");
-		Assert.Equal(0, game.World.Ext(Demo(game)).MissionAttacks[6]);
+		Assert.Equal(0, game.World.Ext(game.Demo).MissionAttacks[6]);
 		Assert.Equal("x1", game.Text("sceneEnergyRestore(Clone)/itemHolder/item103/textCount"));
 		game.Host.Command("click sceneEnergyRestore(Clone)/itemHolder/item103/ButtonUse");
-		Assert.Equal(Demo(game).MaxEnergy, Demo(game).Energy);
+		Assert.Equal(game.Demo.MaxEnergy, game.Demo.Energy);
 		Assert.StartsWith("Energy Restored: ", game.Host.Boxes.Last());
 		game.Host.Command("click sceneEnergyRestore(Clone)/MessageBox/ButtonOK");
 		game.Host.Command("wait 1");
@@ -107,11 +105,11 @@ public class MissionTests
 	{
 		using var game = Mission(6, 0);
 		game.Host.Command("call _MissionChoose.DoMission 6");
-		Demo(game).Energy = 1; // spent elsewhere: the screen still holds the old energy
+		game.Demo.Energy = 1; // spent elsewhere: the screen still holds the old energy
 		game.Host.Command("call _MissionHero.SetAutoQuest");
 		Assert.NotNull(game.Host.Get("sceneEnergyRestore(Clone)"));
 		Assert.Equal("AUTO QUESTING IS <color=red>DISABLED</color>", game.Text("MissionPlay/textAutoQuest"));
-		Assert.Equal(0, game.World.Ext(Demo(game)).MissionAttacks[6]);
+		Assert.Equal(0, game.World.Ext(game.Demo).MissionAttacks[6]);
 	}
 
 	/// <summary>Presses a friend row's button in the boss screen's friend picker (rows share one name).</summary>
@@ -125,7 +123,7 @@ public class MissionTests
 	public void TheBossIsBeatenWithFriendsCardsPickedOncePerFriend()
 	{
 		using var game = Mission(10, 0);
-		long coins = Demo(game).Coins;
+		long coins = game.Demo.Coins;
 		game.Host.Command("call _MissionChoose.DoMission 10");
 		game.Host.Command("call _MissionBoss.AddCard 1");
 		Assert.True(game.Host.Get("MissionBoss/friendScreen").activeSelf);
@@ -143,8 +141,8 @@ public class MissionTests
 		game.Host.Command("call _MissionBoss.ActionAttack");
 		game.Host.Command("wait 3");
 		Assert.Equal("1000 Coins", game.Text("MissionBoss/winScreen/content/TextCoins"));
-		Assert.Equal(coins + 1000, Demo(game).Coins);
-		Assert.Equal(11, game.World.Ext(Demo(game)).MissionCurrent);
+		Assert.Equal(coins + 1000, game.Demo.Coins);
+		Assert.Equal(11, game.World.Ext(game.Demo).MissionCurrent);
 	}
 
 	[Fact]
@@ -157,7 +155,7 @@ public class MissionTests
 		game.Host.Command("call _MissionBoss.ActionAttack");
 		game.Host.Command("wait 3");
 		Assert.True(game.Host.Get("MissionBoss/loseScreen").activeSelf);
-		Assert.Equal(10, game.World.Ext(Demo(game)).MissionCurrent);
+		Assert.Equal(10, game.World.Ext(game.Demo).MissionCurrent);
 	}
 
 	[Fact]
@@ -167,8 +165,8 @@ public class MissionTests
 		game.Host.Command("call _MpChoose.DoMp 9992");
 		Assert.Equal("MpPlay", game.Host.Loaded.Last());
 		game.Host.Command("call _MpPlay.PerformAtk");
-		Assert.Equal(Demo(game).MaxMp, Demo(game).Mp);
-		Assert.Equal(44, Demo(game).Energy);
+		Assert.Equal(game.Demo.MaxMp, game.Demo.Mp);
+		Assert.Equal(44, game.Demo.Energy);
 		Assert.True(game.Host.Get("MpPlay/uiComplete").activeSelf);
 	}
 
@@ -176,7 +174,7 @@ public class MissionTests
 	public void StatPointsAreAssignedToEnergyAndPartyCost()
 	{
 		using var game = Mission(6, 0, p => p.StatPoints = 3);
-		int pc = game.World.Ext(Demo(game)).PartyCost;
+		int pc = game.World.Ext(game.Demo).PartyCost;
 		game.Host.Command("call _PointsAssign.AddPointsEn");
 		game.Host.Command("call _PointsAssign.AddPointsEn");
 		game.Host.Command("call _PointsAssign.AddPointsPc");
@@ -185,7 +183,7 @@ public class MissionTests
 		game.Host.Command("call _PointsAssign.SendData");
 		Assert.Equal("Energy: 102", game.Text("PointsAssign/textEnergy"));
 		Assert.Equal("Unassigned points: 0", game.Text("PointsAssign/textUnassigned"));
-		Assert.Equal(102, Demo(game).MaxEnergy);
-		Assert.Equal(pc + 1, game.World.Ext(Demo(game)).PartyCost);
+		Assert.Equal(102, game.Demo.MaxEnergy);
+		Assert.Equal(pc + 1, game.World.Ext(game.Demo).PartyCost);
 	}
 }

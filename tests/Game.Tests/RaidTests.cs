@@ -9,16 +9,7 @@ namespace Game.Tests;
 /// quests, the boss fights with their rewards and invites, the personal-rank reward and the raid shops.</summary>
 public class RaidTests
 {
-	static World.Player Demo(TestGame g) => g.World.Players[1];
-	static World.RaidState Raid(TestGame g) => g.World.RaidOf(Demo(g));
-
-	/// <summary>Logs in through the data load (the card catalogue the rows read) and opens scene.</summary>
-	static TestGame Open(string scene, Action<World> setup = null)
-	{
-		var game = new TestGame(setup).LogIn("sceneLoadData");
-		game.Host.Command("scene " + scene);
-		return game;
-	}
+	static World.RaidState Raid(TestGame g) => g.World.RaidOf(g.Demo);
 
 	/// <summary>Demo's own boss on the boss screen, with energy to spare and deck 1 of three equal cards: the boss's HP is
 	/// what a 60-energy attack of that deck takes.</summary>
@@ -47,7 +38,7 @@ public class RaidTests
 	[Fact]
 	public void TheHomeDownloadsTheBossArtOnceAndShowsTheCountdownAndPrizes()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		foreach (var name in game.World.RaidArt) Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "bosses", name + ".data")), name);
 		Assert.Equal("1", PlayerPrefs.GetString("boss_cache"));
 		Assert.False(Active(game, "RaidHome/sceneDownload"));
@@ -59,8 +50,9 @@ public class RaidTests
 	[Fact]
 	public void AnEmptyArtListWithANewCacheOpensNoDownloadAndAnEndedEventShowsTheLockout()
 	{
-		using var game = Open("sceneEventRaidHome", w => { w.RaidArt.Clear(); w.RaidBossCache = "7"; w.RaidLock = true; w.RaidActive = false; });
+		using var game = TestGame.In("sceneEventRaidHome", w => { w.RaidArt.Clear(); w.RaidBossCache = "7"; w.RaidLock = true; w.RaidActive = false; });
 		Assert.False(Active(game, "RaidHome/sceneDownload"));
+		game.Host.Command("wait 1"); // the countdown shows from its next tick
 		Assert.StartsWith("Closes in: ", game.Text("RaidHome/textTime"));
 		Assert.True(Active(game, "RaidHome/btnPersonalReward"));
 		game.World.RaidEnded = true;
@@ -71,7 +63,7 @@ public class RaidTests
 	[Fact]
 	public void TheRankingsListScoutsPlayersAndFactionsWithCupsAndOwnRank()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _EventRaidHome.ShowRankScene");
 		Assert.Equal("Scout Ranking", game.Text("RaidHome/textTitleRank"));
 		game.Host.Command("call _EventRaidHome.OpenRankPersonal");
@@ -91,7 +83,7 @@ public class RaidTests
 	[Fact]
 	public void TheRewardAndHowToPanelsSlideInAndOutAndAStageOpensItsQuest()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _EventRaidHome.ShowRewardInfoScene");
 		game.Host.Command("call _EventRaidHome.ShowHowToScene");
 		Assert.Equal(0f, game.Host.Get("RaidHome/sceneRewardsInfo").transform.localPosition.x);
@@ -107,7 +99,7 @@ public class RaidTests
 	[Fact]
 	public void TheBossListSlidesInAndAnAidRequestIsAccepted()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidViewBosses.ShowPlayEventScene");
 		Assert.Equal(0f, game.Host.Get("RaidHome/sceneEventStart").transform.localPosition.x);
 		Assert.True(Active(game, "RaidHome/NoBossesUi"));
@@ -124,7 +116,7 @@ public class RaidTests
 	[Fact]
 	public void AnOwnBossIsListedAndAnAidRequestForAFallenBossIsDropped()
 	{
-		using var game = Open("sceneEventRaidHome", w => { w.SpawnRaidBoss(w.Players[1], "boss3"); w.RaidBosses.First(b => b.Uid == 100).Hp = 0; });
+		using var game = TestGame.In("sceneEventRaidHome", w => { w.SpawnRaidBoss(w.Players[1], "boss3"); w.RaidBosses.First(b => b.Uid == 100).Hp = 0; });
 		game.Host.Command("call _RaidViewBosses.ShowPlayEventScene");
 		Assert.False(Active(game, "RaidHome/NoBossesUi"));
 		Assert.NotNull(game.Host.Get("RaidHome/scrollBody/passBossUi(Clone)"));
@@ -136,7 +128,7 @@ public class RaidTests
 	[Fact]
 	public void QuestAttacksAddTheLootAndTheSecondFindsABoss()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _EventRaidHome.OpenStage1");
 		game.Host.Command("call _RaidPlay.Do_AttackEnemy");
 		game.Host.Command("wait 2");
@@ -147,7 +139,7 @@ public class RaidTests
 		Assert.Equal("100", game.Text("RaidPlay/txtCurCoins"));
 		Assert.Equal("A Goblin King appeared!", game.Text("RaidPlay/bossPopup/TextInfo"));
 		Assert.NotNull(game.Host.Get("RaidPlay/bossPopup/img_continue"));
-		var boss = game.World.ActiveOwnBoss(Demo(game));
+		var boss = game.World.ActiveOwnBoss(game.Demo);
 		Assert.Equal("boss1", boss.BossId);
 		Assert.Equal(60, Raid(game).Pro[1]);
 		game.Host.Command("call _RaidPlay.PlayBoss");
@@ -158,14 +150,14 @@ public class RaidTests
 	[Fact]
 	public void AQuestAttackThatLevelsUpShowsTheLevelUpAndAQuestIsRefusedWhileABossIsActive()
 	{
-		using var game = Open("sceneEventRaidHome", w => { var p = w.Players[1]; p.Xp = p.XpNext - 1; w.RaidOf(p).Attacks = 0; });
-		int level = Demo(game).Level;
+		using var game = TestGame.In("sceneEventRaidHome", w => { var p = w.Players[1]; p.Xp = p.XpNext - 1; w.RaidOf(p).Attacks = 0; });
+		int level = game.Demo.Level;
 		game.Host.Command("call _EventRaidHome.OpenStage2");
 		game.Host.Command("call _RaidPlay.Do_AttackEnemy");
 		game.Host.Command("wait 1");
 		Assert.NotNull(game.Host.Get("RaidPlay/levelUpScreen"));
-		Assert.Equal(level + 1, Demo(game).Level);
-		game.World.SpawnRaidBoss(Demo(game), "boss2");
+		Assert.Equal(level + 1, game.Demo.Level);
+		game.World.SpawnRaidBoss(game.Demo, "boss2");
 		game.Host.Command("scene sceneEventRaidPlay");
 		Assert.Equal("Boss Active: Please defeat the boss to play quests, press ok to continue", game.Host.Boxes.Last());
 	}
@@ -183,7 +175,7 @@ public class RaidTests
 		game.Host.Command("call _RaidBoss.ShowDeckSelect");
 		game.Host.Command("click RaidBoss/scrollBodyDeck/deckItemUi(Clone)/ButtonSelect");
 		Assert.Equal("Attack Party: Deck 1", game.Text("RaidBoss/txtPartyName"));
-		Assert.Equal("ATK: " + game.World.DeckCards(Demo(game), 1).Sum(World.CardAtk), game.Text("RaidBoss/txtTotalAtk"));
+		Assert.Equal("ATK: " + game.World.DeckCards(game.Demo, 1).Sum(World.CardAtk), game.Text("RaidBoss/txtTotalAtk"));
 		Assert.Equal(1, PlayerPrefs.GetInt("raidparty"));
 		Assert.False(Active(game, "RaidBoss/sceneDeckSelect"));
 	}
@@ -196,7 +188,7 @@ public class RaidTests
 	{
 		using var game = Boss();
 		game.Host.Command("call _RaidBoss.AttackWith" + energy);
-		Assert.Equal(200 - energy, Demo(game).Energy);
+		Assert.Equal(200 - energy, game.Demo.Energy);
 		Assert.True(Active(game, "RaidBoss/sceneRaidBattle"));
 		game.Host.Command("wait 15");
 		Assert.Equal(won, Active(game, "RaidBoss/Won"));
@@ -247,7 +239,7 @@ public class RaidTests
 		int boss = game.World.RaidBosses.Last().Uid;
 		game.Host.Command("call _RaidBoss.DoInviteGuildUsers");
 		game.Host.Command("click RaidBoss/passCanvas/ConfirmBox/ButtonYes");
-		var mates = game.World.MembersOf(game.World.GuildOf(Demo(game))).Where(p => p.Id != 1).ToList();
+		var mates = game.World.MembersOf(game.World.GuildOf(game.Demo)).Where(p => p.Id != 1).ToList();
 		Assert.Equal("Success: Invites sent to " + mates.Count + " players", game.Host.Boxes.Last());
 		Assert.All(mates, m => Assert.Contains(game.World.RaidOf(m).Aid, a => a.BossUid == boss && a.From == 1));
 		game.Host.Command("call _RaidBoss.DoInviteGlobalUsers");
@@ -270,14 +262,14 @@ public class RaidTests
 		PlayerPrefs.SetInt("raidparty", 1);
 		game.Host.Command("scene sceneRaidBoss");
 		game.Host.Command("call _RaidBoss.AttackWith40");
-		Assert.Equal(30, Demo(game).Energy);
+		Assert.Equal(30, game.Demo.Energy);
 		Assert.Equal(game.World.RaidBosses.Last().HpMax, game.World.RaidBosses.Last().Hp);
 	}
 
 	[Fact]
 	public void ThePersonalRankRewardIsPickedAndClaimed()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidRewardClaim.ShowCliamScene");
 		Assert.Equal("You Ranked #3", game.Text("RaidReward/txtRanked"));
 		Assert.Equal("+ 200 gems", game.Text("RaidReward/txtOthers"));
@@ -289,8 +281,8 @@ public class RaidTests
 		Assert.Equal("Max: You already selected max cards allowed", game.Host.Boxes.Last());
 		game.Host.Command("call _RaidRewardClaim.DoClaimReward");
 		Assert.Equal("Success: You accepted the rewards, all added to your giftbox!", game.Host.Boxes.Last());
-		Assert.Equal(2, Demo(game).GiftBox.Count(g => g.ItemId == card));
-		Assert.Contains(Demo(game).GiftBox, g => g.ItemId == "gems" && g.Amount == 200);
+		Assert.Equal(2, game.Demo.GiftBox.Count(g => g.ItemId == card));
+		Assert.Contains(game.Demo.GiftBox, g => g.ItemId == "gems" && g.Amount == 200);
 		game.Host.Command("call _RaidRewardClaim.ShowCliamScene");
 		Assert.True(Active(game, "RaidReward/passAlreadyClaimed"));
 	}
@@ -298,7 +290,7 @@ public class RaidTests
 	[Fact]
 	public void RemovingACardPickedTwiceDropsBothPicks()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidRewardClaim.ShowCliamScene");
 		game.Host.Command("click RaidReward/scrollBody/cardItemUi(Clone)/ButtonTouch");
 		game.Host.Command("click RaidReward/scrollBody/cardItemUi(Clone)/ButtonTouch");
@@ -307,35 +299,35 @@ public class RaidTests
 		Assert.Equal("Select cards[2 MR]: (0/2) selected", game.Text("RaidReward/txtSelected"));
 		Assert.False(Active(game, "RaidReward/scrollBody/cardItemUi(Clone)/selected_ui"));
 		game.Host.Command("call _RaidRewardClaim.DoClaimReward");
-		Assert.DoesNotContain(Demo(game).GiftBox, g => game.World.RaidRankCards.Contains(g.ItemId));
+		Assert.DoesNotContain(game.Demo.GiftBox, g => game.World.RaidRankCards.Contains(g.ItemId));
 	}
 
 	[Fact]
 	public void TheNormalPackIsBought()
 	{
-		using var game = Open("sceneEventRaidHome");
-		long gems = Demo(game).Gems; int cards = game.World.CardsOf(Demo(game)).Count();
+		using var game = TestGame.In("sceneEventRaidHome");
+		long gems = game.Demo.Gems; int cards = game.World.CardsOf(game.Demo).Count();
 		game.Host.Command("call _RaidNormalShop.ShowSceneShopNormal");
 		game.Host.Command("wait 1");
 		Assert.Equal("50", game.Text("RaidShop/textBuy"));
 		Assert.True(Active(game, "RaidShop/buttonBuy"));
 		game.Host.Command("call _RaidNormalShop.BuyPack");
 		game.Host.Command("click RaidShop/passCanvasObject/ConfirmBox/ButtonYes");
-		Assert.Equal(gems - 50, Demo(game).Gems);
-		Assert.Equal(cards + 3, game.World.CardsOf(Demo(game)).Count());
+		Assert.Equal(gems - 50, game.Demo.Gems);
+		Assert.Equal(cards + 3, game.World.CardsOf(game.Demo).Count());
 		Assert.NotNull(game.Host.Get("RaidShop/passCanvasObject/SceneSummon(Clone)"));
 	}
 
 	[Fact]
 	public void ASpecialCardIsExchangedForMithril()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidNormalShop.ShowSceneShopMit");
 		Assert.Equal("120", game.Text("RaidShop/passScriptsObject/txtMit"));
 		Assert.Equal("100", game.Text("RaidShop/passScriptsObject/scrollBody/passItemUi(Clone)/ButtonExchange/Text"));
 		game.Host.Command("click RaidShop/passScriptsObject/scrollBody/passItemUi(Clone)/ButtonExchange");
 		game.Host.Command("click RaidShop/passScriptsObject/passCanvasObject/ConfirmBox/ButtonYes");
-		Assert.Equal(20, Demo(game).Mithril);
+		Assert.Equal(20, game.Demo.Mithril);
 		Assert.Contains("fire_fox_evo1", Raid(game).MitBought);
 		Assert.NotNull(game.Host.Get("RaidShop/passScriptsObject/passCanvasObject/SceneSummon(Clone)"));
 	}
@@ -343,7 +335,7 @@ public class RaidTests
 	[Fact]
 	public void TheChestIsOpenedWithKeysAndReset()
 	{
-		using var game = Open("sceneEventRaidHome");
+		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidNormalShop.ShowSceneShopChest");
 		Assert.Equal("3", game.Text("RaidShop/passScriptsObject/txtKeys"));
 		for (int i = 0; i < 4; i++) game.Host.Command("call _RaidChestShop.OpenChest");

@@ -6,7 +6,6 @@ namespace Game.Tests;
 /// <summary>The bazaar, forge and mine, the gem and spellbind packs, the store and the market.</summary>
 public class ShopTests
 {
-	static GameServer.World.Player Demo(TestGame g) => g.World.Players[1];
 
 	/// <summary>Presses Yes on the confirm box that is open.</summary>
 	static void Yes(TestGame g)
@@ -20,15 +19,15 @@ public class ShopTests
 	public void BuyInTheBazaar()
 	{
 		using var game = new TestGame().LogIn("sceneBazaar");
-		long gems = Demo(game).Gems;
+		long gems = game.Demo.Gems;
 		var item = game.World.Bazaar.First(s => s.Id == "bz_sb");
-		long sb = Demo(game).Sb;
+		long sb = game.Demo.Sb;
 		var row = UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().First(t => t.name == "textID" && Host.TextOf(t.gameObject) == "bz_sb").parent;
 		Host.Has<UnityEngine.UI.Button>(row.Find("ButtonBuy").gameObject).onClick.Invoke();
 		Yes(game);
 		Assert.Contains("Success: You bought " + item.Title, game.Host.Boxes);
-		Assert.Equal(gems - item.Cost, Demo(game).Gems);
-		Assert.Equal(sb + item.Amount, Demo(game).Sb);
+		Assert.Equal(gems - item.Cost, game.Demo.Gems);
+		Assert.Equal(sb + item.Amount, game.Demo.Sb);
 	}
 
 	[Theory]
@@ -38,11 +37,11 @@ public class ShopTests
 	{
 		using var game = new TestGame().LogIn(scene);
 		var item = (root == "Forge" ? game.World.Forge : game.World.Mine)[0];
-		long mit = Demo(game).Mithril;
+		long mit = game.Demo.Mithril;
 		game.Host.Command($"click {root}/scrollBody/passForgeItem(Clone)/ButtonForge");
 		Yes(game);
 		Assert.Contains($"Acquired: You acquired {item.Amount}x {item.Title}", game.Host.Boxes);
-		Assert.Equal(mit - item.Cost, Demo(game).Mithril);
+		Assert.Equal(mit - item.Cost, game.Demo.Mithril);
 		Assert.Equal($"{game.World.ShopStock - 1} LEFT", game.Text($"{root}/scrollBody/passForgeItem(Clone)/TextStock"));
 	}
 
@@ -53,12 +52,12 @@ public class ShopTests
 	{
 		using var game = new TestGame().LogIn(scene);
 		var pack = (root == "Gems" ? game.World.GemPacks : game.World.SbPacks)[0];
-		long before = root == "Gems" ? Demo(game).Gems : Demo(game).Sb;
-		int cards = game.World.CardsOf(Demo(game)).Count();
+		long before = root == "Gems" ? game.Demo.Gems : game.Demo.Sb;
+		int cards = game.World.CardsOf(game.Demo).Count();
 		game.Host.Command($"click {root}/scrollView/itemDesign(Clone)");
 		Yes(game);
-		Assert.Equal(before - pack.Price, root == "Gems" ? Demo(game).Gems : Demo(game).Sb);
-		Assert.Equal(cards + pack.Count, game.World.CardsOf(Demo(game)).Count());
+		Assert.Equal(before - pack.Price, root == "Gems" ? game.Demo.Gems : game.Demo.Sb);
+		Assert.Equal(cards + pack.Count, game.World.CardsOf(game.Demo).Count());
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<FSummon>());
 		if (root == "Gems") game.Host.Command("click Gems/passCanvas/SceneSummon(Clone)/target"); // tap to open (spellbind skips the effects)
 		game.Host.Command("wait 5");
@@ -69,11 +68,11 @@ public class ShopTests
 	public void TheStoresRealMoneyPurchaseIsRefused()
 	{
 		using var game = new TestGame().LogIn("sceneStore");
-		long gems = Demo(game).Gems;
+		long gems = game.Demo.Gems;
 		game.Host.Command("click Store/scrollBody/gemItemUi(Clone)/Button");
 		Yes(game);
 		Assert.Contains("Error: Purchase failed, please reload the store to try and buy again, press ok to continue", game.Host.Boxes);
-		Assert.Equal(gems, Demo(game).Gems);
+		Assert.Equal(gems, game.Demo.Gems);
 	}
 
 	[Fact]

@@ -62,6 +62,12 @@ public sealed class TestGame : IDisposable
 		return this;
 	}
 
+	/// <summary>A game logged in as the seeded player and on scene (see LogIn).</summary>
+	public static TestGame In(string scene, Action<World> setup = null) => new TestGame(setup).LogIn(scene);
+
+	/// <summary>The seeded player, Demo (id 1), in the server's world.</summary>
+	public World.Player Demo => World.Players[1];
+
 	/// <summary>Opens a scene, as the game does by name.</summary>
 	public TestGame Open(string scene)
 	{

@@ -8,7 +8,6 @@ namespace Game.Tests;
 /// <summary>The faction war: the battlefield and its actions, the log pages, the battle report and the war's end screen.</summary>
 public class WarTests
 {
-	static World.Player Demo(TestGame g) => g.World.Players[1];
 	static void Select(TestGame g, int card) => g.Host.Get("BattleView/arrayCards" + card).GetComponent<_BattleCard>().SelectCard();
 	static TestGame War(Action<World> setup = null) => new TestGame(w => { w.Players[1].Mp = 60; setup?.Invoke(w); }).LogIn("sceneBattle");
 
@@ -18,7 +17,7 @@ public class WarTests
 		using var game = War();
 		Assert.Equal("Night Pact", game.Text("BattleView/txt_en_guildname"));
 		Assert.Equal("Order of Dawn", game.Text("BattleView/txt_player_guildname"));
-		var me = game.World.WarUnit(Demo(game));
+		var me = game.World.WarUnit(game.Demo);
 		Assert.Equal(me.Hp + "/" + me.HpMax, game.Text("BattleView/txt_player_hp"));
 		Assert.Equal(5, Enumerable.Range(0, 5).Count(i => game.Host.Get("BattleView/arrayCards" + i).activeSelf));
 	}
@@ -34,7 +33,7 @@ public class WarTests
 		var hit = game.World.TheWar.Enemies[0];
 		Assert.True(hit.Hp < hit.HpMax);
 		Assert.StartsWith("Demo attacked Grimm for ", game.Text("BattleView/txtLastAttack"));
-		Assert.Equal(2, game.World.Ext(Demo(game)).WarUsed.Count);
+		Assert.Equal(2, game.World.Ext(game.Demo).WarUsed.Count);
 		Assert.Throws<ArgumentException>(() => game.Host.Get("BattleView/arrayCards4")); // three cards left in the hand
 	}
 
@@ -47,7 +46,7 @@ public class WarTests
 		Select(game, 0);
 		game.Host.Command("call _BattleView.DoAttack");
 		Assert.Equal("Failed Attack: You must be a striker to perform this attack", game.Host.Boxes.Last());
-		Assert.Empty(game.World.Ext(Demo(game)).WarUsed);
+		Assert.Empty(game.World.Ext(game.Demo).WarUsed);
 	}
 
 	[Fact]
@@ -57,9 +56,9 @@ public class WarTests
 		game.Host.Command("call _BattleView.DoRefillHp");
 		Assert.Equal("Recover Hp: Are you sure you want to recover hp for 20 MP?", game.Host.Boxes.Last());
 		game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
-		var me = game.World.WarUnit(Demo(game));
+		var me = game.World.WarUnit(game.Demo);
 		Assert.Equal(me.HpMax, me.Hp);
-		Assert.Equal(40, Demo(game).Mp);
+		Assert.Equal(40, game.Demo.Mp);
 		Assert.Equal("40", game.Text("BattleView/txt_player_mp"));
 	}
 
@@ -70,7 +69,7 @@ public class WarTests
 		Assert.Throws<ArgumentException>(() => game.Host.Get("BattleView/arrayCards0"));
 		Assert.True(game.Host.Get("BattleView/btnDeckRefresh").activeSelf);
 		game.Host.Command("call _BattleView.DoRefreshCards");
-		Assert.Empty(game.World.Ext(Demo(game)).WarUsed);
+		Assert.Empty(game.World.Ext(game.Demo).WarUsed);
 		Assert.True(game.Host.Get("BattleView/arrayCards4").activeSelf);
 	}
 
@@ -82,7 +81,7 @@ public class WarTests
 		game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
 		game.Host.Command("wait 3");
 		Assert.Equal("Demo supported Halden, HP 1080/1200", game.Text("BattleView/txtLastAttack"));
-		Assert.Equal(1, game.World.WarUnit(Demo(game)).Supports);
+		Assert.Equal(1, game.World.WarUnit(game.Demo).Supports);
 	}
 
 	[Fact]

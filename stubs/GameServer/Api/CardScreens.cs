@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the card screens: decks, evolve and XP-card upgrade, sacrifice,
 // sell, manage (protect, showcase) and the hall of eternals.
 using System.Text.Json.Nodes;
-using static GameServer.Routes2;
+using static GameServer.Routes1;
+using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -10,84 +11,84 @@ public static class CardScreensApi
 	static readonly Dictionary<string, int> EvoCost = new() { ["c"] = 400, ["uc"] = 800, ["r"] = 1600, ["hr"] = 3200, ["sr"] = 6400, ["mr"] = 12800 };
 	static readonly Dictionary<string, int> SellPrice = new() { ["c"] = 200, ["uc"] = 400, ["r"] = 800, ["hr"] = 1600, ["sr"] = 3200, ["mr"] = 6400 };
 
-	static JsonArray Rows(IEnumerable<OwnedCard> cards) => A(cards, c => World.CardRow(c));
+	static JsonArray Rows(IEnumerable<OwnedCard> cards) => Arr(cards, c => World.CardRow(c));
 
 	public static void Map(WebApplication app, World w)
 	{
 		// ---- decks (_DeckInit, _DeckSelectCards) ----
-		On(app, w, "cards/deck/view_deck_cards.php", (r, p) =>
+		On(app, w, "/secure_api/cards/deck/view_deck_cards.php", (r, p) =>
 		{
 			var e = w.Ext(p);
 			int num = r.Int("deck_num");
 			string active = e.ActiveDeck == num ? "true" : "false";
-			if (!e.Decks.ContainsKey(num)) return Fail("invaild_deck_request", ("user_party_cost", "" + e.PartyCost));
+			if (!e.Decks.ContainsKey(num)) return Err("invaild_deck_request", ("user_party_cost", "" + e.PartyCost));
 			var cards = w.DeckCards(p, num);
-			if (cards.Count == 0) return Fail("deck_empty", ("user_party_cost", "" + e.PartyCost), ("is_active", active));
-			var info = O(("user_party_cost", "" + e.PartyCost), ("is_active", active),
+			if (cards.Count == 0) return Err("deck_empty", ("user_party_cost", "" + e.PartyCost), ("is_active", active));
+			var info = Obj(("user_party_cost", "" + e.PartyCost), ("is_active", active),
 				("total_party_cost", "" + cards.Sum(c => World.Info(c).PartyCost)), ("total_atk", "" + cards.Sum(World.CardAtk)),
 				("total_def", "" + cards.Sum(World.CardDef)), ("total_mp", "" + cards.Sum(c => World.Info(c).MpCost)));
-			return new JsonArray(O(("info", info), ("data", Rows(cards))));
+			return new JsonArray(Obj(("info", info), ("data", Rows(cards))));
 		});
-		On(app, w, "cards/deck/action_save_deck.php", (r, p) =>
+		On(app, w, "/secure_api/cards/deck/action_save_deck.php", (r, p) =>
 		{
 			var e = w.Ext(p);
 			int num = r.Int("deck_num");
 			var cards = OwnCards(w, p, r["card_ids"]);
-			if (!e.Decks.ContainsKey(num) || cards == null || cards.Count > 10) return Fail("invaild_card_ids");
-			if (cards.Sum(c => World.Info(c).PartyCost) > e.PartyCost) return Fail("party_cost_error");
+			if (!e.Decks.ContainsKey(num) || cards == null || cards.Count > 10) return Err("invaild_card_ids");
+			if (cards.Sum(c => World.Info(c).PartyCost) > e.PartyCost) return Err("party_cost_error");
 			e.Decks[num] = cards.Select(c => c.Uid).ToList();
-			return cards.Count == 0 ? Fail("success_all", ("user_party_cost", "" + e.PartyCost)) : Ok();
+			return cards.Count == 0 ? Err("success_all", ("user_party_cost", "" + e.PartyCost)) : Ok();
 		});
-		On(app, w, "cards/deck/action_deck_active.php", (r, p) =>
+		On(app, w, "/secure_api/cards/deck/action_deck_active.php", (r, p) =>
 		{
 			var e = w.Ext(p);
 			int num = r.Int("deck_num");
-			if (!e.Decks.ContainsKey(num)) return Fail("invaild_deck_request", ("user_party_cost", "" + e.PartyCost));
+			if (!e.Decks.ContainsKey(num)) return Err("invaild_deck_request", ("user_party_cost", "" + e.PartyCost));
 			e.ActiveDeck = num;
 			return Ok();
 		});
-		On(app, w, "cards/deck/v1/getdeckcards.php", (r, p) =>
+		On(app, w, "/secure_api/cards/deck/v1/getdeckcards.php", (r, p) =>
 		{
 			var cards = w.CardsOf(p).ToList();
-			return cards.Count == 0 ? Fail("no_cards") : Ok(("cards", Rows(cards)));
+			return cards.Count == 0 ? Err("no_cards") : Ok(("cards", Rows(cards)));
 		});
 
 		// ---- evolve (_EvoInt, _EvoSelectCard) ----
-		On(app, w, "cards/evo/v1/getdataevo.php", (r, p) => Ok(("other", O(("coins", "" + p.Coins))),
-			("cards", A(w.CardsOf(p), c => World.CardRow(c).Add2(("xp_card", World.IsXpCard(c) ? "1" : "0"))))));
-		On(app, w, "cards/evo/v1/evo.php", (r, p) =>
+		On(app, w, "/secure_api/cards/evo/v1/getdataevo.php", (r, p) => Ok(("other", Obj(("coins", "" + p.Coins))),
+			("cards", Arr(w.CardsOf(p), c => World.CardRow(c).With(("xp_card", World.IsXpCard(c) ? "1" : "0"))))));
+		On(app, w, "/secure_api/cards/evo/v1/evo.php", (r, p) =>
 		{
 			var target = w.FindCard(p, r.Int("target1_card_id"));
 			var offer = w.FindCard(p, r.Int("target2_card_id"));
-			if (target == null || offer == null || target == offer || offer.Locked) return Fail("invaild_cards");
+			if (target == null || offer == null || target == offer || offer.Locked) return Err("invaild_cards");
 			var ti = World.Info(target);
-			if (ti.Stage >= 4) return Fail("max_evo");
+			if (ti.Stage >= 4) return Err("max_evo");
 			string line = EW(target.CardId);
-			if (line != EW(offer.CardId)) return Fail("not_same_type");
+			if (line != EW(offer.CardId)) return Err("not_same_type");
 			string next = line + "evo" + (ti.Stage + 1);
-			if (!World.Catalogue.ContainsKey(next)) return Fail("unknown_card");
+			if (!World.Catalogue.ContainsKey(next)) return Err("unknown_card");
 			int cost = EvoCost.GetValueOrDefault(ti.Rarity, 400);
-			if (p.Coins < cost) return Fail("no_coins");
+			if (p.Coins < cost) return Err("no_coins");
 			p.Coins -= cost;
 			w.RemoveCards(p, new[] { offer });
 			target.CardId = next;
 			target.Level = 1; target.Xp = 0;
 			w.Ext(p);
-			return Ok(("new_coins", "" + p.Coins)).Add2(World.CardRow(target).Select(kv => (kv.Key, kv.Value?.DeepClone())).ToArray());
+			return Ok(("new_coins", "" + p.Coins)).With(World.CardRow(target).Select(kv => (kv.Key, kv.Value?.DeepClone())).ToArray());
 		});
-		On(app, w, "cards/evo/v1/view_upgrade.php", (r, p) =>
+		On(app, w, "/secure_api/cards/evo/v1/view_upgrade.php", (r, p) =>
 		{
 			var c = w.FindCard(p, r.Int("card_id"));
-			if (c == null || !World.IsXpCard(c)) return Fail("no_access");
+			if (c == null || !World.IsXpCard(c)) return Err("no_access");
 			var (ok, text) = UpgradeCheck(w, p, c);
 			return Ok(("requirements", text), ("isallowupgrade", ok ? "1" : "0"));
 		});
-		On(app, w, "cards/evo/v1/do_upgrade.php", (r, p) =>
+		On(app, w, "/secure_api/cards/evo/v1/do_upgrade.php", (r, p) =>
 		{
 			var c = w.FindCard(p, r.Int("card_id"));
-			if (c == null || !World.IsXpCard(c)) return Fail("no_access");
+			if (c == null || !World.IsXpCard(c)) return Err("no_access");
 			var (ok, text) = UpgradeCheck(w, p, c);
-			if (!ok) return SrvErr("Upgrade", "Requirements not met:\n" + text.Replace("\\n", "\n"));
+			if (!ok) return ServerError("Upgrade", "Requirements not met:\n" + text.Replace("\\n", "\n"));
 			w.RemoveCards(p, w.CardsOf(p).Where(o => o != c && o.CardId == c.CardId && !o.Locked).Take(1));
 			c.CardId = EW(c.CardId) + "evo" + (World.Info(c).Stage + 1);
 			w.Ext(p);
@@ -98,21 +99,21 @@ public static class CardScreensApi
 		JsonNode SacList(World.Player p)
 		{
 			var cards = w.CardsOf(p).ToList();
-			return cards.Count == 0 ? Fail("no_cards") : (JsonNode)Rows(cards);
+			return cards.Count == 0 ? Err("no_cards") : (JsonNode)Rows(cards);
 		}
-		On(app, w, "cards/sac/view_sac_cards.php", (r, p) => SacList(p));
-		On(app, w, "cards/sac/view_sac_cards_target.php", (r, p) => SacList(p));
-		On(app, w, "cards/sac/action_consume_sacrifice.php", (r, p) =>
+		On(app, w, "/secure_api/cards/sac/view_sac_cards.php", (r, p) => SacList(p));
+		On(app, w, "/secure_api/cards/sac/view_sac_cards_target.php", (r, p) => SacList(p));
+		On(app, w, "/secure_api/cards/sac/action_consume_sacrifice.php", (r, p) =>
 		{
 			var target = w.FindCard(p, r.Int("target_card_id"));
-			if (target == null) return Fail("invaild_target_card");
+			if (target == null) return Err("invaild_target_card");
 			var eat = OwnCards(w, p, r["card_ids"]);
-			if (eat == null || eat.Count == 0 || eat.Count > 10 || eat.Contains(target)) return Fail("invaild_card_ids");
-			if (eat.Any(c => c.Locked)) return Fail("card_is_locked");
-			if (target.Level >= World.MaxLevel(target)) return Fail("card_max_level");
+			if (eat == null || eat.Count == 0 || eat.Count > 10 || eat.Contains(target)) return Err("invaild_card_ids");
+			if (eat.Any(c => c.Locked)) return Err("card_is_locked");
+			if (target.Level >= World.MaxLevel(target)) return Err("card_max_level");
 			var ti = World.Info(target);
 			long cost = (long)ti.Value * eat.Count;
-			if (p.Coins < cost) return SrvErr("Out Of Coins", "You need " + cost + " coins to sacrifice these cards");
+			if (p.Coins < cost) return ServerError("Out Of Coins", "You need " + cost + " coins to sacrifice these cards");
 			p.Coins -= cost;
 			int oldLevel = target.Level, oldSkill = target.SkillLevel;
 			foreach (var c in eat)
@@ -135,16 +136,16 @@ public static class CardScreensApi
 		});
 
 		// ---- sell (_SellEternalViewCards) ----
-		On(app, w, "cards/sell/v1/getsellcards.php", (r, p) =>
+		On(app, w, "/secure_api/cards/sell/v1/getsellcards.php", (r, p) =>
 		{
 			var cards = w.CardsOf(p).ToList();
-			return cards.Count == 0 ? Fail("no_cards") : Ok(("cards", Rows(cards)), ("other", O(("coins", "" + p.Coins))));
+			return cards.Count == 0 ? Err("no_cards") : Ok(("cards", Rows(cards)), ("other", Obj(("coins", "" + p.Coins))));
 		});
-		On(app, w, "cards/sell/v1/sellcards.php", (r, p) =>
+		On(app, w, "/secure_api/cards/sell/v1/sellcards.php", (r, p) =>
 		{
 			var cards = OwnCards(w, p, r["card_sell_ids"]);
-			if (cards == null || cards.Count == 0 || cards.Count > 20) return Fail("invaild_card_ids");
-			if (cards.Any(c => c.Locked || c.Uid == p.RepCardUid)) return Fail("failed_sell");
+			if (cards == null || cards.Count == 0 || cards.Count > 20) return Err("invaild_card_ids");
+			if (cards.Any(c => c.Locked || c.Uid == p.RepCardUid)) return Err("failed_sell");
 			long gain = cards.Sum(c => (long)SellPrice.GetValueOrDefault(World.Info(c).Rarity, 200));
 			w.RemoveCards(p, cards);
 			p.Coins += gain;
@@ -152,39 +153,39 @@ public static class CardScreensApi
 		});
 
 		// ---- manage (_ManageViewCards, _ManageShowCard) ----
-		On(app, w, "cards/manage/v1/vieweternals.php", (r, p) =>
+		On(app, w, "/secure_api/cards/manage/v1/vieweternals.php", (r, p) =>
 		{
 			var cards = w.CardsOf(p).ToList();
 			int slots = w.Ext(p).MaxSlots;
-			return cards.Count == 0 ? Fail("no_cards") : (JsonNode)A(cards, c => World.CardRow(c).Add2(("max_slots", slots)));
+			return cards.Count == 0 ? Err("no_cards") : (JsonNode)Arr(cards, c => World.CardRow(c).With(("max_slots", slots)));
 		});
-		On(app, w, "cards/manage/action_lock_card.php", (r, p) =>
+		On(app, w, "/secure_api/cards/manage/action_lock_card.php", (r, p) =>
 		{
 			var c = w.FindCard(p, r.Int("card_uid"));
-			if (c == null) return Fail("invaild_card");
+			if (c == null) return Err("invaild_card");
 			c.Locked = true;
 			return Ok();
 		});
-		On(app, w, "cards/manage/action_unlock_card.php", (r, p) =>
+		On(app, w, "/secure_api/cards/manage/action_unlock_card.php", (r, p) =>
 		{
 			var c = w.FindCard(p, r.Int("card_uid"));
-			if (c == null) return Fail("invaild_card");
-			if (c.Uid == p.RepCardUid) return Fail("selected_showcase");
+			if (c == null) return Err("invaild_card");
+			if (c.Uid == p.RepCardUid) return Err("selected_showcase");
 			c.Locked = false;
 			return Ok();
 		});
-		On(app, w, "cards/manage/action_make_rep_card.php", (r, p) =>
+		On(app, w, "/secure_api/cards/manage/action_make_rep_card.php", (r, p) =>
 		{
 			var c = w.FindCard(p, r.Int("card_uid"));
-			if (c == null) return Fail("invaild_card");
+			if (c == null) return Err("invaild_card");
 			p.RepCardUid = c.Uid;
 			c.Locked = true;
 			return Ok(("card_path", c.CardId));
 		});
 
 		// ---- hall of eternals (ViewHallEternal) ----
-		On(app, w, "cards/hall/v1/getcardshall.php", (r, p) =>
-			Ok(("cards", A(w.Ext(p).Seen.OrderBy(s => s), id => O(("card_id", id), ("stage", "" + World.Catalogue[id].Stage))))));
+		On(app, w, "/secure_api/cards/hall/v1/getcardshall.php", (r, p) =>
+			Ok(("cards", Arr(w.Ext(p).Seen.OrderBy(s => s), id => Obj(("card_id", id), ("stage", "" + World.Catalogue[id].Stage))))));
 	}
 
 	/// <summary>The card's line without its stage: "wyvern_evo2" → "wyvern_" (as the client's EW.GetEvoNumberRemoved).</summary>

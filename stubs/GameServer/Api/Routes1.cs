@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the small routing helper of the start-up, account, home, inventory and
-// gift areas (session check, world lock, JSON answers).
+// Stand-in for the game's server: the small routing helper of every area (session check, world lock, JSON
+// answers).
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -16,7 +16,7 @@ static class Routes1
 
 	/// <summary>{"error":"success", ...pairs}.</summary>
 	public static JsonObject Ok(params (string Key, JsonNode Value)[] kv) => Obj(("error", "success")).With(kv);
-	public static JsonObject Err(string code) => new() { ["error"] = code };
+	public static JsonObject Err(string code, params (string Key, JsonNode Value)[] kv) => Obj(("error", code)).With(kv);
 	/// <summary>{"error":"server_error","s_title","s_text","s_control"}: the box the screens build from the reply.</summary>
 	public static JsonObject ServerError(string title, string text, string control = "0") =>
 		Obj(("error", "server_error"), ("s_title", title), ("s_text", text), ("s_control", control));
@@ -27,4 +27,5 @@ static class Routes1
 		return o;
 	}
 	public static JsonArray Arr(IEnumerable<JsonNode> items) => new(items.ToArray());
+	public static JsonArray Arr<T>(IEnumerable<T> items, Func<T, JsonNode> f) => new(items.Select(f).ToArray());
 }

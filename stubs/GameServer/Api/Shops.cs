@@ -3,7 +3,8 @@
 // purchases (ipa_process*.php) need a store receipt, which the unpaid billing stand-in never gives.
 using System.Text;
 using System.Text.Json.Nodes;
-using static GameServer.Routes2;
+using static GameServer.Routes1;
+using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -12,61 +13,61 @@ public static class ShopsApi
 	public static void Map(WebApplication app, World w)
 	{
 		// ---- bazaar (_ViewBazaar) ----
-		On(app, w, "shop/bazaar/view_bazaar.php", (r, p) => A(w.Bazaar, s => O(("item", s.Id), ("title", s.Title), ("item_icon", s.Icon),
+		On(app, w, "/secure_api/shop/bazaar/view_bazaar.php", (r, p) => Arr(w.Bazaar, s => Obj(("item", s.Id), ("title", s.Title), ("item_icon", s.Icon),
 			("body", s.Body), ("cost", s.Cost), ("isSale", "true"))));
-		On(app, w, "shop/bazaar/do_buy.php", (r, p) =>
+		On(app, w, "/secure_api/shop/bazaar/do_buy.php", (r, p) =>
 		{
 			var s = w.Bazaar.FirstOrDefault(x => x.Id == r["item_id"]);
-			if (s == null) return Fail("no_access");
-			if (p.Gems < s.Cost) return SrvErr("Not Enough Gems", "You need " + s.Cost + " gems to buy " + s.Title);
+			if (s == null) return Err("no_access");
+			if (p.Gems < s.Cost) return ServerError("Not Enough Gems", "You need " + s.Cost + " gems to buy " + s.Title);
 			p.Gems -= s.Cost;
 			w.GiveShopItem(p, s);
 			return Ok(("id", s.Id), ("msg", "You bought " + s.Title), ("cost", "" + s.Cost));
 		});
 
 		// ---- forge and mine (_ViewForge, _ViewMine) ----
-		MithrilShop(app, w, "shop/mit/forge/view_forge.php", "shop/mit/forge/buy_forge.php", "game_forge", () => w.Forge);
-		MithrilShop(app, w, "shop/mit/mine/view_mine.php", "shop/mit/mine/buy_mine.php", "game_mine", () => w.Mine);
+		MithrilShop(app, w, "/secure_api/shop/mit/forge/view_forge.php", "/secure_api/shop/mit/forge/buy_forge.php", "game_forge", () => w.Forge);
+		MithrilShop(app, w, "/secure_api/shop/mit/mine/view_mine.php", "/secure_api/shop/mit/mine/buy_mine.php", "game_mine", () => w.Mine);
 
 		// ---- gem packs (_GemBuy) and spellbind packs (SpellBindBuy) ----
-		On(app, w, "shop/gems/v1/viewpack.php", (r, p) => Ok(("gem", "" + p.Gems), ("pack", Packs(w.GemPacks))));
-		On(app, w, "shop/gems/v1/buy.php", (r, p) =>
+		On(app, w, "/secure_api/shop/gems/v1/viewpack.php", (r, p) => Ok(("gem", "" + p.Gems), ("pack", Packs(w.GemPacks))));
+		On(app, w, "/secure_api/shop/gems/v1/buy.php", (r, p) =>
 		{
 			var k = w.GemPacks.FirstOrDefault(x => x.Id == r["packid"]);
-			if (k == null) return Fail("no_access");
-			if (p.Gems < k.Price) return SrvErr("Not Enough Gems", "You need " + k.Price + " gems to buy this pack");
+			if (k == null) return Err("no_access");
+			if (p.Gems < k.Price) return ServerError("Not Enough Gems", "You need " + k.Price + " gems to buy this pack");
 			p.Gems -= k.Price;
 			return Ok(("gem", "" + p.Gems), ("pack", Open(w, p, k)));
 		});
-		On(app, w, "shop/spellbind/v1/viewpack.php", (r, p) => Ok(("sb", "" + p.Sb), ("pack", Packs(w.SbPacks))));
-		On(app, w, "shop/spellbind/v1/buy.php", (r, p) =>
+		On(app, w, "/secure_api/shop/spellbind/v1/viewpack.php", (r, p) => Ok(("sb", "" + p.Sb), ("pack", Packs(w.SbPacks))));
+		On(app, w, "/secure_api/shop/spellbind/v1/buy.php", (r, p) =>
 		{
 			var k = w.SbPacks.FirstOrDefault(x => x.Id == r["packid"]);
-			if (k == null) return Fail("invaild_request");
+			if (k == null) return Err("invaild_request");
 			// the summon tutorial's pack (tut=1) is free while the player's "summon" tutorial task is open
 			if (r.Int("tut") == 1)
-				return p.Tutorial.Contains("summon") || p.TutorialOther.Contains("summon") ? Ok(("sb", "" + p.Sb), ("pack", Open(w, p, k))) : Fail("tut_done");
-			if (p.Sb < k.Price) return Fail("no_sb");
+				return p.Tutorial.Contains("summon") || p.TutorialOther.Contains("summon") ? Ok(("sb", "" + p.Sb), ("pack", Open(w, p, k))) : Err("tut_done");
+			if (p.Sb < k.Price) return Err("no_sb");
 			p.Sb -= k.Price;
 			return Ok(("sb", "" + p.Sb), ("pack", Open(w, p, k)));
 		});
 
 		// ---- market (FStoreHome) and gem store (_StoreView): real money ----
-		On(app, w, "market/getdata.php", (r, p) => Ok(("data", Convert.ToBase64String(Encoding.UTF8.GetBytes(
-			A(w.MarketPacks, m => O(("packid", m.Id), ("packTitle", m.Title), ("packprice", m.Price), ("packinfo", m.Info),
+		On(app, w, "/secure_api/market/getdata.php", (r, p) => Ok(("data", Convert.ToBase64String(Encoding.UTF8.GetBytes(
+			Arr(w.MarketPacks, m => Obj(("packid", m.Id), ("packTitle", m.Title), ("packprice", m.Price), ("packinfo", m.Info),
 				("amount", "" + m.Amount), ("subtitle", m.Subtitle))).ToJsonString())))));
-		On(app, w, "thestore/view_store_data.php", (r, p) => Ok(("sup_info", "Questions about a purchase? Contact support."),
+		On(app, w, "/secure_api/thestore/view_store_data.php", (r, p) => Ok(("sup_info", "Questions about a purchase? Contact support."),
 			("sup_url", r.Base + "/secure_api/webevents/index.php?page=support"), ("text_bonus", "Bonus gems on bigger packs"),
-			("data", A(w.StorePacks, s => O(("amount", s.Amount), ("price", s.Price), ("id", s.Id), ("bonus", s.Bonus), ("icon", s.Icon), ("extra", s.Extra))))));
-		On(app, w, "thestore/ipa_process.php", (r, p) => NoReceipt(r));
-		On(app, w, "thestore/ipa_process_packs.php", (r, p) => NoReceipt(r));
+			("data", Arr(w.StorePacks, s => Obj(("amount", s.Amount), ("price", s.Price), ("id", s.Id), ("bonus", s.Bonus), ("icon", s.Icon), ("extra", s.Extra))))));
+		On(app, w, "/secure_api/thestore/ipa_process.php", (r, p) => NoReceipt(r));
+		On(app, w, "/secure_api/thestore/ipa_process_packs.php", (r, p) => NoReceipt(r));
 	}
 
 	/// <summary>No store here can prove a payment: a missing receipt, or any receipt, is refused.</summary>
-	static JsonObject NoReceipt(Req r) => SrvErr("Purchase Failed",
+	static JsonObject NoReceipt(Req r) => ServerError("Purchase Failed",
 		r["data"].Trim().Length == 0 ? "The store receipt is missing." : "The store receipt could not be verified.");
 
-	static JsonArray Packs(IEnumerable<World.CardPack> packs) => A(packs, k => O(("packid", k.Id), ("packname", k.Name), ("packinfo", k.Info),
+	static JsonArray Packs(IEnumerable<World.CardPack> packs) => Arr(packs, k => Obj(("packid", k.Id), ("packname", k.Name), ("packinfo", k.Info),
 		("price", "" + k.Price), ("t", k.T), ("img", PngB64)));
 
 	/// <summary>Deals the pack's cards to the player: [{card_path, is_new}].</summary>
@@ -77,7 +78,7 @@ public static class ShopsApi
 		for (int i = 0; i < k.Count; i++)
 		{
 			var c = w.GiveCard(p, World.RandomCardAtLeast(k.Rarity));
-			res.Add(O(("card_path", c.CardId), ("is_new", seen.Add(c.CardId) ? "1" : "0")));
+			res.Add(Obj(("card_path", c.CardId), ("is_new", seen.Add(c.CardId) ? "1" : "0")));
 		}
 		return res;
 	}
@@ -85,15 +86,15 @@ public static class ShopsApi
 	static void MithrilShop(WebApplication app, World w, string view, string buy, string key, Func<List<World.ShopItem>> items)
 	{
 		int Left(World.Player p, World.ShopItem s) => w.ShopStock - w.ShopBought.GetValueOrDefault((p.Id, s.Id));
-		On(app, w, view, (r, p) => new JsonArray(O(("game_data", O(("mit", "" + p.Mithril))),
-			(key, A(items(), s => O(("itemid", s.Id), ("title", s.Title), ("ammount", "" + s.Amount), ("stock", "" + Left(p, s)),
+		On(app, w, view, (r, p) => new JsonArray(Obj(("game_data", Obj(("mit", "" + p.Mithril))),
+			(key, Arr(items(), s => Obj(("itemid", s.Id), ("title", s.Title), ("ammount", "" + s.Amount), ("stock", "" + Left(p, s)),
 				("price", "" + s.Cost), ("icon_id", s.Icon)))))));
 		On(app, w, buy, (r, p) =>
 		{
 			var s = items().FirstOrDefault(x => x.Id == r["item_id"]);
-			if (s == null) return Fail("no_access");
-			if (Left(p, s) <= 0) return SrvErr("Sold Out", s.Title + " is sold out");
-			if (p.Mithril < s.Cost) return SrvErr("Not Enough Mithril", "You need " + s.Cost + " mithril for " + s.Title);
+			if (s == null) return Err("no_access");
+			if (Left(p, s) <= 0) return ServerError("Sold Out", s.Title + " is sold out");
+			if (p.Mithril < s.Cost) return ServerError("Not Enough Mithril", "You need " + s.Cost + " mithril for " + s.Title);
 			p.Mithril -= s.Cost;
 			w.ShopBought[(p.Id, s.Id)] = w.ShopBought.GetValueOrDefault((p.Id, s.Id)) + 1;
 			w.GiveShopItem(p, s);

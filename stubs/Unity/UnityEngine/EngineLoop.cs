@@ -29,7 +29,10 @@ namespace UnityEngine
 
 		/// <summary>Thread-safe: queue an action to run on the frame loop.</summary>
 		public static void Post(Action a) { if (a != null) posted.Enqueue(a); }
-		public static void BeginWork() { Interlocked.Increment(ref pending); }
+		public static void BeginWork() { Interlocked.Increment(ref pending); Interlocked.Increment(ref started); }
+		static long started;
+		/// <summary>How many requests were ever sent (a run can tell whether new work began).</summary>
+		public static long WorkStarted { get { return Interlocked.Read(ref started); } }
 		public static void EndWork() { if (Interlocked.Decrement(ref pending) < 0) Interlocked.Exchange(ref pending, 0); }
 		public static int PendingWork { get { return Volatile.Read(ref pending); } }
 		/// <summary>No request in flight and no reply waiting to run (a reply is posted before its work ends).</summary>
