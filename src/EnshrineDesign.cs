@@ -67,11 +67,7 @@ public class EnshrineDesign : IUListItemView
 
 		if (sacSelect != null)
 		{
-			bool isChecked = false;
-			if (sacSelect.sacInt != null)
-			{
-				isChecked = _SacInt.action_mode == 2 ? sacSelect.sacInt.isTargetCard(mCard.cardUID) : sacSelect.sacInt.CheckCardInList(mCard.cardUID);
-			}
+			bool isChecked = _SacInt.action_mode == 2 ? sacSelect.sacInt.isTargetCard(mCard.cardUID) : sacSelect.sacInt.CheckCardInList(mCard.cardUID);
 			btnSelectChecked.gameObject.SetActive(isChecked);
 			btnSelect.gameObject.SetActive(!isChecked);
 

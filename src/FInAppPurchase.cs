@@ -7,22 +7,19 @@ using UnityEngine.Purchasing;
 /// The store billing wrapper on the kept-alive manager object (FMessageBox.mb.inapp). Init sets up
 /// Unity IAP with the game's product ids (FMessageBox.SetUpInappPurchase, at login); DoBuyPack
 /// buys one product and hands its receipt to onSuccess (posted on to the server for checking), or
-/// a reason to onFail. One purchase runs at a time.
+/// a reason to onFail.
 /// </summary>
 public class FInAppPurchase : MonoBehaviour, IStoreListener
 {
 	private IStoreController controller;
-	private bool isInitializing;
 
-	private string pendingId;
 	private Action<string> pendingSuccess;
 	private Action<string> pendingFail;
 
 	public void Init(List<string> pProductIds)
 	{
-		if (controller != null || isInitializing)
+		if (controller != null)
 			return;
-		isInitializing = true;
 		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		foreach (string id in pProductIds)
 		{
@@ -35,21 +32,15 @@ public class FInAppPurchase : MonoBehaviour, IStoreListener
 	{
 		if (controller == null)
 		{
-			if (onFail != null) onFail("The store is not ready");
-			return;
-		}
-		if (pendingId != null)
-		{
-			if (onFail != null) onFail("Another purchase is in progress");
+			onFail("The store is not ready");
 			return;
 		}
 		Product product = controller.products.WithID(packId);
 		if (product == null || !product.availableToPurchase)
 		{
-			if (onFail != null) onFail("This pack is not available");
+			onFail("This pack is not available");
 			return;
 		}
-		pendingId = packId;
 		pendingSuccess = onSuccess;
 		pendingFail = onFail;
 		controller.InitiatePurchase(product);
@@ -58,12 +49,10 @@ public class FInAppPurchase : MonoBehaviour, IStoreListener
 	public void OnInitialized(IStoreController pController, IExtensionProvider extensions)
 	{
 		controller = pController;
-		isInitializing = false;
 	}
 
 	public void OnInitializeFailed(InitializationFailureReason error)
 	{
-		isInitializing = false;
 		Debug.Log("IAP init failed: " + error);
 	}
 
@@ -90,7 +79,6 @@ public class FInAppPurchase : MonoBehaviour, IStoreListener
 
 	void ClearPending()
 	{
-		pendingId = null;
 		pendingSuccess = null;
 		pendingFail = null;
 	}

@@ -74,12 +74,7 @@ public class FMessageBox : MonoBehaviour {
 		GameObject box = MakeBox("MessageBox", pParent, pColor);
 		MakeText(box, "Title", pTitle);
 		MakeText(box, "Body", pBody);
-		bool closed = false;
 		MakeButton(box, "ButtonOK", "OK", () => {
-			if(closed) {
-				return;
-			}
-			closed = true;
 			Destroy(box);
 			if(pOnClose != null) {
 				pOnClose("ok");
@@ -91,22 +86,13 @@ public class FMessageBox : MonoBehaviour {
 		GameObject box = MakeBox("ConfirmBox", pParent, new Color(0.1f, 0.1f, 0.2f, 0.9f));
 		MakeText(box, "Title", pTitle);
 		MakeText(box, "Body", pBody);
-		bool closed = false;
 		MakeButton(box, "ButtonYes", "Yes", () => {
-			if(closed) {
-				return;
-			}
-			closed = true;
 			Destroy(box);
 			if(pOnYes != null) {
 				pOnYes("yes");
 			}
 		});
 		MakeButton(box, "ButtonNo", "No", () => {
-			if(closed) {
-				return;
-			}
-			closed = true;
 			Destroy(box);
 			if(pOnNo != null) {
 				pOnNo();
@@ -178,12 +164,6 @@ public class FMessageBox : MonoBehaviour {
 	public void ShowCardDisplay(string pCardId, GameObject pParent, Action<string> pOnClose) {
 		GameObject ob = MakeBox("CardDisplay", pParent, new Color(0f, 0f, 0f, 0.8f));
 		FZoomCard zoom = ob.AddComponent<FZoomCard>();
-		if(zoom.cardDesign == null) {
-			zoom.cardDesign = MakeChild(ob, "cardDesign");
-		}
-		if(zoom.cardImage == null) {
-			zoom.cardImage = MakeChild(zoom.cardDesign, "cardImage").AddComponent<Image>();
-		}
 		zoom.mStart(pCardId);
 		MakeButton(ob, "ButtonZoomIn", "+", zoom.ZoomIn);
 		MakeButton(ob, "ButtonZoomOut", "-", zoom.ZoomOut);
@@ -234,9 +214,6 @@ public class FMessageBox : MonoBehaviour {
 		ob.AddComponent<Image>().color = Color.red;
 		FBadge badge = ob.AddComponent<FBadge>();
 		SetPrefabField(ref badge.sceneBadge, ob);
-		if(badge.textBody == null) {
-			badge.textBody = MakeText(ob, "textBody", string.Empty);
-		}
 		badge.SetText(pText);
 		badge.AddToObject(pTarget);
 	}
@@ -256,7 +233,7 @@ public class FMessageBox : MonoBehaviour {
 	/// True only when pData is a JSON object holding pKey; null, arrays and plain values give false.
 	/// </summary>
 	public bool JsonDataContainsKey(JsonData pData, string pKey) {
-		if(pData == null || pKey == null || pData.GetJsonType() != JsonType.Object) {
+		if(pData == null || pData.GetJsonType() != JsonType.Object) {
 			return false;
 		}
 		return pData.ContainsKey(pKey);
@@ -362,34 +339,12 @@ public class FMessageBox : MonoBehaviour {
 		SceneSummon = MakeChild(prefabHolder, "SceneSummon");
 		FSummon summon = SceneSummon.AddComponent<FSummon>();
 		SetPrefabField(ref summon.sceneSummon, SceneSummon);
-		if(summon.target == null) {
-			summon.target = MakeChild(SceneSummon, "target");
-		}
 		LinkButton(summon.target, "OpenPack");
-		if(summon.scrollview == null) {
-			summon.scrollview = MakeChild(SceneSummon, "scrollview");
-		}
-		if(summon.scrollview.GetComponent<GridLayoutGroup>() == null) {
-			summon.scrollview.AddComponent<GridLayoutGroup>();
-		}
-		if(summon.itemDesign == null) {
-			summon.itemDesign = MakeChild(SceneSummon, "itemDesign");
-		}
 		summon.itemDesign.SetActive(false);
-		FSummonCard card = summon.itemDesign.GetComponent<FSummonCard>();
-		if(card == null) {
-			card = summon.itemDesign.AddComponent<FSummonCard>();
-		}
-		card._summon = summon;
+		summon.itemDesign.AddComponent<FSummonCard>()._summon = summon;
 		LinkButton(summon.itemDesign, "OnClick");
-		if(summon.btnDone == null) {
-			summon.btnDone = MakeChild(SceneSummon, "btnDone").AddComponent<Button>();
-		}
 		LinkButton(summon.btnDone.gameObject, "Close");
 		summon.btnDone.gameObject.SetActive(false);
-		if(summon.imgFadeWhite == null) {
-			summon.imgFadeWhite = MakeChild(SceneSummon, "imgFadeWhite").AddComponent<Image>();
-		}
 
 		// tutorial quest panel
 		TutorialPrefab = MakeChild(prefabHolder, "TutorialPrefab");

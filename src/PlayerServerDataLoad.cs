@@ -96,16 +96,8 @@ public class PlayerServerDataLoad : MonoBehaviour {
 	}
 
 	static void SetBarText(GameObject pBar, string pName, string pValue) {
-		if(pValue.Length < 1) {
-			return;
-		}
-		Transform t = pBar.transform.Find(pName);
-		if(t == null) {
-			return;
-		}
-		TextMeshProUGUI txt = t.GetComponent<TextMeshProUGUI>();
-		if(txt != null) {
-			txt.text = pValue;
+		if(pValue.Length > 0) {
+			pBar.transform.Find(pName).GetComponent<TextMeshProUGUI>().text = pValue;
 		}
 	}
 }

@@ -90,11 +90,7 @@ public class SacEffectCards : MonoBehaviour
 
 	public void OnContinue()
 	{
-		_SacInt sacInt = FindObjectOfType<_SacInt>();
-		if (sacInt != null)
-		{
-			sacInt.OnContinuePress();
-		}
+		FindObjectOfType<_SacInt>().OnContinuePress();
 		Destroy(gameObject);
 	}
 }

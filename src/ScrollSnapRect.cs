@@ -3,17 +3,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Pages a horizontal (or vertical) ScrollRect: each active child of the content is one page of the
-/// viewport's size. The pages are laid out side by side and the content glides to the chosen page.
+/// Pages a horizontal ScrollRect: each active child of the content is one page of the viewport's
+/// width. The pages are laid out side by side and the content glides to the chosen page.
 /// intStatrt lays the pages out again after pages were added at run time (FHome's promotions).
 /// </summary>
 public class ScrollSnapRect : MonoBehaviour
 {
-	public int startingPage = 0;
 	/// <summary>How fast the content glides to its page (share of the distance per second).</summary>
-	public float decelerationRate = 10f;
-	/// <summary>Pages run left to right (else top to bottom).</summary>
-	public bool horizontal = true;
+	const float decelerationRate = 10f;
 
 	private ScrollRect _scrollRect;
 	private RectTransform _container;
@@ -35,7 +32,6 @@ public class ScrollSnapRect : MonoBehaviour
 
 		RectTransform view = _scrollRect.viewport != null ? _scrollRect.viewport : (RectTransform)transform;
 		float width = view.rect.width;
-		float height = view.rect.height;
 
 		_pagePositions.Clear();
 		int page = 0;
@@ -44,26 +40,15 @@ public class ScrollSnapRect : MonoBehaviour
 			RectTransform child = _container.GetChild(i) as RectTransform;
 			if (child == null || !child.gameObject.activeSelf)
 				continue;
-			if (horizontal)
-			{
-				child.anchoredPosition = new Vector2(page * width, 0f);
-				_pagePositions.Add(new Vector2(-page * width, 0f));
-			}
-			else
-			{
-				child.anchoredPosition = new Vector2(0f, -page * height);
-				_pagePositions.Add(new Vector2(0f, page * height));
-			}
+			child.anchoredPosition = new Vector2(page * width, 0f);
+			_pagePositions.Add(new Vector2(-page * width, 0f));
 			page++;
 		}
 		_pageCount = page;
-		if (horizontal)
-			_container.sizeDelta = new Vector2(width * _pageCount, _container.sizeDelta.y);
-		else
-			_container.sizeDelta = new Vector2(_container.sizeDelta.x, height * _pageCount);
+		_container.sizeDelta = new Vector2(width * _pageCount, _container.sizeDelta.y);
 
 		_lerp = false;
-		SetPage(Mathf.Clamp(startingPage, 0, Mathf.Max(0, _pageCount - 1)));
+		SetPage(0);
 	}
 
 	public int GetPageCount()

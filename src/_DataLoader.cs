@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -71,34 +70,19 @@ public class _DataLoader : MonoBehaviour {
 	/// Runs the card catalogue/art load (FAssetLoad) and the icon load (FIconLoader) of the
 	/// current scene and opens sceneHome once both report "done".
 	/// </summary>
-	public void LoadGameData() {
+	private void LoadGameData() {
 		FAssetLoad assets = FindObjectOfType(typeof(FAssetLoad)) as FAssetLoad;
 		FIconLoader icons = FindObjectOfType(typeof(FIconLoader)) as FIconLoader;
 		bool assetsDone = false;
 		bool iconsDone = false;
-		bool opened = false;
-		Action openHome = () => {
-			if(assetsDone && iconsDone && !opened) {
-				opened = true;
-				SceneManager.LoadScene("sceneHome");
-			}
-		};
-
-		if(assets != null) {
-			assets.Init((string r) => {
-				if(r == "done") { assetsDone = true; openHome(); }
-			});
-		} else {
+		assets.Init((string r) => {
 			assetsDone = true;
-		}
-		if(icons != null) {
-			icons.Init((string r) => {
-				if(r == "done") { iconsDone = true; openHome(); }
-			});
-		} else {
+			if(iconsDone) { SceneManager.LoadScene("sceneHome"); }
+		});
+		icons.Init((string r) => {
 			iconsDone = true;
-		}
-		openHome();
+			if(assetsDone) { SceneManager.LoadScene("sceneHome"); }
+		});
 	}
 
 	#endregion

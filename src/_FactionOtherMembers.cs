@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using LitJson;
 using TMPro;
 using UnityEngine;
@@ -18,8 +17,6 @@ public class _FactionOtherMembers : MonoBehaviour
 	public GameObject rowDesignItem;
 	public Button buttonClose;
 	public Sprite defaultImage;
-
-	private List<GameObject> listItems = new List<GameObject>();
 
 	void Awake()
 	{
@@ -45,12 +42,6 @@ public class _FactionOtherMembers : MonoBehaviour
 
 	IEnumerator DoGuildMembers(string pGuildId)
 	{
-		for (int a = 0; a < listItems.Count; a++)
-		{
-			Destroy(listItems[a]);
-		}
-		listItems.Clear();
-
 		string uid = "" + FastDataManager.fastData.USERGAMEID;
 		string token = FastDataManager.fastData.SESSION;
 		const string host = "/secure_api/guild/guild_members.php?";
@@ -112,7 +103,6 @@ public class _FactionOtherMembers : MonoBehaviour
 				ob.transform.Find("ButtonCardIcon").GetComponent<Image>().sprite = imageSprite == null ? defaultImage : imageSprite;
 
 				ob.transform.SetParent(scrollBody.transform, false);
-				listItems.Add(ob);
 			}
 		}
 		catch (Exception e)

@@ -15,8 +15,7 @@ using UnityEngine;
 public class _SpellCaster : MonoBehaviour
 {
 	/// <summary>
-	/// Optional projectile template (an ArenaProjectile flies it to the target) for ranged spells;
-	/// without one the caster pulses instead.
+	/// Projectile template of the ranged spells: an ArenaProjectile flies a copy to the target.
 	/// </summary>
 	public GameObject projectileDesign;
 
@@ -37,18 +36,11 @@ public class _SpellCaster : MonoBehaviour
 	void Awake()
 	{
 		battle = GetComponent<_ArenaBattle>();
-		if (projectileDesign != null)
-			projectileDesign.SetActive(false);
+		projectileDesign.SetActive(false);
 	}
 
 	public void CastSpell(ArenaSpell spell, ArenaPlayer caster, ArenaPlayer target, Action<int> done)
 	{
-		if (spell == null || caster == null || caster.isDead)
-		{
-			if (done != null)
-				done(ArenaSpell.BATTLE_FAIL_INTERRUPT);
-			return;
-		}
 		spell.cooldown = spell.maxCooldown;
 		spell.timesUsed++;
 		StartCoroutine(DoCast(spell, caster, target, done));
@@ -200,8 +192,7 @@ public class _SpellCaster : MonoBehaviour
 
 		c.UpdateUi();
 		yield return new WaitForSeconds(0.3f);
-		if (done != null)
-			done(ArenaSpell.BATTLE_SUCCESS);
+		done(ArenaSpell.BATTLE_SUCCESS);
 	}
 
 	bool Chance(float p)
@@ -293,11 +284,6 @@ public class _SpellCaster : MonoBehaviour
 	/// </summary>
 	IEnumerator Shoot(ArenaPlayer c, ArenaPlayer t)
 	{
-		if (projectileDesign == null)
-		{
-			yield return StartCoroutine(c.doPlayAttackType1(c));
-			yield break;
-		}
 		bool arrived = false;
 		GameObject ob = Instantiate(projectileDesign);
 		ob.SetActive(true);

@@ -7,27 +7,19 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// The gift box screen: lists what was sent to the player (friends' gifts, raid and trade rewards)
-/// as GiftBoxData rows in the GiftListAdaptor, and accepts one gift at a time. An accepted gift's
+/// as GiftBoxData rows in the GiftListAdaptor, and accepts a gift from its row. An accepted gift's
 /// row goes away; the item or card is then the player's.
 /// </summary>
 public class _ViewGiftBox : MonoBehaviour
 {
 	public GameObject passCanvas;
 	public GiftListAdaptor giftAdaptor;
-	/// <summary>Shown while the box is empty.</summary>
-	public GameObject objectEmpty;
 
 	private FInventoryHelper invenHelper;
-	private readonly List<object> listGifts = new List<object>();
 
 	void Start()
 	{
 		invenHelper = gameObject.AddComponent<FInventoryHelper>();
-		LoadGifts();
-	}
-
-	public void LoadGifts()
-	{
 		StartCoroutine(DoLoadGifts());
 	}
 
@@ -58,7 +50,7 @@ public class _ViewGiftBox : MonoBehaviour
 			string e_v = FMessageBox.mb.JsonDataContainsKey(mData, "error") ? (string)mData["error"] : string.Empty;
 			if (e_v == "success")
 			{
-				listGifts.Clear();
+				List<object> listGifts = new List<object>();
 				JsonData gifts = mData["gifts"];
 				for (int i = 0; i < gifts.Count; i++)
 				{
@@ -73,8 +65,7 @@ public class _ViewGiftBox : MonoBehaviour
 					gb.card = invenHelper.GetItemIcon(gb.item_id, gb._type);
 					listGifts.Add(gb);
 				}
-				giftAdaptor.AddData(new List<object>(listGifts));
-				UpdateEmpty();
+				giftAdaptor.AddData(listGifts);
 			}
 			else if (e_v == "invaild_user")
 			{
@@ -136,13 +127,12 @@ public class _ViewGiftBox : MonoBehaviour
 			string e_v = FMessageBox.mb.JsonDataContainsKey(mData, "error") ? (string)mData["error"] : string.Empty;
 			if (e_v == "success")
 			{
-				RemoveRow(pRow);
-				string msg = FMessageBox.mb.JsonDataContainsKey(mData, "msg") ? "" + mData["msg"] : "The gift was added to your account.";
-				FMessageBox.mb.Show_MessageBoxInfo("Gift Accepted", msg, passCanvas, null);
+				giftAdaptor.RemoveItem(pRow);
+				FMessageBox.mb.Show_MessageBoxInfo("Gift Accepted", "" + mData["msg"], passCanvas, null);
 			}
 			else if (e_v == "no_gift")
 			{
-				RemoveRow(pRow);
+				giftAdaptor.RemoveItem(pRow);
 				FMessageBox.mb.Show_MessageBoxInfo("No Gift", "This gift was already accepted.", passCanvas, null);
 			}
 			else if (e_v == "invaild_user")
@@ -167,18 +157,5 @@ public class _ViewGiftBox : MonoBehaviour
 			FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorHostTitle, DataErrors.dataError.ErrorHostBody, passCanvas, null);
 			Debug.Log("err: " + ex.ToString());
 		}
-	}
-
-	void RemoveRow(object pRow)
-	{
-		listGifts.Remove(pRow);
-		giftAdaptor.RemoveItem(pRow);
-		UpdateEmpty();
-	}
-
-	void UpdateEmpty()
-	{
-		if (objectEmpty != null)
-			objectEmpty.SetActive(listGifts.Count == 0);
 	}
 }

@@ -24,7 +24,6 @@ public class _restore_energy : MonoBehaviour
 	private static readonly string[] energyItems = { DataInventory.ITEM_ENERGYHALF_BOUND, DataInventory.ITEM_ENERGYFULL_BOUND, DataInventory.ITEM_ENERGY_UNBOUND };
 
 	private Action<string> closeCallback;
-	private readonly List<GameObject> rows = new List<GameObject>();
 
 	void Awake()
 	{
@@ -117,12 +116,6 @@ public class _restore_energy : MonoBehaviour
 
 	void BuildRows(Dictionary<string, int> pCounts)
 	{
-		foreach (GameObject g in rows)
-		{
-			Destroy(g);
-		}
-		rows.Clear();
-
 		int total = 0;
 		foreach (string itemId in energyItems)
 		{
@@ -145,7 +138,6 @@ public class _restore_energy : MonoBehaviour
 			string useId = itemId;
 			btnUse.onClick.RemoveAllListeners();
 			btnUse.onClick.AddListener(() => { StartCoroutine(UseItem(useId)); });
-			rows.Add(g);
 		}
 		textStatus.text = total > 0 ? "Use an item to restore your energy" : "You have no energy items";
 	}
@@ -206,16 +198,11 @@ public class _restore_energy : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reloads energy and currencies into PlayerStatus and the top bar; the loader lives on the
-	/// popup's parent so it outlives the popup.
+	/// Reloads energy and currencies into PlayerStatus and the top bar, through the loader on the
+	/// bar that opened the popup.
 	/// </summary>
 	void RefreshNavBar()
 	{
-		PlayerServerDataLoad loader = BoxParent().GetComponent<PlayerServerDataLoad>();
-		if (loader == null)
-		{
-			loader = BoxParent().AddComponent<PlayerServerDataLoad>();
-		}
-		loader.DoLoadData();
+		FindObjectOfType<_nav_bar>().GetComponent<PlayerServerDataLoad>().DoLoadData();
 	}
 }

@@ -94,8 +94,8 @@ public class timeloader : MonoBehaviour
         minsleft = 60 - MINS;
         secleft = 60 - SEC;
 
-        // The battle hours are 2, 5, 17 and 23. When HOURS equals one of them exactly, none of
-        // these branches runs and hoursleft keeps its old value.
+        // The battle hours are 2, 5, 17 and 23. When HOURS is 2, 5 or 17 exactly, none of these
+        // branches runs and hoursleft keeps its old value.
         if (HOURS < 2)
         {
             hoursleft = 2 - HOURS - 1;

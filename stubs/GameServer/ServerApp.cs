@@ -28,12 +28,12 @@ public static class ServerApp
 /// <summary>One request: fields from the query string and the form, the session check and JSON answers.</summary>
 public class Req
 {
-	public readonly HttpContext Http;
+	readonly HttpContext http;
 	readonly Dictionary<string, string> fields = new();
 
 	public Req(HttpContext http)
 	{
-		Http = http;
+		this.http = http;
 		foreach (var q in http.Request.Query) fields[q.Key] = q.Value.ToString();
 		if (http.Request.HasFormContentType)
 			foreach (var f in http.Request.Form) fields[f.Key] = f.Value.ToString();
@@ -43,7 +43,7 @@ public class Req
 	public bool Has(string key) => fields.ContainsKey(key);
 	public int Int(string key) => int.TryParse(this[key], out var v) ? v : 0;
 	/// <summary>The request's own base address (scheme://host:port).</summary>
-	public string Base => Http.Request.Scheme + "://" + Http.Request.Host;
+	public string Base => http.Request.Scheme + "://" + http.Request.Host;
 }
 
 public static class Reply

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: players, sessions, items, gift boxes and the start-up settings
-// (what a test may change: Maintenance, UpdateMsg, ConfigNoAccess, LatestVersion, ...).
+// (what a test may change: Maintenance, UpdateMsg, LatestVersion, ...).
 namespace GameServer;
 
 public partial class World
@@ -8,7 +8,7 @@ public partial class World
 	{
 		public int Id;
 		public string Name = "", Token = "", Email = "", Password = "", DeviceId = "";
-		public bool Guest, Banned, Deleted;
+		public bool Guest;
 		/// <summary>0 = no character yet, 1 wind, 2 water, 3 fire (as UserCreatePlayer sends).</summary>
 		public int Element;
 		public string Gender = "f";
@@ -72,17 +72,15 @@ public partial class World
 	public int NextPlayerId = 1, NextItemUid = 1, NextGiftId = 1;
 
 	// ---- start-up settings a test may set ----
-	/// <summary>Not null: verify (and guest login) answer {"isMaintenance":"1","msg":Maintenance} → sceneMaintenance.</summary>
 	/// <summary>The time battletimer.php tells, when set (else the real time).</summary>
 	public DateTime? Clock;
+	/// <summary>Not null: verify (and guest login) answer {"isMaintenance":"1","msg":Maintenance} → sceneMaintenance.</summary>
 	public string Maintenance;
 	/// <summary>Not null: verify (and guest login) answer {"isUpdate":"1","msg":UpdateMsg,"url":UpdateUrl,"title":UpdateTitle} → sceneUpdate.</summary>
 	public string UpdateMsg;
 	public string UpdateTitle = "Update", UpdateUrl = "http://127.0.0.1/update";
-	/// <summary>gameconfig.php answers {"error":"no_access"}.</summary>
-	public bool ConfigNoAccess;
 	public string GameVersion = "1";
-	/// <summary>verify's "var": above the client's game_version the start-up check stops silently.</summary>
+	/// <summary>verify's "var": above the client's game_version the start-up check opens the update scene.</summary>
 	public int LatestVersion = 0;
 	/// <summary>Password-recovery codes handed out: code → player id (LastRecoveryCode is the newest).</summary>
 	public readonly Dictionary<string, int> RecoveryCodes = new();
@@ -106,7 +104,7 @@ public partial class World
 	/// <summary>The player for userid+token, or null (answer Reply.Invalid()).</summary>
 	public Player Auth(Req r)
 	{
-		return Players.TryGetValue(r.Int("userid"), out var p) && p.Token.Length > 0 && p.Token == r["token"] && !p.Banned && !p.Deleted ? p : null;
+		return Players.TryGetValue(r.Int("userid"), out var p) && p.Token.Length > 0 && p.Token == r["token"] ? p : null;
 	}
 
 	public Player FindPlayer(int id) => Players.GetValueOrDefault(id);
@@ -152,14 +150,13 @@ public partial class World
 
 	void SeedAccounts()
 	{
-		if (Players.Count > 0) return; // other areas may call this first to have the players
 		var demo = NewPlayer("Demo");
 		demo.Email = "demo@example.com"; demo.Password = "secret1"; demo.Token = "demotoken1"; demo.Element = 1; demo.Gender = "f";
 		demo.Coins = 50000; demo.Gems = 500; demo.Mithril = 120; demo.Sb = 3000; demo.Level = 12; demo.Xp = 340; demo.XpNext = 1200;
 		demo.Energy = 80; demo.MaxEnergy = 100; demo.Mp = 40; demo.MaxMp = 60; demo.Fp = 1500; demo.Wins = 14; demo.Losses = 6; demo.ConWins = 4;
 		foreach (var id in new[] { "fire_fox_evo1", "shinigami_Irin_evo1", "grand_cleric_water_evo1", "wyvern_evo2", "angelmon_fire_evo1",
 			"angelmon_fire_evo1", "angelmon_water_evo1", "angelmon_water_evo2" })
-			GiveCard(demo, Catalogue.ContainsKey(id) ? id : Catalogue.Keys.First(), id.StartsWith("angelmon") ? 1 : 5);
+			GiveCard(demo, CardIdOr(id), id.StartsWith("angelmon") ? 1 : 5);
 		foreach (var rare in new[] { "c", "uc", "r", "r", "hr", "sr", "mr" }) GiveCard(demo, RandomCardId(rare), 3);
 		demo.RepCardUid = CardsOf(demo).First().Uid;
 		CardsOf(demo).Last().Locked = true;
@@ -176,6 +173,15 @@ public partial class World
 			foreach (var rare in new[] { "c", "uc", "r", "hr", "sr" }) GiveCard(p, RandomCardId(rare), 1 + p.Id);
 			p.RepCardUid = CardsOf(p).Last().Uid;
 			AddItem(p, "104", 2);
+		}
+		// two guildless players (Fenna 7, Gorm 8) for the recruit and search screens
+		foreach (var (name, ele) in new[] { ("Fenna", 1), ("Gorm", 3) })
+		{
+			var p = NewPlayer(name);
+			p.Email = name.ToLowerInvariant() + "@example.com"; p.Password = "secret1"; p.Token = name.ToLowerInvariant() + "token1";
+			p.Element = ele; p.Level = 8; p.Fp = 200;
+			foreach (var rare in new[] { "c", "uc", "r" }) GiveCard(p, RandomCardId(rare), 2);
+			p.RepCardUid = CardsOf(p).Last().Uid;
 		}
 		// Demo's friends: Aria and Borin (both ways)
 		foreach (var f in new[] { 2, 3 }) { demo.Friends.Add(f); Players[f].Friends.Add(demo.Id); }

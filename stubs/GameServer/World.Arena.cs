@@ -89,7 +89,6 @@ public partial class World
 
 	void SeedArena()
 	{
-		AddSocialPlayers();
 		foreach (var p in Players.Values.ToList())
 		{
 			var a = ArenaOf(p);

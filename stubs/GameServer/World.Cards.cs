@@ -22,7 +22,6 @@ public class OwnedCard
 	public int Xp;
 	public bool Locked;
 	public int SkillLevel = 1;
-	public int MpSpent;
 }
 
 public partial class World
@@ -56,11 +55,31 @@ public partial class World
 				MpCost = rareCost.GetValueOrDefault(r.Rarity, 5) / 2 + 1, Value = b,
 			};
 		}
+		// the dungeon boss's card, which the map's boss preview takes from the catalogue
+		d[DungeonBossCard] = new CardInfo
+		{
+			Id = DungeonBossCard, Name = "Great Wyrm Draxsul", Info = "The wyrm that guards the dungeon's depths.", LvlMax = "100",
+			Element = "fire", Rarity = "mr", Skill = "none", Img = "cards/MR/Fire/great_wyrm_draxsul/4", Stage = 4,
+			Atk = 1200, Def = 960, Speed = 30, PartyCost = 20, MpCost = 11, Value = 1200,
+		};
 		return d;
 	}
 
 	public IEnumerable<OwnedCard> CardsOf(Player p) => Cards.Where(c => c.Owner == p.Id);
 	public OwnedCard FindCard(Player p, int uid) => Cards.FirstOrDefault(c => c.Uid == uid && c.Owner == p.Id);
+
+	/// <summary>The owned cards named by a ",,uid1,uid2" list (empty parts skipped), or null when one of them is not the player's.</summary>
+	public List<OwnedCard> OwnCards(Player p, string list)
+	{
+		var res = new List<OwnedCard>();
+		foreach (var s in list.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+		{
+			var c = int.TryParse(s, out var uid) ? FindCard(p, uid) : null;
+			if (c == null || res.Contains(c)) return null;
+			res.Add(c);
+		}
+		return res;
+	}
 
 	/// <summary>Adds a new card (catalogue id) to the player's cards.</summary>
 	public OwnedCard GiveCard(Player p, string cardId, int level = 1)
@@ -77,11 +96,11 @@ public partial class World
 	public static int MaxLevel(OwnedCard c) => int.TryParse(Info(c).LvlMax, out var m) ? m : 1;
 
 	/// <summary>A random catalogue card of that rarity (a summon, a ticket).</summary>
-	public static string RandomCardId(string rarity)
+	public string RandomCardId(string rarity)
 	{
 		var l = Catalogue.Values.Where(i => i.Rarity == rarity && i.Stage == 1).ToList();
 		if (l.Count == 0) l = Catalogue.Values.ToList();
-		return l[Random.Shared.Next(l.Count)].Id;
+		return l[Rng.Next(l.Count)].Id;
 	}
 
 	/// <summary>The card row most card lists read (card_uid, card_path = catalogue id, stats as strings, flags "true"/"false").</summary>
@@ -95,7 +114,7 @@ public partial class World
 			["card_has_skill"] = i.HasSkill ? "true" : "false", ["card_type"] = i.Element, ["card_rare_type"] = i.Rarity,
 			["card_skill_id"] = i.HasSkill ? i.Id.Split("_evo")[0] : "none", ["card_skill_name"] = i.SkillName,
 			["card_locked"] = c.Locked ? "true" : "false", ["card_cur_xp"] = "" + c.Xp, ["card_xp_needed"] = "" + XpNeeded(c),
-			["card_mp_spent"] = "" + c.MpSpent, ["card_mp_cost"] = "" + i.MpCost, ["card_oty"] = "1", ["card_value"] = "" + i.Value,
+			["card_mp_spent"] = "0", ["card_mp_cost"] = "" + i.MpCost, ["card_oty"] = "1", ["card_value"] = "" + i.Value,
 			["card_party_cost"] = "" + i.PartyCost, ["stage"] = "" + i.Stage, ["speed"] = i.Speed,
 		};
 	}

@@ -27,12 +27,13 @@ public partial class World
 	/// <summary>Takes cards out of the player's hands (sold, consumed): they leave the world and every deck.</summary>
 	public void RemoveCards(Player p, IEnumerable<OwnedCard> cards)
 	{
-		var e = Ext(p);
-		foreach (var c in cards.ToList())
-		{
-			Cards.Remove(c);
-			foreach (var d in e.Decks.Values) d.Remove(c.Uid);
-		}
+		foreach (var c in cards.ToList()) { Cards.Remove(c); Undeck(p, c); }
+	}
+
+	/// <summary>Takes the card out of every deck of the player's.</summary>
+	public void Undeck(Player p, OwnedCard c)
+	{
+		foreach (var d in Ext(p).Decks.Values) d.Remove(c.Uid);
 	}
 
 	public List<OwnedCard> DeckCards(Player p, int num) =>
@@ -40,7 +41,6 @@ public partial class World
 
 	void SeedDecks()
 	{
-		SeedAccounts(); // the players first (it returns at once when they exist)
 		foreach (var p in Players.Values)
 		{
 			var e = Ext(p);

@@ -38,38 +38,28 @@ public partial class World
 	public Dungeon DungeonOf(Player p) => Ext(p).Dungeon ??= NewDungeon();
 
 	/// <summary>A fresh map: a weak enemy (tile 1), a strong enemy (tile 2), three chests, a mine, question tiles; tiles past 9 locked.</summary>
-	public static Dungeon NewDungeon()
+	public Dungeon NewDungeon()
 	{
 		var d = new Dungeon();
 		string[] weak = { "cave_imp_evo1", "cave_imp_evo2" }, strong = { "grand_cleric_fire_evo4", "grand_cleric_fire_evo3", "grand_cleric_fire_evo4" };
 		DTile T(int num, string type) { var t = new DTile { Id = "t" + num, Num = num, Type = type, Locked = num > 9 }; d.Tiles.Add(t); return t; }
 		var e1 = T(1, "enemy"); e1.Enemy = "e1"; e1.Cost = 5;
-		e1.EnCards = weak.Select(id => new EnemyCard(Catalogue.ContainsKey(id) ? id : Catalogue.Keys.First(), 60, 10, 1)).ToList();
+		e1.EnCards = weak.Select(id => new EnemyCard(CardIdOr(id), 60, 10, 1)).ToList();
 		var e2 = T(2, "enemy"); e2.Enemy = "e2"; e2.Cost = 8;
-		e2.EnCards = strong.Select(id => new EnemyCard(Catalogue.ContainsKey(id) ? id : Catalogue.Keys.Last(), 99999, 9999, 80)).ToList();
+		e2.EnCards = strong.Select(id => new EnemyCard(CardIdOr(id), 99999, 9999, 80)).ToList();
 		var c1 = T(3, "chest"); c1.Chest = 1; c1.Item = "104"; c1.Tag = "item";
 		var c2 = T(4, "chest"); c2.Chest = 2; c2.Item = "105"; c2.Tag = "ticket";
 		var c3 = T(5, "chest"); c3.Chest = 3; c3.Item = RandomCardId("sr"); c3.Tag = "card";
 		var m = T(6, "mine"); m.MineStored = 40;
 		T(7, "question"); T(8, "question"); T(9, "question");
 		var e3 = T(10, "enemy"); e3.Enemy = "e3"; e3.Cost = 6;
-		e3.EnCards = weak.Select(id => new EnemyCard(Catalogue.ContainsKey(id) ? id : Catalogue.Keys.First(), 120, 20, 5)).ToList();
+		e3.EnCards = weak.Select(id => new EnemyCard(CardIdOr(id), 120, 20, 5)).ToList();
 		T(11, "question"); T(12, "question");
 		return d;
 	}
 
-	/// <summary>The dungeon boss's card, which the map's boss preview takes from the card catalogue.</summary>
+	/// <summary>The dungeon boss's card (in the catalogue), which the map's boss preview shows.</summary>
 	public const string DungeonBossCard = "great_wyrm_draxsul_evo4";
-
-	void SeedDungeons()
-	{
-		Catalogue.TryAdd(DungeonBossCard, new CardInfo
-		{
-			Id = DungeonBossCard, Name = "Great Wyrm Draxsul", Info = "The wyrm that guards the dungeon's depths.", LvlMax = "100",
-			Element = "fire", Rarity = "mr", Skill = "none", Img = "cards/MR/Fire/great_wyrm_draxsul/4", Stage = 4,
-			Atk = 1200, Def = 960, Speed = 30, PartyCost = 20, MpCost = 11, Value = 1200,
-		});
-	}
 
 	/// <summary>Dungeon XP: level up refills the dungeon energy.</summary>
 	public static void DungeonXp(Dungeon d, int xp)

@@ -1,8 +1,5 @@
 // Stand-in for the game's server: the open events (raid with its bosses, quests, ranks and shops; dark dragon
-// with its matches, bosses, tomb, ranking and shop; challenge of time; battle royal; lunar wheel) and the
-// blank PNG images the event screens download.
-using System.IO.Compression;
-
+// with its matches, bosses, tomb, ranking and shop; challenge of time; battle royal; lunar wheel).
 namespace GameServer;
 
 public partial class World
@@ -116,7 +113,6 @@ public partial class World
 		new("1", "Dragon Pack", "One card of the dragon's hoard", 50, new[] { "fire_fox_evo1", "wyvern_evo1", "grand_cleric_water_evo1" }),
 		new("2", "Stone Pack", "One rare card", 120, new[] { "shinigami_Irin_evo1", "wyvern_evo2" }),
 	};
-	public static int StoneIndex(string s) => s switch { "sun" or "i_sunstone" => 0, "sea" or "i_seastone" => 1, "moon" or "i_moonstone" => 2, _ => -1 };
 
 	public DkTomb TombOf(Player p) => DkTombs.TryGetValue(p.Id, out var t) ? t : DkTombs[p.Id] = new DkTomb();
 	public DkBoss DkBossOf(Player p) => DkBosses.FirstOrDefault(b => !b.Dead && DateTime.UtcNow < b.Ends && b.Users.Any(u => u.Id == p.Id));
@@ -134,8 +130,6 @@ public partial class World
 	public record CotReward(string Id, string Name, string Type, string[] Cards);
 	public DateTime CotEnds = DateTime.UtcNow.AddDays(1), CotRise = DateTime.UtcNow.AddHours(6);
 	public bool CotEnabled = true, CotActive = true, CotShowTeams = true;
-	/// <summary>Faction id → challenge points (a faction not in it counts Fp / 10).</summary>
-	public readonly Dictionary<string, int> CotGp = new();
 	public readonly List<CotReward> CotRewards = new()
 	{
 		new("r1", "Faction Rank Reward", "card", new[] { "fire_fox_evo1", "wyvern_evo1" }),
@@ -144,8 +138,6 @@ public partial class World
 	public readonly HashSet<(int, string)> CotClaimed = new();
 
 	public DateTime RoyalEnds = DateTime.UtcNow.AddDays(2);
-	/// <summary>Faction id → battle royal points (a faction not in it counts Fp / 5).</summary>
-	public readonly Dictionary<string, int> RoyalPoints = new();
 	/// <summary>Players whose last-round reward is still to claim.</summary>
 	public readonly HashSet<int> RoyalClaimable = new();
 	public int RoyalRewardGems = 100;
@@ -167,7 +159,6 @@ public partial class World
 
 	void SeedEvents()
 	{
-		AddSocialPlayers();
 		var demo = Players[1];
 		var r = RaidOf(demo);
 		r.Pro[1] = 40; r.Attacks = 4; r.Damage = 12000; r.Scouted = 2;
@@ -190,40 +181,5 @@ public partial class World
 
 		RoyalClaimable.Add(1);
 		LunarPoints[1] = 50;
-	}
-
-	// ================= blank images =================
-	static readonly Dictionary<(int, int), byte[]> pngs = new();
-
-	/// <summary>A plain grey PNG of that size (boss art, pack logos): built here, never loaded.</summary>
-	public static byte[] BlankPng(int w = 64, int h = 64)
-	{
-		lock (pngs)
-		{
-			if (pngs.TryGetValue((w, h), out var done)) return done;
-			var raw = new byte[h * (w * 4 + 1)];
-			for (int y = 0; y < h; y++)
-				for (int x = 0; x < w; x++) { int o = y * (w * 4 + 1) + 1 + x * 4; raw[o] = raw[o + 1] = raw[o + 2] = 128; raw[o + 3] = 255; }
-			var z = new MemoryStream();
-			using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw);
-			var png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			var ihdr = new byte[13];
-			BE(ihdr, 0, w); BE(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 6;
-			Chunk(png, "IHDR", ihdr); Chunk(png, "IDAT", z.ToArray()); Chunk(png, "IEND", Array.Empty<byte>());
-			return pngs[(w, h)] = png.ToArray();
-		}
-	}
-
-	static void BE(byte[] b, int o, int v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
-
-	static void Chunk(Stream s, string type, byte[] data)
-	{
-		var len = new byte[4]; BE(len, 0, data.Length); s.Write(len);
-		var td = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-		s.Write(td);
-		uint c = 0xFFFFFFFF;
-		foreach (var b in td) { c ^= b; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1; }
-		var crc = new byte[4]; BE(crc, 0, (int)~c); s.Write(crc);
 	}
 }

@@ -21,6 +21,9 @@ public partial class World
 	public static int BossEnergy(int world) => 10 + 2 * (world - 1);
 	public static readonly int[] MpEnergy = { 4, 6, 8, 10, 12 }, MpStep = { 15, 10, 8, 5, 2 }, MpGain = { 4, 5, 7, 9, 12 };
 
+	/// <summary>The energy an energy jar refills (-1: not a jar).</summary>
+	public static int JarRefill(Player p, string itemId) => itemId switch { "102" => p.MaxEnergy / 2, "103" or "104" => p.MaxEnergy, _ => -1 };
+
 	/// <summary>Adds XP; on reaching XpNext the level goes up (energy refilled, 3 stat points). Returns the levels gained.</summary>
 	public static int GainXp(Player p, int xp)
 	{
@@ -38,7 +41,6 @@ public partial class World
 
 	void SeedMissions()
 	{
-		SeedAccounts();
 		// the first (registered) player is half way through world 1: missions 1-5 done, 6 current
 		var p = Players.Values.First();
 		var e = Ext(p);

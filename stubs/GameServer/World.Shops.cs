@@ -60,10 +60,10 @@ public partial class World
 
 	static readonly string[] RarityOrder = { "c", "uc", "r", "hr", "sr", "mr" };
 	/// <summary>A random card id of rarity at least min (most often min itself).</summary>
-	public static string RandomCardAtLeast(string min)
+	public string RandomCardAtLeast(string min)
 	{
 		int i = Math.Max(0, Array.IndexOf(RarityOrder, min));
-		while (i < RarityOrder.Length - 1 && Random.Shared.Next(4) == 0) i++;
+		while (i < RarityOrder.Length - 1 && Rng.Next(4) == 0) i++;
 		return RandomCardId(RarityOrder[i]);
 	}
 

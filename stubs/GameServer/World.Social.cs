@@ -25,7 +25,6 @@ public partial class World
 	public readonly HashSet<(int From, int To)> FriendRequests = new();
 	public int MaxFriends = 50;
 	public int NextGuildId = 1;
-	bool socialPlayersAdded;
 
 	public Guild GuildOf(Player p) => Guilds.TryGetValue(p.GuildId, out var g) && g.Roles.ContainsKey(p.Id) ? g : null;
 	public IEnumerable<Player> MembersOf(Guild g) => g.Roles.Keys.Select(FindPlayer).Where(m => m != null);
@@ -54,25 +53,8 @@ public partial class World
 		if (p.GuildId == g.Id) p.GuildId = "0";
 	}
 
-	/// <summary>Two guildless players (Fenna 7, Gorm 8) for the recruit and search screens; called by every seed that needs them.</summary>
-	void AddSocialPlayers()
-	{
-		SeedAccounts();
-		if (socialPlayersAdded) return;
-		socialPlayersAdded = true;
-		foreach (var (name, ele) in new[] { ("Fenna", 1), ("Gorm", 3) })
-		{
-			var p = NewPlayer(name);
-			p.Email = name.ToLowerInvariant() + "@example.com"; p.Password = "secret1"; p.Token = name.ToLowerInvariant() + "token1";
-			p.Element = ele; p.Level = 8; p.Fp = 200;
-			foreach (var rare in new[] { "c", "uc", "r" }) GiveCard(p, RandomCardId(rare), 2);
-			p.RepCardUid = CardsOf(p).Last().Uid;
-		}
-	}
-
 	void SeedSocial()
 	{
-		AddSocialPlayers();
 		var pl = Players;
 		// Demo's faction "Demo Knights" (id 1): Demo leader, Aria officer, Borin member; Elwen asks to join; Fenna is invited
 		var g1 = NewGuild("Demo Knights", pl[1]);

@@ -22,7 +22,7 @@ public partial class World
 	/// <summary>Lists one of the seller's cards: it leaves the seller (Owner 0) until bought or cancelled.</summary>
 	public Trade ListTrade(Player seller, OwnedCard card, IEnumerable<TradeNeed> needs, double hours = 72)
 	{
-		foreach (var d in Ext(seller).Decks.Values) d.Remove(card.Uid);
+		Undeck(seller, card);
 		card.Owner = 0;
 		var t = new Trade { Id = NextTradeId++, SellerId = seller.Id, Card = card, Needs = needs.ToList(), Ends = DateTime.UtcNow.AddHours(hours) };
 		Trades.Add(t);
@@ -48,7 +48,6 @@ public partial class World
 
 	void SeedTrade()
 	{
-		SeedAccounts();
 		var sellers = Players.Values.Skip(1).Take(3).ToList();
 		var wants = new[]
 		{

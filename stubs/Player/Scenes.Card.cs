@@ -6,29 +6,28 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		const string Nav = "TopNavBar:_nav_bar,PlayerServerDataLoad";
 
 		static Dictionary<string, string[]> CardScenes => new Dictionary<string, string[]>
 		{
-			["sceneDecks"] = new[] { Nav, "Decks:_DeckInit,SwitchScene;DeckCardPrefab=_DeckCard;CardSelectScreen=_DeckSelectCards;"
+			["sceneDecks"] = new[] { NavBar, "Decks:_DeckInit,SwitchScene;DeckCardPrefab=_DeckCard;CardSelectScreen=_DeckSelectCards;"
 				+ "CardSelectScreen.mAdaptor.listView.itemTemplate=DeckListItem" },
-			["sceneEvo"] = new[] { Nav, "Evo:_EvoInt,SwitchScene;PopUpScreen=_EvoSelectCard;PopUpScreen.mAdaptor.listView.itemTemplate=EvoListDesign;"
+			["sceneEvo"] = new[] { NavBar, "Evo:_EvoInt,SwitchScene;PopUpScreen=_EvoSelectCard;PopUpScreen.mAdaptor.listView.itemTemplate=EvoListDesign;"
 				+ "_evoSelectCard=@PopUpScreen" },
-			["sceneSacrifice"] = new[] { Nav, "Sacrifice:_SacInt,SwitchScene;SacSelectCardPrefab=_SacCardData;PopUpScreen=_SacSelectCard;"
+			["sceneSacrifice"] = new[] { NavBar, "Sacrifice:_SacInt,SwitchScene;SacSelectCardPrefab=_SacCardData;PopUpScreen=_SacSelectCard;"
 				+ "PopUpScreen.mAdaptor.listView.itemTemplate=EnshrineDesign;sceneEffect=SacEffectCards" },
-			["sceneSellEternals"] = new[] { Nav, "Sell:_SellEternalViewCards,SwitchScene;mAdaptor.listView.itemTemplate=SellEternalListDesign" },
-			["sceneManageEternals"] = new[] { Nav, "Manage:_ManageViewCards,_ManageShowCard,SwitchScene;mAdaptor.listView.itemTemplate=ManageEternalListItem" },
-			["sceneHallEternals"] = new[] { Nav, "Hall:ViewHallEternal,SwitchScene;mAdaptor.listView.itemTemplate=HallListDesign" },
-			["sceneTrade"] = new[] { Nav, "Trade:_ViewTrade,_ViewTradeListItem,_ViewTradeAddedItems,_TradePool,SwitchScene;"
+			["sceneSellEternals"] = new[] { NavBar, "Sell:_SellEternalViewCards,SwitchScene;mAdaptor.listView.itemTemplate=SellEternalListDesign" },
+			["sceneManageEternals"] = new[] { NavBar, "Manage:_ManageViewCards,_ManageShowCard,SwitchScene;mAdaptor.listView.itemTemplate=ManageEternalListItem" },
+			["sceneHallEternals"] = new[] { NavBar, "Hall:ViewHallEternal,SwitchScene;mAdaptor.listView.itemTemplate=HallListDesign" },
+			["sceneTrade"] = new[] { NavBar, "Trade:_ViewTrade,_ViewTradeListItem,_ViewTradeAddedItems,_TradePool,SwitchScene;"
 				+ "_ViewTrade.sceneCardSelectPrefab=prefab:_FTradeCardSelect;_ViewTrade.sceneCardSelectPrefab.mAdaptor.listView.itemTemplate=TradeCardListDesign;"
-				+ "_ViewTradeListItem.sceneCardSelectPrefab=@sceneCardSelectPrefab" },
-			["sceneBazaar"] = new[] { Nav, "Bazaar:_ViewBazaar,SwitchScene" },
-			["sceneForge"] = new[] { Nav, "Forge:_ViewForge,SwitchScene" },
-			["sceneMine"] = new[] { Nav, "Mine:_ViewMine,SwitchScene" },
-			["sceneGems"] = new[] { Nav, "Gems:_GemBuy,SwitchScene" },
-			["sceneSpellBind"] = new[] { Nav, "SpellBind:SpellBindBuy,SwitchScene" },
-			["sceneStore"] = new[] { Nav, "Store:_StoreView,SwitchScene" },
-			["sceneMarket"] = new[] { Nav, "Market:FStoreHome,SwitchScene" },
+				+ "_ViewTradeListItem.sceneCardSelectPrefab=prefab:_FTradeCardSelect;_ViewTradeListItem.sceneCardSelectPrefab.mAdaptor.listView.itemTemplate=TradeCardListDesign" },
+			["sceneBazaar"] = new[] { NavBar, "Bazaar:_ViewBazaar,SwitchScene" },
+			["sceneForge"] = new[] { NavBar, "Forge:_ViewForge,SwitchScene" },
+			["sceneMine"] = new[] { NavBar, "Mine:_ViewMine,SwitchScene" },
+			["sceneGems"] = new[] { NavBar, "Gems:_GemBuy,SwitchScene" },
+			["sceneSpellBind"] = new[] { NavBar, "SpellBind:SpellBindBuy,SwitchScene" },
+			["sceneStore"] = new[] { NavBar, "Store:_StoreView,SwitchScene" },
+			["sceneMarket"] = new[] { NavBar, "Market:FStoreHome,SwitchScene" },
 		};
 	}
 }

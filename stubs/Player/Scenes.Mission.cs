@@ -5,7 +5,6 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		const string NavBar = "TopNavBar:_nav_bar,PlayerServerDataLoad";
 
 		static Dictionary<string, string[]> MissionScenes => new Dictionary<string, string[]>
 		{

@@ -9,24 +9,24 @@ namespace Player
 	{
 		static Dictionary<string, string[]> SocialScenes => new Dictionary<string, string[]>
 		{
-			["sceneFriends"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneFriends"] = new[] { NavBar,
 				"Friends:ViewFriends,SwitchScene;listView.itemPrefab=FriendsDesign",
 				"FriendRequests:ViewFriendRequests;listView.itemPrefab=FrendRequestDesign",
 				"SentRequests:ViewFriendSentRequests;listView.itemPrefab=FriendRequetSentDesign",
 				"SearchUsers:SearchUsers;listView.itemPrefab=FriendSearchDesign" },
-			["sceneGiftUser"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "GiftUser:_GiftSender,SwitchScene" },
-			["sceneFactionMain"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneGiftUser"] = new[] { NavBar, "GiftUser:_GiftSender,SwitchScene" },
+			["sceneFactionMain"] = new[] { NavBar,
 				"Faction:ViewGuild,SwitchScene;mRedirectSceneName=sceneFactionList",
 				"LineUp:LineLoadList;passLineUpItemPrefab=LineUpItem" },
-			["sceneFactionList"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneFactionList"] = new[] { NavBar,
 				"FactionList:ViewGuildList,SwitchScene;passGuildMemberPrefab=_FactionOtherMembers" },
-			["sceneFactionMembers"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneFactionMembers"] = new[] { NavBar,
 				"Members:ViewGuildMembers,SwitchScene;mRedirectSceneName=sceneFactionList" },
-			["sceneFactionRecruit"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneFactionRecruit"] = new[] { NavBar,
 				"Recruit:ViewRecruit,SwitchScene;mRedirectSceneName=sceneFactionMain" },
-			["sceneFactionIncoming"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneFactionIncoming"] = new[] { NavBar,
 				"RecruitIncoming:ViewRecruitIncoming,SwitchScene;mRedirectSceneName=sceneFactionMain" },
-			["sceneFactionOutgoing"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad",
+			["sceneFactionOutgoing"] = new[] { NavBar,
 				"RecruitOutgoing:ViewRecruitOutGoing,SwitchScene;mRedirectSceneName=sceneFactionMain" },
 		};
 	}

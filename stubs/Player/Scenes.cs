@@ -12,6 +12,9 @@ namespace Player
 {
 	public static partial class Scenes
 	{
+		/// <summary>The top bar most scenes hold: the screens find it by name and show the currencies on it.</summary>
+		const string NavBar = "TopNavBar:_nav_bar,PlayerServerDataLoad";
+
 		/// <summary>The kept-alive manager object of the game's first scene.</summary>
 		public static readonly string[] ManagerComponents =
 		{
@@ -36,12 +39,12 @@ namespace Player
 			["sceneRegister"] = new[] { "RegisterScreen:UserRegister,SwitchScene" },
 			["sceneCharacterSelect"] = new[] { "CharacterSelect:UserCreatePlayer,SwitchScene;mRedirectFailScene=sceneLogin" },
 			["sceneLoadData"] = new[] { "LoadData:FAssetLoad,SwitchScene" },
-			["sceneHome"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "TopNavBar/Boost:FBoostView", "Home:FHome,_eventLoader,SwitchScene;scrollPromote=@promoteScrollRect/Viewport/Content", "Canvas/ChatNotify:FChatNotify",
+			["sceneHome"] = new[] { NavBar, "TopNavBar/Boost:FBoostView", "Home:FHome,_eventLoader,SwitchScene;scrollPromote=@promoteScrollRect/Viewport/Content", "Canvas/ChatNotify:FChatNotify",
 				"LinkAccount:UserLinkAccount,SwitchScene", "BattleTimer:timeloader", "GiftBox:_ViewGiftBox;giftAdaptor.listView.itemTemplate=GiftBoxListItem" },
-			["sceneNavMenu"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "NavMenu:_menu,UserLogOut,volumeController,_HelpScenes,SwitchScene" },
-			["sceneProfile"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Profile:viewuserprofile,SwitchScene", "Profile/PassProfile/popup:UnityEngine.UI.Image" },
-			["sceneInventory"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Inventory:FInventory,PlayerServerDataLoad,SwitchScene" },
-			["sceneItems"] = new[] { "TopNavBar:_nav_bar,PlayerServerDataLoad", "Items:ViewInventory,PlayerServerDataLoad,SwitchScene" },
+			["sceneNavMenu"] = new[] { NavBar, "NavMenu:_menu,UserLogOut,volumeController,_HelpScenes,SwitchScene" },
+			["sceneProfile"] = new[] { NavBar, "Profile:viewuserprofile,SwitchScene", "Profile/PassProfile/popup:UnityEngine.UI.Image" },
+			["sceneInventory"] = new[] { NavBar, "Inventory:FInventory,PlayerServerDataLoad,SwitchScene" },
+			["sceneItems"] = new[] { NavBar, "Items:ViewInventory,PlayerServerDataLoad,SwitchScene" },
 			["sceneUpdate"] = new[] { "UpdateScreen:_UpdateScene" },
 			["sceneMaintenance"] = new[] { "MaintenanceScreen:_MaintenanceScene" },
 			["sceneError"] = new[] { "ErrorScreen:_ErrorScene" },

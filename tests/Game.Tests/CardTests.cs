@@ -173,6 +173,7 @@ public class CardTests
 		using var game = new TestGame(w =>
 		{
 			var p = w.Players[1];
+			w.GiveCard(p, "retired_card_evo1"); // not in the client's card data: skipped, the cards after it still listed
 			target = w.GiveCard(p, "fire_fox_evo1"); a = w.GiveCard(p, "cave_imp_evo1"); b = w.GiveCard(p, "angelmon_fire_evo1");
 		}).LogIn("sceneSacrifice");
 		const string list = "Sacrifice/PopUpScreen/mAdaptor/listView";
@@ -245,6 +246,18 @@ public class CardTests
 		game.Host.Command("call _ManageShowCard.GoEnshrine");
 		Assert.Equal("sceneSacrifice", game.Host.Loaded.Last());
 		Assert.Equal("Fire Fox", game.Text("Sacrifice/textCardName")); // the card is the sacrifice target
+	}
+
+	/// <summary>The card's element comes from the client's card data (the server's catalogue is built from it).</summary>
+	[Theory]
+	[InlineData("wyvern_evo1", "wind")]
+	[InlineData("grand_cleric_water_evo1", "water")]
+	public void CardDetailShowsTheCardsElement(string cardId, string element)
+	{
+		GameServer.OwnedCard card = null;
+		using var game = new TestGame(w => card = w.GiveCard(w.Players[1], cardId)).LogIn("sceneManageEternals");
+		PickRow(game, "Manage/mAdaptor/listView", "" + card.Uid);
+		Assert.Contains("ELEMENT TYPE: <color=white> " + element + " </color>", game.Text("Manage/textCardInfo"));
 	}
 
 	[Fact]

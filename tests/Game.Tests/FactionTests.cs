@@ -145,6 +145,17 @@ public class FactionTests
 		Assert.Equal(new[] { true, false, true }, new[] { "ButtonKick", "ButtonPromote", "ButtonDemote" }.Select(b => Ui.Shows(game, list, "Aria", b)));
 	}
 
+	[Theory]
+	[InlineData("sceneFactionMembers", "Members", "Borin")]
+	[InlineData("sceneFactionRecruit", "Recruit", "Gorm")]
+	[InlineData("sceneFactionIncoming", "RecruitIncoming", "Elwen")]
+	public void TappingARowsCardShowsTheProfileWithName(string scene, string root, string name)
+	{
+		using var game = Open(scene);
+		Ui.ClickRow(game, root + "/scrollBody", name, "ButtonCardIcon");
+		Assert.Equal(name, game.Text(root + "/passCanvas/passProfilePopup(Clone)/Child0/textName"));
+	}
+
 	[Fact]
 	public void KickAsksThenRemovesTheMember()
 	{
@@ -215,6 +226,18 @@ public class FactionTests
 		Assert.Equal(new[] { "New Member Join: New member added to your factions successfully" }, game.Host.Boxes);
 		Assert.Empty(Ui.Names(game, "RecruitIncoming/scrollBody"));
 		Assert.Equal("1", game.World.Players[6].GuildId);
+	}
+
+	[Fact]
+	public void ANetworkErrorOnAcceptingOrRejectingShowsOneBoxEach()
+	{
+		using var game = Open("sceneFactionIncoming");
+		game.Server.StopAsync().GetAwaiter().GetResult();
+		Ui.ClickRow(game, "RecruitIncoming/scrollBody", "Elwen", "ButtonAccept");
+		Ui.ClickRow(game, "RecruitIncoming/scrollBody", "Elwen", "ButtonCancel");
+		Yes(game, "RecruitIncoming");
+		const string down = "Host Error: Server is currently down or maintenance, make sure you have working internet connection.";
+		Assert.Equal(new[] { down, ": Are you sure?", down }, game.Host.Boxes);
 	}
 
 	[Fact]

@@ -51,6 +51,17 @@ public class FriendTests
 		Assert.Throws<System.ArgumentException>(() => game.Host.Get("Friends/passCanvas/passProfilePopup(Clone)"));
 	}
 
+	[Theory]
+	[InlineData("ViewFriendRequests", "FriendRequests", "Cyra")]
+	[InlineData("ViewFriendSentRequests", "SentRequests", "Dax")]
+	[InlineData("SearchUsers", "SearchUsers", "Cyra")]
+	public void RequestAndSearchRowsShowTheProfileWithName(string screen, string root, string name)
+	{
+		using var game = Open(screen);
+		ClickRow(game, root, name, "btnProfile");
+		Assert.Equal(name, game.Text(root + "/passCanvas/passProfilePopup(Clone)/Child0/textName"));
+	}
+
 	[Fact]
 	public void GiftButtonOpensTheGiftSceneForThatFriend()
 	{

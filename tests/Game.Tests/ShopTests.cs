@@ -65,6 +65,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ANetworkErrorOnAPackBuyShowsOneBoxOnly()
+	{
+		using var game = new TestGame().LogIn("sceneSpellBind");
+		game.Host.Command("click SpellBind/scrollView/itemDesign(Clone)");
+		game.Server.StopAsync().GetAwaiter().GetResult();
+		int before = game.Host.Boxes.Count;
+		Yes(game);
+		Assert.Equal(new[] { "Host Error: Server is currently down or maintenance, make sure you have working internet connection." },
+			game.Host.Boxes.Skip(before));
+	}
+
+	[Fact]
 	public void TheStoresRealMoneyPurchaseIsRefused()
 	{
 		using var game = new TestGame().LogIn("sceneStore");

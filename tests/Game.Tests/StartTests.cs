@@ -44,6 +44,16 @@ public class StartTests
 	}
 
 	[Fact]
+	public void ANewerVersionFromTheCheckOpensTheUpdateScene()
+	{
+		using var game = new TestGame(w => w.LatestVersion = PlayerStatus.game_version + 1).Boot();
+		FastDataManager.fastData.saveDataLogin("demotoken1", "Demo", "1", "1", "f");
+		game.Restart();
+		Assert.Equal("sceneUpdate", game.Host.Loaded[^1]);
+		Assert.Equal("New update", game.Text("UpdateScreen/txtMsg"));
+	}
+
+	[Fact]
 	public void NoServerEndsInHostErrorBox()
 	{
 		using var game = new TestGame();
@@ -74,6 +84,8 @@ public class StartTests
 	public void PasswordRecoverySetsANewPassword()
 	{
 		using var game = new TestGame().Boot().Open("sceneLogin");
+		game.Host.Command("call UserLogin.RequestResetPassword"); // no code checked yet: the panel closes, nothing is asked
+		Assert.Empty(game.Host.Boxes);
 		game.Host.Command("call UserLogin.DoRecoverPassword");
 		game.Host.Command("type LoginScreen/inputRecoverEmail demo@example.com");
 		game.Host.Command("call UserLogin.SendForGotPass");
@@ -148,6 +160,17 @@ public class StartTests
 		Assert.Equal("sceneLogin", game.Host.Loaded[^1]);
 		game.Restart();
 		Assert.Equal("Not logged in", game.Text("StartScreen/textLoggedAs"));
+	}
+
+	[Fact]
+	public void AnInvalidLoginReplyLogsOutToTheLoginOnce()
+	{
+		using var game = new TestGame().LogIn("sceneFriends");
+		game.Demo.Token = "expired";
+		game.Host.Command("call ViewFriends.Show");
+		Assert.Equal("sceneLogin", game.Host.Loaded[^1]);
+		Assert.Single(game.Host.Loaded, s => s == "sceneLogin");
+		Assert.Equal("none", FastDataManager.fastData.SESSION);
 	}
 
 	[Fact]

@@ -43,6 +43,44 @@ public class TradeTests
 		Assert.Equal(keys - 1, GameServer.World.ItemCount(game.World.Players[1], "101")); // the trade asked 1x Eternal Key
 	}
 
+	/// <summary>Presses the select button of the listing with that trade id ("Ref: id").</summary>
+	static void View(TestGame g, GameServer.World.Trade t)
+	{
+		var list = g.Host.Get("Trade/scrollTradeList").transform;
+		var row = Enumerable.Range(0, list.childCount).Select(list.GetChild).First(r => r.gameObject.activeSelf && Host.TextOf(r.Find("TextInfo").gameObject).EndsWith("Ref: " + t.Id));
+		Host.Has<UnityEngine.UI.Button>(row.Find("ButtonSelect").gameObject).onClick.Invoke();
+		g.Host.Settle();
+	}
+
+	/// <summary>A listing asking a card takes the card picked for its row; a listing asking nothing then shows no rows.</summary>
+	[Fact]
+	public void AcceptAListingThatAsksACardThenViewOneAskingNothing()
+	{
+		GameServer.OwnedCard fox = null;
+		GameServer.World.Trade asksCard = null, asksNothing = null;
+		using var game = new TestGame(w =>
+		{
+			w.Trades.Clear();
+			foreach (var c in w.CardsOf(w.Players[1])) c.Locked = true; // the picker lists only the fox
+			fox = w.GiveCard(w.Players[1], "fire_fox_evo1");
+			asksCard = w.ListTrade(w.Players[2], w.GiveCard(w.Players[2], "wyvern_evo1"), new[] { new GameServer.World.TradeNeed("fire_fox_evo1", 1, true) });
+			asksNothing = w.ListTrade(w.Players[3], w.GiveCard(w.Players[3], "cave_imp_evo1"), new GameServer.World.TradeNeed[0]);
+		}).LogIn("sceneTrade");
+		View(game, asksCard);
+		game.Host.Command("click Trade/scrollCardsAccept/rowDesignAcceptTrade(Clone)/ButtonSelect");
+		const string picker = "Trade/passCanvas/sceneCardSelectPrefab(Clone)";
+		Assert.Single(Host.Has<NSUListView.IUListView>(game.Host.Get(picker + "/mAdaptor/listView")).Data);
+		game.Host.Command("click " + picker + "/mAdaptor/listView/row0/btnSelect");
+		Assert.Empty(game.Host.Boxes);
+		game.Host.Command("call _ViewTradeListItem.AcceptTrade");
+		Yes(game);
+		Assert.True(asksCard.Closed);
+		Assert.NotEqual(1, fox.Owner); // the fox went to the seller's gift box
+		game.Host.Command("call _ViewTradeListItem._HideViewList");
+		View(game, asksNothing);
+		Assert.Throws<ArgumentException>(() => game.Host.Get("Trade/scrollCardsAccept/rowDesignAcceptTrade(Clone)"));
+	}
+
 	[Fact]
 	public void AcceptWithoutTheItemsIsRefused()
 	{
@@ -110,6 +148,17 @@ public class TradeTests
 		Yes(game);
 		Assert.Contains(game.Host.Boxes, b => b.Contains("Cancel successful"));
 		Assert.True(mine.Closed);
+		Assert.Throws<ArgumentException>(() => game.Host.Get("Trade/scrollListed/rowDesignLiseditem(Clone)"));
+	}
+
+	[Fact]
+	public void OwnListingsReloadWithoutOneBoughtMeanwhile()
+	{
+		GameServer.World.Trade mine = null;
+		using var game = new TestGame(w => mine = w.ListTrade(w.Players[1], w.GiveCard(w.Players[1], "fire_fox_evo1"), new[] { new GameServer.World.TradeNeed("101", 1, false) })).LogIn("sceneTrade");
+		game.Host.Command("call _ViewTradeAddedItems.ShowList");
+		mine.Closed = true;
+		game.Host.Command("call _ViewTradeAddedItems.ShowList");
 		Assert.Throws<ArgumentException>(() => game.Host.Get("Trade/scrollListed/rowDesignLiseditem(Clone)"));
 	}
 

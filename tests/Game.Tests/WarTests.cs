@@ -84,13 +84,16 @@ public class WarTests
 		Assert.Equal(1, game.World.WarUnit(game.Demo).Supports);
 	}
 
-	[Fact]
-	public void ANetworkErrorOnAnActionShowsOneBoxOnly()
+	[Theory]
+	[InlineData("DoRefreshCards", false)]
+	[InlineData("DoRefillHp", true)]
+	public void ANetworkErrorOnAnActionShowsOneBoxOnly(string action, bool confirm)
 	{
-		using var game = War();
+		using var game = War(w => w.WarUnit(w.Players[1]).Hp = 100);
 		game.Server.StopAsync().GetAwaiter().GetResult();
-		int before = game.Host.Boxes.Count;
-		game.Host.Command("call _BattleView.DoRefreshCards");
+		int before = game.Host.Boxes.Count + (confirm ? 1 : 0);
+		game.Host.Command("call _BattleView." + action);
+		if (confirm) game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
 		Assert.Equal(new[] { "Host Error: Server is currently down or maintenance, make sure you have working internet connection." },
 			game.Host.Boxes.Skip(before));
 	}

@@ -9,8 +9,8 @@ public static class AccountsApi
 {
 	public static void Map(WebApplication app, World w)
 	{
-		Open(app, w, "/secure_api/server/gameconfig.php", r => Reply.Json(w.ConfigNoAccess ? Err("no_access") :
-			Obj(("error", "success"), ("serverHost", r.Base), ("gameVersion", w.GameVersion), ("update_url", w.UpdateUrl), ("cs", w.ChatUrl))));
+		Open(app, w, "/secure_api/server/gameconfig.php", r => Reply.Json(
+			Ok(("serverHost", r.Base), ("gameVersion", w.GameVersion), ("update_url", w.UpdateUrl), ("cs", w.ChatUrl))));
 
 		Open(app, w, "/secure_api/auth/verify.php", r =>
 		{
@@ -26,10 +26,7 @@ public static class AccountsApi
 			var login = r["email"].Trim();
 			var p = w.FindByEmail(login) ?? w.FindByName(login);
 			if (p == null || p.Password.Length == 0 || p.Password != r["password"]) return Reply.Error("invaild_login");
-			if (p.Banned) return Reply.Error("account_banned");
-			if (p.Deleted) return Reply.Error("account_deleted");
-			if (p.Token.Length == 0) p.Token = World.NewToken();
-			return Reply.Json(LoginData(w, p, Obj(("success", "success"))));
+			return LoginData(w, p, "success");
 		});
 
 		Open(app, w, "/secure_api/auth/authguest.php", r =>
@@ -38,10 +35,7 @@ public static class AccountsApi
 			var dev = r["device_id"];
 			var p = dev.Length > 0 ? w.Players.Values.FirstOrDefault(x => x.Guest && x.DeviceId == dev) : null;
 			if (p == null) { p = w.NewPlayer(); p.Guest = true; p.DeviceId = dev; }
-			if (p.Banned) return Reply.Error("account_banned");
-			if (p.Deleted) return Reply.Error("account_deleted");
-			if (p.Token.Length == 0) p.Token = World.NewToken();
-			return Reply.Json(LoginData(w, p, Obj(("error", "success"))));
+			return LoginData(w, p, "error");
 		});
 
 		Open(app, w, "/secure_api/auth/authregister.php", r =>
@@ -56,7 +50,7 @@ public static class AccountsApi
 			return Reply.Json(Obj(("success", "reg_success"), ("name", name)));
 		});
 
-		Routes1.On(app, w, "/secure_api/auth/auth_createplayer.php", (r, p) =>
+		On(app, w, "/secure_api/auth/auth_createplayer.php", (r, p) =>
 		{
 			if (p.Element != 0) return Err("player_already_created");
 			if (!int.TryParse(r["selected_element"], out var ele) || ele < 1 || ele > 3)
@@ -74,7 +68,7 @@ public static class AccountsApi
 			return Obj(("success", "success"), ("rep_card", w.RepCardId(p)), ("name", p.Name), ("ele", "" + p.Element), ("gen", p.Gender));
 		});
 
-		Routes1.On(app, w, "/secure_api/auth/authaccountlink.php", (r, p) =>
+		On(app, w, "/secure_api/auth/authaccountlink.php", (r, p) =>
 		{
 			string email = r["email"].Trim(), pass = r["password"];
 			var bad = CheckEmailPass(email, pass, r["retypepassword"]);
@@ -90,7 +84,7 @@ public static class AccountsApi
 		{
 			var p = w.FindByEmail(r["email"]);
 			if (p == null) return Reply.Json(ServerError("Not Found", "There is no account with this email address"));
-			var code = Random.Shared.Next(100000, 999999).ToString();
+			var code = w.Rng.Next(100000, 999999).ToString();
 			w.RecoveryCodes[code] = p.Id;
 			w.LastRecoveryCode = code;
 			Console.WriteLine($"(stand-in, no mail) password recovery code for {p.Email}: {code}");
@@ -111,12 +105,12 @@ public static class AccountsApi
 		});
 
 		// ---- profiles ----
-		Routes1.On(app, w, "/secure_api/profile/ownprofile.php", (r, p) => Ok(("name", p.Name), ("level", "" + p.Level),
+		On(app, w, "/secure_api/profile/ownprofile.php", (r, p) => Ok(("name", p.Name), ("level", "" + p.Level),
 			("element", World.ElementName(p.Element)), ("fp", "" + p.Fp), ("progress", p.Xp + "/" + p.XpNext), ("wins", "" + p.Wins),
 			("loses", "" + p.Losses), ("winrate", WinRate(p)), ("rep_card", w.RepCardId(p)),
 			("profile_data", $"Level {p.Level} {World.ElementName(p.Element)}\nCoins: {p.Coins}  Gems: {p.Gems}  Mithril: {p.Mithril}\nCards: {w.CardsOf(p).Count()}")));
 
-		Routes1.On(app, w, "/secure_api/profile/userprofile_popup.php", (r, p) =>
+		On(app, w, "/secure_api/profile/userprofile_popup.php", (r, p) =>
 		{
 			var o = r.Has("otherid") ? w.FindPlayer(r.Int("otherid")) : p;
 			if (o == null || o.Element == 0) return Err("no_profile_found");
@@ -137,8 +131,13 @@ public static class AccountsApi
 		return null;
 	}
 
-	static JsonObject LoginData(World w, World.Player p, JsonObject o) => o.With(("userToken", p.Token), ("userGameId", "" + p.Id),
-		("userGameName", p.Name), ("userElement", "" + p.Element), ("userGender", p.Gender), ("rep_card", w.RepCardId(p)));
+	/// <summary>The session (a token handed out on the first login) as login and guest login answer it; okKey: the key that carries "success".</summary>
+	static IResult LoginData(World w, World.Player p, string okKey)
+	{
+		if (p.Token.Length == 0) p.Token = World.NewToken();
+		return Reply.Json(Obj((okKey, "success"), ("userToken", p.Token), ("userGameId", "" + p.Id), ("userGameName", p.Name),
+			("userElement", "" + p.Element), ("userGender", p.Gender), ("rep_card", w.RepCardId(p))));
+	}
 
 	static string CheckName(string name)
 	{

@@ -18,7 +18,7 @@ public static class ArenaApi
 			var isnew = Obj(("isnew", a.IsNew ? "1" : "0"), ("spelln", a.IsNew ? "Welcome to the arena! You received the spells: " +
 				string.Join(", ", World.StarterSpells.Select(s => s.Replace('_', ' '))) : ""));
 			a.IsNew = false;
-			long end = Math.Max(0, (long)(w.ArenaSeasonEnd - DateTime.UtcNow).TotalSeconds);
+			long end = Secs(w.ArenaSeasonEnd);
 			return Ok(("cards", Arr(w.CardsOf(p).Select(c => (JsonNode)Obj(("uid", "" + c.Uid), ("img", c.CardId), ("atk", "" + World.CardAtk(c)),
 					("def", "" + World.CardDef(c)), ("lvl", "" + c.Level), ("stage", "" + World.Info(c).Stage), ("speed", World.Info(c).Speed))))),
 				("userinfo", Obj(("wings", a.Wings), ("wingsmax", a.WingsMax), ("rank", "" + Rank(w, p)), ("arena_points", "" + a.Points),
@@ -32,7 +32,7 @@ public static class ArenaApi
 		{
 			var a = w.ArenaOf(p);
 			a.Key = World.NewToken();
-			var others = w.Arena.Keys.Where(id => id != p.Id).Select(w.FindPlayer).Where(o => o != null && !o.Deleted).ToList();
+			var others = w.Arena.Keys.Where(id => id != p.Id).Select(w.FindPlayer).Where(o => o != null).ToList();
 			return Ok(("battledata", Arr(others.Select(o => (JsonNode)Fighter(w, o, w.Arena[o.Id].Def).With(("status", a.Fought.Contains(o.Id) ? "1" : "0"))))),
 				("own_data", new JsonArray(Fighter(w, p, a.Atk.Any(s => s.CardUid != 0) ? a.Atk : a.Def))),
 				("rank", RankList(w, s => s.SeasonMmr)), ("rankold", RankList(w, s => s.PrevMmr)), ("ranklifetime", RankList(w, s => s.BestMmr)),
@@ -185,13 +185,8 @@ public static class ArenaApi
 			if (k == null) return ServerError("Shop", "This pack is not available");
 			if (a.Points < k.Price) return ServerError("Not enough points", "You do not have enough arena points");
 			a.Points -= k.Price;
-			string name = k.Tag switch
-			{
-				"card" => World.Catalogue.TryGetValue(k.ItemId, out var ci) ? ci.Name : k.ItemId,
-				"spell" => k.ItemId.Replace('_', ' '),
-				_ => World.ItemName(k.ItemId),
-			};
-			if (k.Tag == "card") w.GiveCard(p, World.Catalogue.ContainsKey(k.ItemId) ? k.ItemId : World.Catalogue.Keys.First());
+			string name = k.Tag == "spell" ? k.ItemId.Replace('_', ' ') : World.ItemName(k.ItemId);
+			if (k.Tag == "card") w.GiveCard(p, World.CardIdOr(k.ItemId));
 			else if (k.Tag == "spell") w.GiveSpell(p, k.ItemId);
 			else w.AddItem(p, k.ItemId, 1);
 			return Ok(("data", Obj(("item_id", k.ItemId), ("tag", k.Tag), ("ap", "" + a.Points), ("msg", "You bought " + name))));
@@ -219,12 +214,13 @@ public static class ArenaApi
 				var c = s.CardUid == 0 ? null : w.FindCard(o, s.CardUid);
 				var spells = s.Spells.Select((uid, i) => (Sp: w.SpellsOf(o).FirstOrDefault(x => x.Uid == uid), N: i + 1)).Where(x => x.Sp != null);
 				return (JsonNode)Obj(("slot_number", s.Slot),
-					("card", c == null ? new JsonObject() : Obj(("card_imgid", c.CardId), ("atk", "" + World.CardAtk(c)), ("def", "" + World.CardDef(c)),
-						("lvl", "" + c.Level), ("maxlvl", "" + World.MaxLevel(c)), ("card_uid", "" + c.Uid), ("hp", "" + World.CardDef(c) * 3),
-						("speed", World.Info(c).Speed))),
+					("card", c == null ? new JsonObject() : SlotCard(c).With(("card_uid", "" + c.Uid), ("hp", "" + World.CardDef(c) * 3))),
 					("spells", Arr(spells.Select(x => (JsonNode)Obj(("slot_number", x.N), ("spellimg", x.Sp.SpellId), ("lvl", x.Sp.Level), ("spelluid", "" + x.Sp.Uid))))));
 			}))));
 	}
+
+	static JsonObject SlotCard(OwnedCard c) => Obj(("card_imgid", c.CardId), ("atk", "" + World.CardAtk(c)), ("def", "" + World.CardDef(c)),
+		("lvl", "" + c.Level), ("maxlvl", "" + World.MaxLevel(c)), ("speed", World.Info(c).Speed));
 
 	/// <summary>The getdef/getatk rows: every slot with its card (empty object when none) and its three spell slots.</summary>
 	static JsonArray Team(World w, World.Player p, World.ArenaSlot[] team) => Arr(team.Select(s =>
@@ -232,8 +228,7 @@ public static class ArenaApi
 		var c = s.CardUid == 0 ? null : w.FindCard(p, s.CardUid);
 		if (c == null) s.CardUid = 0;
 		return (JsonNode)Obj(("id", "" + s.Slot), ("slot_number", s.Slot), ("card_uid", "" + s.CardUid),
-			("card", c == null ? new JsonObject() : Obj(("card_imgid", c.CardId), ("atk", "" + World.CardAtk(c)), ("def", "" + World.CardDef(c)),
-				("lvl", "" + c.Level), ("maxlvl", "" + World.MaxLevel(c)), ("speed", World.Info(c).Speed))),
+			("card", c == null ? new JsonObject() : SlotCard(c)),
 			("spells", Arr(s.Spells.Select((uid, i) =>
 			{
 				var sp = w.SpellsOf(p).FirstOrDefault(x => x.Uid == uid);

@@ -2,7 +2,6 @@
 // paid with the dungeon's shards and ore.
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 

@@ -2,7 +2,6 @@
 // sell, manage (protect, showcase) and the hall of eternals.
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -33,7 +32,7 @@ public static class CardScreensApi
 		{
 			var e = w.Ext(p);
 			int num = r.Int("deck_num");
-			var cards = OwnCards(w, p, r["card_ids"]);
+			var cards = w.OwnCards(p, r["card_ids"]);
 			if (!e.Decks.ContainsKey(num) || cards == null || cards.Count > 10) return Err("invaild_card_ids");
 			if (cards.Sum(c => World.Info(c).PartyCost) > e.PartyCost) return Err("party_cost_error");
 			e.Decks[num] = cards.Select(c => c.Uid).ToList();
@@ -63,8 +62,8 @@ public static class CardScreensApi
 			if (target == null || offer == null || target == offer || offer.Locked) return Err("invaild_cards");
 			var ti = World.Info(target);
 			if (ti.Stage >= 4) return Err("max_evo");
-			string line = EW(target.CardId);
-			if (line != EW(offer.CardId)) return Err("not_same_type");
+			string line = World.EW(target.CardId);
+			if (line != World.EW(offer.CardId)) return Err("not_same_type");
 			string next = line + "evo" + (ti.Stage + 1);
 			if (!World.Catalogue.ContainsKey(next)) return Err("unknown_card");
 			int cost = EvoCost.GetValueOrDefault(ti.Rarity, 400);
@@ -90,7 +89,7 @@ public static class CardScreensApi
 			var (ok, text) = UpgradeCheck(w, p, c);
 			if (!ok) return ServerError("Upgrade", "Requirements not met:\n" + text.Replace("\\n", "\n"));
 			w.RemoveCards(p, w.CardsOf(p).Where(o => o != c && o.CardId == c.CardId && !o.Locked).Take(1));
-			c.CardId = EW(c.CardId) + "evo" + (World.Info(c).Stage + 1);
+			c.CardId = World.EW(c.CardId) + "evo" + (World.Info(c).Stage + 1);
 			w.Ext(p);
 			return Ok(("msg", World.Info(c).Name + " was upgraded to stage " + World.Info(c).Stage));
 		});
@@ -107,7 +106,7 @@ public static class CardScreensApi
 		{
 			var target = w.FindCard(p, r.Int("target_card_id"));
 			if (target == null) return Err("invaild_target_card");
-			var eat = OwnCards(w, p, r["card_ids"]);
+			var eat = w.OwnCards(p, r["card_ids"]);
 			if (eat == null || eat.Count == 0 || eat.Count > 10 || eat.Contains(target)) return Err("invaild_card_ids");
 			if (eat.Any(c => c.Locked)) return Err("card_is_locked");
 			if (target.Level >= World.MaxLevel(target)) return Err("card_max_level");
@@ -143,7 +142,7 @@ public static class CardScreensApi
 		});
 		On(app, w, "/secure_api/cards/sell/v1/sellcards.php", (r, p) =>
 		{
-			var cards = OwnCards(w, p, r["card_sell_ids"]);
+			var cards = w.OwnCards(p, r["card_sell_ids"]);
 			if (cards == null || cards.Count == 0 || cards.Count > 20) return Err("invaild_card_ids");
 			if (cards.Any(c => c.Locked || c.Uid == p.RepCardUid)) return Err("failed_sell");
 			long gain = cards.Sum(c => (long)SellPrice.GetValueOrDefault(World.Info(c).Rarity, 200));
@@ -187,9 +186,6 @@ public static class CardScreensApi
 		On(app, w, "/secure_api/cards/hall/v1/getcardshall.php", (r, p) =>
 			Ok(("cards", Arr(w.Ext(p).Seen.OrderBy(s => s), id => Obj(("card_id", id), ("stage", "" + World.Catalogue[id].Stage))))));
 	}
-
-	/// <summary>The card's line without its stage: "wyvern_evo2" → "wyvern_" (as the client's EW.GetEvoNumberRemoved).</summary>
-	static string EW(string id) => World.EW(id);
 
 	/// <summary>An XP card goes up a stage by eating one more of the same card.</summary>
 	static (bool, string) UpgradeCheck(World w, World.Player p, OwnedCard c)

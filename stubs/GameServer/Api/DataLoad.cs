@@ -8,14 +8,11 @@ namespace GameServer;
 
 public static class DataLoadApi
 {
-	/// <summary>A 1x1 transparent PNG: every card image and icon.</summary>
-	public static readonly byte[] BlankPng = Convert.FromBase64String(
-		"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 	static byte[] zip;
 
 	public static void Map(WebApplication app, World w)
 	{
-		Routes1.On(app, w, "/secure_api/cards/_getcarddata.php", (r, p) => Ok(("card_cache", w.CardCache),
+		On(app, w, "/secure_api/cards/_getcarddata.php", (r, p) => Ok(("card_cache", w.CardCache),
 			("cards_url", r.Base + "/secure_api/cards/cards_data.zip"),
 			("warn_msg", $"New card data is available ({World.Catalogue.Count} cards), press download to continue"),
 			("cards", World.CatalogueJson())));
@@ -26,13 +23,13 @@ public static class DataLoadApi
 			Arr(World.ItemDefs.Keys.Select(id => (JsonNode)Obj(("item_id", id), ("name", World.ItemName(id)))))))));
 
 		app.MapGet("/secure_api/inventory/icons/{id}.png", (string id) => World.ItemDefs.ContainsKey(id)
-			? Results.Bytes(BlankPng, "image/png") : Results.NotFound());
+			? Results.Bytes(World.BlankPng, "image/png") : Results.NotFound());
 	}
 
 	/// <summary>The zip of "&lt;image path&gt;.png" entries, one for each catalogue card (built once).</summary>
 	static byte[] CardZip()
 	{
-		lock (BlankPng)
+		lock (World.BlankPng)
 		{
 			if (zip != null) return zip;
 			using var ms = new MemoryStream();
@@ -40,7 +37,7 @@ public static class DataLoadApi
 				foreach (var img in World.Catalogue.Values.Select(i => i.Img).Distinct())
 				{
 					using var s = z.CreateEntry(img + ".png", CompressionLevel.Fastest).Open();
-					s.Write(BlankPng);
+					s.Write(World.BlankPng);
 				}
 			return zip = ms.ToArray();
 		}

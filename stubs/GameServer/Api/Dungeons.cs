@@ -3,7 +3,6 @@
 // chests, the mine and the deck the dungeon fights with.
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 

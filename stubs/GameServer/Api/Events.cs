@@ -22,7 +22,7 @@ public static class EventsApi
 			var m = w.DkCurrentMatch;
 			string stone = r["stone"];
 			if (r["match_id"] != m.Id) return ServerError("Match", "This match is over, press ok to reload", "0");
-			if (World.StoneIndex(stone) < 0 || !stone.StartsWith("i_")) return Err("no_access");
+			if (!World.DkStones.Contains(stone)) return Err("no_access");
 			if (w.DkBossOf(p) != null) return ServerError("Match", "You are already fighting the dragon");
 			if (m.Stones.ContainsValue(p.Id)) return ServerError("Match", "You already added a stone to this match");
 			if (m.Stones.ContainsKey(stone)) return ServerError("Match", "This stone was already added");
@@ -41,16 +41,16 @@ public static class EventsApi
 		On(app, w, D + "boss/dk_loadboss.php", (r, p) =>
 		{
 			var b = Boss(w, p, r);
-			if (b == null) return ServerError("Dark Dragon", "This fight is over, press ok to continue", "1");
+			if (b == null) return FightOver;
 			return BossData(w, b).With(("settings", Obj(("revive_label", "Revive (" + w.DkReviveGems + " gems)"))),
 				("cards", Arr(w.CardsOf(p).Select(c => (JsonNode)Obj(("card_uid", "" + c.Uid), ("card_atk", "" + World.CardAtk(c)), ("card_def", "" + World.CardDef(c)),
 					("card_imgid", c.CardId), ("isHunter", World.IsHunter(c.CardId) ? "1" : "0"))))));
 		});
-		On(app, w, D + "boss/dk_sessionreload.php", (r, p) => Boss(w, p, r) is { } b ? BossData(w, b) : ServerError("Dark Dragon", "This fight is over, press ok to continue", "1"));
+		On(app, w, D + "boss/dk_sessionreload.php", (r, p) => Boss(w, p, r) is { } b ? BossData(w, b) : FightOver);
 		On(app, w, D + "boss/dk_atkboss.php", (r, p) =>
 		{
 			var b = Boss(w, p, r);
-			if (b == null) return ServerError("Dark Dragon", "This fight is over, press ok to continue", "1");
+			if (b == null) return FightOver;
 			var me = b.Users.First(u => u.Id == p.Id);
 			if (b.Dead) return ServerError("Victory", "Boss has been defeated!", "1");
 			if (me.Hp <= 0) return ServerError("Dead", "Please revive to attack!");
@@ -72,7 +72,7 @@ public static class EventsApi
 		On(app, w, D + "boss/dk_revive.php", (r, p) =>
 		{
 			var b = Boss(w, p, r);
-			if (b == null) return ServerError("Dark Dragon", "This fight is over, press ok to continue", "1");
+			if (b == null) return FightOver;
 			var me = b.Users.First(u => u.Id == p.Id);
 			if (me.Hp > 0) return ServerError("Revive", "You are not dead");
 			if (p.Gems < w.DkReviveGems) return ServerError("Not enough gems", "You need " + w.DkReviveGems + " gems to revive");
@@ -138,7 +138,7 @@ public static class EventsApi
 			if (k == null) return ServerError("Shop", "This pack is not available");
 			if (p.Gems < k.Price) return ServerError("Not enough gems", "You need " + k.Price + " gems for this pack");
 			p.Gems -= k.Price;
-			string id = World.CardIdOr(k.Cards[Random.Shared.Next(k.Cards.Length)]);
+			string id = World.CardIdOr(k.Cards[w.Rng.Next(k.Cards.Length)]);
 			w.GiveCard(p, id);
 			return Ok(("cards", new JsonArray(Obj(("cardimg", id), ("hunt", World.IsHunter(id) ? "1" : "0")))), ("shopdata", DkShop(w)),
 				("msg", "You got " + World.ItemName(id)), ("title", k.Title), ("gems", "" + p.Gems));
@@ -148,10 +148,10 @@ public static class EventsApi
 		On(app, w, E + "cot/view_cotdata.php", (r, p) =>
 		{
 			var own = w.GuildOf(p);
-			var ranked = CotRanked(w);
+			var ranked = w.Guilds.Values.OrderByDescending(CotGp).ToList();
 			int ownRank = own == null ? 0 : ranked.IndexOf(own) + 1;
 			var rewards = ownRank == 0 ? new List<World.CotReward>() : w.CotRewards.Where(x => !w.CotClaimed.Contains((p.Id, x.Id))).ToList();
-			var o = Obj(("guildranks", Arr(ranked.Select((g, i) => (JsonNode)Obj(("guildName", g.Name), ("guildId", g.Id), ("guildGp", "" + CotGp(w, g)),
+			var o = Obj(("guildranks", Arr(ranked.Select((g, i) => (JsonNode)Obj(("guildName", g.Name), ("guildId", g.Id), ("guildGp", "" + CotGp(g)),
 					("guildFp", "" + g.Fp), ("guildTitleTag", i == 0 ? "Champion" : "Challenger"), ("guildRank", i + 1))))),
 				("otherdata", Obj(("timeLeft", "" + Secs(w.CotEnds)), ("eventEnabled", w.CotEnabled ? "1" : "0"), ("eventActive", w.CotActive ? "1" : "0"),
 					("rewardText", "Top factions win cards; every member may choose one card per reward."), ("rankTitle", "Challenge of Time"),
@@ -180,11 +180,11 @@ public static class EventsApi
 		On(app, w, E + "battle_royal/view_royal_data.php", (r, p) =>
 		{
 			var own = w.GuildOf(p);
-			var ranked = w.Guilds.Values.OrderByDescending(g => RoyalPts(w, g)).ToList();
+			var ranked = w.Guilds.Values.OrderByDescending(g => RoyalPts(g)).ToList();
 			int ownRank = own == null ? 0 : ranked.IndexOf(own) + 1;
 			bool claim = w.RoyalClaimable.Contains(p.Id);
 			return Obj(("rank_data", Arr(ranked.Select((g, i) => (JsonNode)Obj(("guild_id", g.Id), ("rank", i + 1), ("guild_name", g.Name),
-					("points", "" + RoyalPts(w, g)), ("own", g == own ? 1 : 0), ("icon_id", g.IconId))))),
+					("points", "" + RoyalPts(g)), ("own", g == own ? 1 : 0), ("icon_id", g.IconId))))),
 				("reward_data", Obj(("reward_info", claim ? "Your reward of the last round: " + w.RoyalRewardGems + " gems" :
 					ownRank > 0 ? "You Ranked " + ownRank : "Join a faction to take part"), ("show_claim", claim ? 1 : 0))),
 				("event_data", Obj(("msg", "Round ends in: "), ("show_count", 1), ("timeleft", Secs(w.RoyalEnds)),
@@ -212,7 +212,7 @@ public static class EventsApi
 			int pts = w.LunarPoints.GetValueOrDefault(p.Id);
 			if (pts < w.LunarCost) return ServerError("Not enough points", "You need " + w.LunarCost + " lunar points to spin");
 			w.LunarPoints[p.Id] = pts - w.LunarCost;
-			int drop = w.LunarFixedDrop >= 0 && w.LunarFixedDrop < w.LunarWheel.Count ? w.LunarFixedDrop : Random.Shared.Next(w.LunarWheel.Count);
+			int drop = w.LunarFixedDrop >= 0 && w.LunarFixedDrop < w.LunarWheel.Count ? w.LunarFixedDrop : w.Rng.Next(w.LunarWheel.Count);
 			var x = w.LunarWheel[drop];
 			if (x.Tag == "card") w.GiveCard(p, World.CardIdOr(x.ItemId));
 			else w.AddItem(p, x.ItemId, x.Amount);
@@ -220,16 +220,17 @@ public static class EventsApi
 		});
 	}
 
-	static long Secs(DateTime t) => Math.Max(0, (long)(t - DateTime.UtcNow).TotalSeconds);
+
+	static JsonObject FightOver => ServerError("Dark Dragon", "This fight is over, press ok to continue", "1");
 
 	static JsonObject Match(World w, World.Player p)
 	{
 		var b = w.DkBossOf(p);
 		var m = w.DkCurrentMatch;
-		int Stock(string s) => p.Items.Where(i => i.ItemId == s).Sum(i => i.Amount);
-		return Ok(("stock", Obj(("moon", "" + Stock("i_moonstone")), ("sea", "" + Stock("i_seastone")), ("sun", "" + Stock("i_sunstone")))),
+		return Ok(("stock", Obj(("moon", "" + World.ItemCount(p, "i_moonstone")), ("sea", "" + World.ItemCount(p, "i_seastone")),
+				("sun", "" + World.ItemCount(p, "i_sunstone")))),
 			("match_id", m.Id), ("has", b != null ? "1" : "0"), ("bossuid", b?.Uid ?? "0"),
-			("time_left", "" + Math.Max(0, 600 - (long)(DateTime.UtcNow - m.Started).TotalSeconds)),
+			("time_left", "" + Secs(m.Started.AddSeconds(600))),
 			("datax", Arr(m.Stones.Select(kv => (JsonNode)Obj(("userid", "" + kv.Value), ("stone", kv.Key))))));
 	}
 
@@ -261,9 +262,9 @@ public static class EventsApi
 	static JsonArray DkShop(World w) => Arr(w.DkShop.Select(k => (JsonNode)Obj(("title", k.Title), ("info", k.Info), ("price", k.Price + " Gems"), ("id", k.Id),
 		("cards", Arr(k.Cards.Select(c => (JsonNode)Obj(("cardimg", World.CardIdOr(c)), ("hunt", World.IsHunter(c) ? "1" : "0"))))))));
 
-	static int CotGp(World w, World.Guild g) => w.CotGp.TryGetValue(g.Id, out var v) ? v : (int)(g.Fp / 10);
-	static List<World.Guild> CotRanked(World w) => w.Guilds.Values.OrderByDescending(g => CotGp(w, g)).ToList();
-	static int RoyalPts(World w, World.Guild g) => w.RoyalPoints.TryGetValue(g.Id, out var v) ? v : (int)(g.Fp / 5);
+	/// <summary>A faction's challenge-of-time and battle-royal points follow its FP.</summary>
+	static long CotGp(World.Guild g) => g.Fp / 10;
+	static long RoyalPts(World.Guild g) => g.Fp / 5;
 
 	static JsonObject Lunar(World w, World.Player p)
 	{

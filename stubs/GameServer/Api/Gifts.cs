@@ -8,7 +8,7 @@ public static class GiftsApi
 {
 	public static void Map(WebApplication app, World w)
 	{
-		Routes1.On(app, w, "/secure_api/sharegifts/getgiftdata.php", (r, p) =>
+		On(app, w, "/secure_api/sharegifts/getgiftdata.php", (r, p) =>
 		{
 			var items = p.Items.Where(i => i.Amount > 0 && World.ItemDefs.TryGetValue(i.ItemId, out var d) && d.MaxPerGift > 0)
 				.Select(i => (JsonNode)Obj(("id", "" + i.Uid), ("item_id", i.ItemId), ("name", World.ItemName(i.ItemId)), ("current", "" + i.Amount),
@@ -22,7 +22,7 @@ public static class GiftsApi
 				("other_data", Obj(("stock_count", "" + p.GiftStock))));
 		});
 
-		Routes1.On(app, w, "/secure_api/sharegifts/on_send_gift.php", (r, p) =>
+		On(app, w, "/secure_api/sharegifts/on_send_gift.php", (r, p) =>
 		{
 			if (Check(w, p, r) is var (to, bad) && bad != null) return bad;
 			string id = r["item_id"];
@@ -38,13 +38,13 @@ public static class GiftsApi
 			return Ok(("stock_count", "" + p.GiftStock));
 		});
 
-		Routes1.On(app, w, "/secure_api/sharegifts/view_cards_giftsender.php", (r, p) =>
+		On(app, w, "/secure_api/sharegifts/view_cards_giftsender.php", (r, p) =>
 		{
 			var l = w.CardsOf(p).Where(c => !c.Locked && c.Uid != p.RepCardUid).ToList();
 			return l.Count == 0 ? Err("no_cards") : Arr(l.Select(c => (JsonNode)World.CardRow(c)));
 		});
 
-		Routes1.On(app, w, "/secure_api/sharegifts/on_send_card.php", (r, p) =>
+		On(app, w, "/secure_api/sharegifts/on_send_card.php", (r, p) =>
 		{
 			if (Check(w, p, r) is var (to, bad) && bad != null) return bad;
 			var c = w.FindCard(p, r.Int("cid"));
@@ -56,11 +56,11 @@ public static class GiftsApi
 		});
 
 		// the gift box (_ViewGiftBox)
-		Routes1.On(app, w, "/secure_api/giftbox/view_giftbox.php", (r, p) => Ok(("gifts", Arr(p.GiftBox.Select(g => (JsonNode)Obj(
-			("id", "" + g.Id), ("name", World.ItemName(g.ItemId) + (g.Type == "card" ? "" : " x" + g.Amount)), ("info", "Gift from " + g.From),
+		On(app, w, "/secure_api/giftbox/view_giftbox.php", (r, p) => Ok(("gifts", Arr(p.GiftBox.Select(g => (JsonNode)Obj(
+			("id", "" + g.Id), ("name", GiftName(g)), ("info", "Gift from " + g.From),
 			("time", g.Time.ToString("yyyy-MM-dd HH:mm")), ("type", g.Type), ("item_id", g.ItemId), ("amount", "" + g.Amount)))))));
 
-		Routes1.On(app, w, "/secure_api/giftbox/accept_gift.php", (r, p) =>
+		On(app, w, "/secure_api/giftbox/accept_gift.php", (r, p) =>
 		{
 			var g = p.GiftBox.FirstOrDefault(x => "" + x.Id == r["gift_id"]);
 			if (g == null) return Err("no_gift");
@@ -71,9 +71,11 @@ public static class GiftsApi
 				c.Owner = p.Id;
 			}
 			else w.AddItem(p, g.ItemId, g.Amount);
-			return Ok(("msg", "You received " + World.ItemName(g.ItemId) + (g.Type == "card" ? "" : " x" + g.Amount)), ("gifts", "" + p.GiftBox.Count));
+			return Ok(("msg", "You received " + GiftName(g)), ("gifts", "" + p.GiftBox.Count));
 		});
 	}
+
+	static string GiftName(World.Gift g) => World.ItemName(g.ItemId) + (g.Type == "card" ? "" : " x" + g.Amount);
 
 	/// <summary>The friend to send to (other_id) and the sender's daily gift stock.</summary>
 	static (World.Player To, JsonObject Err) Check(World w, World.Player p, Req r)

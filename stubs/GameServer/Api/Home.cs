@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the home screen data, the daily gift, currencies, the tutorial report,
-// the web-events page and the battle timer.
+// the web pages (events, forum) and the battle timer.
 using System.Text;
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
@@ -10,7 +10,7 @@ public static class HomeApi
 {
 	public static void Map(WebApplication app, World w)
 	{
-		Routes1.On(app, w, "/secure_api/home/get_data.php", (r, p) =>
+		On(app, w, "/secure_api/home/get_data.php", (r, p) =>
 		{
 			var rep = w.RepCard(p);
 			var repInfo = rep != null ? World.Info(rep) : null;
@@ -36,7 +36,7 @@ public static class HomeApi
 			return Ok(("data", Convert.ToBase64String(Encoding.UTF8.GetBytes(data.ToJsonString()))));
 		});
 
-		Routes1.On(app, w, "/secure_api/home/dailyclaim.php", (r, p) =>
+		On(app, w, "/secure_api/home/dailyclaim.php", (r, p) =>
 		{
 			var g = w.DailyGifts.FirstOrDefault(d => d.Day == p.DailyDay);
 			if (p.DailyClaimed || g == null) return Ok(("isClaimed", "0"));
@@ -45,34 +45,38 @@ public static class HomeApi
 			return Ok(("isClaimed", "1"), ("reward_id", g.RewardId), ("amount", "" + g.Amount));
 		});
 
-		Routes1.On(app, w, "/secure_api/view_currency.php", (r, p) =>
+		On(app, w, "/secure_api/view_currency.php", (r, p) =>
 		{
 			var o = Ok(("coins", "" + p.Coins), ("gems", "" + p.Gems),
 				("mithril", "" + p.Mithril), ("sb", "" + p.Sb), ("energy", "" + p.Energy), ("max_energy", "" + p.MaxEnergy),
 				("mp", "" + p.Mp), ("max_mp", "" + p.MaxMp), ("level", "" + p.Level), ("xp", "" + p.Xp), ("xp_next", "" + p.XpNext));
-			long boost = (long)(p.BoostUntil - DateTime.UtcNow).TotalSeconds;
+			long boost = Secs(p.BoostUntil);
 			return boost > 0 ? o.With(("boost_time", "" + boost), ("boost_name", p.BoostName), ("boost_info", p.BoostInfo), ("boost_item_id", p.BoostItemId)) : o;
 		});
 
 		// FastLinks.DoUpdateTutorial(task): the finished task leaves the player's tutorial lists
-		Routes1.On(app, w, "/secure_api/tutorial/update_tutorial.php", (r, p) =>
+		On(app, w, "/secure_api/tutorial/update_tutorial.php", (r, p) =>
 		{
 			var task = r["task"];
 			bool had = p.Tutorial.Remove(task) | p.TutorialOther.Remove(task);
 			return Ok(("task", task), ("removed", had ? "1" : "0"));
 		});
 
-		Open(app, w, "/secure_api/webevents/index.php", r =>
-		{
-			var p = w.Auth(r);
-			var rows = string.Concat(w.HomeEvents.Select(e => $"<li>{e.Name}: {e.SecondsLeft / 3600} hours left</li>"));
-			var html = $"<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Events</title></head><body><h1>Events</h1>" +
-				$"<p>{(p == null ? "Please log in to see the events." : "Welcome " + System.Net.WebUtility.HtmlEncode(p.Name))}</p><ul>{rows}</ul></body></html>";
-			return Results.Content(html, "text/html");
-		});
+		// the in-app browser's pages (FWebEvent, HomeSceneInit)
+		Open(app, w, "/secure_api/webevents/index.php", r => Page(w, r, "Events", w.HomeEvents.Select(e => $"{e.Name}: {e.SecondsLeft / 3600} hours left")));
+		Open(app, w, "/secure_api/forum/index.php", r => Page(w, r, "Forum", w.Guilds.Values.Select(g => $"{g.Name}: {g.Roles.Count} members")));
 
 		// timeloader: "HH|MM:SS" of the server's clock (UTC)
 		Open(app, w, "/secure_api/gifting/battletimer.php", r => Results.Text((w.Clock ?? DateTime.UtcNow).ToString("HH'|'mm':'ss"), "text/plain"));
+	}
+
+	static IResult Page(World w, Req r, string title, IEnumerable<string> rows)
+	{
+		var p = w.Auth(r);
+		string E(string s) => System.Net.WebUtility.HtmlEncode(s);
+		return Results.Content($"<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>{title}</title></head><body><h1>{title}</h1>" +
+			$"<p>{(p == null ? "Please log in to see the " + title.ToLowerInvariant() + "." : "Welcome " + E(p.Name))}</p>" +
+			$"<ul>{string.Concat(rows.Select(x => "<li>" + E(x) + "</li>"))}</ul></body></html>", "text/html");
 	}
 
 	static JsonObject DailyJson(World w, World.Player p) => Obj(("cday", "" + p.DailyDay), ("claim", p.DailyClaimed ? "1" : "0"),

@@ -12,12 +12,12 @@ public static class InventoryApi
 	public static void Map(WebApplication app, World w)
 	{
 		// old screen (ViewInventory): a bare array of {id, amount}
-		Routes1.On(app, w, "/secure_api/inventory/inventory_view.php", (r, p) =>
+		On(app, w, "/secure_api/inventory/inventory_view.php", (r, p) =>
 		{
 			var l = p.Items.Where(i => i.Amount > 0 && i.Tag != "card").ToList();
 			return l.Count == 0 ? Err("no_items") : Arr(l.Select(i => (JsonNode)Obj(("id", i.ItemId), ("amount", "" + i.Amount))));
 		});
-		Routes1.On(app, w, "/secure_api/inventory/inventory_use.php", (r, p) =>
+		On(app, w, "/secure_api/inventory/inventory_use.php", (r, p) =>
 		{
 			var it = p.Items.FirstOrDefault(i => i.ItemId == r["itemid"] && i.Amount > 0 && i.Tag != "card");
 			if (it == null) return Err("no_item");
@@ -26,7 +26,7 @@ public static class InventoryApi
 		});
 
 		// new screen (FInventory)
-		Routes1.On(app, w, "/secure_api/inventory/new/view_inven.php", (r, p) =>
+		On(app, w, "/secure_api/inventory/new/view_inven.php", (r, p) =>
 		{
 			var l = p.Items.Where(i => i.Amount > 0).ToList();
 			var items = Arr(l.Select(i => (JsonNode)Obj(("_id", "" + i.Uid), ("item_id", i.ItemId), ("item_name", World.ItemName(i.ItemId)),
@@ -36,7 +36,7 @@ public static class InventoryApi
 				("upamount", "" + UpAmount), ("upcost", "" + UpCost), ("maxs", "" + p.InvSlotsMax))));
 		});
 		foreach (var kind in new[] { "item", "card", "ticket" })
-			Routes1.On(app, w, "/secure_api/inventory/new/use_" + kind + ".php", (r, p) =>
+			On(app, w, "/secure_api/inventory/new/use_" + kind + ".php", (r, p) =>
 			{
 				var it = p.Items.FirstOrDefault(i => "" + i.Uid == r["id"] && i.Amount > 0);
 				if (it == null) return ServerError("No Item", "You do not have this item");
@@ -53,7 +53,7 @@ public static class InventoryApi
 				var (err, msg, cards) = Use(w, p, it, am);
 				return err ?? Ok(("am_used", "" + am), ("msg", msg), ("data", Arr(cards.Select(c => (JsonNode)Obj(("card_id", c))))));
 			});
-		Routes1.On(app, w, "/secure_api/inventory/new/addslots.php", (r, p) =>
+		On(app, w, "/secure_api/inventory/new/addslots.php", (r, p) =>
 		{
 			if (p.InvSlots >= p.InvSlotsMax) return ServerError("Inventory", "Your inventory has the maximum slots");
 			if (p.Gems < UpCost) return ServerError("Not Enough Gems", $"You need {UpCost} gems to add slots");
@@ -74,21 +74,20 @@ public static class InventoryApi
 		string msg;
 		if (it.Tag == "card")
 		{
-			for (int k = 0; k < am; k++) cards.Add(w.GiveCard(p, it.ItemId).CardId);
+			for (int k = 0; k < am; k++) w.GiveCard(p, it.ItemId); // card items answer no summon list
 			msg = $"{am} x {World.ItemName(it.ItemId)} added to your cards";
-			cards.Clear(); // card items answer no summon list
 		}
 		else if (TicketRarity.TryGetValue(it.ItemId, out var rare))
 		{
-			for (int k = 0; k < am; k++) cards.Add(w.GiveCard(p, World.RandomCardId(rare)).CardId);
+			for (int k = 0; k < am; k++) cards.Add(w.GiveCard(p, w.RandomCardId(rare)).CardId);
 			msg = $"You summoned {am} card(s) with {World.ItemName(it.ItemId)}";
 		}
-		else switch (it.ItemId)
+		else if (World.JarRefill(p, it.ItemId) is var up and >= 0)
 		{
-			case "102": p.Energy = Math.Min(p.MaxEnergy, p.Energy + p.MaxEnergy / 2); msg = "Energy refilled by 50%"; break;
-			case "103": case "104": p.Energy = p.MaxEnergy; msg = "Energy fully refilled"; break;
-			default: return (ServerError(World.ItemName(it.ItemId), "Key can only be used to open chests from events"), null, null);
+			p.Energy = Math.Min(p.MaxEnergy, p.Energy + up);
+			msg = it.ItemId == "102" ? "Energy refilled by 50%" : "Energy fully refilled";
 		}
+		else return (ServerError(World.ItemName(it.ItemId), "Key can only be used to open chests from events"), null, null);
 		it.Amount -= am;
 		return (null, msg, cards);
 	}

@@ -2,7 +2,6 @@
 // (_MpChoose, _MpPlay), stat points (_PointsAssign) and the energy-jar use.
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -34,7 +33,7 @@ public static class MissionsApi
 			switch (r.Int("dx"))
 			{
 				case 1: p.Sb += 10 * world; drop = "sb"; break;
-				case 2: drop = w.GiveCard(p, World.RandomCardId("c")).CardId; break;
+				case 2: drop = w.GiveCard(p, w.RandomCardId("c")).CardId; break;
 				case 3: p.Mp = Math.Min(p.MaxMp, p.Mp + 1); drop = "mp"; break;
 			}
 			return Ok(("time_lvl", up), ("pro", "" + e.MissionPro[m]), ("drop", drop), ("energy", "" + p.Energy));
@@ -113,7 +112,7 @@ public static class MissionsApi
 		On(app, w, "/secure_api/themission/mission_item_use.php", (r, p) =>
 		{
 			string item = r["item"];
-			int restore = item switch { "102" => p.MaxEnergy / 2, "103" or "104" => p.MaxEnergy, _ => -1 };
+			int restore = World.JarRefill(p, item);
 			if (restore < 0) return Err("no_access");
 			if (!World.TakeItem(p, item, 1)) return Err("no_item");
 			p.Energy = Math.Min(p.MaxEnergy, p.Energy + restore);

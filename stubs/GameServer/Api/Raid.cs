@@ -13,7 +13,7 @@ public static class RaidApi
 	public static void Map(WebApplication app, World w)
 	{
 		// the images the raid screens download (boss art, pack logos): blank PNGs
-		app.MapGet(P + "art/{name}.png", () => Results.Bytes(World.BlankPng(), "image/png"));
+		app.MapGet(P + "art/{name}.png", () => Results.Bytes(World.BlankPng, "image/png"));
 
 		On(app, w, P + "event_home_data.php", (r, p) =>
 		{
@@ -34,10 +34,10 @@ public static class RaidApi
 			var aid = rs.Aid.Select(a => (A: a, B: w.RaidBosses.FirstOrDefault(b => b.Uid == a.BossUid), F: w.FindPlayer(a.From)))
 				.Where(x => x.B != null && x.F != null && !x.B.Dead && !x.B.Escaped).ToList();
 			return Ok(("data", bosses.Count == 0 ? Err("no_bosses") : Arr(bosses.Select(b => (JsonNode)Obj(("name", Def(b).Name), ("boss_uid", "" + b.Uid),
-					("hp_cur", "" + Math.Max(0, b.Hp)), ("hp_max", "" + b.HpMax), ("own", b.Owner == p.Id ? "1" : "0"), ("boss_id", Art(b)),
+					("hp_cur", "" + Math.Max(0, b.Hp)), ("hp_max", "" + b.HpMax), ("own", b.Owner == p.Id ? "1" : "0"), ("boss_id", b.BossId),
 					("time", "" + Secs(b.Ends)), ("is_dead", b.Dead ? "1" : "0"), ("form", b.Final ? "1" : "0"))))),
 				("aid_data", aid.Count == 0 ? Err("no_invites") : Arr(aid.Select(x => (JsonNode)Obj(("from_id", "" + x.F.Id), ("name", x.F.Name),
-					("bossname", Def(x.B).Name), ("boss_id", Art(x.B)), ("boss_uid", "" + x.B.Uid), ("form", x.B.Final ? "1" : "0"))))));
+					("bossname", Def(x.B).Name), ("boss_id", x.B.BossId), ("boss_uid", "" + x.B.Uid), ("form", x.B.Final ? "1" : "0"))))));
 		});
 
 		On(app, w, P + "raid_accept_invite.php", (r, p) =>
@@ -88,14 +88,14 @@ public static class RaidApi
 		// ---- boss fights ----
 		On(app, w, P + "view_boss_raid.php", (r, p) =>
 		{
-			var b = w.RaidBosses.FirstOrDefault(x => "" + x.Uid == r["b_uid"]);
+			var b = Boss(w, r);
 			if (b == null || !b.Has(p.Id)) return Err("no_boss");
 			return Ok(("data", BossView(w, p, b)));
 		});
 
 		On(app, w, P + "perform_attack_boss.php", (r, p) =>
 		{
-			var b = w.RaidBosses.FirstOrDefault(x => "" + x.Uid == r["b_uid"]);
+			var b = Boss(w, r);
 			if (b == null || !b.Has(p.Id)) return Err("no_boss_found");
 			int en = r.Int("en_id");
 			if (en != 20 && en != 40 && en != 60) return Err("no_access");
@@ -122,11 +122,11 @@ public static class RaidApi
 
 		On(app, w, P + "raid_accept_reward_boss.php", (r, p) =>
 		{
-			var b = w.RaidBosses.FirstOrDefault(x => "" + x.Uid == r["b_uid"]);
+			var b = Boss(w, r);
 			if (b == null || !b.Has(p.Id) || !b.Dead || b.Claimed.Contains(p.Id)) return Err("no_boss_found");
 			b.Claimed.Add(p.Id);
 			var rs = w.RaidOf(p);
-			string card = World.RandomCardId(b.Final ? "hr" : "r");
+			string card = w.RandomCardId(b.Final ? "hr" : "r");
 			int coins = b.Owner == p.Id ? 500 : 200;
 			w.AddItem(p, "coins", coins); rs.Keys++; w.GiveCard(p, card); w.AddItem(p, "104", 1);
 			var rewards = new JsonArray(
@@ -138,7 +138,7 @@ public static class RaidApi
 			World.RaidBoss next = null;
 			if (!b.Final && b.Owner == p.Id) next = w.SpawnRaidBoss(p, b.BossId + "f");
 			return Ok(("rewards_data", rewards), ("is_boss", next != null ? "1" : "0"), ("new_boss_id", next != null ? "" + next.Uid : "0"),
-				("boss_id", next != null ? next.BossId : Art(b)), ("boss_jars", next != null ? World.RaidBossDefs[next.BossId].Name + " appeared!" : ""));
+				("boss_id", next != null ? next.BossId : b.BossId), ("boss_jars", next != null ? World.RaidBossDefs[next.BossId].Name + " appeared!" : ""));
 		});
 
 		On(app, w, P + "raid_invite.php", (r, p) =>
@@ -147,7 +147,7 @@ public static class RaidApi
 			if (b == null || b.Dead || b.Escaped || !b.Has(p.Id)) return ServerError("Invite", "This boss is no longer active");
 			IEnumerable<World.Player> to = r["type"] == "1"
 				? (w.GuildOf(p) is { } g ? w.MembersOf(g) : Enumerable.Empty<World.Player>())
-				: w.Players.Values.Where(o => !o.Deleted && !o.Banned && o.Name.Length > 0);
+				: w.Players.Values.Where(o => o.Name.Length > 0);
 			int n = 0;
 			foreach (var o in to.Where(o => o != p && !b.Has(o.Id)).ToList())
 			{
@@ -193,12 +193,12 @@ public static class RaidApi
 			if (r["item_id"] != "raidpack") return ServerError("Shop", "This pack is not available");
 			if (p.Gems < w.RaidPackPrice) return ServerError("Not enough gems", "You need " + w.RaidPackPrice + " gems to buy this pack");
 			p.Gems -= w.RaidPackPrice;
-			var cards = new[] { "r", "r", "hr" }.Select(World.RandomCardId).ToList();
+			var cards = new[] { "r", "r", "hr" }.Select(w.RandomCardId).ToList();
 			foreach (var c in cards) w.GiveCard(p, c);
-			return Ok(("cards", Arr(cards.Select(c => (JsonNode)Obj(("card_id", c), ("is_hunt", World.IsHunter(c) ? "1" : "0"))))), ("gems", "" + p.Gems));
+			return Ok(("cards", Arr(cards.Select(c => (JsonNode)Hunt(c)))), ("gems", "" + p.Gems));
 		});
-		On(app, w, P + "shop/view_shop_mit.php", (r, p) => Ok(("mit", "" + p.Mithril), ("data", Arr(w.RaidMitShop.Select(o => (JsonNode)Obj(
-			("card_id", World.CardIdOr(o.CardId)), ("is_hunt", World.IsHunter(o.CardId) ? "1" : "0"), ("bought", w.RaidOf(p).MitBought.Contains(o.CardId) ? "1" : "0"),
+		On(app, w, P + "shop/view_shop_mit.php", (r, p) => Ok(("mit", "" + p.Mithril), ("data", Arr(w.RaidMitShop.Select(o => (JsonNode)Hunt(World.CardIdOr(o.CardId)).With(
+			("bought", w.RaidOf(p).MitBought.Contains(o.CardId) ? "1" : "0"),
 			("price", "" + o.Price)))))));
 		On(app, w, P + "shop/buy_shop_mit.php", (r, p) =>
 		{
@@ -211,7 +211,7 @@ public static class RaidApi
 			rs.MitBought.Add(o.CardId);
 			string id = World.CardIdOr(o.CardId);
 			w.GiveCard(p, id);
-			return Ok(("cards", Obj(("card_id", id), ("is_hunt", World.IsHunter(id) ? "1" : "0"))), ("mit", "" + p.Mithril));
+			return Ok(("cards", Hunt(id)), ("mit", "" + p.Mithril));
 		});
 		On(app, w, P + "shop/view_shop_chest.php", (r, p) => Chest(w, p, Ok()));
 		On(app, w, P + "shop/open_raid_chest.php", (r, p) =>
@@ -221,11 +221,11 @@ public static class RaidApi
 			if (left.Count == 0) return Chest(w, p, Err("no_cards").With(("msg", "The chest is empty, please reset the chest")));
 			if (rs.Keys <= 0) return ServerError("No Keys", "You need a raid key to open the chest, defeat bosses to get keys");
 			rs.Keys--;
-			int k = left[Random.Shared.Next(left.Count)];
+			int k = left[w.Rng.Next(left.Count)];
 			rs.ChestLeft[k]--;
 			string id = World.CardIdOr(w.RaidChest[k].CardId);
 			w.GiveCard(p, id);
-			return Chest(w, p, Ok(("drop_data", Obj(("card_id", id), ("is_hunt", World.IsHunter(id) ? "1" : "0")))));
+			return Chest(w, p, Ok(("drop_data", Hunt(id))));
 		});
 		On(app, w, P + "shop/raid_chest_reset.php", (r, p) =>
 		{
@@ -234,10 +234,11 @@ public static class RaidApi
 		});
 	}
 
-	static long Secs(DateTime t) => Math.Max(0, (long)(t - DateTime.UtcNow).TotalSeconds);
+	/// <summary>The boss named by b_uid.</summary>
+	static World.RaidBoss Boss(World w, Req r) => w.RaidBosses.FirstOrDefault(x => "" + x.Uid == r["b_uid"]);
 	static World.RaidBossDef Def(World.RaidBoss b) => World.RaidBossDefs[b.BossId];
-	/// <summary>The image name of a boss (its art is downloaded under the base kind's name).</summary>
-	static string Art(World.RaidBoss b) => b.BossId;
+	/// <summary>{card_id, is_hunt} of a card the shops and chests show or give.</summary>
+	static JsonObject Hunt(string id) => Obj(("card_id", id), ("is_hunt", World.IsHunter(id) ? "1" : "0"));
 	static int ChooseNum(int rank) => rank == 1 ? 3 : rank <= 3 ? 2 : 1;
 	static int RankGems(int rank) => rank == 1 ? 300 : rank <= 3 ? 200 : 100;
 
@@ -269,7 +270,7 @@ public static class RaidApi
 		var d = World.RaidBossDefs[b.BossId];
 		var users = b.Dmg.OrderByDescending(kv => kv.Value).Select(kv => (JsonNode)Obj(("name", w.FindPlayer(kv.Key)?.Name ?? "?"), ("rank", "" + ++i), ("dps", "" + kv.Value)));
 		var top = b.Dmg.OrderByDescending(kv => kv.Value).Select(kv => w.FindPlayer(kv.Key)?.Name).FirstOrDefault();
-		return Obj(("boss_data", Obj(("boss_lvl", "" + d.Level), ("boss_id", Art(b)), ("boss_hp_max", "" + b.HpMax), ("boss_hp_current", "" + Math.Max(0, b.Hp)),
+		return Obj(("boss_data", Obj(("boss_lvl", "" + d.Level), ("boss_id", b.BossId), ("boss_hp_max", "" + b.HpMax), ("boss_hp_current", "" + Math.Max(0, b.Hp)),
 				("endTime", "" + Secs(b.Ends)), ("bossName", d.Name), ("boss_uid", "" + b.Uid), ("form", b.Final ? "1" : "0"),
 				("is_dead", b.Dead ? "1" : "0"), ("is_escape", b.Escaped ? "1" : "0"), ("bossW", b.Owner == p.Id ? "1" : "0"), ("list_users", Arr(users)),
 				("won_data", Obj(("win_msg", b.Dead ? d.Name + " was defeated! Top damage: " + top : ""))))),
@@ -283,7 +284,7 @@ public static class RaidApi
 	static JsonObject Chest(World w, World.Player p, JsonObject o)
 	{
 		var rs = w.RaidOf(p);
-		return o.With(("data", Arr(w.RaidChest.Select((c, i) => (JsonNode)Obj(("card_id", World.CardIdOr(c.CardId)), ("is_hunt", World.IsHunter(c.CardId) ? "1" : "0"),
+		return o.With(("data", Arr(w.RaidChest.Select((c, i) => (JsonNode)Hunt(World.CardIdOr(c.CardId)).With(
 			("stock_current", "" + (c.Stock - rs.ChestLeft[i])), ("stock_max", "" + c.Stock), ("stock_left", "" + rs.ChestLeft[i]))))),
 			("keys", "" + rs.Keys), ("reset", rs.ChestLeft.All(x => x == 0) ? "1" : "0"));
 	}

@@ -26,6 +26,8 @@ static class Routes1
 		foreach (var (k, v) in kv) o[k] = v;
 		return o;
 	}
+	/// <summary>Whole seconds from now to t, 0 when past.</summary>
+	public static long Secs(DateTime t) => Math.Max(0, (long)(t - DateTime.UtcNow).TotalSeconds);
 	public static JsonArray Arr(IEnumerable<JsonNode> items) => new(items.ToArray());
 	public static JsonArray Arr<T>(IEnumerable<T> items, Func<T, JsonNode> f) => new(items.Select(f).ToArray());
 }

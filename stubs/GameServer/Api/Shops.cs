@@ -4,7 +4,6 @@
 using System.Text;
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -68,7 +67,7 @@ public static class ShopsApi
 		r["data"].Trim().Length == 0 ? "The store receipt is missing." : "The store receipt could not be verified.");
 
 	static JsonArray Packs(IEnumerable<World.CardPack> packs) => Arr(packs, k => Obj(("packid", k.Id), ("packname", k.Name), ("packinfo", k.Info),
-		("price", "" + k.Price), ("t", k.T), ("img", PngB64)));
+		("price", "" + k.Price), ("t", k.T), ("img", Convert.ToBase64String(World.BlankPng))));
 
 	/// <summary>Deals the pack's cards to the player: [{card_path, is_new}].</summary>
 	static JsonArray Open(World w, World.Player p, World.CardPack k)
@@ -77,7 +76,7 @@ public static class ShopsApi
 		var res = new JsonArray();
 		for (int i = 0; i < k.Count; i++)
 		{
-			var c = w.GiveCard(p, World.RandomCardAtLeast(k.Rarity));
+			var c = w.GiveCard(p, w.RandomCardAtLeast(k.Rarity));
 			res.Add(Obj(("card_path", c.CardId), ("is_new", seen.Add(c.CardId) ? "1" : "0")));
 		}
 		return res;

@@ -18,7 +18,7 @@ public static class SocialApi
 		On(app, w, F + "searchuser.php", (r, p) =>
 		{
 			string s = r["search"].Trim();
-			IEnumerable<World.Player> l = w.Players.Values.Where(o => o != p && !o.Deleted && !o.Banned && o.Name.Length > 0);
+			IEnumerable<World.Player> l = w.Players.Values.Where(o => o != p && o.Name.Length > 0);
 			if (r["type"] == "suggest") l = l.Where(o => !p.Friends.Contains(o.Id)).Take(10);
 			else if (s.Length < 3) return Err("search_short");
 			else l = l.Where(o => o.Name.Contains(s, StringComparison.OrdinalIgnoreCase));
@@ -148,7 +148,7 @@ public static class SocialApi
 		{
 			if (Staff(w, p) is not { } g) return Err("no_permission");
 			string s = r["search"].Trim();
-			var l = w.Players.Values.Where(o => o != p && !o.Deleted && !o.Banned && o.Name.Length > 0 && w.GuildOf(o) == null);
+			var l = w.Players.Values.Where(o => o != p && o.Name.Length > 0 && w.GuildOf(o) == null);
 			if (r["type"] != "suggest")
 			{
 				if (s.Length < 3) return Err("search_short");

@@ -2,7 +2,6 @@
 // browse, view a listing and accept it, list a card, see and cancel own listings.
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -14,7 +13,7 @@ public static class TradeApi
 	static string NeedsText(World.Trade t) => string.Join(", ", t.Needs.Select(n => n.Amount + "x " + World.ItemName(n.ItemId)));
 
 	static JsonObject Listing(World.Trade t) => Obj(("trade_id", "" + t.Id), ("item_id", t.Card.CardId), ("requ_info", NeedsText(t)),
-		("seller_id", "" + t.SellerId), ("time_left", "" + (long)Math.Max(0, (t.Ends - DateTime.UtcNow).TotalSeconds)),
+		("seller_id", "" + t.SellerId), ("time_left", "" + Secs(t.Ends)),
 		("card_img", t.Card.CardId), ("card_info", World.Info(t.Card).Name), ("card", CardData(t.Card)));
 
 	static JsonObject PickRow(OwnedCard c) => Obj(("card_uid", "" + c.Uid), ("card_img", c.CardId), ("card_info", World.Info(c).Name), ("data", CardData(c)));
@@ -67,7 +66,7 @@ public static class TradeApi
 			}
 			foreach (var c in give)
 			{
-				foreach (var d in w.Ext(p).Decks.Values) d.Remove(c.Uid);
+				w.Undeck(p, c);
 				if (seller != null) w.AddGift(seller, c.CardId, 1, p.Name, c); else c.Owner = 0;
 			}
 			t.Closed = true;

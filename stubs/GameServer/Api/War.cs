@@ -2,7 +2,6 @@
 // _BattleLogLoad, _NoBattle): view, attack with cards, refill HP, refresh cards, support, log, report, result.
 using System.Text.Json.Nodes;
 using static GameServer.Routes1;
-using static GameServer.CardHelpers;
 
 namespace GameServer;
 
@@ -20,7 +19,6 @@ public static class WarApi
 		var me = w.WarUnit(p);
 		var e = w.Ext(p);
 		var hand = w.WarHand(p);
-		var strikers = war.Allies.Where(a => a.Role == "attacker").ToList();
 		var enemy = Obj(("guild_id", war.EnGuildId), ("guild_name", war.EnGuildName), ("guild_fp", "" + war.EnGuildFp),
 			("en_last_attacker", "0"), ("en_combo_attackers", "0"), ("en_combo_supports", "0"), ("en_last_awake", "0"));
 		var player = Obj(("support_user_id", "" + war.LastSupportId), ("m_role", me.Role == "support" ? "support" : "other"),
@@ -29,7 +27,7 @@ public static class WarApi
 			("support_combo", "" + war.SupportCombo), ("support_combo_chance", "0"),
 			("stk_total_atk", "" + hand.Sum(World.CardAtk)), ("stk_total_def", "" + hand.Sum(World.CardDef)),
 			("guild_id", war.GuildId), ("battle_id", "" + war.BattleId),
-			("battle_end_time", "" + (int)Math.Max(0, (war.Ends - DateTime.UtcNow).TotalSeconds)), ("last_atk_awake", "0"));
+			("battle_end_time", "" + Secs(war.Ends)), ("last_atk_awake", "0"));
 		var cards = Arr(hand, c => Obj(("is_used", e.WarUsed.Contains(c.Uid) ? "true" : "false"), ("card_uid", "" + c.Uid),
 			("card_atk", "" + World.CardAtk(c)), ("card_def", "" + World.CardDef(c)), ("card_mp_cost", "" + World.Info(c).MpCost),
 			("card_imgid", c.CardId)));
@@ -52,7 +50,7 @@ public static class WarApi
 			if (me.Role != "attacker") return ServerError("Failed Attack", "You must be a striker to perform this attack");
 			if (me.Hp <= 0) return ServerError("No HP", "You have no HP left, recover HP to attack");
 			var hand = w.WarHand(p);
-			var cards = OwnCards(w, p, r["card_ids"]);
+			var cards = w.OwnCards(p, r["card_ids"]);
 			if (cards == null || cards.Count == 0 || cards.Any(c => !hand.Contains(c) || e.WarUsed.Contains(c.Uid)))
 				return ServerError("Select Cards", "Please select cards from your hand that are not used yet");
 			int mp = cards.Sum(c => World.Info(c).MpCost);
@@ -136,7 +134,7 @@ public static class WarApi
 			const string times = "Battles start at 02:00, 05:00, 17:00 and 23:00";
 			// a faction that has fought no war yet has no result to show
 			if (war.LastWon == "") return Err("no_battle", ("is_cot", "0"), ("server_time", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", times));
-			long next = war.Active ? 0 : (long)Math.Max(0, (war.Ends.AddSeconds(war.NextAfter) - DateTime.UtcNow).TotalSeconds);
+			long next = war.Active ? 0 : Secs(war.Ends.AddSeconds(war.NextAfter));
 			return Ok(("won", war.LastWon), ("player", war.LastPlayer), ("enemy", war.LastEnemy), ("next_battle", "" + next),
 				("reward", war.LastReward), ("server_time", "" + DateTimeOffset.UtcNow.ToUnixTimeSeconds()),
 				("server_time_n", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", times));

@@ -11,7 +11,7 @@ using Client = SocketIOClient.SocketIO;
 
 namespace BestHTTP.SocketIO
 {
-	public enum SocketIOEventTypes { Unknown = -1, Connect = 0, Disconnect = 1, Event = 2, Ack = 3, Error = 4, BinaryEvent = 5, BinaryAck = 6 }
+	public enum SocketIOEventTypes { Connect = 0, Disconnect = 1, Error = 4 }
 
 	public delegate void SocketIOCallback(Socket socket, Packet packet, params object[] args);
 

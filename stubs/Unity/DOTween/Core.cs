@@ -45,13 +45,8 @@ namespace DG.Tweening.Core
 			switch (e)
 			{
 				case Ease.Linear: case Ease.Flash: return t => t;
-				case Ease.InSine: return t => 1f - (float)Math.Cos(t * PI / 2f);
 				case Ease.OutSine: return t => (float)Math.Sin(t * PI / 2f);
-				case Ease.InOutSine: return t => -((float)Math.Cos(PI * t) - 1f) / 2f;
-				case Ease.InQuad: case Ease.InFlash: return t => t * t;
-				case Ease.InOutQuad: return InOutQuad;
-				case Ease.InCirc: return t => 1f - (float)Math.Sqrt(1f - t * t);
-				case Ease.OutCirc: return t => (float)Math.Sqrt(1f - (t - 1f) * (t - 1f));
+				case Ease.InFlash: return t => t * t;
 				case Ease.InOutCirc: return t => t < 0.5f
 					? (1f - (float)Math.Sqrt(1f - 4f * t * t)) / 2f
 					: ((float)Math.Sqrt(1f - (2f - 2f * t) * (2f - 2f * t)) + 1f) / 2f;
@@ -62,7 +57,6 @@ namespace DG.Tweening.Core
 		}
 
 		internal static float OutQuad(float t) => 1f - (1f - t) * (1f - t);
-		internal static float InOutQuad(float t) => t < 0.5f ? 2f * t * t : 1f - (-2f * t + 2f) * (-2f * t + 2f) / 2f;
 
 		internal static float OutElastic(float t) =>
 			t <= 0f ? 0f : t >= 1f ? 1f : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * (2 * Math.PI / 3))) + 1f;

@@ -83,8 +83,6 @@ namespace DG.Tweening
 			Float(t, duration, () => t.localPosition.y, v => { var p = t.localPosition; p.y = v; t.localPosition = p; }, endValue);
 		public static Tweener DOScale(this Transform t, float endValue, float duration) =>
 			Vec(t, duration, () => t.localScale, v => t.localScale = v, To(new Vector3(endValue, endValue, endValue)));
-		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
-			Vec(t, duration, () => t.localScale, v => t.localScale = v, To(endValue));
 		public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
 			Float(t, duration, () => t.localScale.y, v => { var s = t.localScale; s.y = v; t.localScale = s; }, endValue);
 		public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>

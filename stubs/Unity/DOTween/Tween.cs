@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCirc, OutCirc, InOutCirc, InBack, OutBack, Flash, InFlash }
+	public enum Ease { Linear, OutSine, InOutCirc, InBack, OutBack, Flash, InFlash }
 	public enum LoopType { Restart, Yoyo }
 	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
@@ -26,7 +26,7 @@ namespace DG.Tweening
 		internal float duration, delay, pos, seqAt;
 		internal int loops = 1;
 		internal LoopType loopType;
-		internal Func<float, float> ease = Easing.Of(Ease.OutQuad);
+		internal Func<float, float> ease = Easing.OutQuad;
 		internal bool relative, speedBased, unscaled, started, active = true, nested, completedOnce;
 		internal TweenCallback onComplete;
 		internal float speedDistance;

@@ -11,25 +11,19 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { PurchasingUnavailable }
 
-	public enum PurchaseFailureReason
-	{
-		PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-		UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-	}
+	public enum PurchaseFailureReason { PaymentDeclined }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
 	/// <summary>Test switch: the stand-in store's purchases fail unless a test asks otherwise.</summary>
 	public static class FakeStore
 	{
 		/// <summary>Set by a test: the next purchase succeeds (with a made-up receipt), then it resets.</summary>
 		public static bool SucceedNextPurchase;
-		/// <summary>The product id of the last purchase asked for.</summary>
-		public static string LastProductId;
 	}
 
 	public interface IExtensionProvider { }
@@ -46,45 +40,27 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
-		void ConfirmPendingPurchase(Product product);
 	}
 
 	public class ProductDefinition
 	{
 		public string id;
-		public string storeSpecificId;
-		public ProductType type;
-		public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
-	}
-
-	public class ProductMetadata
-	{
-		public string localizedPriceString = "";
-		public string localizedTitle = "";
-		public string localizedDescription = "";
-		public string isoCurrencyCode = "";
-		public decimal localizedPrice;
+		internal ProductDefinition(string id) { this.id = id; }
 	}
 
 	public class Product
 	{
 		public ProductDefinition definition { get; private set; }
-		public ProductMetadata metadata { get; private set; }
 		public bool availableToPurchase { get { return true; } }
 		public string receipt { get; internal set; }
-		public string transactionID { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
-		internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata(); }
+		internal Product(ProductDefinition d) { definition = d; }
 	}
 
 	public class ProductCollection
 	{
 		readonly List<Product> mAll = new List<Product>();
 		internal ProductCollection(IEnumerable<Product> all) { mAll.AddRange(all); }
-
-		public Product[] all { get { return mAll.ToArray(); } }
 
 		public Product WithID(string id) { return mAll.Find(p => p.definition.id == id); }
 	}
@@ -112,7 +88,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -140,17 +116,8 @@ namespace UnityEngine.Purchasing
 
 			public ProductCollection products { get { return mProducts; } }
 
-			public void InitiatePurchase(string productId)
-			{
-				FakeStore.LastProductId = productId;
-				Product p = mProducts.WithID(productId);
-				if (p == null) { EngineLoop.Post(() => mListener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable)); return; }
-				InitiatePurchase(p);
-			}
-
 			public void InitiatePurchase(Product product)
 			{
-				FakeStore.LastProductId = product.definition.id;
 				bool paid = FakeStore.SucceedNextPurchase;
 				FakeStore.SucceedNextPurchase = false;
 				if (!paid)
@@ -158,13 +125,10 @@ namespace UnityEngine.Purchasing
 					EngineLoop.Post(() => mListener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
 					return;
 				}
-				product.transactionID = "fake-" + mNextTransaction++;
-				product.receipt = "{\"Store\":\"fake\",\"TransactionID\":\"" + product.transactionID
+				product.receipt = "{\"Store\":\"fake\",\"TransactionID\":\"fake-" + mNextTransaction++
 					+ "\",\"Payload\":\"" + product.definition.id + "\"}";
 				EngineLoop.Post(() => mListener.ProcessPurchase(new PurchaseEventArgs(product)));
 			}
-
-			public void ConfirmPendingPurchase(Product product) { }
 		}
 	}
 }

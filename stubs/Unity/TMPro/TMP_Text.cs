@@ -21,16 +21,12 @@ namespace TMPro
 
 	public class TMP_TextInfo
 	{
-		public int linkCount;
 		public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
 	}
 
 	public struct TMP_LinkInfo
 	{
 		public int hashCode;
-		public string linkId;
-
-		public string GetLinkID() { return linkId; }
 	}
 
 	public static class TMP_TextUtilities

@@ -77,7 +77,6 @@ namespace UniRx
 	public class ReactiveProperty<T>
 	{
 		public T Value { get; set; }
-		public ReactiveProperty() { }
 		public ReactiveProperty(T initialValue) { Value = initialValue; }
 	}
 }

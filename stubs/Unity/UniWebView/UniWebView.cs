@@ -4,7 +4,7 @@
 using System;
 using UnityEngine;
 
-public enum UniWebViewTransitionEdge { None = 0, Top, Left, Bottom, Right }
+public enum UniWebViewTransitionEdge { None = 0 }
 
 public class UniWebView : MonoBehaviour
 {
@@ -15,7 +15,6 @@ public class UniWebView : MonoBehaviour
 
 	public string url;
 	public bool backButtonEnable = true;
-	public bool toolBarShown;
 	public bool shown;
 	/// <summary>The address this view loaded, null before Load.</summary>
 	public string loadedUrl;
@@ -23,7 +22,7 @@ public class UniWebView : MonoBehaviour
 	// Never raised: no page is fetched.
 	public event LoadCompleteDelegate OnLoadComplete;
 
-	public void ShowToolBar(bool animate) { toolBarShown = true; }
+	public void ShowToolBar(bool animate) { }
 
 	public void CleanCache() { }
 

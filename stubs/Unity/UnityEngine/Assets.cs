@@ -6,8 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { ARGB32 = 5 }
+	public enum FilterMode { Point, Bilinear }
 
 	public partial class Texture : Object
 	{

@@ -17,17 +17,6 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t, bool includeInactive = false) { return go.GetComponentInChildren(t, includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
 		internal override void DestroyNow()
 		{
@@ -46,7 +35,6 @@ namespace UnityEngine
 			get { return enabledField; }
 			set { if (enabledField == value) return; enabledField = value; if (this is MonoBehaviour mb) mb.Refresh(); }
 		}
-		public bool isActiveAndEnabled { get { return enabledField && go != null && go.activeInHierarchy; } }
 	}
 
 	public partial class MonoBehaviour : Behaviour
@@ -151,14 +139,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { routine?.Finish(); }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this && c.root == routine) c.Finish();
-		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this && c.root.GetType().Name.StartsWith("<" + methodName + ">")) c.Finish();
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in EngineLoop.coroutines.ToArray()) if (c.owner == this) c.Finish();
@@ -173,8 +153,5 @@ namespace UnityEngine
 			EngineLoop.timers.Add(e);
 		}
 		public void CancelInvoke() { EngineLoop.timers.RemoveAll(t => t.owner == this); }
-		public void CancelInvoke(string methodName) { EngineLoop.timers.RemoveAll(t => t.owner == this && t.method == methodName); }
-		public bool IsInvoking() { return EngineLoop.timers.Any(t => t.owner == this); }
-		public bool IsInvoking(string methodName) { return EngineLoop.timers.Any(t => t.owner == this && t.method == methodName); }
 	}
 }

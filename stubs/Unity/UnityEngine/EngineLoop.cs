@@ -39,7 +39,6 @@ namespace UnityEngine
 		public static bool Idle { get { return PendingWork == 0 && posted.IsEmpty; } }
 
 		/// <summary>The root objects of every scene, kept (DontDestroyOnLoad) ones included, in order.</summary>
-		public static GameObject[] Roots { get { return Transform.roots.Select(t => t.gameObject).Where(g => !Object.IsNull(g)).ToArray(); } }
 
 		internal static void QueueDestroy(Object o) { destroyQueue.Add(o); }
 		internal static void AddTimer(double time, Action a) { timers.Add(new Timer { time = time, action = a }); }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's GameObject: active state, tag, components (GetComponent adds a missing
-// component, as a scene would hold one), Find/FindWithTag and SendMessage. Plain stand-in, not the engine.
+// component, as a scene would hold one), Find, tags and SendMessage. Plain stand-in, not the engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,10 +19,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool activeSelf, bool asset = false)
 		{
 			this.name = name; activeFlag = activeSelf; isAsset = asset;
@@ -108,36 +104,11 @@ namespace UnityEngine
 				foreach (GameObject g in ch.gameObject.Subtree(includeInactive)) yield return g;
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type t) { return GetComponentInChildren(t, false); }
-		public Component GetComponentInChildren(Type t, bool includeInactive)
-		{
-			foreach (GameObject g in Subtree(includeInactive))
-			{
-				Component c = g.Existing(t);
-				if (c != null) return c;
-			}
-			return !destroyed && CanAdd(t) ? AddComponent(t) : null;
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
 
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type t)
-		{
-			for (Transform p = tr; p != null; p = p.parentTr)
-			{
-				Component c = p.gameObject.Existing(t);
-				if (c != null) return c;
-			}
-			return null;
-		}
 
 		// ---- messages ----
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -169,8 +140,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return all.Where(g => !IsNull(g) && g.tag == tag && g.activeInHierarchy).ToArray();

@@ -49,7 +49,6 @@ namespace UnityEngine
 			EngineLoop.QueueDestroy(obj);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
@@ -74,7 +73,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindAll(typeof(T), false).Cast<T>().ToArray(); }
-		public static Object[] FindObjectsOfType(Type type) { return FindAll(type, false).ToArray(); }
 
 		internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
 		{
@@ -88,20 +86,10 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, new Pose(position, rotation)); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, new Pose(position, rotation)); }
-		public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Clone(original, parent, worldPositionStays, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, new Pose(position, rotation)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, new Pose(position, rotation)); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
 
-		internal class Pose { public Vector3 p; public Quaternion r; public Pose(Vector3 p, Quaternion r) { this.p = p; this.r = r; } }
-
-		static Object Clone(Object original, Transform parent, bool worldStays, Pose pose)
+		static Object Clone(Object original, Transform parent)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -119,8 +107,7 @@ namespace UnityEngine
 			foreach (var kv in map)
 				if (kv.Key is Component sc && !(kv.Key is Transform)) Serialization.CopyFields(sc, (Component)kv.Value, map);
 			var rt = root.transform;
-			if (parent != null) rt.SetParent(parent, worldStays);
-			if (pose != null) { rt.position = pose.p; rt.rotation = pose.r; }
+			if (parent != null) rt.SetParent(parent, false);
 			root.RefreshTree();
 			return map[original];
 		}

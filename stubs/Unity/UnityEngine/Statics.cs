@@ -12,7 +12,6 @@ namespace UnityEngine
 {
 	public sealed partial class Time
 	{
-		public Time() { }
 		internal static double timeD, unscaledD;
 		static readonly Stopwatch real = Stopwatch.StartNew();
 		/// <summary>Frame length in seconds before scaling (settable by the Player/tests; default 1/30).</summary>
@@ -22,7 +21,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return unscaledDeltaTime * timeScale; } set { unscaledDeltaTime = value; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)timeD; } }
-		public static float realtimeSinceStartup { get { return (float)real.Elapsed.TotalSeconds; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance() { frameCount++; timeD += deltaTime; unscaledD += unscaledDeltaTime; }
@@ -33,7 +31,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static partial class Debug
 	{
@@ -47,7 +44,6 @@ namespace UnityEngine
 			if (Echo) Console.Error.WriteLine(kind + (message == null ? "Null" : message.ToString()));
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { LogException(exception, null); }
@@ -88,8 +84,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+		IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
 	}
 
 	public static partial class Application
@@ -98,7 +93,6 @@ namespace UnityEngine
 		/// <summary>Folder for PlayerPrefs and caches; the Player or a test sets it.</summary>
 		public static string persistentDataPath { get { return dataPath; } set { dataPath = value; } }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static string version { get; set; } = "1.0";
 		/// <summary>The last URL given to OpenURL (recorded, never opened).</summary>
 		public static string LastOpenedURL { get; set; }
 		/// <summary>Set when Quit was called.</summary>
@@ -141,9 +135,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save()
 		{
 			var p = Prefs;

@@ -68,8 +68,6 @@ namespace UnityEngine
 			if (!s.Remove(this)) return;
 			s.Insert(Mathf.Clamp(index, 0, s.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		/// <summary>The child at index; a blank child is supplied where the scene would hold one.</summary>
 		public Transform GetChild(int index)
@@ -105,7 +103,6 @@ namespace UnityEngine
 			for (Transform t = this; t != null; t = t.parentTr) if (t == p) return true;
 			return false;
 		}
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		// ---- placement ----
@@ -136,8 +133,6 @@ namespace UnityEngine
 
 	public sealed partial class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
-
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -147,25 +142,7 @@ namespace UnityEngine
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-			set { Vector2 d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
 		public Rect rect { get { Vector2 s = sizeDelta; return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y); } }
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Vector2 s = sizeDelta;
-			if (axis == Axis.Horizontal) s.x = size; else s.y = size;
-			sizeDelta = s;
-		}
 
 		internal override void CopyTo(Transform d)
 		{
@@ -176,7 +153,6 @@ namespace UnityEngine
 
 	public partial class UnityException : Exception
 	{
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
 

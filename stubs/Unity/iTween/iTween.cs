@@ -12,7 +12,7 @@ using UnityEngine;
 
 public class iTween
 {
-	public enum EaseType { linear, easeOutQuad, easeInOutQuad, easeOutExpo, easeOutElastic, easeInOutBounce }
+	public enum EaseType { linear, easeOutQuad, easeOutExpo, easeOutElastic, easeInOutBounce }
 
 	static readonly List<(GameObject go, string kind, Tween tw)> running = new List<(GameObject, string, Tween)>();
 
@@ -140,7 +140,6 @@ public class iTween
 		{
 			case EaseType.linear: return t => t;
 			case EaseType.easeOutQuad: return Easing.OutQuad;
-			case EaseType.easeInOutQuad: return Easing.InOutQuad;
 			case EaseType.easeOutElastic: return Easing.OutElastic;
 			case EaseType.easeInOutBounce: return Easing.InOutBounce;
 			default: return t => 1f - (float)Math.Pow(2, -10 * t);

@@ -5,14 +5,6 @@ namespace UnityEngine.EventSystems
 	public interface IEventSystemHandler { }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-	public partial class EventSystem : MonoBehaviour { }
-	public partial class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-	public partial class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public Vector2 position { get; set; }
-	}
+	public partial class BaseEventData { }
+	public partial class PointerEventData : BaseEventData { }
 }

@@ -7,13 +7,11 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public partial struct Scene
 	{
 		public string name { get; internal set; }
-		/// <summary>The root objects of the scene (kept DontDestroyOnLoad objects excluded).</summary>
-		public GameObject[] GetRootGameObjects() { return Transform.roots.Select(t => t.gameObject).Where(g => !g.kept && !Object.IsNull(g)).ToArray(); }
 	}
 
 	public static partial class SceneManager

@@ -12,8 +12,6 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			public string text;
-			public Sprite image;
-			public OptionData() { }
 			public OptionData(string text) { this.text = text; }
 		}
 

@@ -1,17 +1,18 @@
-// Stand-in for Unity UI's InputField: keeps its text, shows it in its text component and raises
-// onValueChanged when the text changes (plain stand-in, not the engine).
+// Stand-in for Unity UI's InputField (and the base it shares with TextMesh Pro's TMP_InputField): keeps its
+// text, shows it in its text component and raises onValueChanged when the text changes (plain stand-in, not
+// the engine).
 using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-	public class InputField : Selectable
+	/// <summary>What InputField and TMP_InputField share: the text and its events (not a Unity type).</summary>
+	public abstract class TextInput : Selectable
 	{
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 
 		[SerializeField] string m_Text = string.Empty;
-		[SerializeField] Text m_TextComponent;
 		[NonSerialized] OnChangeEvent m_OnValueChanged;
 		[NonSerialized] SubmitEvent m_OnEndEdit;
 
@@ -28,6 +29,26 @@ namespace UnityEngine.UI
 			set { m_OnEndEdit = value; }
 		}
 
+		public string text
+		{
+			get { return m_Text; }
+			set
+			{
+				string v = value ?? string.Empty;
+				if (v == m_Text) return;
+				m_Text = v;
+				Show(v);
+				onValueChanged.Invoke(v);
+			}
+		}
+
+		protected virtual void Show(string v) { }
+	}
+
+	public class InputField : TextInput
+	{
+		[SerializeField] Text m_TextComponent;
+
 		/// <summary>The Text that shows the value: the child "Text", as in Unity's default input field.</summary>
 		public Text textComponent
 		{
@@ -39,17 +60,6 @@ namespace UnityEngine.UI
 			set { m_TextComponent = value; }
 		}
 
-		public string text
-		{
-			get { return m_Text; }
-			set
-			{
-				string v = value ?? string.Empty;
-				if (v == m_Text) return;
-				m_Text = v;
-				textComponent.text = v;
-				onValueChanged.Invoke(v);
-			}
-		}
+		protected override void Show(string v) { textComponent.text = v; }
 	}
 }
