@@ -27,6 +27,7 @@ namespace Player
 		/// or list field the scene fills, or ";field.field=Type" for an object the scene gives a field (a list's
 		/// row template): a hidden child holding a Type. Every scene also holds a root "Canvas" with a Canvas;
 		/// a name "Canvas/Name" puts the object under that root (or another root listed before it).
+		/// An entry "Root/child/Name=W,H" gives that object the size the scene would (a list's viewport).
 		/// Each area of the game keeps its scenes in a file of its own (Scenes.Area.cs).
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Table = new[] { StartScenes, CardScenes, MissionScenes, ArenaScenes, EventScenes, SocialScenes }
@@ -62,6 +63,15 @@ namespace Player
 			new GameObject("Canvas").AddComponent<Canvas>();
 			foreach (string spec in roots)
 			{
+				if (!spec.Contains(':'))
+				{
+					// "Root/child/Name=W,H": the size the scene gives a rect, such as a list's viewport
+					string[] at = spec.Split('='), wh = at[1].Split(',');
+					string[] steps = at[0].Split('/');
+					var rect = (RectTransform)GameObject.Find(steps[0]).transform.Find(string.Join("/", steps.Skip(1)));
+					rect.sizeDelta = new Vector2(float.Parse(wh[0]), float.Parse(wh[1]));
+					continue;
+				}
 				string[] parts = spec.Split(';');
 				string[] head = parts[0].Split(':');
 				string[] names = head[0].Split('/'); // "Parent/Name" or "Root/child/Name": an object under one made before it

@@ -135,6 +135,7 @@ public class FriendTests
 	public void SearchNeedsThreeCharacters()
 	{
 		using var game = Open("SearchUsers");
+		Assert.Equal(new[] { "Cyra", "Dax", "Elwen", "Fenna", "Gorm" }, Names(game, "SearchUsers"));
 		game.Host.Command("type SearchUsers/textSearchInput Fe");
 		game.Host.Command("call SearchUsers.SearchBegin");
 		Assert.Equal(new[] { "Search Error: Please enter min of 3 characters to search for users" }, game.Host.Boxes);
