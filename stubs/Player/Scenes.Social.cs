@@ -16,7 +16,7 @@ namespace Player
 				"SearchUsers:SearchUsers;listView.itemPrefab=FriendSearchDesign",
 				"Friends/listView/Viewport=1000,1600", "FriendRequests/listView/Viewport=1000,1600",
 				"SentRequests/listView/Viewport=1000,1600", "SearchUsers/listView/Viewport=1000,1600" },
-			["sceneGiftUser"] = new[] { NavBar, "GiftUser:_GiftSender,SwitchScene" },
+			["sceneGiftUser"] = new[] { NavBar, "GiftUser:_GiftSender,_GiftSendCardSelect,SwitchScene;mAdaptor.listView.itemTemplate=SendGiftListDesign" },
 			["sceneFactionMain"] = new[] { NavBar,
 				"Faction:ViewGuild,SwitchScene;mRedirectSceneName=sceneFactionList",
 				"LineUp:LineLoadList;passLineUpItemPrefab=LineUpItem" },

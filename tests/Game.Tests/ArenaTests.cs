@@ -7,14 +7,8 @@ namespace Game.Tests;
 /// <summary>The arena screens (sceneTheArenaMain) and the fight (sceneTheArena), through the Player.</summary>
 public class ArenaTests
 {
-	/// <summary>Logs in, lets the card catalogue load (sceneLoadData) and opens the arena home.</summary>
-	internal static TestGame Arena(System.Action<World> setup = null)
-	{
-		var game = new TestGame(setup).LogIn("sceneLoadData");
-		game.Host.Command("wait 10");
-		game.Host.Command("scene sceneTheArenaMain");
-		return game;
-	}
+	/// <summary>Logs in and opens the arena home.</summary>
+	internal static TestGame Arena(System.Action<World> setup = null) => TestGame.In("sceneTheArenaMain", setup);
 
 	static World.ArenaState Me(TestGame g) => g.World.ArenaOf(g.World.FindPlayer(1));
 	static string LastBox(TestGame g) => g.Host.Boxes.Last();

@@ -14,7 +14,7 @@ public class DarkDragonTests
 	static TestGame Fight(Action<World.DkBoss> setup = null)
 	{
 		string uid = "";
-		var game = new TestGame(w => { var b = w.DkStartBoss(1, 2); uid = b.Uid; setup?.Invoke(b); }).LogIn("sceneLoadData");
+		var game = new TestGame(w => { var b = w.DkStartBoss(1, 2); uid = b.Uid; setup?.Invoke(b); }).LogIn("sceneHome");
 		_DarkDragonBattle.boss_uid = uid;
 		game.Host.Command("scene sceneDarkDragonBattle");
 		return game;

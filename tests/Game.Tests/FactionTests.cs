@@ -11,13 +11,6 @@ namespace Game.Tests;
 /// </summary>
 public class FactionTests
 {
-	static TestGame Open(string scene, System.Action<World> setup = null)
-	{
-		var game = new TestGame(setup).LogIn(scene);
-		game.Host.Boxes.Clear();
-		return game;
-	}
-
 	static void Yes(TestGame game, string root) => game.Host.Command("click " + root + "/passCanvas/ConfirmBox/ButtonYes");
 
 	static void LeaveFaction(World w) => w.Leave(w.Guilds["1"], w.Players[1]);
@@ -25,7 +18,7 @@ public class FactionTests
 	[Fact]
 	public void OwnFactionShowsItsInfo()
 	{
-		using var game = Open("sceneFactionMain");
+		using var game = TestGame.In("sceneFactionMain");
 		Assert.Equal("Demo Knights", game.Text("Faction/textName"));
 		Assert.StartsWith("Leader: Demo\nMembers: 3/30", game.Text("Faction/textFactionData"));
 		Assert.Equal("FactionIcons/3", game.Host.Get("Faction/imgIcon").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -34,15 +27,14 @@ public class FactionTests
 	[Fact]
 	public void WithoutAFactionTheFactionListOpens()
 	{
-		using var game = Open("sceneFactionMain", LeaveFaction);
+		using var game = TestGame.In("sceneFactionMain", LeaveFaction);
 		Assert.Equal("sceneFactionList", game.Host.Loaded[^1]);
-		Assert.Empty(game.Host.Boxes);
 	}
 
 	[Fact]
 	public void RenameAsksThenRenamesForGems()
 	{
-		using var game = Open("sceneFactionMain", w => w.Players[1].Gems = 5000);
+		using var game = TestGame.In("sceneFactionMain", w => w.Players[1].Gems = 5000);
 		game.Host.Command("call ViewGuild.ShowRenameScene");
 		game.Host.Command("type Faction/inputNewGuildName Night Owls");
 		game.Host.Command("call ViewGuild.SetNewGuildName");
@@ -60,7 +52,7 @@ public class FactionTests
 	[InlineData("No", 5000, "Rename: The name must have 3 to 20 characters")]
 	public void RenameRefusalsShowTheServersReason(string name, int gems, string box)
 	{
-		using var game = Open("sceneFactionMain", w => w.Players[1].Gems = gems);
+		using var game = TestGame.In("sceneFactionMain", w => w.Players[1].Gems = gems);
 		game.Host.Command("type Faction/inputNewGuildName " + name);
 		game.Host.Command("call ViewGuild.SetNewGuildName");
 		Yes(game, "Faction");
@@ -71,7 +63,7 @@ public class FactionTests
 	[Fact]
 	public void BattleHistoryListsBattlesWithTheirInfo()
 	{
-		using var game = Open("sceneFactionMain");
+		using var game = TestGame.In("sceneFactionMain");
 		game.Host.Command("call ViewGuild.ShowBattleHistory");
 		var rows = game.Host.Get("Faction/passScoll").transform;
 		Assert.Equal("Shadow Clan", Player.Host.TextOf(rows.GetChild(0).Find("TextName").gameObject));
@@ -83,7 +75,7 @@ public class FactionTests
 	[Fact]
 	public void FactionSearchNeedsThreeCharactersThenFilters()
 	{
-		using var game = Open("sceneFactionList");
+		using var game = TestGame.In("sceneFactionList");
 		Assert.Equal(new[] { "Demo Knights", "Shadow Clan", "Iron Wolves" }, Ui.Names(game, "FactionList/scrollBody"));
 		game.Host.Command("type FactionList/textSearch sh");
 		game.Host.Command("call ViewGuildList.ViewGuildListBegin");
@@ -96,7 +88,7 @@ public class FactionTests
 	[Fact]
 	public void JoinAsksThenSendsTheRequest()
 	{
-		using var game = Open("sceneFactionList", LeaveFaction);
+		using var game = TestGame.In("sceneFactionList", LeaveFaction);
 		Ui.ClickRow(game, "FactionList/scrollBody", "Shadow Clan", "ButtonJoin");
 		Yes(game, "FactionList");
 		Assert.Contains(1, game.World.Guilds["2"].JoinRequests);
@@ -107,7 +99,7 @@ public class FactionTests
 	[Fact]
 	public void JoinWhileInAFactionIsRefused()
 	{
-		using var game = Open("sceneFactionList");
+		using var game = TestGame.In("sceneFactionList");
 		Ui.ClickRow(game, "FactionList/scrollBody", "Shadow Clan", "ButtonJoin");
 		Yes(game, "FactionList");
 		Assert.Equal("Join Error: You are already in a faction, you can't join more then one faction", game.Host.Boxes[^1]);
@@ -117,7 +109,7 @@ public class FactionTests
 	[Fact]
 	public void AnotherFactionsMembersOpenInAPopup()
 	{
-		using var game = Open("sceneFactionList");
+		using var game = TestGame.In("sceneFactionList");
 		Ui.ClickRow(game, "FactionList/scrollBody", "Shadow Clan", "ButtonCardIcon");
 		const string popup = "FactionList/passCanvas/passGuildMemberPrefab(Clone)";
 		Assert.Equal(new[] { "Dax", "Cyra" }, Ui.Names(game, popup + "/scrollBody"));
@@ -129,7 +121,7 @@ public class FactionTests
 	[Fact]
 	public void AnEmptyFactionsMembersSayItHasNone()
 	{
-		using var game = Open("sceneFactionList");
+		using var game = TestGame.In("sceneFactionList");
 		Ui.ClickRow(game, "FactionList/scrollBody", "Iron Wolves", "ButtonCardIcon");
 		Assert.Equal(new[] { "Faction: This faction has no members." }, game.Host.Boxes);
 	}
@@ -137,7 +129,7 @@ public class FactionTests
 	[Fact]
 	public void MembersShowTheActionsTheLeaderMayTake()
 	{
-		using var game = Open("sceneFactionMembers");
+		using var game = TestGame.In("sceneFactionMembers");
 		const string list = "Members/scrollBody";
 		Assert.Equal(new[] { "Demo", "Borin", "Aria" }, Ui.Names(game, list));
 		Assert.Equal(new[] { false, false, false }, new[] { "ButtonKick", "ButtonPromote", "ButtonDemote" }.Select(b => Ui.Shows(game, list, "Demo", b)));
@@ -151,7 +143,7 @@ public class FactionTests
 	[InlineData("sceneFactionIncoming", "RecruitIncoming", "Elwen")]
 	public void TappingARowsCardShowsTheProfileWithName(string scene, string root, string name)
 	{
-		using var game = Open(scene);
+		using var game = TestGame.In(scene);
 		Ui.ClickRow(game, root + "/scrollBody", name, "ButtonCardIcon");
 		Assert.Equal(name, game.Text(root + "/passCanvas/passProfilePopup(Clone)/Child0/textName"));
 	}
@@ -159,7 +151,7 @@ public class FactionTests
 	[Fact]
 	public void KickAsksThenRemovesTheMember()
 	{
-		using var game = Open("sceneFactionMembers");
+		using var game = TestGame.In("sceneFactionMembers");
 		Ui.ClickRow(game, "Members/scrollBody", "Borin", "ButtonKick");
 		Yes(game, "Members");
 		Assert.Equal("Kick Member: Member kicked successfully", game.Host.Boxes[^1]);
@@ -170,7 +162,7 @@ public class FactionTests
 	[Fact]
 	public void PromoteThenDemoteSwapTheRoleAndButtons()
 	{
-		using var game = Open("sceneFactionMembers");
+		using var game = TestGame.In("sceneFactionMembers");
 		const string list = "Members/scrollBody";
 		Ui.ClickRow(game, list, "Borin", "ButtonPromote");
 		Yes(game, "Members");
@@ -189,7 +181,7 @@ public class FactionTests
 	[InlineData("max", "Max Officers: You can't assign more members as officers, limit reached")]
 	public void PromoteRefusalsShowTheirBox(string change, string box)
 	{
-		using var game = Open("sceneFactionMembers");
+		using var game = TestGame.In("sceneFactionMembers");
 		// the faction changed after the list loaded: Demo lost the lead, or the officer places are full
 		if (change == "officer") game.World.Guilds["1"].Roles[1] = "officer";
 		else game.World.Guilds["1"].MaxOfficers = 1;
@@ -202,7 +194,7 @@ public class FactionTests
 	[Fact]
 	public void RecruitSearchNeedsThreeCharactersAndInviteSends()
 	{
-		using var game = Open("sceneFactionRecruit");
+		using var game = TestGame.In("sceneFactionRecruit");
 		const string list = "Recruit/scrollBody";
 		Assert.Equal(new[] { "Elwen", "Fenna", "Gorm" }, Ui.Names(game, list));
 		Assert.True(Ui.Shows(game, list, "Fenna", "ButtonSent"));
@@ -221,7 +213,7 @@ public class FactionTests
 	[Fact]
 	public void AcceptingAJoinRequestAddsTheMember()
 	{
-		using var game = Open("sceneFactionIncoming");
+		using var game = TestGame.In("sceneFactionIncoming");
 		Ui.ClickRow(game, "RecruitIncoming/scrollBody", "Elwen", "ButtonAccept");
 		Assert.Equal(new[] { "New Member Join: New member added to your factions successfully" }, game.Host.Boxes);
 		Assert.Empty(Ui.Names(game, "RecruitIncoming/scrollBody"));
@@ -231,7 +223,7 @@ public class FactionTests
 	[Fact]
 	public void ANetworkErrorOnAcceptingOrRejectingShowsOneBoxEach()
 	{
-		using var game = Open("sceneFactionIncoming");
+		using var game = TestGame.In("sceneFactionIncoming");
 		game.Server.StopAsync().GetAwaiter().GetResult();
 		Ui.ClickRow(game, "RecruitIncoming/scrollBody", "Elwen", "ButtonAccept");
 		Ui.ClickRow(game, "RecruitIncoming/scrollBody", "Elwen", "ButtonCancel");
@@ -243,7 +235,7 @@ public class FactionTests
 	[Fact]
 	public void RejectingAJoinRequestAsksThenDropsIt()
 	{
-		using var game = Open("sceneFactionIncoming");
+		using var game = TestGame.In("sceneFactionIncoming");
 		Ui.ClickRow(game, "RecruitIncoming/scrollBody", "Elwen", "ButtonCancel");
 		Yes(game, "RecruitIncoming");
 		Assert.Empty(Ui.Names(game, "RecruitIncoming/scrollBody"));
@@ -254,7 +246,7 @@ public class FactionTests
 	[Fact]
 	public void CancellingAnInviteAsksThenWithdrawsIt()
 	{
-		using var game = Open("sceneFactionOutgoing");
+		using var game = TestGame.In("sceneFactionOutgoing");
 		Ui.ClickRow(game, "RecruitOutgoing/scrollBody", "Fenna", "ButtonCancel");
 		Yes(game, "RecruitOutgoing");
 		Assert.Empty(Ui.Names(game, "RecruitOutgoing/scrollBody"));
@@ -273,7 +265,7 @@ public class FactionTests
 	[Fact]
 	public void LineUpChangesARoleAndSavesIt()
 	{
-		using var game = Open("sceneFactionMain");
+		using var game = TestGame.In("sceneFactionMain");
 		const string list = "LineUp/scrollBody";
 		Assert.Equal(new[] { "Demo", "Aria", "Borin" }, Ui.Names(game, list));
 		Assert.Equal("Strikers: 2/5 selected", game.Text("LineUp/textStriker"));

@@ -4,19 +4,9 @@ using Xunit;
 
 namespace Game.Tests;
 
-/// <summary>Both inventory screens (list, use, add slots) and sending an item to a friend.</summary>
+/// <summary>Both inventory screens (list, use, add slots) and sending an item or a card to a friend.</summary>
 public class InventoryTests
 {
-	/// <summary>Logs in, runs the data load (card catalogue, art, icons) as the game does before any screen, then opens scene.</summary>
-	static TestGame LoadedInto(TestGame game, string scene)
-	{
-		game.LogIn("sceneLoadData");
-		game.Host.Command("call FAssetLoad.DoDownloadData");
-		game.Host.Command("wait 30");
-		game.Host.Command("scene " + scene);
-		return game;
-	}
-
 	static void ClickRow(TestGame game, string list, int index, string button = null)
 	{
 		var row = game.Host.Get(list).transform.GetChild(index);
@@ -27,7 +17,7 @@ public class InventoryTests
 	[Fact]
 	public void InventoryListUseItemAndAddSlots()
 	{
-		using var game = LoadedInto(new TestGame(), "sceneInventory");
+		using var game = new TestGame().LogIn("sceneInventory");
 		var demo = game.World.FindPlayer(1);
 		var shown = demo.Items.Where(i => i.Amount > 0 && i.Tag is "item" or "ticket" or "card").ToList();
 		Assert.Equal(shown.Count, game.Host.Get("Inventory/scrollBody").transform.childCount);
@@ -44,7 +34,7 @@ public class InventoryTests
 	[Fact]
 	public void OldInventoryUsesAnItem()
 	{
-		using var game = LoadedInto(new TestGame(), "sceneItems");
+		using var game = new TestGame().LogIn("sceneItems");
 		var demo = game.World.FindPlayer(1);
 		int row = demo.Items.Where(i => i.Amount > 0 && i.Tag != "card").ToList().FindIndex(i => i.ItemId == "102");
 		ClickRow(game, "Items/scrollBody", row, "ButtonItem");
@@ -71,5 +61,22 @@ public class InventoryTests
 		game.Host.Command("click GiftUser/passCanvas/ConfirmBox/ButtonYes");
 		Assert.Contains(game.World.FindPlayer(2).GiftBox, g => g.ItemId == "101" && g.From == "Demo");
 		Assert.Equal(1, game.World.FindPlayer(1).Items.First(i => i.ItemId == "101").Amount);
+	}
+
+	[Fact]
+	public void SendCardToFriend()
+	{
+		using var game = new TestGame().LogIn("sceneGiftUser");
+		ClickRow(game, "GiftUser/scrollBodyFriends", 0, "btnSelect");
+		game.Host.Command("call _GiftSendCardSelect.SendCardToUser");
+		Assert.Equal("Error: Please select a card!", game.Host.Boxes[^1]);
+		game.Host.Command("click GiftUser/passCanvas/ConfirmBox/ButtonNo");
+		game.Host.Command("call _GiftSendCardSelect.ShowScreen");
+		string uid = ((SendGiftData)Player.Host.Has<NSUListView.IUListView>(game.Host.Get("GiftUser/mAdaptor/listView")).Data[0]).card.cardUID;
+		game.Host.Command("click GiftUser/mAdaptor/listView/row0/btnSelect");
+		game.Host.Command("call _GiftSendCardSelect.SendCardToUser");
+		game.Host.Command("click GiftUser/passCanvas/ConfirmBox/ButtonYes");
+		Assert.Contains(game.World.FindPlayer(2).GiftBox, g => g.Type == "card" && "" + g.CardUid == uid && g.From == "Demo");
+		Assert.Equal("Gift Sent: You sucessfully sent gift to Aria", game.Host.Boxes[^1]);
 	}
 }

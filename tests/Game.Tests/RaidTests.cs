@@ -27,7 +27,7 @@ public class RaidTests
 			b.Hp = b.HpMax = 3 * w.DeckCards(p, 1).Sum(World.CardAtk);
 			uid = b.Uid;
 			setup?.Invoke(w);
-		}).LogIn("sceneLoadData");
+		}).LogIn("sceneHome");
 		PlayerStatus.RAIDBOSS_UID = "" + uid;
 		game.Host.Command("scene sceneRaidBoss");
 		return game;
