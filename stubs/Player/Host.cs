@@ -42,8 +42,7 @@ namespace Player
 			Managers = new GameObject("Managers");
 			foreach (string type in Scenes.ManagerComponents) Managers.AddComponent(Scenes.Find(type));
 			FastLinks.fastLink.HOST = host;
-			EngineLoop.Frame();
-			UnityEngine.Object.DontDestroyOnLoad(Managers);
+			EngineLoop.Frame(); // the managers' Start, before the first scene
 			SceneManager.LoadScene(scene);
 			Settle();
 		}
