@@ -95,7 +95,7 @@ namespace Player
 			return t == null ? "" : TextOf(t.gameObject) ?? "";
 		}
 
-		/// <summary>One command line: scene NAME, tree [PATH], type PATH TEXT, click PATH, call Type.Method [ARGS], wait SECONDS.</summary>
+		/// <summary>One command line: scene NAME, tree [PATH], type PATH TEXT, click PATH, call [PATH/]Type.Method [ARGS], wait SECONDS.</summary>
 		public void Command(string line)
 		{
 			string[] parts = line.Trim().Split(' ', 2);
@@ -124,11 +124,14 @@ namespace Player
 			Settle();
 		}
 
-		/// <summary>The active object at PATH: names joined with '/', from a root object of the scene.</summary>
+		/// <summary>The active object at PATH: names joined with '/', from a root object of the scene; a step
+		/// "name#N" is the Nth active object of that name (the rows of a list share one name).</summary>
 		public GameObject Get(string path)
 		{
 			string[] names = path.Split('/');
-			foreach (var root in Roots().Where(r => r.name == names[0]))
+			var (first, nth) = Step(names[0]);
+			var roots = Roots().Where(r => r.name == first);
+			foreach (var root in nth > 1 ? roots.Skip(nth - 1).Take(1) : roots)
 			{
 				Transform t = root.transform;
 				for (int i = 1; i < names.Length && t != null; i++) t = Child(t, names[i]);
@@ -137,14 +140,22 @@ namespace Player
 			throw new ArgumentException("no active object at " + path);
 		}
 
-		static Transform Child(Transform parent, string name)
+		static Transform Child(Transform parent, string step)
 		{
+			var (name, nth) = Step(step);
 			for (int i = 0; i < parent.childCount; i++)
 			{
 				var c = parent.GetChild(i);
-				if (c.name == name && c.gameObject.activeSelf) return c;
+				if (c.name == name && c.gameObject.activeSelf && --nth == 0) return c;
 			}
 			return null;
+		}
+
+		/// <summary>A PATH step: "name" (the first active object of that name) or "name#N" (the Nth).</summary>
+		static (string, int) Step(string step)
+		{
+			int hash = step.LastIndexOf('#');
+			return hash > 0 && int.TryParse(step.Substring(hash + 1), out int n) ? (step.Substring(0, hash), n) : (step, 1);
 		}
 
 		static IEnumerable<GameObject> Roots() =>
@@ -169,12 +180,14 @@ namespace Player
 			if (button.interactable) button.onClick.Invoke();
 		}
 
-		/// <summary>Calls a public method of a component in the scene, as a button wired to it would.</summary>
+		/// <summary>Calls a public method of a component in the scene, as a button wired to it would: "Type.Method"
+		/// on the first such component, "PATH/Type.Method" on the component of the object at PATH.</summary>
 		public object Call(string target, params string[] args)
 		{
-			int dot = target.LastIndexOf('.');
-			var type = Scenes.Find(target.Substring(0, dot));
-			var component = UnityEngine.Object.FindObjectOfType(type) ?? throw new ArgumentException("no " + type.Name + " in the scene");
+			int slash = target.LastIndexOf('/'), dot = target.LastIndexOf('.');
+			var type = Scenes.Find(target.Substring(slash + 1, dot - slash - 1));
+			var component = (slash < 0 ? UnityEngine.Object.FindObjectOfType(type) : Get(target.Substring(0, slash)).GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType))
+				?? throw new ArgumentException("no " + type.Name + (slash < 0 ? " in the scene" : " at " + target.Substring(0, slash)));
 			var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
 				.First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 			var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();

@@ -25,6 +25,9 @@ namespace Player
 				if (line.Trim() == "quit") break;
 				try { game.Command(line); }
 				catch (Exception e) { Console.WriteLine("! " + e.Message); }
+				if (!UnityEngine.Application.QuitRequested) continue;
+				Console.WriteLine("[quit] the game asked to quit");
+				break;
 			}
 			return 0;
 		}

@@ -78,8 +78,17 @@ namespace UnityEngine
 
 	public static partial class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get; set; } =
-			((uint)Environment.MachineName.GetHashCode()).ToString("x8") + "0000000000000000000000000000000a";
+		/// <summary>This device's id: made once and kept in Application.persistentDataPath, so the same data folder
+		/// is the same device across starts.</summary>
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				string path = Path.Combine(Application.persistentDataPath, "device-id");
+				if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+				return File.ReadAllText(path);
+			}
+		}
 	}
 
 	public enum RuntimePlatform
