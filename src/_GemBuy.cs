@@ -17,8 +17,8 @@ public class _GemBuy : MonoBehaviour {
 	string gem_title = "<color=yellow> GEMS:</color> ";
 	List<GameObject> arrayObjects = new List<GameObject>();
 	/// <summary>
-	/// Static, so the pack list stays cached across scene loads and later visits skip the network
-	/// request.
+	/// Holds the last success reply until LoadDataOld has shown it, then is cleared, so each visit
+	/// asks the server again.
 	/// </summary>
 	public static JsonData mDataOld = null;
 
@@ -35,8 +35,6 @@ public class _GemBuy : MonoBehaviour {
 	}
 
 	public void GetHomeData() {
-		// Once a successful reply has been cached, the shown gem count and packs come from the
-		// cache, not from the server.
 		if ( mDataOld == null ) {
 			StartCoroutine (DoGetHomeData ());
 		} else {
@@ -115,6 +113,7 @@ public class _GemBuy : MonoBehaviour {
 		UpdateUiTexts ();
 		JsonData pack = mData["pack"];
 		ProcessPack ( pack );
+		mDataOld = null;
 	}
 
 	void ProcessPack(JsonData mData) {

@@ -65,6 +65,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheGemShopShowsTheBalanceOfEachVisitAndPlayer()
+	{
+		using var game = new TestGame().LogIn("sceneGems");
+		game.Host.Command("click Gems/scrollView/itemDesign(Clone)");
+		Yes(game);
+		game.Open("sceneHome").Open("sceneGems");
+		Assert.Equal("<color=yellow> GEMS:</color> " + game.Demo.Gems, game.Text("Gems/textCurrentGems"));
+		game.Open("sceneLogin");
+		game.Host.Command("type LoginScreen/textEmail aria@example.com");
+		game.Host.Command("type LoginScreen/textPassword secret1");
+		game.Host.Command("call UserLogin.LoginUser");
+		game.Open("sceneGems");
+		Assert.Equal("<color=yellow> GEMS:</color> " + game.World.FindPlayer(2).Gems, game.Text("Gems/textCurrentGems"));
+	}
+
+	[Fact]
 	public void ANetworkErrorOnAPackBuyShowsOneBoxOnly()
 	{
 		using var game = new TestGame().LogIn("sceneSpellBind");
