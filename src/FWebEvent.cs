@@ -25,7 +25,7 @@ public class FWebEvent : MonoBehaviour
         UniWebView pWeb = webObject.GetComponent<UniWebView>();
         if (pWeb == null)
         {
-            webObject.AddComponent<UniWebView>();
+            pWeb = webObject.AddComponent<UniWebView>();
         }
         else
         {
@@ -34,9 +34,6 @@ public class FWebEvent : MonoBehaviour
             pWeb = webObject.AddComponent<UniWebView>();
         }
 
-
-        // Fetched again here because the first branch discards the component it added.
-        pWeb = webObject.GetComponent<UniWebView>();
 
         string uid = "" + FastDataManager.fastData.USERGAMEID;
         string token = FastDataManager.fastData.SESSION;

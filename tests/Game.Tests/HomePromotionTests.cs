@@ -48,6 +48,17 @@ public class HomePromotionTests
 	}
 
 	[Fact]
+	public void MoreEventsPromotionShowsTheEventsPageOnEachOpen()
+	{
+		using var game = new TestGame(w => w.Promotions.Insert(0, new World.Promo("Events", "All events", "moreevents", ""))).LogIn("sceneHome");
+		for (int i = 0; i < 2; i++)
+		{
+			game.Host.Command("click " + Pages + "/promoteDesign(Clone)");
+			Assert.Equal(game.Url + "/secure_api/webevents/index.php?userid=1&token=demotoken1", UnityEngine.Object.FindObjectOfType<UniWebView>().loadedUrl);
+		}
+	}
+
+	[Fact]
 	public void ForumPromotionOpensTheForumInTheWebView()
 	{
 		using var game = Home();
