@@ -435,6 +435,7 @@ public class FInventory : MonoBehaviour
         textItemName.text = pItem.itemName;
         textCurrent.text = "/" + pItem.item_count;
         inputAmount.interactable = true;
+        inputAmount.onValueChanged.RemoveAllListeners();
         inputAmount.text = "1";
 
         if (pItem.itemTag == "card")
@@ -480,7 +481,6 @@ public class FInventory : MonoBehaviour
 
         // Caps the typed amount at the owned count; e.g. typing 9 with 4 owned resets the field to
         // "4". Zero and negative values are not raised here.
-        inputAmount.onValueChanged.RemoveAllListeners();
         inputAmount.onValueChanged.AddListener((string st) => {
             int mval = 0;
             int.TryParse(st, out mval);

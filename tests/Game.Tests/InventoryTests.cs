@@ -32,6 +32,21 @@ public class InventoryTests
 	}
 
 	[Fact]
+	public void SellingOutAStackLeavesTheNextSaleAtOne()
+	{
+		using var game = new TestGame().LogIn("sceneInventory");
+		var shown = game.Demo.Items.Where(i => i.Amount > 0 && i.Tag is "item" or "ticket" or "card").ToList();
+		ClickRow(game, "Inventory/scrollBody", shown.FindIndex(i => i.ItemId == "105"));
+		game.Host.Command("type Inventory/sceneItem/content/inputAmount 2");
+		game.Host.Command("click Inventory/sceneItem/content/ButtonSell");
+		game.Host.Command("click Inventory/passCanvas/ConfirmBox/ButtonYes");
+		ClickRow(game, "Inventory/scrollBody", shown.FindIndex(i => i.ItemId == "104"));
+		Assert.Equal("1", game.Text("Inventory/sceneItem/content/inputAmount"));
+		game.Host.Command("click Inventory/sceneItem/content/ButtonSell");
+		Assert.Equal("Sell: Are you sure you want to sell for 250 coins?", game.Host.Boxes[^1]);
+	}
+
+	[Fact]
 	public void OldInventoryUsesAnItem()
 	{
 		using var game = new TestGame().LogIn("sceneItems");
