@@ -74,14 +74,14 @@ public class timeloader : MonoBehaviour
 
         SEC = float.Parse(sec) + ct;
 
-        // The rollover thresholds use greater-than, so 60 itself is still shown before wrapping.
+        // The minutes roll over at 60, so the minutes left run from 59 down to 0.
         if (SEC > 60)
         {
             sec = "0";
             ct = 0;
             MINS++;
         }
-        if (MINS > 60)
+        if (MINS >= 60)
         {
             MINS = 0;
             HOURS++;
@@ -91,24 +91,23 @@ public class timeloader : MonoBehaviour
             HOURS = 0;
         }
 
-        minsleft = 60 - MINS;
+        minsleft = 59 - MINS;
         secleft = 60 - SEC;
 
-        // The battle hours are 2, 5, 17 and 23. When HOURS is 2, 5 or 17 exactly, none of these
-        // branches runs and hoursleft keeps its old value.
+        // The battle hours are 2, 5, 17 and 23; at a battle hour the next one is counted to.
         if (HOURS < 2)
         {
             hoursleft = 2 - HOURS - 1;
         }
-        if (HOURS > 2 && HOURS < 5)
+        if (HOURS >= 2 && HOURS < 5)
         {
             hoursleft = 5 - HOURS - 1;
         }
-        if (HOURS > 5 && HOURS < 17)
+        if (HOURS >= 5 && HOURS < 17)
         {
             hoursleft = 17 - HOURS - 1;
         }
-        if (HOURS > 17 && HOURS < 23)
+        if (HOURS >= 17 && HOURS < 23)
         {
             hoursleft = 23 - HOURS - 1;
         }

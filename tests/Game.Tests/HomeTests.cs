@@ -59,16 +59,16 @@ public class HomeTests
 	}
 
 	[Theory]
-	[InlineData(1, "00")]
-	[InlineData(23, "02")]
-	public void BattleTimerCountsDown(int hour, string hoursLeft)
+	[InlineData("23:57:30", "02", "02")]
+	[InlineData("17:10:20", "05", "49")]
+	public void BattleTimerCountsDown(string time, string hoursLeft, string minsLeft)
 	{
-		using var game = new TestGame(w => w.Clock = DateTime.Today.AddHours(hour).AddMinutes(30)).LogIn("sceneHome");
+		using var game = new TestGame(w => w.Clock = DateTime.Today.Add(TimeSpan.Parse(time))).LogIn("sceneHome");
 		string before = game.Text("BattleTimer/sec");
 		game.Host.Command("wait 3");
 		Assert.NotEqual(before, game.Text("BattleTimer/sec"));
 		Assert.Equal(hoursLeft, game.Text("BattleTimer/hrs"));
-		Assert.Equal("30", game.Text("BattleTimer/mins"));
+		Assert.Equal(minsLeft, game.Text("BattleTimer/mins"));
 	}
 
 	[Fact]
