@@ -339,7 +339,8 @@ public class _TutManager : MonoBehaviour
 
     /// <summary>
     /// Works only on buttons active in the scene when it is called. A button whose tag is not in
-    /// exclude is disabled, including untagged ones; buttons created later keep their own state.
+    /// exclude is disabled, including untagged ones, but the panel's own Next; buttons created
+    /// later keep their own state.
     /// </summary>
     private void AquireButton(List<string> exclude, List<string> requireArrow, bool isLastChildArrow)
     {
@@ -348,7 +349,7 @@ public class _TutManager : MonoBehaviour
         foreach (Button ne in all)
         {
             string ntag = ne.gameObject.tag;
-            if (exclude.Contains(ne.gameObject.tag))
+            if (exclude.Contains(ne.gameObject.tag) || ne == btnNext)
             {
                 ne.interactable = true;
                 if (requireArrow.Contains(ntag))

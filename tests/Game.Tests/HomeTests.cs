@@ -82,6 +82,19 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void TutorialNextGoesThroughTheLinesToTheSummonButton()
+	{
+		using var game = new TestGame(w => w.FindPlayer(1).Tutorial = new() { "summon" }).LogIn("sceneHome");
+		Assert.Equal("Hi Demo, Welcome to the world of Iselia", TutorialText(game));
+		for (int i = 0; i < 2; i++)
+		{
+			game.Host.Command("wait 1");
+			game.Host.Command("click Canvas/TutorialPrefab(Clone)/questInfo/ButtonNext");
+		}
+		Assert.Equal("First I’ll show you how we summon cards, click on the summon button", TutorialText(game));
+	}
+
+	[Fact]
 	public void MenuEventListAndHelpPanels()
 	{
 		using var game = new TestGame().LogIn("sceneHome");
