@@ -59,16 +59,16 @@ public class HomeTests
 	}
 
 	[Theory]
-	[InlineData(1, "00")]
-	[InlineData(23, "02")]
-	public void BattleTimerCountsDown(int hour, string hoursLeft)
+	[InlineData("23:57:30", "02", "02")]
+	[InlineData("17:10:20", "05", "49")]
+	public void BattleTimerCountsDown(string time, string hoursLeft, string minsLeft)
 	{
-		using var game = new TestGame(w => w.Clock = DateTime.Today.AddHours(hour).AddMinutes(30)).LogIn("sceneHome");
+		using var game = new TestGame(w => w.Clock = DateTime.Today.Add(TimeSpan.Parse(time))).LogIn("sceneHome");
 		string before = game.Text("BattleTimer/sec");
 		game.Host.Command("wait 3");
 		Assert.NotEqual(before, game.Text("BattleTimer/sec"));
 		Assert.Equal(hoursLeft, game.Text("BattleTimer/hrs"));
-		Assert.Equal("30", game.Text("BattleTimer/mins"));
+		Assert.Equal(minsLeft, game.Text("BattleTimer/mins"));
 	}
 
 	[Fact]
@@ -79,6 +79,19 @@ public class HomeTests
 		game.Host.Command("call _TutManager.DoTask sacrifice 4");
 		Assert.Equal(new[] { "evolve" }, game.World.FindPlayer(1).Tutorial);
 		Assert.Equal("evolve", FastLinks.fastLink.tutorial.GetCurrentTask());
+	}
+
+	[Fact]
+	public void TutorialNextGoesThroughTheLinesToTheSummonButton()
+	{
+		using var game = new TestGame(w => w.FindPlayer(1).Tutorial = new() { "summon" }).LogIn("sceneHome");
+		Assert.Equal("Hi Demo, Welcome to the world of Iselia", TutorialText(game));
+		for (int i = 0; i < 2; i++)
+		{
+			game.Host.Command("wait 1");
+			game.Host.Command("click Canvas/TutorialPrefab(Clone)/questInfo/ButtonNext");
+		}
+		Assert.Equal("First I’ll show you how we summon cards, click on the summon button", TutorialText(game));
 	}
 
 	[Fact]
