@@ -77,6 +77,10 @@ public class PlayerServerDataLoad : MonoBehaviour {
 			PlayerStatus.boost_time = 0;
 		}
 
+		PlayerStatus.HAS_GUILD = ReadKey(pData, "has_guild") == "1";
+		PlayerStatus.IS_BATTLE_ACTIVE = ReadKey(pData, "battle_active") == "1";
+		long.TryParse(ReadKey(pData, "battle_time"), out PlayerStatus.TIME_TIL_BATTLE);
+
 		GameObject bar = GameObject.Find("TopNavBar");
 		if(bar == null) {
 			return;

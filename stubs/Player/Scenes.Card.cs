@@ -18,7 +18,7 @@ namespace Player
 			["sceneSellEternals"] = new[] { NavBar, "Sell:_SellEternalViewCards,SwitchScene;mAdaptor.listView.itemTemplate=SellEternalListDesign" },
 			["sceneManageEternals"] = new[] { NavBar, "Manage:_ManageViewCards,_ManageShowCard,SwitchScene;mAdaptor.listView.itemTemplate=ManageEternalListItem" },
 			["sceneHallEternals"] = new[] { NavBar, "Hall:ViewHallEternal,SwitchScene;mAdaptor.listView.itemTemplate=HallListDesign" },
-			["sceneTrade"] = new[] { NavBar, "Trade:_ViewTrade,_ViewTradeListItem,_ViewTradeAddedItems,_TradePool,SwitchScene;"
+			["sceneTrade"] = new[] { NavBar, "Trade:_ViewTrade,_ViewTradeListItem,_ViewTradeAddedItems,_TradePool,tradeInfo,SwitchScene;infoButton=UnityEngine.CanvasGroup;"
 				+ "_ViewTrade.sceneCardSelectPrefab=prefab:_FTradeCardSelect;_ViewTrade.sceneCardSelectPrefab.mAdaptor.listView.itemTemplate=TradeCardListDesign;"
 				+ "_ViewTradeListItem.sceneCardSelectPrefab=prefab:_FTradeCardSelect;_ViewTradeListItem.sceneCardSelectPrefab.mAdaptor.listView.itemTemplate=TradeCardListDesign" },
 			["sceneBazaar"] = new[] { NavBar, "Bazaar:_ViewBazaar,SwitchScene" },

@@ -12,8 +12,12 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		/// <summary>The top bar most scenes hold: the screens find it by name and show the currencies on it.</summary>
-		const string NavBar = "TopNavBar:_nav_bar,PlayerServerDataLoad";
+		/// <summary>The top bar most scenes hold: the screens find it by name and show the currencies and the faction
+		/// battle countdown on it.</summary>
+		const string NavBar = "TopNavBar:_nav_bar,PlayerServerDataLoad,_counternav";
+
+		/// <summary>The bottom bar under Canvas that every scene with the top bar also holds: it opens the slide-in menu.</summary>
+		const string BottomBar = "Canvas/BottomNavBar:_bottom_nav_script";
 
 		/// <summary>The kept-alive manager object of the game's first scene.</summary>
 		public static readonly string[] ManagerComponents =
@@ -31,7 +35,7 @@ namespace Player
 		/// Each area of the game keeps its scenes in a file of its own (Scenes.Area.cs).
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Table = new[] { StartScenes, CardScenes, MissionScenes, ArenaScenes, EventScenes, SocialScenes }
-			.SelectMany(d => d).ToDictionary(kv => kv.Key, kv => kv.Value);
+			.SelectMany(d => d).ToDictionary(kv => kv.Key, kv => kv.Value.Contains(NavBar) ? kv.Value.Append(BottomBar).ToArray() : kv.Value);
 
 		static Dictionary<string, string[]> StartScenes => new Dictionary<string, string[]>
 		{
@@ -86,7 +90,8 @@ namespace Player
 
 		/// <summary>"name=count" sizes an array or list field with blank children; "a.b=Type" gives field b of the
 		/// object in field a a hidden child holding a Type, as a scene's prefab would; "a=@path" points field a at
-		/// the object at path from the root (or its component of the field's type).</summary>
+		/// the object at path from the root (or its component of the field's type; "@" alone is the root itself), and
+		/// "a=@path,@path" an array field at several.</summary>
 		static int prefabs;
 
 		static void Fill(List<Component> components, string spec)
@@ -113,9 +118,14 @@ namespace Player
 				var parent = ((Component)owner).transform;
 				if (kv[1].StartsWith("@"))
 				{
-					// "field=@path": the object at that path from the root (a screen's panel that holds another component)
-					var at = c.transform.Find(kv[1].Substring(1)).gameObject;
-					field.SetValue(owner, field.FieldType == typeof(GameObject) ? at : (object)at.GetComponent(field.FieldType));
+					// "field=@path": the object at that path from the root (a screen's panel that holds another component);
+					// "field=@path,@path" on an array field: the objects at those paths
+					Type one = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+					var at = kv[1].Split(',').Select(p => c.transform.Find(p.Substring(1)).gameObject)
+						.Select(g => one == typeof(GameObject) ? g : (object)g.GetComponent(one)).ToArray();
+					var array = Array.CreateInstance(one, at.Length);
+					Array.Copy(at, array, at.Length);
+					field.SetValue(owner, field.FieldType.IsArray ? array : at[0]);
 					return;
 				}
 				// "field=5:Type": five children, each holding a Type (the rows of a GameObject list that carry a component)

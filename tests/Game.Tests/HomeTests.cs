@@ -72,6 +72,23 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void FactionBattleCountdownShowsOnTheTopBarOfAPlayerInAFaction()
+	{
+		using var game = new TestGame().LogIn("sceneHome");
+		game.Host.Command("wait 1");
+		string before = game.Text("TopNavBar/txtTime");
+		game.Host.Command("wait 3");
+		Assert.StartsWith("Battle Ends 01:5", before);
+		Assert.NotEqual(before, game.Text("TopNavBar/txtTime"));
+		game.World.TheWar.Ends = DateTime.UtcNow.AddMinutes(-1);
+		game.Open("sceneHome").Host.Command("wait 1");
+		Assert.StartsWith("Battle Starts 00:5", game.Text("TopNavBar/txtTime"));
+		FastDataManager.fastData.saveDataLogin("fennatoken1", "Fenna", "1", "7", "f");
+		game.Open("sceneHome").Host.Command("wait 1");
+		Assert.Equal("", game.Text("TopNavBar/txtTime"));
+	}
+
+	[Fact]
 	public void TutorialTaskIsShownReportedAndGone()
 	{
 		using var game = new TestGame(w => w.FindPlayer(1).Tutorial = new() { "sacrifice", "evolve" }).LogIn("sceneHome");

@@ -49,7 +49,10 @@ public static class HomeApi
 		{
 			var o = Ok(("coins", "" + p.Coins), ("gems", "" + p.Gems),
 				("mithril", "" + p.Mithril), ("sb", "" + p.Sb), ("energy", "" + p.Energy), ("max_energy", "" + p.MaxEnergy),
-				("mp", "" + p.Mp), ("max_mp", "" + p.MaxMp), ("level", "" + p.Level), ("xp", "" + p.Xp), ("xp_next", "" + p.XpNext));
+				("mp", "" + p.Mp), ("max_mp", "" + p.MaxMp), ("level", "" + p.Level), ("xp", "" + p.Xp), ("xp_next", "" + p.XpNext),
+				// the faction battle countdown: seconds until the war ends, or until the next one starts
+				("has_guild", w.GuildOf(p) != null ? "1" : "0"), ("battle_active", w.TheWar.Active ? "1" : "0"),
+				("battle_time", "" + Secs(w.TheWar.Active ? w.TheWar.Ends : w.TheWar.Ends.AddSeconds(w.TheWar.NextAfter))));
 			long boost = Secs(p.BoostUntil);
 			return boost > 0 ? o.With(("boost_time", "" + boost), ("boost_name", p.BoostName), ("boost_info", p.BoostInfo), ("boost_item_id", p.BoostItemId)) : o;
 		});
