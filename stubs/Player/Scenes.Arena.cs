@@ -8,14 +8,16 @@ namespace Player
 		static Dictionary<string, string[]> ArenaScenes => new Dictionary<string, string[]>
 		{
 			// the arena home with its tabs (battle list, defense/attack, spells, upgrade, collection, history, menu,
-			// points shop), the panels and popups hidden until shown, each tab's list under its own panel, the
-			// pickers' grids with their row templates, and the VS effect, hidden until a fight starts
+			// points shop), the five tab panels that HideAllTabs hides, the panels and popups hidden until shown, each
+			// tab's list under its own panel, the pickers' grids with their row templates, and the VS effect, hidden
+			// until a fight starts
 			["sceneTheArenaMain"] = new[] { "Arena:ArenaHome,ArenaCardSelect,ArenaPickSpellSelect,ArenaBattleList,ArenaDefense,ArenaSpellHome," +
-				"ArenaSpellUpgrade,ArenaCollection,ArenaHistory,ArenaMenu,ArenaPointsShop,SwitchScene;scenes=0;slots=4" +
+				"ArenaSpellUpgrade,ArenaCollection,ArenaHistory,ArenaMenu,ArenaPointsShop,SwitchScene;slots=4" +
 				";sceneProfile=UnityEngine.CanvasGroup;sceneRank=UnityEngine.CanvasGroup;sceneSeasonReward=UnityEngine.CanvasGroup;rankMorePopUp=UnityEngine.CanvasGroup" +
 				";sceneSpells=UnityEngine.CanvasGroup;viewSpell=UnityEngine.CanvasGroup;commentDesign=UnityEngine.CanvasGroup;sceneHistory=UnityEngine.CanvasGroup" +
 				";sceneCard=UnityEngine.CanvasGroup;sceneSpell=UnityEngine.CanvasGroup;sceneSpellSelect=UnityEngine.CanvasGroup;sceneUppgradeScene=UnityEngine.CanvasGroup" +
 				";sceneCollection=UnityEngine.CanvasGroup;popUpSpellWindow=UnityEngine.CanvasGroup;spellViewScene=UnityEngine.CanvasGroup" +
+				";scenes=@sceneBattleList,@sceneDef,@sceneMenu,@sceneSpells,@sceneUppgradeScene" +
 				";ArenaBattleList.contentBody=@sceneBattleList/contentBody;ArenaBattleList.no_item_ui=@sceneBattleList/no_item_ui" +
 				";ArenaDefense.contentBody=@sceneDef/contentBody;ArenaDefense.rowDesign=@sceneDef/rowDesign" +
 				";ArenaHistory.contentBody=@sceneHistory/contentBody;ArenaHistory.rowDesign=@sceneHistory/rowDesign;ArenaHistory.no_item_ui=@sceneHistory/no_item_ui" +

@@ -67,15 +67,15 @@ public class RaidTests
 		game.Host.Command("call _EventRaidHome.ShowRankScene");
 		Assert.Equal("Scout Ranking", game.Text("RaidHome/textTitleRank"));
 		game.Host.Command("call _EventRaidHome.OpenRankPersonal");
-		var rows = game.Host.Get("RaidHome/scrollBody").transform;
+		var rows = game.Host.Get("RaidHome/passRankScreen/scrollBody").transform;
 		Assert.Equal(6, rows.childCount);
-		Assert.Equal("Elwen", game.Text("RaidHome/scrollBody/passRankItem(Clone)/TextName"));
+		Assert.Equal("Elwen", game.Text("RaidHome/passRankScreen/scrollBody/passRankItem(Clone)/TextName"));
 		Assert.Equal("spriteGoldCup", rows.GetChild(0).Find("iconRank").GetComponent<UnityEngine.UI.Image>().sprite.name);
 		Assert.Equal("<color=white>4</color>", rows.GetChild(3).Find("TextRank").GetComponent<TMPro.TextMeshProUGUI>().text);
 		Assert.Equal("You Ranked 3", game.Text("RaidHome/textSelfRank"));
 		game.Host.Command("call _EventRaidHome.OpenRankFaction");
 		Assert.Equal("Faction Ranking", game.Text("RaidHome/textTitleRank"));
-		Assert.Equal("Demo Knights", game.Text("RaidHome/scrollBody/passRankItem(Clone)/TextName"));
+		Assert.Equal("Demo Knights", game.Text("RaidHome/passRankScreen/scrollBody/passRankItem(Clone)/TextName"));
 		game.Host.Command("call _EventRaidHome.CloseRankScreen");
 		Assert.False(Active(game, "RaidHome/passRankScreen"));
 	}
@@ -119,7 +119,7 @@ public class RaidTests
 		using var game = TestGame.In("sceneEventRaidHome", w => { w.SpawnRaidBoss(w.Players[1], "boss3"); w.RaidBosses.First(b => b.Uid == 100).Hp = 0; });
 		game.Host.Command("call _RaidViewBosses.ShowPlayEventScene");
 		Assert.False(Active(game, "RaidHome/NoBossesUi"));
-		Assert.NotNull(game.Host.Get("RaidHome/scrollBody/passBossUi(Clone)"));
+		Assert.NotNull(game.Host.Get("RaidHome/sceneEventStart/scrollBody/passBossUi(Clone)"));
 		Assert.True(Active(game, "RaidHome/aidNoInvites"));
 		game.Host.Command("call _RaidViewBosses.ShowQuestScreen");
 		Assert.Equal("Boss Active: Please defeat the boss to do quests.", game.Host.Boxes.Last());
@@ -323,13 +323,13 @@ public class RaidTests
 	{
 		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidNormalShop.ShowSceneShopMit");
-		Assert.Equal("120", game.Text("RaidShop/passScriptsObject/txtMit"));
-		Assert.Equal("100", game.Text("RaidShop/passScriptsObject/scrollBody/passItemUi(Clone)/ButtonExchange/Text"));
-		game.Host.Command("click RaidShop/passScriptsObject/scrollBody/passItemUi(Clone)/ButtonExchange");
-		game.Host.Command("click RaidShop/passScriptsObject/passCanvasObject/ConfirmBox/ButtonYes");
+		Assert.Equal("120", game.Text("RaidShop/txtMit"));
+		Assert.Equal("100", game.Text("RaidShop/sceneMitShop/scrollBody/passItemUi(Clone)/ButtonExchange/Text"));
+		game.Host.Command("click RaidShop/sceneMitShop/scrollBody/passItemUi(Clone)/ButtonExchange");
+		game.Host.Command("click RaidShop/passCanvasObject/ConfirmBox/ButtonYes");
 		Assert.Equal(20, game.Demo.Mithril);
 		Assert.Contains("fire_fox_evo1", Raid(game).MitBought);
-		Assert.NotNull(game.Host.Get("RaidShop/passScriptsObject/passCanvasObject/SceneSummon(Clone)"));
+		Assert.NotNull(game.Host.Get("RaidShop/passCanvasObject/SceneSummon(Clone)"));
 	}
 
 	[Fact]
@@ -337,13 +337,13 @@ public class RaidTests
 	{
 		using var game = TestGame.In("sceneEventRaidHome");
 		game.Host.Command("call _RaidNormalShop.ShowSceneShopChest");
-		Assert.Equal("3", game.Text("RaidShop/passScriptsObject/txtKeys"));
+		Assert.Equal("3", game.Text("RaidShop/txtKeys"));
 		for (int i = 0; i < 4; i++) game.Host.Command("call _RaidChestShop.OpenChest");
 		Assert.Equal("No Keys: You need a raid key to open the chest, defeat bosses to get keys", game.Host.Boxes.Last());
-		Assert.Equal("0", game.Text("RaidShop/passScriptsObject/txtKeys"));
+		Assert.Equal("0", game.Text("RaidShop/txtKeys"));
 		Assert.Equal(3, Raid(game).ChestLeft.Sum());
 		game.Host.Command("call _RaidChestShop.DoResetChest");
-		game.Host.Command("click RaidShop/passScriptsObject/passCanvasObject/ConfirmBox/ButtonYes");
+		game.Host.Command("click RaidShop/passCanvasObject/ConfirmBox/ButtonYes");
 		Assert.Equal("Chest Reset: Chest has been reset, press ok to continue", game.Host.Boxes.Last());
 		Assert.Equal(6, Raid(game).ChestLeft.Sum());
 	}
