@@ -1,4 +1,5 @@
 // Stand-in for the game's server: builds the web app, seeds the world and maps every area's paths.
+using System.Globalization;
 using System.Reflection;
 using System.Text.Json.Nodes;
 
@@ -6,12 +7,17 @@ namespace GameServer;
 
 public static class ServerApp
 {
-	/// <summary>Builds the app; args as on the command line (--urls, --chat). The world is reachable as app.Services World.</summary>
+	/// <summary>Builds the app; args as on the command line (--urls, --chat, --maintenance-msg, --update-version, --update-msg,
+	/// --error-msg, --raid-ends). The world is reachable as app.Services World.</summary>
 	public static WebApplication Create(string[] args)
 	{
 		var builder = WebApplication.CreateBuilder(args);
 		builder.Logging.ClearProviders();
-		var world = new World { ChatUrl = builder.Configuration["chat"] ?? "http://127.0.0.1:5081" };
+		var c = builder.Configuration;
+		var world = new World { ChatUrl = c["chat"] ?? "http://127.0.0.1:5081", Maintenance = c["maintenance-msg"], UpdateMsg = c["update-msg"],
+			ErrorMsg = c["error-msg"] };
+		if (c["update-version"] != null) world.LatestVersion = int.Parse(c["update-version"]);
+		if (c["raid-ends"] != null) world.RaidEnds = DateTime.Parse(c["raid-ends"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
 		world.Seed();
 		builder.Services.AddSingleton(world);
 		var app = builder.Build();

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: players, sessions, items, gift boxes and the start-up settings
-// (what a test may change: Maintenance, UpdateMsg, LatestVersion, ...).
+// (what a test may change: Maintenance, ErrorMsg, UpdateMsg, LatestVersion, ...).
 namespace GameServer;
 
 public partial class World
@@ -25,7 +25,7 @@ public partial class World
 		public int DailyDay = 1;
 		public bool DailyClaimed;
 		public int InvSlots = 30, InvSlotsMax = 100;
-		/// <summary>An active boost (none seeded): until when, and what view_currency.php tells of it.</summary>
+		/// <summary>An active boost (Demo's is seeded): until when, and what view_currency.php tells of it.</summary>
 		public DateTime BoostUntil;
 		public string BoostName = "", BoostInfo = "", BoostItemId = "";
 		public int GiftStock = 10;
@@ -64,6 +64,9 @@ public partial class World
 		new("106", "UC Ticket", "Summons a card with UC rarity and above", "ticket", 5),
 		new("107", "Hr Ticket", "Summons a card with HR rarity and above", "ticket", 5),
 		new("108", "SR Ticket", "Summons a card with SR rarity and above", "ticket", 5),
+		new("i_sunstone", "Sun Stone", "Put in a dark dragon match to call the dragon", "stone", 0),
+		new("i_moonstone", "Moon Stone", "Put in a dark dragon match to call the dragon", "stone", 0),
+		new("i_seastone", "Sea Stone", "Put in a dark dragon match to call the dragon", "stone", 0),
 		new("coins", "Coins", "Game coins", "coins", 10000),
 		new("gems", "Gems", "Gems", "gems", 0),
 	}.ToDictionary(d => d.Id);
@@ -71,12 +74,15 @@ public partial class World
 	public readonly Dictionary<int, Player> Players = new();
 	public int NextPlayerId = 1, NextItemUid = 1, NextGiftId = 1;
 
-	// ---- start-up settings a test may set ----
+	// ---- start-up settings a test (or a command-line option, ServerApp) may set ----
 	/// <summary>The time battletimer.php tells, when set (else the real time).</summary>
 	public DateTime? Clock;
 	/// <summary>Not null: verify (and guest login) answer {"isMaintenance":"1","msg":Maintenance} → sceneMaintenance.</summary>
 	public string Maintenance;
-	/// <summary>Not null: verify (and guest login) answer {"isUpdate":"1","msg":UpdateMsg,"url":UpdateUrl,"title":UpdateTitle} → sceneUpdate.</summary>
+	/// <summary>Not null: verify (and guest login) answer {"isError":"1","msg":ErrorMsg} → sceneError.</summary>
+	public string ErrorMsg;
+	/// <summary>Not null: verify (and guest login) from a game version below LatestVersion answer
+	/// {"isUpdate":"1","msg":UpdateMsg,"url":UpdateUrl,"title":UpdateTitle} → sceneUpdate.</summary>
 	public string UpdateMsg;
 	public string UpdateTitle = "Update", UpdateUrl = "http://127.0.0.1/update";
 	public string GameVersion = "1";
@@ -87,7 +93,8 @@ public partial class World
 	public string LastRecoveryCode = "";
 
 	// ---- home screen content a test may set ----
-	public record HomeEvent(string Id, string Name, long SecondsLeft, string Enable = "1", string ShowBtn = "1", string Offer = "0");
+	/// <summary>An event on the home screen; its time left is counted from the event's end in the world (EventEnds).</summary>
+	public record HomeEvent(string Id, string Name, string Enable = "1", string ShowBtn = "1", string Offer = "0");
 	public record Promo(string Name, string Info, string Action, string ActionUrl, string Hide = "0", string Img = "");
 	public record HomeTask(string Title, string Scene, string Info);
 	public record DailyGift(int Day, string Tag, string RewardId, int Amount);
@@ -145,6 +152,12 @@ public partial class World
 		return g;
 	}
 
+	/// <summary>When the event a home event shows ends: the event's own end in the world.</summary>
+	public DateTime EventEnds(string eventId) => eventId switch
+	{
+		"raid" => RaidEnds, "battle_royal" => RoyalEnds, "cot" => CotEnds, "ev_lunar" => LunarEnds, _ => DateTime.UtcNow,
+	};
+
 	public static string ItemName(string itemId) =>
 		ItemDefs.TryGetValue(itemId, out var d) ? d.Name : Catalogue.TryGetValue(itemId, out var c) ? c.Name : itemId;
 
@@ -162,6 +175,7 @@ public partial class World
 		CardsOf(demo).Last().Locked = true;
 		AddItem(demo, "101", 2); AddItem(demo, "102", 3); AddItem(demo, "104", 5); AddItem(demo, "105", 2); AddItem(demo, "107", 1);
 		AddItem(demo, "fire_fox_evo1", 2, "card");
+		demo.BoostUntil = DateTime.UtcNow.AddHours(6); demo.BoostName = "Energy Boost"; demo.BoostInfo = "Energy recharges twice as fast"; demo.BoostItemId = "104";
 
 		var others = new (string Name, int Ele)[] { ("Aria", 2), ("Borin", 3), ("Cyra", 1), ("Dax", 2), ("Elwen", 3) };
 		foreach (var (name, ele) in others)
@@ -188,8 +202,8 @@ public partial class World
 		AddGift(demo, "105", 1, "Aria");
 		AddGift(demo, "coins", 500, "Borin");
 
-		HomeEvents.AddRange(new HomeEvent[] { new("raid", "Raid Event", 3 * 86400), new("battle_royal", "Battle Royal", 2 * 86400),
-			new("cot", "Challenge of Time", 86400), new("ev_lunar", "Lunar Festival", 5 * 86400) });
+		HomeEvents.AddRange(new HomeEvent[] { new("raid", "Raid Event"), new("battle_royal", "Battle Royal"),
+			new("cot", "Challenge of Time"), new("ev_lunar", "Lunar Festival") });
 		Promotions.Add(new Promo("Welcome Pack", "New summons are in the shop", "msg", "Visit the shop for the welcome pack"));
 		Promotions.Add(new Promo("Raid Event", "Fight the raid bosses", "scene", "sceneEventRaidHome"));
 		for (int d = 1; d <= 7; d++)

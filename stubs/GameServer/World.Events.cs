@@ -48,9 +48,12 @@ public partial class World
 	public readonly List<RaidBoss> RaidBosses = new();
 	public readonly Dictionary<int, RaidState> Raid = new();
 	public int NextRaidBossUid = 100;
-	/// <summary>Event times and flags a test may set: the end, "lock" (countdown reads "Closes in"), active (false shows the personal reward button), ended (lock_ended).</summary>
+	/// <summary>Event times and flags a test may set: the end (once past, the home shows the personal reward button and counts
+	/// down the claim days to the close), "lock" (countdown reads "Closes in"), ended (lock_ended).</summary>
 	public DateTime RaidEnds = DateTime.UtcNow.AddDays(3);
-	public bool RaidLock, RaidActive = true, RaidEnded;
+	public bool RaidLock, RaidEnded;
+	public int RaidClaimDays = 2;
+	public bool RaidActive => DateTime.UtcNow < RaidEnds;
 	public string RaidBossCache = "1";
 	/// <summary>The boss art the raid home lists (blank PNGs): the background "bg" and each boss kind.</summary>
 	public readonly List<string> RaidArt = new[] { "bg" }.Concat(RaidBossDefs.Keys).ToList();

@@ -50,12 +50,13 @@ public partial class World
 		new("dailypack1", "Daily Pack", "$0.99", "50 gems a day for 30 days", 1, ""),
 		new("monthlypack1", "Monthly Pack", "$9.99", "1500 gems", 0, "Sold out"),
 	};
+	/// <summary>A gem pack of the store; its id is one of the product ids the game registers with the billing at start.</summary>
 	public record StorePack(string Id, string Amount, string Price, string Bonus, string Icon, string Extra);
 	public List<StorePack> StorePacks = new()
 	{
-		new("gems_100", "100", "$0.99", "0", "icon_1", ""),
-		new("gems_550", "550", "$4.99", "50", "icon_3", "+10%"),
-		new("gems_1200", "1200", "$9.99", "200", "icon_5", "+20%"),
+		new("gems100", "100", "$0.99", "0", "icon_1", ""),
+		new("gems700", "700", "$4.99", "70", "icon_3", "+10%"),
+		new("gems1900", "1900", "$9.99", "380", "icon_5", "+20%"),
 	};
 
 	static readonly string[] RarityOrder = { "c", "uc", "r", "hr", "sr", "mr" };

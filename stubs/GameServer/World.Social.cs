@@ -66,6 +66,7 @@ public partial class World
 		g1.History.Add(new GuildBattle("Iron Wolves", -120, DateTime.UtcNow.AddDays(-3), "Demo Knights lost against Iron Wolves"));
 		// other factions: "Shadow Clan" (id 2): Cyra leader, Dax member; "Iron Wolves" (id 3): no members
 		var g2 = NewGuild("Shadow Clan", pl[4]);
+		pl[4].Gems = 1500; // enough for a rename (1000 gems)
 		g2.IconId = 5; g2.Fp = 9800; g2.Wins = 3; g2.Losses = 4; g2.Info = "We strike from the dark.";
 		Join(g2, pl[5]);
 		var g3 = NewGuild("Iron Wolves", null);

@@ -40,7 +40,8 @@ public partial class World
 		public readonly HashSet<int> WarUsed = new();
 	}
 
-	/// <summary>The player's unit in the war (created as a striker when first needed).</summary>
+	/// <summary>The player's unit in the war (created when first needed). Its role follows the faction's line-up: "support" and
+	/// "sub" as they are, a striker (or a player with no place in a line-up) an "attacker".</summary>
 	public Warrior WarUnit(Player p)
 	{
 		var e = Ext(p);
@@ -50,6 +51,8 @@ public partial class World
 			e.Unit.HpMax = e.Unit.Hp;
 			TheWar.Allies.Add(e.Unit);
 		}
+		var role = GuildOf(p)?.Lineup.GetValueOrDefault(p.Id);
+		e.Unit.Role = role is "support" or "sub" ? role : "attacker";
 		return e.Unit;
 	}
 

@@ -12,7 +12,7 @@ public class RaidTests
 	static World.RaidState Raid(TestGame g) => g.World.RaidOf(g.Demo);
 
 	/// <summary>Demo's own boss on the boss screen, with energy to spare and deck 1 of three equal cards: the boss's HP is
-	/// what a 60-energy attack of that deck takes.</summary>
+	/// what a 60-energy attack of that deck takes (all three cards hit, then the one left: 12 times a card's ATK).</summary>
 	static TestGame Boss(string bossId = "boss1", Action<World> setup = null)
 	{
 		int uid = 0;
@@ -24,7 +24,7 @@ public class RaidTests
 			deck.Clear();
 			deck.AddRange(Enumerable.Range(0, 3).Select(_ => w.GiveCard(p, "fire_fox_evo1").Uid));
 			var b = w.SpawnRaidBoss(p, bossId);
-			b.Hp = b.HpMax = 3 * w.DeckCards(p, 1).Sum(World.CardAtk);
+			b.Hp = b.HpMax = 4 * w.DeckCards(p, 1).Sum(World.CardAtk);
 			uid = b.Uid;
 			setup?.Invoke(w);
 		}).LogIn("sceneHome");
@@ -50,7 +50,7 @@ public class RaidTests
 	[Fact]
 	public void AnEmptyArtListWithANewCacheOpensNoDownloadAndAnEndedEventShowsTheLockout()
 	{
-		using var game = TestGame.In("sceneEventRaidHome", w => { w.RaidArt.Clear(); w.RaidBossCache = "7"; w.RaidLock = true; w.RaidActive = false; });
+		using var game = TestGame.In("sceneEventRaidHome", w => { w.RaidArt.Clear(); w.RaidBossCache = "7"; w.RaidEnds = DateTime.UtcNow.AddHours(-1); });
 		Assert.False(Active(game, "RaidHome/sceneDownload"));
 		game.Host.Command("wait 1"); // the countdown shows from its next tick
 		Assert.StartsWith("Closes in: ", game.Text("RaidHome/textTime"));

@@ -36,7 +36,7 @@ public class StartTests
 	[InlineData(false, "sceneUpdate", "UpdateScreen/txtMsg", "Version 2 is out, please update")]
 	public void StartUpCheckRoutesMaintenanceAndUpdate(bool maintenance, string scene, string path, string msg)
 	{
-		using var game = new TestGame(w => { if (maintenance) w.Maintenance = msg; else w.UpdateMsg = msg; }).Boot();
+		using var game = new TestGame(w => { if (maintenance) w.Maintenance = msg; else { w.UpdateMsg = msg; w.LatestVersion = PlayerStatus.game_version + 1; } }).Boot();
 		FastDataManager.fastData.saveDataLogin("demotoken1", "Demo", "1", "1", "f");
 		game.Restart();
 		Assert.Equal(scene, game.Host.Loaded[^1]);

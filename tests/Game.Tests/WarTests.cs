@@ -9,6 +9,7 @@ namespace Game.Tests;
 public class WarTests
 {
 	static void Select(TestGame g, int card) => g.Host.Get("BattleView/arrayCards" + card).GetComponent<_BattleCard>().SelectCard();
+	static int ShownCost(TestGame g, int card) => int.Parse(g.Host.Get("BattleView/arrayCards" + card).GetComponent<_BattleCard>().textMpCost.text);
 	static TestGame War(Action<World> setup = null) => new TestGame(w => { w.Players[1].Mp = 60; setup?.Invoke(w); }).LogIn("sceneBattle");
 
 	[Fact]
@@ -26,10 +27,12 @@ public class WarTests
 	public void SelectedCardsAttackTheEnemy()
 	{
 		using var game = War();
+		int cost = ShownCost(game, 0) + ShownCost(game, 1);
 		Select(game, 0);
 		Select(game, 1);
 		game.Host.Command("call _BattleView.DoAttack");
 		game.Host.Command("wait 5");
+		Assert.Equal(60 - cost, game.Demo.Mp);
 		var hit = game.World.TheWar.Enemies[0];
 		Assert.True(hit.Hp < hit.HpMax);
 		Assert.StartsWith("Demo attacked Grimm for ", game.Text("BattleView/txtLastAttack"));
@@ -40,7 +43,7 @@ public class WarTests
 	[Fact]
 	public void AnAttackNeedsSelectedCardsAndAStriker()
 	{
-		using var game = War(w => w.WarUnit(w.Players[1]).Role = "support");
+		using var game = War(w => w.Guilds["1"].Lineup[1] = "support");
 		game.Host.Command("call _BattleView.DoAttack");
 		Assert.Equal("Select Cards: Please select cards to perform attack", game.Host.Boxes.Last());
 		Select(game, 0);
@@ -74,9 +77,16 @@ public class WarTests
 	}
 
 	[Fact]
-	public void SupportAfterConfirmHealsAnAlly()
+	public void OnlyTheLineUpsSupportSeesTheSupportButtonAndHealsAnAlly()
 	{
 		using var game = War();
+		Assert.Throws<ArgumentException>(() => game.Host.Get("BattleView/btnSupport"));
+		game.Host.Command("call _BattleView.DoSupport");
+		game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
+		Assert.Equal("Failed Support: You must be a support to perform this action", game.Host.Boxes.Last());
+		game.World.Guilds["1"].Lineup[1] = "support";
+		game.Host.Command("scene sceneBattle");
+		Assert.True(game.Host.Get("BattleView/btnSupport").activeSelf);
 		game.Host.Command("call _BattleView.DoSupport");
 		game.Host.Command("click BattleView/passCanvasObject/ConfirmBox/ButtonYes");
 		game.Host.Command("wait 3");
@@ -141,6 +151,8 @@ public class WarTests
 		game.Host.Command("call _BattleCheck.CheckBattle");
 		Assert.Equal("sceneBattleStarter", game.Host.Loaded.Last());
 		game.World.TheWar.Ends = DateTime.UtcNow.AddHours(1);
+		game.Host.Command("scene sceneBattleStarter"); // opened while the war is on, it stays and counts down to the next war
+		Assert.Equal("sceneBattleStarter", game.Host.Loaded.Last());
 		game.Host.Command("call _BattleCheck.CheckBattle");
 		Assert.Equal("sceneBattle", game.Host.Loaded.Last());
 	}

@@ -14,7 +14,7 @@ public static class AccountsApi
 
 		Open(app, w, "/secure_api/auth/verify.php", r =>
 		{
-			if (Offline(w) is JsonObject off) return Reply.Json(off);
+			if (Offline(w, r) is JsonObject off) return Reply.Json(off);
 			var p = w.Auth(r);
 			if (p == null) return Reply.Invalid();
 			return Reply.Json(Obj(("success", "success"), ("data_url", w.UpdateUrl), ("var", "" + w.LatestVersion), ("data_text", ""), ("data_title", ""),
@@ -31,7 +31,7 @@ public static class AccountsApi
 
 		Open(app, w, "/secure_api/auth/authguest.php", r =>
 		{
-			if (Offline(w) is JsonObject off) return Reply.Json(off);
+			if (Offline(w, r) is JsonObject off) return Reply.Json(off);
 			var dev = r["device_id"];
 			var p = dev.Length > 0 ? w.Players.Values.FirstOrDefault(x => x.Guest && x.DeviceId == dev) : null;
 			if (p == null) { p = w.NewPlayer(); p.Guest = true; p.DeviceId = dev; }
@@ -123,11 +123,12 @@ public static class AccountsApi
 
 	static string WinRate(World.Player p) => (p.Wins + p.Losses == 0 ? 0 : p.Wins * 100 / (p.Wins + p.Losses)) + "%";
 
-	/// <summary>The maintenance or update answer GameOffManage routes (null when neither is set).</summary>
-	static JsonObject Offline(World w)
+	/// <summary>The maintenance, error or update answer GameOffManage routes (null when none applies).</summary>
+	static JsonObject Offline(World w, Req r)
 	{
 		if (w.Maintenance != null) return Obj(("isMaintenance", "1"), ("msg", w.Maintenance));
-		if (w.UpdateMsg != null) return Obj(("isUpdate", "1"), ("msg", w.UpdateMsg), ("url", w.UpdateUrl), ("title", w.UpdateTitle));
+		if (w.ErrorMsg != null) return Obj(("isError", "1"), ("msg", w.ErrorMsg));
+		if (w.UpdateMsg != null && r.Int("gameversion") < w.LatestVersion) return Obj(("isUpdate", "1"), ("msg", w.UpdateMsg), ("url", w.UpdateUrl), ("title", w.UpdateTitle));
 		return null;
 	}
 

@@ -19,7 +19,7 @@ public static class HomeApi
 					("coins", "" + p.Coins), ("gems", "" + p.Gems), ("mithril", "" + p.Mithril), ("energy", "" + p.Energy), ("max_energy", "" + p.MaxEnergy))),
 				("events", Obj(
 					("event_list", Arr(w.HomeEvents.Select(e => (JsonNode)Obj(("e_id", e.Id), ("e_displayname", e.Name), ("e_enable", e.Enable),
-						("e_timeleft", "" + e.SecondsLeft), ("e_showbtn", e.ShowBtn), ("e_offer", e.Offer))))),
+						("e_timeleft", "" + Secs(w.EventEnds(e.Id))), ("e_showbtn", e.ShowBtn), ("e_offer", e.Offer))))),
 					("event_data", Obj(("is_close_active", w.ClosedEventActive), ("raid_offer", w.RaidOffer))))),
 				("settings", Obj(("gifts", "" + p.GiftBox.Count), ("linked", p.Linked ? "1" : "0"),
 					("rep_card", Obj(("card_img", rep?.CardId ?? "none"), ("atk", "" + (rep != null ? World.CardAtk(rep) : 0)),
@@ -63,7 +63,7 @@ public static class HomeApi
 		});
 
 		// the in-app browser's pages (FWebEvent, HomeSceneInit)
-		Open(app, w, "/secure_api/webevents/index.php", r => Page(w, r, "Events", w.HomeEvents.Select(e => $"{e.Name}: {e.SecondsLeft / 3600} hours left")));
+		Open(app, w, "/secure_api/webevents/index.php", r => Page(w, r, "Events", w.HomeEvents.Select(e => $"{e.Name}: {Secs(w.EventEnds(e.Id)) / 3600} hours left")));
 		Open(app, w, "/secure_api/forum/index.php", r => Page(w, r, "Forum", w.Guilds.Values.Select(g => $"{g.Name}: {g.Roles.Count} members")));
 
 		// timeloader: "HH|MM:SS" of the server's clock (UTC)

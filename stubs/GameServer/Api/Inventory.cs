@@ -87,7 +87,7 @@ public static class InventoryApi
 			p.Energy = Math.Min(p.MaxEnergy, p.Energy + up);
 			msg = it.ItemId == "102" ? "Energy refilled by 50%" : "Energy fully refilled";
 		}
-		else return (ServerError(World.ItemName(it.ItemId), "Key can only be used to open chests from events"), null, null);
+		else return (ServerError(World.ItemName(it.ItemId), World.ItemName(it.ItemId) + " can't be used from the inventory"), null, null);
 		it.Amount -= am;
 		return (null, msg, cards);
 	}

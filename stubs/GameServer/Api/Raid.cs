@@ -19,7 +19,8 @@ public static class RaidApi
 		{
 			if (w.RaidEnded) return Err("lock_ended");
 			var art = w.RaidArt.Select(n => (JsonNode)Obj(("name", n), ("url", P + "art/" + n + ".png")));
-			return Ok(("timeLeft", "" + Secs(w.RaidEnds)), ("lock", w.RaidLock ? "1" : "0"), ("active", w.RaidActive ? "1" : "0"),
+			return Ok(("timeLeft", "" + Secs(w.RaidActive ? w.RaidEnds : w.RaidEnds.AddDays(w.RaidClaimDays))),
+				("lock", w.RaidLock || !w.RaidActive ? "1" : "0"), ("active", w.RaidActive ? "1" : "0"),
 				("personal_data", Ranks(w, p, w.Raid.ToDictionary(kv => kv.Key, kv => kv.Value.Damage))),
 				("faction_data", GuildRanks(w, p)),
 				("scout_data", Ranks(w, p, w.Raid.ToDictionary(kv => kv.Key, kv => (long)kv.Value.Scouted))),
@@ -109,7 +110,7 @@ public static class RaidApi
 				if (p.Energy < en) return Err("error_energy");
 				p.Energy -= en;
 				var used = deck.Select(c => (C: c, Dps: (long)World.CardAtk(c) * en / 20 * (World.IsHunter(c.CardId) ? 2 : 1))).ToList();
-				long dmg = Math.Min(b.Hp, used.Sum(x => x.Dps)), before = b.Hp;
+				long dmg = Math.Min(b.Hp, BattleDamage(used.Select(x => x.Dps))), before = b.Hp;
 				b.Hp -= dmg;
 				b.Dmg[p.Id] = b.Dmg.GetValueOrDefault(p.Id) + dmg;
 				w.RaidOf(p).Damage += dmg;
@@ -232,6 +233,21 @@ public static class RaidApi
 			w.RaidOf(p).ChestLeft = w.RaidChest.Select(c => c.Stock).ToArray();
 			return Ok();
 		});
+	}
+
+	/// <summary>The damage of the cards as the battle plays it (_RaidBattle.PerformPlayCards): the five strongest take the places,
+	/// each round every placed card hits, then the two weakest placed leave and the strongest waiting fill in, until none remain.</summary>
+	static long BattleDamage(IEnumerable<long> dps)
+	{
+		var left = dps.OrderByDescending(d => d).ToList();
+		long total = 0;
+		while (left.Count > 0)
+		{
+			int placed = Math.Min(5, left.Count);
+			total += left.Take(placed).Sum();
+			left.RemoveRange(Math.Max(0, placed - 2), Math.Min(2, placed));
+		}
+		return total;
 	}
 
 	/// <summary>The boss named by b_uid.</summary>

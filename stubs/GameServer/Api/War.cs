@@ -21,7 +21,7 @@ public static class WarApi
 		var hand = w.WarHand(p);
 		var enemy = Obj(("guild_id", war.EnGuildId), ("guild_name", war.EnGuildName), ("guild_fp", "" + war.EnGuildFp),
 			("en_last_attacker", "0"), ("en_combo_attackers", "0"), ("en_combo_supports", "0"), ("en_last_awake", "0"));
-		var player = Obj(("support_user_id", "" + war.LastSupportId), ("m_role", me.Role == "support" ? "support" : "other"),
+		var player = Obj(("support_user_id", "" + war.LastSupportId), ("m_role", me.Role == "attacker" ? "striker" : me.Role),
 			("last_attacker_id", "" + war.LastAttackerId), ("last_support_id", "" + war.LastSupportId), ("guild_name", war.GuildName),
 			("guild_fp", "" + war.GuildFp), ("mp", "" + p.Mp), ("atk_combo", "" + war.AtkCombo), ("atk_combo_chance", "0"),
 			("support_combo", "" + war.SupportCombo), ("support_combo_chance", "0"),
@@ -34,6 +34,9 @@ public static class WarApi
 		return new JsonArray(Obj(("enemy", enemy), ("player", player), ("player_cards", cards),
 			("player_attackers", Arr(war.Allies, u => Unit(u))), ("enemy_attackers", Arr(war.Enemies, u => Unit(u)))));
 	}
+
+	/// <summary>What a striker pays for a card, as the card shows it (_BattleCard.SetUp): 3 less than its cost, at least 1.</summary>
+	static int StrikerCost(OwnedCard c) => Math.Max(1, World.Info(c).MpCost - 3);
 
 	public static void Map(WebApplication app, World w)
 	{
@@ -53,7 +56,7 @@ public static class WarApi
 			var cards = w.OwnCards(p, r["card_ids"]);
 			if (cards == null || cards.Count == 0 || cards.Any(c => !hand.Contains(c) || e.WarUsed.Contains(c.Uid)))
 				return ServerError("Select Cards", "Please select cards from your hand that are not used yet");
-			int mp = cards.Sum(c => World.Info(c).MpCost);
+			int mp = cards.Sum(StrikerCost);
 			if (p.Mp < mp) return ServerError("Not Enough MP", "These cards need " + mp + " MP, you have " + p.Mp);
 			var target = war.Enemies.FirstOrDefault(x => x.Role == "attacker" && x.Hp > 0);
 			if (target == null) return ServerError("Victory", "Every enemy striker is down");
@@ -97,6 +100,7 @@ public static class WarApi
 			var war = w.TheWar;
 			if (!war.Active) return Err("battle_ended");
 			var me = w.WarUnit(p);
+			if (me.Role != "support") return ServerError("Failed Support", "You must be a support to perform this action");
 			var ally = war.Allies.Where(a => a.Hp < a.HpMax).OrderBy(a => a.Hp * 100 / a.HpMax).FirstOrDefault() ?? me;
 			ally.Hp = Math.Min(ally.HpMax, ally.Hp + ally.HpMax / 10);
 			me.Supports++; me.Fp += 10; war.GuildFp += 10;
@@ -134,8 +138,8 @@ public static class WarApi
 			const string times = "Battles start at 02:00, 05:00, 17:00 and 23:00";
 			// a faction that has fought no war yet has no result to show
 			if (war.LastWon == "") return Err("no_battle", ("is_cot", "0"), ("server_time", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", times));
-			long next = war.Active ? 0 : Secs(war.Ends.AddSeconds(war.NextAfter));
-			return Ok(("won", war.LastWon), ("player", war.LastPlayer), ("enemy", war.LastEnemy), ("next_battle", "" + next),
+			// while a war is on, the next one is the one after it
+			return Ok(("won", war.LastWon), ("player", war.LastPlayer), ("enemy", war.LastEnemy), ("next_battle", "" + Secs(war.Ends.AddSeconds(war.NextAfter))),
 				("reward", war.LastReward), ("server_time", "" + DateTimeOffset.UtcNow.ToUnixTimeSeconds()),
 				("server_time_n", DateTime.UtcNow.ToString("HH:mm:ss")), ("times", times));
 		});
