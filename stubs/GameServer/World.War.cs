@@ -16,7 +16,7 @@ public partial class World
 	public class War
 	{
 		public int BattleId = 1;
-		public string GuildId = "1", GuildName = "Order of Dawn", EnGuildId = "2", EnGuildName = "Night Pact";
+		public string GuildId = "1", EnGuildId = "2";
 		public long GuildFp, EnGuildFp = 1200;
 		public DateTime Ends = DateTime.UtcNow.AddHours(2);
 		public List<Warrior> Enemies = new();
@@ -25,7 +25,7 @@ public partial class World
 		public int LastAttackerId, LastSupportId, AtkCombo, SupportCombo;
 		public List<string> Log = new();
 		/// <summary>The last finished war as view_win_lose tells it: won "1", lost "2", draw "3".</summary>
-		public string LastWon = "1", LastPlayer = "Order of Dawn: 3200 FP", LastEnemy = "Night Pact: 2100 FP", LastReward = "500 coins, 2 Large Energy Jars";
+		public string LastWon = "1", LastPlayer = "", LastEnemy = "", LastReward = "500 coins, 2 Large Energy Jars";
 		/// <summary>Seconds from the end of this war to the next one.</summary>
 		public long NextAfter = 3600;
 		public bool Active => DateTime.UtcNow < Ends;
@@ -72,7 +72,9 @@ public partial class World
 			war.Enemies.Add(new Warrior { Id = id++, Name = n, Element = el, Gender = g, Hp = 1500, HpMax = 1500 });
 		war.Enemies.Add(new Warrior { Id = id++, Name = "Vessa", Element = "wind", Gender = "f", Role = "support", Hp = 900, HpMax = 900 });
 		war.Allies.Add(new Warrior { Id = id++, Name = "Halden", Element = "water", Gender = "m", Hp = 960, HpMax = 1200, Fp = 300, Dmg = 900 });
-		WarLog("The battle between Order of Dawn and Night Pact has begun");
+		string own = Guilds[war.GuildId].Name, enemy = Guilds[war.EnGuildId].Name;
+		war.LastPlayer = own + ": 3200 FP"; war.LastEnemy = enemy + ": 2100 FP";
+		WarLog($"The battle between {own} and {enemy} has begun");
 		WarLog("Grimm attacked Halden for 240 damage");
 	}
 }

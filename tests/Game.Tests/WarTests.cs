@@ -16,8 +16,8 @@ public class WarTests
 	public void TheBattlefieldShowsBothFactionsAndTheHand()
 	{
 		using var game = War();
-		Assert.Equal("Night Pact", game.Text("BattleView/txt_en_guildname"));
-		Assert.Equal("Order of Dawn", game.Text("BattleView/txt_player_guildname"));
+		Assert.Equal("Shadow Clan", game.Text("BattleView/txt_en_guildname"));
+		Assert.Equal("Demo Knights", game.Text("BattleView/txt_player_guildname"));
 		var me = game.World.WarUnit(game.Demo);
 		Assert.Equal(me.Hp + "/" + me.HpMax, game.Text("BattleView/txt_player_hp"));
 		Assert.Equal(5, Enumerable.Range(0, 5).Count(i => game.Host.Get("BattleView/arrayCards" + i).activeSelf));
@@ -116,7 +116,7 @@ public class WarTests
 		Assert.Contains("line 12", game.Text("BattleLog/textData"));
 		game.Host.Command("call _LogBattleDisplay.NextPage");
 		Assert.Equal("2/2", game.Text("BattleLog/textPages"));
-		Assert.Contains("The battle between Order of Dawn and Night Pact has begun", game.Text("BattleLog/textData"));
+		Assert.Contains("The battle between Demo Knights and Shadow Clan has begun", game.Text("BattleLog/textData"));
 		Assert.DoesNotContain("line 12", game.Text("BattleLog/textData"));
 		var row = game.Host.Get("BattleLog/scrollBody").transform.GetChild(0);
 		Assert.Equal("Halden", Host.TextOf(row.Find("textName").gameObject));
@@ -145,7 +145,7 @@ public class WarTests
 	}
 
 	[Fact]
-	public void TheWarCheckOpensTheBattlefieldOnceAWarIsOn()
+	public void TheWarCheckOpensTheBattlefieldOnceAWarIsOnToAFactionsMember()
 	{
 		using var game = new TestGame(w => w.TheWar.Ends = DateTime.UtcNow.AddMinutes(-1)).LogIn("sceneBattleStarter");
 		game.Host.Command("call _BattleCheck.CheckBattle");
@@ -155,5 +155,11 @@ public class WarTests
 		Assert.Equal("sceneBattleStarter", game.Host.Loaded.Last());
 		game.Host.Command("call _BattleCheck.CheckBattle");
 		Assert.Equal("sceneBattle", game.Host.Loaded.Last());
+		game.World.Leave(game.World.Guilds["1"], game.Demo);
+		game.Host.Command("scene sceneBattleStarter");
+		int before = game.Host.Loaded.Count;
+		game.Host.Command("call _BattleCheck.CheckBattle");
+		// with no faction the check leads to the faction screen, which sends him on to the faction list
+		Assert.Equal(new[] { "sceneFactionMain", "sceneFactionList" }, game.Host.Loaded.Skip(before));
 	}
 }

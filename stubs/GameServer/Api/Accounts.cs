@@ -117,7 +117,7 @@ public static class AccountsApi
 			return Ok(("name", o.Name), ("level", "" + o.Level), ("type", World.ElementName(o.Element)), ("fp_gained", "" + o.Fp),
 				("progress", o.Xp + "/" + o.XpNext), ("battlelog", o.Wins + " won / " + o.Losses + " lost"), ("winrate", WinRate(o)),
 				("sb_points", "" + o.Sb), ("guild_record", o.GuildId == "0" ? "No guild" : "Guild member"), ("con_wins", "" + o.ConWins),
-				("eternals", "" + w.CardsOf(o).Count()), ("max_eternals", "200"), ("energy_recharge", "1 per 3 minutes"));
+				("eternals", "" + w.CardsOf(o).Count()), ("max_eternals", "" + w.Ext(o).MaxSlots), ("energy_recharge", "1 per 3 minutes"));
 		});
 	}
 

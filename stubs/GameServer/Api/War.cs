@@ -19,10 +19,10 @@ public static class WarApi
 		var me = w.WarUnit(p);
 		var e = w.Ext(p);
 		var hand = w.WarHand(p);
-		var enemy = Obj(("guild_id", war.EnGuildId), ("guild_name", war.EnGuildName), ("guild_fp", "" + war.EnGuildFp),
+		var enemy = Obj(("guild_id", war.EnGuildId), ("guild_name", w.Guilds[war.EnGuildId].Name), ("guild_fp", "" + war.EnGuildFp),
 			("en_last_attacker", "0"), ("en_combo_attackers", "0"), ("en_combo_supports", "0"), ("en_last_awake", "0"));
 		var player = Obj(("support_user_id", "" + war.LastSupportId), ("m_role", me.Role == "attacker" ? "striker" : me.Role),
-			("last_attacker_id", "" + war.LastAttackerId), ("last_support_id", "" + war.LastSupportId), ("guild_name", war.GuildName),
+			("last_attacker_id", "" + war.LastAttackerId), ("last_support_id", "" + war.LastSupportId), ("guild_name", w.Guilds[war.GuildId].Name),
 			("guild_fp", "" + war.GuildFp), ("mp", "" + p.Mp), ("atk_combo", "" + war.AtkCombo), ("atk_combo_chance", "0"),
 			("support_combo", "" + war.SupportCombo), ("support_combo_chance", "0"),
 			("stk_total_atk", "" + hand.Sum(World.CardAtk)), ("stk_total_def", "" + hand.Sum(World.CardDef)),
@@ -40,11 +40,14 @@ public static class WarApi
 
 	public static void Map(WebApplication app, World w)
 	{
-		On(app, w, "/secure_api/thebattle/check_battle.php", (r, p) => w.TheWar.Active ? Ok() : Err("battle_ended"));
+		// a player with no faction has no side in the war
+		void OnWar(string path, Func<Req, World.Player, JsonNode> f) => On(app, w, path, (r, p) => w.GuildOf(p) == null ? Err("no_guild") : f(r, p));
 
-		On(app, w, "/secure_api/thebattle/view_battle_data.php", (r, p) => w.TheWar.Active ? Payload(w, p) : Err("battle_ended"));
+		OnWar("/secure_api/thebattle/check_battle.php", (r, p) => w.TheWar.Active ? Ok() : Err("battle_ended"));
 
-		On(app, w, "/secure_api/thebattle/battle/attack.php", (r, p) =>
+		OnWar("/secure_api/thebattle/view_battle_data.php", (r, p) => w.TheWar.Active ? Payload(w, p) : Err("battle_ended"));
+
+		OnWar("/secure_api/thebattle/battle/attack.php", (r, p) =>
 		{
 			var war = w.TheWar;
 			if (!war.Active) return Err("battle_ended");
@@ -77,7 +80,7 @@ public static class WarApi
 				("data", Payload(w, p)));
 		});
 
-		On(app, w, "/secure_api/thebattle/do_refill_hp.php", (r, p) =>
+		OnWar("/secure_api/thebattle/do_refill_hp.php", (r, p) =>
 		{
 			if (!w.TheWar.Active) return Err("battle_ended");
 			var me = w.WarUnit(p);
@@ -88,14 +91,14 @@ public static class WarApi
 			return Ok(("hp", "" + me.Hp), ("mp", "" + p.Mp));
 		});
 
-		On(app, w, "/secure_api/thebattle/do_refresh_cards.php", (r, p) =>
+		OnWar("/secure_api/thebattle/do_refresh_cards.php", (r, p) =>
 		{
 			if (!w.TheWar.Active) return Err("battle_ended");
 			w.Ext(p).WarUsed.Clear();
 			return Ok();
 		});
 
-		On(app, w, "/secure_api/thebattle/action_support.php", (r, p) =>
+		OnWar("/secure_api/thebattle/action_support.php", (r, p) =>
 		{
 			var war = w.TheWar;
 			if (!war.Active) return Err("battle_ended");
@@ -119,7 +122,7 @@ public static class WarApi
 				("page_num", page + "/" + max), ("max_pages", max));
 		});
 
-		On(app, w, "/secure_api/thebattle/report/view_battle_report.php", (r, p) =>
+		OnWar("/secure_api/thebattle/report/view_battle_report.php", (r, p) =>
 		{
 			w.WarUnit(p);
 			int rank = 1;
