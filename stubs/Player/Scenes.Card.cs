@@ -14,7 +14,8 @@ namespace Player
 			["sceneEvo"] = new[] { NavBar, "Evo:_EvoInt,SwitchScene;PopUpScreen=_EvoSelectCard;PopUpScreen.mAdaptor.listView.itemTemplate=EvoListDesign;"
 				+ "_evoSelectCard=@PopUpScreen" },
 			["sceneSacrifice"] = new[] { NavBar, "Sacrifice:_SacInt,SwitchScene;SacSelectCardPrefab=_SacCardData;PopUpScreen=_SacSelectCard;"
-				+ "PopUpScreen.mAdaptor.listView.itemTemplate=EnshrineDesign;sceneEffect=SacEffectCards" },
+				+ "PopUpScreen.mAdaptor.listView.itemTemplate=EnshrineDesign;sceneEffect=SacEffectCards",
+				"Sacrifice/SacSelectCardPrefab/ButtonAdd=tag:btn_keep", "Sacrifice/SacSelectCardPrefab/ButtonAdded=tag:btn_keep" },
 			["sceneSellEternals"] = new[] { NavBar, "Sell:_SellEternalViewCards,SwitchScene;mAdaptor.listView.itemTemplate=SellEternalListDesign" },
 			["sceneManageEternals"] = new[] { NavBar, "Manage:_ManageViewCards,_ManageShowCard,SwitchScene;mAdaptor.listView.itemTemplate=ManageEternalListItem" },
 			["sceneHallEternals"] = new[] { NavBar, "Hall:ViewHallEternal,SwitchScene;mAdaptor.listView.itemTemplate=HallListDesign" },

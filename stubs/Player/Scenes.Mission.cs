@@ -14,9 +14,10 @@ namespace Player
 			["MissionPlayBoss"] = new[] { NavBar, "MissionBoss:_MissionBoss,SwitchScene" },
 			["MpChoose"] = new[] { NavBar, "MpChoose:_MpChoose,SwitchScene" },
 			["MpPlay"] = new[] { NavBar, "MpPlay:_MpPlay,SwitchScene" },
-			// the faction war: the battlefield (5 hand cards, 6 slots a side), the war's end / no-battle screen
-			// with the check that leads back to the battlefield, and the war log with the battle report
-			["sceneBattle"] = new[] { "BattleView:_BattleView,_BattleAwakeEffect,SwitchScene;arrayCards=5:_BattleCard;arrayPlayerSlots=6;arrayFoeSlots=6" },
+			// the faction war: the battlefield (5 hand cards, 6 slots a side, the own side's last two for supports), the
+			// war's end / no-battle screen with the check that leads back to the battlefield, and the war log with the battle report
+			["sceneBattle"] = new[] { "BattleView:_BattleView,_BattleAwakeEffect,SwitchScene;arrayCards=5:_BattleCard;arrayPlayerSlots=6:_BattleMSlot"
+				+ ";arrayPlayerSlots.4.isSupport=true;arrayPlayerSlots.5.isSupport=true;arrayFoeSlots=6" },
 			["sceneBattleStarter"] = new[] { "NoBattle:_NoBattle,_BattleCheck,SwitchScene;SceneBattleName=sceneBattle;NoBattleSceneName=sceneBattleStarter;"
 				+ "NoGuildSceneName=sceneFactionMain" },
 			["sceneBattleLog"] = new[] { "BattleLog:_LogBattleDisplay,_BattleLogLoad,SwitchScene" },

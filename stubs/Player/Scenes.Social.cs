@@ -26,10 +26,11 @@ namespace Player
 				"Members:ViewGuildMembers,SwitchScene;mRedirectSceneName=sceneFactionList" },
 			["sceneFactionRecruit"] = new[] { NavBar,
 				"Recruit:ViewRecruit,SwitchScene;mRedirectSceneName=sceneFactionMain" },
+			// the recruit lists' "no items" notice is hidden until a list comes back empty
 			["sceneFactionIncoming"] = new[] { NavBar,
-				"RecruitIncoming:ViewRecruitIncoming,SwitchScene;mRedirectSceneName=sceneFactionMain" },
+				"RecruitIncoming:ViewRecruitIncoming,SwitchScene;mRedirectSceneName=sceneFactionMain;no_item_ui=UnityEngine.UI.Text" },
 			["sceneFactionOutgoing"] = new[] { NavBar,
-				"RecruitOutgoing:ViewRecruitOutGoing,SwitchScene;mRedirectSceneName=sceneFactionMain" },
+				"RecruitOutgoing:ViewRecruitOutGoing,SwitchScene;mRedirectSceneName=sceneFactionMain;no_item_ui=UnityEngine.UI.Text" },
 		};
 	}
 }

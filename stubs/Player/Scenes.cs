@@ -31,7 +31,8 @@ namespace Player
 		/// or list field the scene fills, or ";field.field=Type" for an object the scene gives a field (a list's
 		/// row template): a hidden child holding a Type. Every scene also holds a root "Canvas" with a Canvas;
 		/// a name "Canvas/Name" puts the object under that root (or another root listed before it).
-		/// An entry "Root/child/Name=W,H" gives that object the size the scene would (a list's viewport).
+		/// An entry "Root/child/Name=W,H" gives that object the size the scene would (a list's viewport), and
+		/// "Root/child/Name=tag:T" the tag.
 		/// Each area of the game keeps its scenes in a file of its own (Scenes.Area.cs).
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Table = new[] { StartScenes, CardScenes, MissionScenes, ArenaScenes, EventScenes, SocialScenes }
@@ -67,13 +68,16 @@ namespace Player
 			new GameObject("Canvas").AddComponent<Canvas>();
 			foreach (string spec in roots)
 			{
-				if (!spec.Contains(':'))
+				string[] at = spec.Split('=');
+				if (at.Length > 1 && !at[0].Contains(':'))
 				{
-					// "Root/child/Name=W,H": the size the scene gives a rect, such as a list's viewport
-					string[] at = spec.Split('='), wh = at[1].Split(',');
+					// "Root/child/Name=W,H": the size the scene gives a rect, such as a list's viewport;
+					// "Root/child/Name=tag:T": the tag it gives an object, such as a prefab's buttons that the tutorial keeps
 					string[] steps = at[0].Split('/');
-					var rect = (RectTransform)GameObject.Find(steps[0]).transform.Find(string.Join("/", steps.Skip(1)));
-					rect.sizeDelta = new Vector2(float.Parse(wh[0]), float.Parse(wh[1]));
+					var target = GameObject.Find(steps[0]).transform.Find(string.Join("/", steps.Skip(1)));
+					if (at[1].StartsWith("tag:")) { target.gameObject.tag = at[1].Substring(4); continue; }
+					string[] wh = at[1].Split(',');
+					((RectTransform)target).sizeDelta = new Vector2(float.Parse(wh[0]), float.Parse(wh[1]));
 					continue;
 				}
 				string[] parts = spec.Split(';');
@@ -91,7 +95,7 @@ namespace Player
 		/// <summary>"name=count" sizes an array or list field with blank children; "a.b=Type" gives field b of the
 		/// object in field a a hidden child holding a Type, as a scene's prefab would; "a=@path" points field a at
 		/// the object at path from the root (or its component of the field's type; "@" alone is the root itself), and
-		/// "a=@path,@path" an array field at several.</summary>
+		/// "a=@path,@path" an array field at several; "a.N.b=value" sets field b of the Nth item of array or list a.</summary>
 		static int prefabs;
 
 		static void Fill(List<Component> components, string spec)
@@ -106,6 +110,8 @@ namespace Player
 				foreach (string name in path[0] == c.GetType().Name ? path.Skip(1) : path)
 				{
 					if (field != null) owner = field.GetValue(owner);
+					// "list.N.field": the Nth item of an array or list field
+					if (owner is IList list && int.TryParse(name, out int n)) { owner = list[n]; field = null; continue; }
 					// a GameObject field: go on into the component of that object that has the next field
 					if (owner is GameObject g) owner = g.GetComponents<Component>().FirstOrDefault(k => k.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) != null);
 					field = owner?.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
@@ -125,7 +131,9 @@ namespace Player
 						.Select(g => one == typeof(GameObject) ? g : (object)g.GetComponent(one)).ToArray();
 					var array = Array.CreateInstance(one, at.Length);
 					Array.Copy(at, array, at.Length);
+					object blank = field.GetValue(owner);
 					field.SetValue(owner, field.FieldType.IsArray ? array : at[0]);
+					if (owner is Component holder) DropBlank(holder, field.Name, blank);
 					return;
 				}
 				// "field=5:Type": five children, each holding a Type (the rows of a GameObject list that carry a component)
@@ -192,6 +200,18 @@ namespace Player
 				return;
 			}
 			throw new ArgumentException("no field " + kv[0]);
+		}
+
+		/// <summary>Destroys the blank child that the engine stand-in gave a field (named after it) once no component of
+		/// the owner's object points at it any more, so a field moved into its panel leaves nothing behind.</summary>
+		static void DropBlank(Component owner, string name, object blank)
+		{
+			var go = blank is Component held ? held.gameObject : blank as GameObject;
+			if (go == null || go.name != name || go.transform.parent != owner.transform) return;
+			bool Points(object v) => v is Array a ? a.Cast<object>().Any(Points) : (v as GameObject ?? (v as Component)?.gameObject) == go;
+			if (!owner.gameObject.GetComponents<Component>().Any(c => c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+				.Any(f => Points(f.GetValue(c)))))
+				UnityEngine.Object.DestroyImmediate(go);
 		}
 	}
 }

@@ -136,15 +136,15 @@ public class ArenaTests
 		using var game = Arena();
 		var me = game.World.FindPlayer(1);
 		game.Host.Command("call ArenaSpellHome.Show");
-		Assert.Equal("Spells 7/20", game.Text("Arena/textSlots"));
-		game.Host.Command("click Arena/mAdaptor/listView/row2/btnSelect");
+		Assert.Equal("Spells 7/20", game.Text("Arena/sceneSpells/textSlots"));
+		game.Host.Command("click Arena/sceneSpells/mAdaptor/listView/row2/btnSelect");
 		Assert.Equal("<color=white>HUNTER Lv.1</color>", game.Text("Arena/viewSpell/content/mPopUp/textTitle"));
 
 		game.Host.Command("call ArenaSpellHome.SellSpell");
 		Assert.Equal("Error: Please select spells to sell", LastBox(game));
 		game.Host.Command("call ArenaSpellHome.ShowSellPop");
-		game.Host.Command("click Arena/mAdaptor/listView/row2/btnSelect");
-		Assert.Equal("(1) Mithril +15", game.Text("Arena/textSellGain"));
+		game.Host.Command("click Arena/sceneSpells/mAdaptor/listView/row2/btnSelect");
+		Assert.Equal("(1) Mithril +15", game.Text("Arena/sceneSpells/sellPopUp/textSellGain"));
 		long mithril = me.Mithril;
 		game.Host.Command("call ArenaSpellHome.SellSpell");
 		Assert.StartsWith("Sell: Are you sure", LastBox(game));
@@ -162,7 +162,7 @@ public class ArenaTests
 		game.Host.Command("click Arena/passCanvas/ConfirmBox/ButtonYes");
 		Assert.Equal("Success: Added 5 slots", LastBox(game));
 		Assert.Equal((25, gems - 50), (Me(game).SlotsCur, me.Gems));
-		Assert.Equal("Spells 6/25", game.Text("Arena/textSlots"));
+		Assert.Equal("Spells 6/25", game.Text("Arena/sceneSpells/textSlots"));
 	}
 
 	/// <summary>Upgrade a Lv.4 spell from its info popup: the picker's already-selected and max-selected checks, the
@@ -178,7 +178,7 @@ public class ArenaTests
 			for (int i = 0; i < 5; i++) w.GiveSpell(p, "crushing_stones");
 		});
 		game.Host.Command("call ArenaSpellHome.Show");
-		game.Host.Command("click Arena/mAdaptor/listView/row7/btnSelect");
+		game.Host.Command("click Arena/sceneSpells/mAdaptor/listView/row7/btnSelect");
 		game.Host.Command("click Arena/viewSpell/content/ButtonUpgrade");
 		const string list = "Arena/sceneSpellSelect/scrollView";
 		game.Host.Command("call ArenaSpellUpgrade.ShowSelection 1");
@@ -191,14 +191,14 @@ public class ArenaTests
 		Assert.Equal("Error: This spell is already selected!", LastBox(game));
 		foreach (int row in new[] { 1, 3, 4, 5 }) Tap(game, list, row);
 		Assert.Equal("Error: You already selected max spells allowed!", LastBox(game));
-		game.Host.Command("click Arena/btnUpgrade");
+		game.Host.Command("click Arena/sceneUppgradeScene/btnUpgrade");
 		Assert.StartsWith("Upgrade: Are you sure?", LastBox(game));
 		game.Host.Command("click Arena/passCanvas/ConfirmBox/ButtonYes");
 		Assert.Equal("Success: Spell upgrade success", LastBox(game));
 		Assert.Equal(5, target.Level);
 		Assert.Equal(3, game.World.SpellsOf(game.World.FindPlayer(1)).Count(x => x.SpellId == "crushing_stones"));
 		Tap(game, list, game.Host.Get(list).transform.childCount - 1);
-		game.Host.Command("click Arena/btnUpgrade");
+		game.Host.Command("click Arena/sceneUppgradeScene/btnUpgrade");
 		Assert.Equal("Max: This spell is already max level", LastBox(game));
 	}
 
