@@ -42,6 +42,7 @@ public class ArenaCardSelect : MonoBehaviour {
 
         arrayCards.Clear();
         arrayRealCards.Clear();
+        isLoaded = false;
 
         for (int i = 0; i < pData.Count; i++)
         {
@@ -118,6 +119,7 @@ public class ArenaCardSelect : MonoBehaviour {
 
             // Force reload, since the filtered list differs from what the adaptor already holds.
             AddNewCardData(listre, true);
+            isLoaded = false;
 
         });
     }
