@@ -74,9 +74,9 @@ public class ArenaMenu : MonoBehaviour {
         btnUpdate.onClick.RemoveAllListeners();
 
         btnUpdate.onClick.AddListener(() => {
-            // Reads the text shown by the text component, not inputf.text, so what gets sent is
-            // the text as displayed.
-            String ssComment = inputf.textComponent.text;
+            // Reads inputf.text, not the text component, so what gets sent is the full comment
+            // rather than only the visible portion.
+            String ssComment = inputf.text;
             UpdateComment(ssComment);
         });
 
