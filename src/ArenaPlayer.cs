@@ -67,6 +67,7 @@ public class ArenaPlayer : MonoBehaviour
 	float normal_atk_dp = 0.9f;
 
 	private System.Action<int> callbackAttackFinished;
+	private bool inReflect = false;
 	void Start()
 	{
 		arenaEffects = this.GetComponent<ArenaPlayerEffects>();
@@ -1362,11 +1363,13 @@ public class ArenaPlayer : MonoBehaviour
 
 				if (pAttack != null)
 				{
-					if (pAttack.card_uid == card_uid)//cannot reflect self
+					if (pAttack.card_uid == card_uid || inReflect)//cannot reflect self
 					{
 						continue;
 					}
+					pAttack.inReflect = true;
 					pAttack.xdodps((long)res_apply, this);
+					pAttack.inReflect = false;
 					pAttack.UpdateUi();
 					ShowEffect("reflect damage " + (long)res_apply, this, 4);
 				}
