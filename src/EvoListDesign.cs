@@ -91,9 +91,9 @@ public class EvoListDesign : IUListItemView
 			}
 		}
 
-		// This check reads _evoSelectCard without a null check, unlike the lines above it. The
+		// Like the lines above it, this check skips _evoSelectCard when it is not assigned. The
 		// LOCKED overlay is shown only in mode 2.
-		if (mCard.isLocked && _evoSelectCard.mode == 2) {
+		if (mCard.isLocked && _evoSelectCard != null && _evoSelectCard.mode == 2) {
 			textOther.text = "LOCKED";
 			other.SetActive (true);
 		}
