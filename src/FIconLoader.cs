@@ -70,7 +70,7 @@ public class FIconLoader : MonoBehaviour
 					if (GetFileExists(itemId)) {
 						continue;
 					}
-					StartCoroutine (downloadFile (itemId));
+					yield return StartCoroutine (downloadFile (itemId));
 				}
 					break;
 			}
