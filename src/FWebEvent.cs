@@ -30,7 +30,7 @@ public class FWebEvent : MonoBehaviour
         else
         {
             // Any existing web view is removed and a new one is added in its place.
-            Destroy(pWeb);
+            DestroyImmediate(pWeb);
             pWeb = webObject.AddComponent<UniWebView>();
         }
 
