@@ -39,7 +39,7 @@ public struct UniWebViewMessage
             
             var pathPlusQuery = string.Empty;
             for (var i = 1; i < urlParts.Length; ++i) {
-                pathPlusQuery += urlParts[i];
+                pathPlusQuery += (i > 1 ? "://" : string.Empty) + urlParts[i];
             }
             var ppqSplits = pathPlusQuery.Split("?"[0]);
             // Trailing slashes are trimmed, so "open/" and "open" give the same path.
