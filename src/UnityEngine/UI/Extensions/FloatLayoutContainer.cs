@@ -110,7 +110,7 @@ namespace UnityEngine.UI.Extensions
                         var row = floatIndex % _rowCount;
                         var col = floatIndex / _rowCount;
                         dataIndex = floatIndex;
-                        anchorOffsetIndex = row + col * _colCount;
+                        anchorOffsetIndex = row * _colCount + col;
                     }
 
                     if (dataIndex < totalCount)
