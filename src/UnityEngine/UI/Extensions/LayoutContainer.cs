@@ -358,7 +358,7 @@ namespace UnityEngine.UI.Extensions
             else if (startIndex < dirtyEndIndex)
             {
                 first = startIndex;
-                last = dirtyEndIndex;
+                last = Math.Min(dirtyEndIndex, startIndex + maxShowNum);
             }
 
             for (var i = first; i < last; i++)
@@ -411,6 +411,11 @@ namespace UnityEngine.UI.Extensions
                 _dataAdapter.OffDataReseted(OnDataReseted);
             }
 
+            if (_scrollRect != null)
+            {
+                _scrollRect.onValueChanged.RemoveListener(OnScrollRectValueChanged);
+            }
+
             for (int i = 0; i < _itemRenderers.Count; i++)
             {
                 var obj = _itemRenderers[i];
@@ -418,6 +423,7 @@ namespace UnityEngine.UI.Extensions
                 view.onResize.RemoveAllListeners();
                 GameObject.Destroy(obj);
             }
+            _itemRenderers.Clear();
         }
 
         void OnDataChanged(int index)

@@ -33,6 +33,7 @@ namespace UnityEngine.Events
 	public partial class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { Each(d => ((UnityAction<T0>)d)(arg0)); }
 	}
 }
