@@ -248,16 +248,18 @@ namespace UnityEngine.UI.Extensions
             {
                 var list = new List<T>();
                 var totalCount = _dataSource.Count;
-                foreach (var index in indexes)
+                // Indexes are removed from highest to lowest, so earlier removals do not shift the
+                // indexes still to be removed.
+                foreach (var index in indexes.Where(i => i >= 0 && totalCount > i).Distinct().OrderByDescending(i => i))
                 {
-                    if (index >= 0 && totalCount > index)
-                    {
-                        // Items are collected first and removed by value, because removing by
-                        // index would shift the later indexes.
-                        list.Add(_dataSource[index]);
-                    }
+                    list.Add(_dataSource[index]);
+                    _dataSource.RemoveAt(index);
                 }
-                this.Remove(list);
+                if (list.Count > 0)
+                {
+                    NotifyDataChanged(-1);
+                    UnSelect(list);
+                }
             }
         }
         public int Remove(Predicate<T> pred)
