@@ -105,13 +105,13 @@ public class ViewHallEternal : MonoBehaviour {
 	}
 	void make_cards(LitJson.JsonData mData)
 	{
-		// If the player has seen no cards, the method returns early. The counter text and the
-		// existing lists are then left unchanged.
+		// If the player has seen no cards, this is logged and the gallery is still built with
+		// every card unseen.
 		float seenN = mData.Count;
 		if(seenN<=0)
 		{
 			Debug.Log ("no cards seen");
-			return;}
+		}
 
 		listItems.Clear ();
 		listseen.Clear ();

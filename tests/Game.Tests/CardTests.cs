@@ -260,10 +260,12 @@ public class CardTests
 		Assert.Contains("ELEMENT TYPE: <color=white> " + element + " </color>", game.Text("Manage/textCardInfo"));
 	}
 
-	[Fact]
-	public void HallOfEternalsCountsTheSeenCards()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)] // a player who has seen no card still sees the whole gallery, every card unseen
+	public void HallOfEternalsCountsTheSeenCards(bool seenNone)
 	{
-		using var game = new TestGame().LogIn("sceneHallEternals");
+		using var game = new TestGame(w => { if (seenNone) { var p = w.Players[1]; w.RemoveCards(p, w.CardsOf(p)); w.Ext(p).Seen.Clear(); } }).LogIn("sceneHallEternals");
 		int seen = game.World.Ext(game.Demo).Seen.Count, all = GameServer.World.Catalogue.Count;
 		Assert.StartsWith($"Eternals gathered: {seen}/{all}", game.Text("Hall/textSeenCards"));
 		Assert.Equal(all, Rows<HallListDesign>("Hall/mAdaptor/listView", game).Count);
