@@ -43,9 +43,9 @@ public class _BattleAwakeEffect : MonoBehaviour
 		sceneSub.SetActive(false);
         sceneTop.SetActive(false);
         
-		cardx = card.transform.position.x ;
-		cardy = card.transform.position.y ;
-		hud_position = ui_hud.transform.position;
+		cardx = card.transform.localPosition.x ;
+		cardy = card.transform.localPosition.y ;
+		hud_position = ui_hud.transform.localPosition;
         imgCard = card.GetComponent<Image>();
         Image imgSceneAwake = sceneAwakening.GetComponent<Image>();
         imgFade = bg_fade.GetComponent<Image>();
@@ -67,6 +67,8 @@ public class _BattleAwakeEffect : MonoBehaviour
         // Stopping the coroutines halts the card loop, but tweens already started keep running.
         StopAllCoroutines();
 
+        imgFade.DOKill();
+        bg_fade.SetActive(false);
         sceneTop.SetActive(false);
 
         PlaySubAnimation();
@@ -81,7 +83,7 @@ public class _BattleAwakeEffect : MonoBehaviour
 
         // The card and HUD are parked off screen until the sequence slides them in.
         card.transform.position = new Vector2(1000, 1000);
-        ui_hud.transform.position = new Vector2(-1000, hud_position.y);
+        ui_hud.transform.localPosition = new Vector2(-1000, hud_position.y);
 
         sceneSub.SetActive(false);
         sceneAwakening.SetActive(true);
@@ -112,7 +114,7 @@ public class _BattleAwakeEffect : MonoBehaviour
 
             yield return new WaitForSeconds(0.01f);
 
-            ui_hud.transform.position = new Vector2(-1000, hud_position.y);
+            ui_hud.transform.localPosition = new Vector2(-1000, hud_position.y);
             ui_hud.transform.DOLocalMoveX(hud_position.x, 0.8f);
 
             // Card Top Show
