@@ -104,6 +104,10 @@ public class _BattleCard : MonoBehaviour
         id = "0";
         this.card = null;
         isEmpty = true;
+        if (isSelected)
+        {
+            ResetCard();
+        }
         battleAni.SetActive(false);
         this.gameObject.SetActive(false);
     }
