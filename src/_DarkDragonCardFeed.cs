@@ -479,6 +479,9 @@ public class _DarkDragonCardFeed : MonoBehaviour {
                 // from.
                 JsonData cards = jsonData["cards"];
                 int len = cards.Count;
+                if (listcards_fake == listcards) {
+                    listcards_fake = new List<FCard>();
+                }
                 for (int i = 0; i < len; i++) {
                     string cardUID = cards[i]["card_uid"].ToString();
                     string card_path = cards[i]["card_path"].ToString();
@@ -767,6 +770,7 @@ public class _DarkDragonCardFeed : MonoBehaviour {
     public void ShowFilter() {
         FMessageBox.mb.ShowFilterScene(passParentCanvas, listcards, (list) => {
             listcards_fake = list;
+            current_page = 1f;
             SetUpCards();
         });
     }
