@@ -373,9 +373,8 @@ public class _DeckInit : MonoBehaviour
 			if (fCard2 == null)
 			{
 				UnityEngine.Debug.Log("local card is null: " + text2 + " type: " + pRareType + " ele type: " + pElementType);
-				// This returns from the whole method, not just the loop, so any cards after an
-				// unknown path are not placed.
-				return;
+				// Skips only this entry, so the cards after an unknown path are still placed.
+				continue;
 			}
 			fCard.CardInit(fCard2.cardName, text2, fCard2.cardInfo, pLevel, pElementType, pRareType, fCard2.cardSkillInfo, fCard2.cardImagePath);
 			if (text9 == "true")
