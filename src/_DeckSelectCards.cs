@@ -169,9 +169,9 @@ public class _DeckSelectCards : MonoBehaviour
 
 			if (mTmp == null) {
 				Debug.Log ("local card is null: " + card_path + " type: " + card_rare_type + " ele type: " + card_type);
-				// This return stops the whole loop, so later cards are dropped and AddNewCardData
-				// never runs; cards added before this point stay in the lists but are not shown.
-				return;
+				// A card without a local definition is skipped, and the remaining cards are still
+				// loaded and shown.
+				continue;
 			}
 
 			// Name, info, skill info and image come from the local card definition; the remaining
