@@ -135,7 +135,7 @@ public class _EventLunarHome : MonoBehaviour {
 	}
 	/// <summary>
 	/// spin_delay is written to a static field, so it applies to every _EventLunarSpin instance and
-	/// to spins that start later. float.Parse uses the current culture.
+	/// to spins that start later. float.Parse uses the invariant culture.
 	/// </summary>
 	void processData(LitJson.JsonData mData){
 
@@ -145,7 +145,7 @@ public class _EventLunarHome : MonoBehaviour {
 		txtRuleTitle.text = title;
 		txtRuleBody.text = help_details;
 
-		float fDelay = float.Parse (sdelay);
+		float fDelay = float.Parse (sdelay, System.Globalization.CultureInfo.InvariantCulture);
 		_EventLunarSpin.SPINNER_DELAY = fDelay;
 
 	}

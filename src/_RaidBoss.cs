@@ -538,12 +538,11 @@ public class _RaidBoss : MonoBehaviour {
                     // dismisses the box.
                     if (wasAttacked.Contains("1")) {
                         LitJson.JsonData _cards = jDataOther["cards_used"];
-                        // float.Parse depends on the current culture. A server "12.5" can fail to
-                        // parse on locales that use a comma, which sends the code to the catch so
-                        // no battle is shown.
-                        float dmg = float.Parse(string.Empty + jDataOther["damage_done"]);
+                        // The server sends dotted decimals, so they are parsed with the invariant
+                        // culture whatever the device's locale.
+                        float dmg = float.Parse(string.Empty + jDataOther["damage_done"], System.Globalization.CultureInfo.InvariantCulture);
                         string bossKilled = string.Empty + jDataOther["boss_killed"];
-                        float cur_hp = float.Parse(string.Empty + jDataOther["cur_hp"]);
+                        float cur_hp = float.Parse(string.Empty + jDataOther["cur_hp"], System.Globalization.CultureInfo.InvariantCulture);
                         Debug.Log("display visual here");
 
                         
