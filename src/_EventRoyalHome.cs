@@ -162,6 +162,8 @@ public class _EventRoyalHome : MonoBehaviour
                 txtReward.text = "" + strReward;
 
                 int isShowClaim = int.Parse(rewardData["show_claim"].ToString());
+                btnClaim.gameObject.SetActive(isShowClaim == 1);
+                btnClaimGray.gameObject.SetActive(isShowClaim != 1);
 
                 time_msg = eventData["msg"].ToString();
                 int isShowCount = int.Parse(eventData["show_count"].ToString());

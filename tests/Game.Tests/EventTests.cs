@@ -71,6 +71,8 @@ public class EventTests
 		Assert.Equal("Reward: You received 100 gems", game.Host.Boxes.Last());
 		Assert.Equal(gems + 100, game.Demo.Gems);
 		Assert.Equal("You Ranked 1", game.Text("Royal/txtReward"));
+		Assert.Throws<System.ArgumentException>(() => game.Host.Get("Royal/btnClaim"));
+		Assert.True(game.Host.Get("Royal/btnClaimGray").activeSelf);
 		game.Host.Command("call _EventRoyalHome.ClaimReward");
 		Assert.Equal("Reward: You have no reward to claim", game.Host.Boxes.Last());
 		Assert.Equal(gems + 100, game.Demo.Gems);
