@@ -213,6 +213,11 @@ public class _MpChoose : MonoBehaviour
         }
 
 
+        if (pData == null)
+        {
+            return;
+        }
+
         // The stage comes from the mission number alone. For example, 9993 gives stage 3, and any
         // number outside 9991–9995 gives 0.
         _LevelStage = getStageNum(pMissionNumber);
