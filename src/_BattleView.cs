@@ -163,10 +163,9 @@ public class _BattleView : MonoBehaviour
         own_userid = "" + FastDataManager.fastData.USERGAMEID;
         _element = FastDataManager.fastData.PLAYERELEMENT;
         GetBattleData();
-        // The combo timers tick every 1.1 s but take off a full second each time, so the countdown
-        // shown runs a little slower than real time.
-        InvokeRepeating("CountDownSupportCombo", 0, 1.1f);
-        InvokeRepeating("CountDownAttackCombo", 0, 1.1f);
+        // The combo timers tick every second and take off a second each time.
+        InvokeRepeating("CountDownSupportCombo", 0, 1);
+        InvokeRepeating("CountDownAttackCombo", 0, 1);
         InvokeRepeating("CountBattleTime", 0, 1);
         // The refresh button starts hidden, and process_arraydata shows it only when the deck has
         // no usable cards left.

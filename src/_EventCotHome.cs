@@ -108,10 +108,9 @@ public class _EventCotHome : MonoBehaviour {
 		passRankRowDesign.SetActive(false);
 		passTeamRowDesign.SetActive(false);
 		// Both countdowns start ticking before any data arrives; until processData sets the
-		// counters they sit at zero and just blank their texts. The 1.1 second period with a
-		// one-unit decrement means the displayed time drifts slightly behind real time.
-		InvokeRepeating("CountCd", 0f, 1.1f);
-		InvokeRepeating("CountCdRise", 0f, 1.1f);
+		// counters they sit at zero and just blank their texts. Each tick takes one second off.
+		InvokeRepeating("CountCd", 0f, 1f);
+		InvokeRepeating("CountCdRise", 0f, 1f);
 		reward_ui.SetActive (false);
 		GetCotData();
 	}//start

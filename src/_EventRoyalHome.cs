@@ -52,7 +52,7 @@ public class _EventRoyalHome : MonoBehaviour
 
         // The first call runs immediately, before GetRoyalData returns, while isShowCount is still
         // false. The countdown therefore only starts showing once processData has set the fields.
-        InvokeRepeating("CountCd", 0.0f, 1.1f);
+        InvokeRepeating("CountCd", 0.0f, 1.0f);
 
         GetRoyalData();
 
@@ -427,9 +427,7 @@ public class _EventRoyalHome : MonoBehaviour
             return;
         }
 
-        // The counter is decremented once per CountCd call, so timeleft is counted in ticks of the
-        // InvokeRepeating interval. For example, 120 ticks run out after about 132 seconds at 1.1
-        // seconds each.
+        // The counter is decremented once per CountCd call, one call a second.
         timeleft = timeleft - 1;
 
         // Clamping at zero keeps timeleft from going negative. Without it, a fetch that arrives

@@ -90,9 +90,8 @@ using UnityEngine.Networking;
 
             rewardPop.SetActive(true);
 
-            // Ticks every 1.1 s while decrementing one second per tick, so the displayed countdown
-            // runs slower than real time.
-            InvokeRepeating("CountCd", 0.0f, 1.1f);
+            // Ticks every second, decrementing one second per tick.
+            InvokeRepeating("CountCd", 0.0f, 1.0f);
             Fetchdata();
 
             _DataLoader.dataload.PlayBattleEndMusic();
