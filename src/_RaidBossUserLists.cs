@@ -98,6 +98,7 @@ public class _RaidBossUserLists : MonoBehaviour {
 			obj.SetActive(true);
 			obj.transform.SetParent(passRewardUiCanvas.transform, false);
 			obj.transform.position = passChestTarget.transform.position;
+			listGifts.Add(obj);
 
 			GameObject mPlace = GetEmptyPlace();
 			if(mPlace == null) {
