@@ -187,6 +187,7 @@ public class _RaidPlay : MonoBehaviour
                     }
                     //progress bar
                     pro_cur = long.Parse(_pp);
+                    proBar.fillAmount = pro_cur / pro_max;
 
                 }
                 else
@@ -411,6 +412,7 @@ public class _RaidPlay : MonoBehaviour
             //progress bar
             string _pp = "" + mData["pro"];
             pro_cur = long.Parse(_pp);
+            proBar.fillAmount = pro_cur / pro_max;
 
             //time
             int tm = int.Parse(time_lvl);

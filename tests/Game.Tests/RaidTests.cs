@@ -134,6 +134,7 @@ public class RaidTests
 		game.Host.Command("wait 2");
 		Assert.Equal("50", game.Text("RaidPlay/txtCurCoins"));
 		Assert.Equal("10", game.Text("RaidPlay/txtCurXp"));
+		Assert.Equal(Raid(game).Pro[1] / 100f, game.Host.Get("RaidPlay/proBar").GetComponent<UnityEngine.UI.Image>().fillAmount);
 		game.Host.Command("call _RaidPlay.Do_AttackEnemy");
 		game.Host.Command("wait 5");
 		Assert.Equal("100", game.Text("RaidPlay/txtCurCoins"));
