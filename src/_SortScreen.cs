@@ -333,6 +333,7 @@ public class _SortScreen : MonoBehaviour
         else
         {
             selected_rare = "na";
+            SORT_ClearButtonsRare();
         }
 
         selected = pValue;
