@@ -266,6 +266,7 @@ public class _ViewTradeListItem : MonoBehaviour
                 //set item id(card id) and item uid
                 _itemdata.item_id = item_id;
                 _itemdata.isAdded = false;
+                _itemdata.hasItem = false;
 
             }
             else
