@@ -110,13 +110,13 @@ public class _DeckInit : MonoBehaviour
 		{
 			// The lambda below captures this per-iteration local, so each slot's X button removes
 			// its own slot rather than the last one built.
-			GameObject gameObject = UnityEngine.Object.Instantiate(DeckCardPrefab);
-			gameObject.SetActive(value: true);
-			Button appAdd = gameObject.transform.Find("ButtonAdd").GetComponent<Button>();
-			Button appDel = gameObject.transform.Find("ButtonX").GetComponent<Button>();
-			GameObject gameObject2 = gameObject.transform.Find("card").gameObject;
-			Image componentInChildren = gameObject2.GetComponent<Image>();
-			componentInChildren.sprite = defaultSprite;
+			GameObject slot = UnityEngine.Object.Instantiate(DeckCardPrefab);
+			slot.SetActive(value: true);
+			Button appAdd = slot.transform.Find("ButtonAdd").GetComponent<Button>();
+			Button appDel = slot.transform.Find("ButtonX").GetComponent<Button>();
+			GameObject cardObject = slot.transform.Find("card").gameObject;
+			Image cardImage = cardObject.GetComponent<Image>();
+			cardImage.sprite = defaultSprite;
 			// A new slot starts empty: the add button is shown and the remove button is hidden
 			// until AddCard fills the slot.
 			appDel.gameObject.SetActive(value: false);
@@ -126,10 +126,10 @@ public class _DeckInit : MonoBehaviour
 			});
 			appDel.onClick.AddListener(delegate
 			{
-				RemoveSelf(gameObject);
+				RemoveSelf(slot);
 			});
-			gameObject.transform.SetParent(DeckContentView, worldPositionStays: false);
-			listItems.Add(gameObject);
+			slot.transform.SetParent(DeckContentView, worldPositionStays: false);
+			listItems.Add(slot);
 		}
 		// currentDeck starts at 1, so the back button is hidden because there is no lower deck.
 		if (currentDeck <= 1)
@@ -218,46 +218,45 @@ public class _DeckInit : MonoBehaviour
 
 	private void processData(string pJsonData)
 	{
-		string text = "invaild_user";
-		string text2 = "no_access";
-		string text3 = "deck_empty";
-		string text4 = "invaild_deck_request";
-		string text5 = "server_error";
+		string errorInvaildUser = "invaild_user";
+		string errorNoAccess = "no_access";
+		string errorDeckEmpty = "deck_empty";
+		string errorInvaildDeck = "invaild_deck_request";
+		string errorServer = "server_error";
 		JsonData data = null;
 		// Set only when the reply has no "error" key. Card processing runs after the try block, so
 		// an exception raised while building cards is not caught by this handler.
-		bool flag = false;
+		bool isSuccess = false;
 		try
 		{
 			data = JsonMapper.ToObject(pJsonData);
 			if (FMessageBox.mb.JsonDataContainsKey(data, "error"))
 			{
-				string text6 = (string)data["error"];
-				if (text6 == text)
+				string error = (string)data["error"];
+				if (error == errorInvaildUser)
 				{
 					GameOffManage.gamemanage.OnLoginInvaild(pJsonData);
 				}
-				else if (text6 == text5)
+				else if (error == errorServer)
 				{
 					string pTitle = data["s_title"].ToString();
 					string pBody = data["s_text"].ToString();
 					FMessageBox.mb.Show_MessageBoxInfo(pTitle, pBody, passCanvasObject);
 				}
-				else if (text6 == text3)
+				else if (error == errorDeckEmpty)
 				{
 					FMessageBox.mb.Show_Toast("Empty Deck", passCanvasObject);
-					string s = string.Empty + data["user_party_cost"].ToString();
+					string sPartyCost = string.Empty + data["user_party_cost"].ToString();
 					// On a parse failure TryParse leaves the out value at 0, and the branch below
 					// sets 0 again.
-					bool flag2 = int.TryParse(s, out tot_user_party_cost);
-					if (!flag2)
+					if (!int.TryParse(sPartyCost, out tot_user_party_cost))
 					{
 						tot_user_party_cost = 0;
 					}
-					string text7 = string.Empty + data["is_active"].ToString();
+					string isActive = string.Empty + data["is_active"].ToString();
 					// The flag is compared as text, so only the exact lowercase string "true"
 					// marks the deck active.
-					if (text7 == "true")
+					if (isActive == "true")
 					{
 						btnActive.gameObject.SetActive(value: true);
 						btnSetActive.gameObject.SetActive(value: false);
@@ -272,17 +271,16 @@ public class _DeckInit : MonoBehaviour
 					textDef.text = "Defense: 0";
 					textMp.text = "Mp Cost: 0";
 				}
-				else if (text6 == text4)
+				else if (error == errorInvaildDeck)
 				{
-					string s2 = string.Empty + data["user_party_cost"].ToString();
-					bool flag3 = int.TryParse(s2, out tot_user_party_cost);
-					if (!flag3)
+					string sPartyCost = string.Empty + data["user_party_cost"].ToString();
+					if (!int.TryParse(sPartyCost, out tot_user_party_cost))
 					{
 						tot_user_party_cost = 0;
 					}
 					FMessageBox.mb.Show_MessageBoxInfo("Invalid Deck", "You requested an invalid deck to display", passCanvasObject);
 				}
-				else if (text6 == text2)
+				else if (error == errorNoAccess)
 				{
 					FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvasObject);
 				}
@@ -293,7 +291,7 @@ public class _DeckInit : MonoBehaviour
 			}
 			else
 			{
-				flag = true;
+				isSuccess = true;
 			}
 		}
 		catch (Exception ex)
@@ -301,33 +299,32 @@ public class _DeckInit : MonoBehaviour
 			FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorHostTitle, DataErrors.dataError.ErrorHostBody, passCanvasObject);
 			UnityEngine.Debug.Log("expection: " + ex.ToString());
 		}
-		if (flag)
+		if (isSuccess)
 		{
 			process_data(data);
 		}
 	}
 
-	private void process_data(JsonData mData1)
+	private void process_data(JsonData mData)
 	{
 		btnActive.gameObject.SetActive(value: false);
 		// A successful reply is an array whose first element holds "info" (deck totals and flags)
 		// and "data" (one entry per card).
-		JsonData jsonData = mData1[0]["info"];
-		JsonData jsonData2 = mData1[0]["data"];
-		string s = string.Concat("", jsonData["user_party_cost"]);
-		string text = string.Concat("", jsonData["is_active"]);
-		bool flag = int.TryParse(s, out tot_user_party_cost);
-		if (!flag)
+		JsonData info = mData[0]["info"];
+		JsonData cards = mData[0]["data"];
+		string sPartyCost = string.Concat("", info["user_party_cost"]);
+		string isActive = string.Concat("", info["is_active"]);
+		if (!int.TryParse(sPartyCost, out tot_user_party_cost))
 		{
 			tot_user_party_cost = 0;
 		}
 		// These totals come from the server, not from the slots. AddCard and UpdateStatus
 		// overwrite them from the local slots as the cards are placed.
-		textPC.text = string.Concat("Party Cost: ", jsonData["total_party_cost"], "/", tot_user_party_cost);
-		textAtk.text = string.Concat("Attack: ", jsonData["total_atk"]);
-		textDef.text = string.Concat("Defense: ", jsonData["total_def"]);
-		textMp.text = string.Concat("Mp Cost: ", jsonData["total_mp"]);
-		if (text == "true")
+		textPC.text = string.Concat("Party Cost: ", info["total_party_cost"], "/", tot_user_party_cost);
+		textAtk.text = string.Concat("Attack: ", info["total_atk"]);
+		textDef.text = string.Concat("Defense: ", info["total_def"]);
+		textMp.text = string.Concat("Mp Cost: ", info["total_mp"]);
+		if (isActive == "true")
 		{
 			btnActive.gameObject.SetActive(value: true);
 			btnSetActive.gameObject.SetActive(value: false);
@@ -337,66 +334,66 @@ public class _DeckInit : MonoBehaviour
 			btnActive.gameObject.SetActive(value: false);
 			btnSetActive.gameObject.SetActive(value: true);
 		}
-		int count = jsonData2.Count;
+		int count = cards.Count;
 		for (int i = 0; i < count; i++)
 		{
 			FCard fCard = new FCard();
-			string pUid = jsonData2[i]["card_uid"].ToString();
-			string text2 = jsonData2[i]["card_path"].ToString();
-			string text3 = jsonData2[i]["card_atk"].ToString();
-			string text4 = jsonData2[i]["card_def"].ToString();
-			string text5 = jsonData2[i]["card_lvl"].ToString();
-			string pLevel = jsonData2[i]["card_maxlvl"].ToString();
-			string text6 = jsonData2[i]["card_skill_level"].ToString();
-			string pSkillMaxLevel = jsonData2[i]["card_maxskill_lvl"].ToString();
-			string text7 = jsonData2[i]["card_has_skill"].ToString();
-			string pElementType = jsonData2[i]["card_type"].ToString();
-			string pRareType = jsonData2[i]["card_rare_type"].ToString();
-			string text8 = jsonData2[i]["card_skill_id"].ToString();
-			string pSkillName = jsonData2[i]["card_skill_name"].ToString();
-			string text9 = jsonData2[i]["card_locked"].ToString();
-			string text10 = jsonData2[i]["card_cur_xp"].ToString();
-			string text11 = jsonData2[i]["card_xp_needed"].ToString();
-			string text12 = jsonData2[i]["card_mp_spent"].ToString();
-			string text13 = jsonData2[i]["card_mp_cost"].ToString();
-			string text14 = jsonData2[i]["card_oty"].ToString();
-			string text15 = jsonData2[i]["card_value"].ToString();
-			string text16 = jsonData2[i]["card_party_cost"].ToString();
-			string text17 = jsonData2[i]["stage"].ToString();
+			string pUid = cards[i]["card_uid"].ToString();
+			string cardPath = cards[i]["card_path"].ToString();
+			string cardAtk = cards[i]["card_atk"].ToString();
+			string cardDef = cards[i]["card_def"].ToString();
+			string cardLevel = cards[i]["card_lvl"].ToString();
+			string pMaxLevel = cards[i]["card_maxlvl"].ToString();
+			string cardSkillLevel = cards[i]["card_skill_level"].ToString();
+			string pSkillMaxLevel = cards[i]["card_maxskill_lvl"].ToString();
+			string cardHasSkill = cards[i]["card_has_skill"].ToString();
+			string pElementType = cards[i]["card_type"].ToString();
+			string pRareType = cards[i]["card_rare_type"].ToString();
+			string cardSkillId = cards[i]["card_skill_id"].ToString();
+			string pSkillName = cards[i]["card_skill_name"].ToString();
+			string cardLocked = cards[i]["card_locked"].ToString();
+			string cardCurXp = cards[i]["card_cur_xp"].ToString();
+			string cardXpNeeded = cards[i]["card_xp_needed"].ToString();
+			string cardMpSpent = cards[i]["card_mp_spent"].ToString();
+			string cardMpCost = cards[i]["card_mp_cost"].ToString();
+			string cardOty = cards[i]["card_oty"].ToString();
+			string cardValue = cards[i]["card_value"].ToString();
+			string cardPartyCost = cards[i]["card_party_cost"].ToString();
+			string cardStage = cards[i]["stage"].ToString();
 			// Looks up the locally bundled card by its path. Name, description, skill text and
 			// image come from this local copy; stats come from the server entry.
-			FCard fCard2 = CardManager.cardManager.getFCard(text2);
-			if (text7 == "true")
+			FCard localCard = CardManager.cardManager.getFCard(cardPath);
+			if (cardHasSkill == "true")
 			{
 				fCard.hasSkill = true;
 			}
-			if (fCard2 == null)
+			if (localCard == null)
 			{
-				UnityEngine.Debug.Log("local card is null: " + text2 + " type: " + pRareType + " ele type: " + pElementType);
+				UnityEngine.Debug.Log("local card is null: " + cardPath + " type: " + pRareType + " ele type: " + pElementType);
 				// Skips only this entry, so the cards after an unknown path are still placed.
 				continue;
 			}
-			fCard.CardInit(fCard2.cardName, text2, fCard2.cardInfo, pLevel, pElementType, pRareType, fCard2.cardSkillInfo, fCard2.cardImagePath);
-			if (text9 == "true")
+			fCard.CardInit(localCard.cardName, cardPath, localCard.cardInfo, pMaxLevel, pElementType, pRareType, localCard.cardSkillInfo, localCard.cardImagePath);
+			if (cardLocked == "true")
 			{
 				fCard.isLocked = true;
 			}
-			fCard.cardStage = text17;
+			fCard.cardStage = cardStage;
 			fCard.cardUID = pUid;
-			fCard.cardLevel = text5;
-			fCard.cardCurXp = text10;
-			fCard.cardNeededXp = text11;
-			fCard.cardAtk = text3;
-			fCard.cardDef = text4;
+			fCard.cardLevel = cardLevel;
+			fCard.cardCurXp = cardCurXp;
+			fCard.cardNeededXp = cardXpNeeded;
+			fCard.cardAtk = cardAtk;
+			fCard.cardDef = cardDef;
 			fCard.cardSkillName = pSkillName;
-			fCard.cardSkillLevel = text6;
-			fCard.cardSkillID = text8;
+			fCard.cardSkillLevel = cardSkillLevel;
+			fCard.cardSkillID = cardSkillId;
 			fCard.cardMaxSkillLevel = pSkillMaxLevel;
-			fCard.cardMpSpent = text12;
-			fCard.cardMpCost = text13;
-			fCard.cardOty = text14;
-			fCard.cardValue = text15;
-			fCard.cardPartyCost = text16;
+			fCard.cardMpSpent = cardMpSpent;
+			fCard.cardMpCost = cardMpCost;
+			fCard.cardOty = cardOty;
+			fCard.cardValue = cardValue;
+			fCard.cardPartyCost = cardPartyCost;
 			// Returns false once all ten slots are full, so any further cards in the reply are
 			// dropped without notice.
 			AddCard(fCard);
@@ -428,12 +425,12 @@ public class _DeckInit : MonoBehaviour
 		// The list starts with a comma and every card adds another comma before its uid. For
 		// example, cards "a" and "b" give ",,a,b".
 		string array_ids = ",";
-		foreach (GameObject item in listItems)
+		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = item.transform.GetComponent<_DeckCard>();
-			if (!component.isEmpty)
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
+			if (!deckCard.isEmpty)
 			{
-				array_ids = array_ids + "," + component.card_uid;
+				array_ids = array_ids + "," + deckCard.card_uid;
 			}
 		}
 		string pUrl = FastLinks.fastLink.HOST + host + "userid=" + uid + "&token=" + token + "&card_ids=" + array_ids + "&deck_num=" + currentDeck;
@@ -457,30 +454,30 @@ public class _DeckInit : MonoBehaviour
 			{
 				yield break;
 			}
-			string a = (string)mData["error"];
-			if (a == errorInvaildUser)
+			string error = (string)mData["error"];
+			if (error == errorInvaildUser)
 			{
 				GameOffManage.gamemanage.OnLoginInvaild(www.downloadHandler.text);
 			}
-			else if (a == errorServer)
+			else if (error == errorServer)
 			{
 				string pTitle = mData["s_title"].ToString();
 				string pBody = mData["s_text"].ToString();
 				FMessageBox.mb.Show_MessageBoxInfo(pTitle, pBody, passCanvasObject);
 			}
-			else if (a == errorNoAccess)
+			else if (error == errorNoAccess)
 			{
 				FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvasObject);
 			}
-			else if (a == errorPartyCost)
+			else if (error == errorPartyCost)
 			{
 				FMessageBox.mb.Show_MessageBoxInfo("Party Cost", "You do not have enough party points to add these cards", passCanvasObject);
 			}
-			else if (a == errorInvaildCardIDS)
+			else if (error == errorInvaildCardIDS)
 			{
 				FMessageBox.mb.Show_MessageBoxInfo("Select Cards", "Please select cards to consume, reload if you face this error multiple times", passCanvasObject);
 			}
-			else if (a == successSuccess)
+			else if (error == successSuccess)
 			{
 				Debug.Log("success");
 				btnSave.gameObject.SetActive(value: false);
@@ -491,16 +488,15 @@ public class _DeckInit : MonoBehaviour
 			{
 				// "success_all" resets the shared used party cost and every displayed total to
 				// zero and shows "Deck Empty". The slots themselves are not cleared here.
-				if (!(a == successAll))
+				if (!(error == successAll))
 				{
 					FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorHostTitle, DataErrors.dataError.ErrorHostBody, passCanvasObject);
 					yield break;
 				}
 				btnSave.gameObject.SetActive(value: false);
 				Debug.Log("success all");
-				string s = string.Empty + mData["user_party_cost"].ToString();
-				bool flag = int.TryParse(s, out tot_user_party_cost);
-				if (!flag)
+				string sPartyCost = string.Empty + mData["user_party_cost"].ToString();
+				if (!int.TryParse(sPartyCost, out tot_user_party_cost))
 				{
 					tot_user_party_cost = 0;
 				}
@@ -554,22 +550,22 @@ public class _DeckInit : MonoBehaviour
 			{
 				yield break;
 			}
-			string a = (string)mData["error"];
-			if (a == errorInvaildUser)
+			string error = (string)mData["error"];
+			if (error == errorInvaildUser)
 			{
 				GameOffManage.gamemanage.OnLoginInvaild(www.downloadHandler.text);
 			}
-			else if (a == errorServer)
+			else if (error == errorServer)
 			{
 				string pTitle = mData["s_title"].ToString();
 				string pBody = mData["s_text"].ToString();
 				FMessageBox.mb.Show_MessageBoxInfo(pTitle, pBody, passCanvasObject);
 			}
-			else if (a == errorNoAccess)
+			else if (error == errorNoAccess)
 			{
 				FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvasObject);
 			}
-			else if (a == successSuccess)
+			else if (error == successSuccess)
 			{
 				Debug.Log("success");
 				btnActive.gameObject.SetActive(value: true);
@@ -604,24 +600,24 @@ public class _DeckInit : MonoBehaviour
 		string cardId = pCard.cardId;
 		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = listItem.transform.GetComponent<_DeckCard>();
-			if (!component.isEmpty)
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
+			if (!deckCard.isEmpty)
 			{
 				continue;
 			}
 			listItem.transform.Find("card").GetComponent<Image>();
-			Button component2 = listItem.transform.Find("ButtonAdd").GetComponent<Button>();
-			Button component3 = listItem.transform.Find("ButtonX").GetComponent<Button>();
-			component3.gameObject.SetActive(value: true);
-			component2.gameObject.SetActive(value: false);
+			Button btnAdd = listItem.transform.Find("ButtonAdd").GetComponent<Button>();
+			Button btnX = listItem.transform.Find("ButtonX").GetComponent<Button>();
+			btnX.gameObject.SetActive(value: true);
+			btnAdd.gameObject.SetActive(value: false);
 			// This looks up by cardId, while the load path looks up by card path. It must find a
 			// local card, or the thumbnail lookup on the next line dereferences null.
 			FCard fCard = CardManager.cardManager.getFCard(cardId);
-			component.card_uid = cardUID;
-			component.card = pCard;
+			deckCard.card_uid = cardUID;
+			deckCard.card = pCard;
 			Sprite fCardSpriteThumbnail = CardManager.cardManager.getFCardSpriteThumbnail(fCard.cardId);
-			component.UpdateCard(fCardSpriteThumbnail);
-			component.isEmpty = false;
+			deckCard.UpdateCard(fCardSpriteThumbnail);
+			deckCard.isEmpty = false;
 			// int.Parse throws if the party cost is not an integer, and the slot is already marked
 			// as filled at that point.
 			tot_used_partycost += int.Parse(pCard.cardPartyCost);
@@ -641,8 +637,8 @@ public class _DeckInit : MonoBehaviour
 	{
 		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = listItem.transform.GetComponent<_DeckCard>();
-			if (component.card_uid == pCardUID)
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
+			if (deckCard.card_uid == pCardUID)
 			{
 				return true;
 			}
@@ -652,43 +648,43 @@ public class _DeckInit : MonoBehaviour
 
 	public int SelectedCardsCount()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = listItem.transform.GetComponent<_DeckCard>();
-			if (!component.isEmpty)
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
+			if (!deckCard.isEmpty)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void RemoveSelf(GameObject ob)
 	{
-		_DeckCard component = ob.transform.GetComponent<_DeckCard>();
-		Button component2 = ob.transform.Find("ButtonAdd").GetComponent<Button>();
-		Button component3 = ob.transform.Find("ButtonX").GetComponent<Button>();
-		GameObject gameObject = ob.transform.Find("card").gameObject;
-		Image component4 = gameObject.GetComponent<Image>();
-		component4.sprite = defaultSprite;
+		_DeckCard deckCard = ob.transform.GetComponent<_DeckCard>();
+		Button btnAdd = ob.transform.Find("ButtonAdd").GetComponent<Button>();
+		Button btnX = ob.transform.Find("ButtonX").GetComponent<Button>();
+		GameObject cardObject = ob.transform.Find("card").gameObject;
+		Image cardImage = cardObject.GetComponent<Image>();
+		cardImage.sprite = defaultSprite;
 		// Cost is refunded only when a card object is attached; the uid and card are cleared right
 		// after.
-		if (component.card != null)
+		if (deckCard.card != null)
 		{
-			int num = int.Parse(component.card.cardPartyCost);
-			UnityEngine.Debug.Log("self remove: " + num);
-			tot_used_partycost -= num;
+			int partyCost = int.Parse(deckCard.card.cardPartyCost);
+			UnityEngine.Debug.Log("self remove: " + partyCost);
+			tot_used_partycost -= partyCost;
 			textPC.text = string.Concat("Party Cost: ", tot_used_partycost, "/", tot_user_party_cost);
 		}
-		component.card_uid = string.Empty;
-		component.card = null;
-		gameObject.gameObject.SetActive(value: false);
-		component3.gameObject.SetActive(value: false);
-		component4.sprite = defaultSprite;
-		component.UpdateCard(defaultSprite);
-		component2.gameObject.SetActive(value: true);
-		component.isEmpty = true;
+		deckCard.card_uid = string.Empty;
+		deckCard.card = null;
+		cardObject.SetActive(value: false);
+		btnX.gameObject.SetActive(value: false);
+		cardImage.sprite = defaultSprite;
+		deckCard.UpdateCard(defaultSprite);
+		btnAdd.gameObject.SetActive(value: true);
+		deckCard.isEmpty = true;
 		UpdateUiTexts();
 		btnSave.gameObject.SetActive(value: true);
 		UpdateStatus();
@@ -699,30 +695,30 @@ public class _DeckInit : MonoBehaviour
 		Debug.Log("remove card");
 		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = listItem.transform.GetComponent<_DeckCard>();
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
 			// Only the first occupied slot with this uid is cleared. UpdateStatus runs even when
 			// no slot matches.
-			if (component.card_uid != pCard_UID || component.isEmpty)
+			if (deckCard.card_uid != pCard_UID || deckCard.isEmpty)
 			{
 				continue;
 			}
-			Button component2 = listItem.transform.Find("ButtonAdd").GetComponent<Button>();
-			Button component3 = listItem.transform.Find("ButtonX").GetComponent<Button>();
-			GameObject gameObject = listItem.transform.Find("card").gameObject;
-			Image component4 = gameObject.GetComponent<Image>();
-			component4.sprite = defaultSprite;
-			if (component.card != null)
+			Button btnAdd = listItem.transform.Find("ButtonAdd").GetComponent<Button>();
+			Button btnX = listItem.transform.Find("ButtonX").GetComponent<Button>();
+			GameObject cardObject = listItem.transform.Find("card").gameObject;
+			Image cardImage = cardObject.GetComponent<Image>();
+			cardImage.sprite = defaultSprite;
+			if (deckCard.card != null)
 			{
-				tot_used_partycost -= int.Parse(component.card.cardPartyCost);
+				tot_used_partycost -= int.Parse(deckCard.card.cardPartyCost);
 				textPC.text = string.Concat("Party Cost: ", tot_used_partycost, "/", tot_user_party_cost);
 			}
-			component.card_uid = string.Empty;
-			gameObject.gameObject.SetActive(value: false);
-			component3.gameObject.SetActive(value: false);
-			component4.sprite = defaultSprite;
-			component.UpdateCard(defaultSprite);
-			component2.gameObject.SetActive(value: true);
-			component.isEmpty = true;
+			deckCard.card_uid = string.Empty;
+			cardObject.SetActive(value: false);
+			btnX.gameObject.SetActive(value: false);
+			cardImage.sprite = defaultSprite;
+			deckCard.UpdateCard(defaultSprite);
+			btnAdd.gameObject.SetActive(value: true);
+			deckCard.isEmpty = true;
 			UpdateUiTexts();
 			btnSave.gameObject.SetActive(value: true);
 			break;
@@ -735,27 +731,27 @@ public class _DeckInit : MonoBehaviour
 		Debug.Log("remove all cards");
 		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = listItem.transform.GetComponent<_DeckCard>();
-			if (component.isEmpty)
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
+			if (deckCard.isEmpty)
 			{
 				continue;
 			}
-			Button component2 = listItem.transform.Find("ButtonAdd").GetComponent<Button>();
-			Button component3 = listItem.transform.Find("ButtonX").GetComponent<Button>();
-			GameObject gameObject = listItem.transform.Find("card").gameObject;
+			Button btnAdd = listItem.transform.Find("ButtonAdd").GetComponent<Button>();
+			Button btnX = listItem.transform.Find("ButtonX").GetComponent<Button>();
+			GameObject cardObject = listItem.transform.Find("card").gameObject;
 			listItem.transform.Find("card").GetComponent<Image>();
-			// Unlike RemoveSelf, this leaves component.card set and does not show the save button.
-			if (component.card != null)
+			// Unlike RemoveSelf, this leaves deckCard.card set and does not show the save button.
+			if (deckCard.card != null)
 			{
-				tot_used_partycost -= int.Parse(component.card.cardPartyCost);
+				tot_used_partycost -= int.Parse(deckCard.card.cardPartyCost);
 				textPC.text = string.Concat("Party Cost: ", tot_used_partycost, "/", tot_user_party_cost);
 			}
-			component.card_uid = string.Empty;
-			gameObject.gameObject.SetActive(value: false);
-			component3.gameObject.SetActive(value: false);
-			component.UpdateCard(defaultSprite);
-			component2.gameObject.SetActive(value: true);
-			component.isEmpty = true;
+			deckCard.card_uid = string.Empty;
+			cardObject.SetActive(value: false);
+			btnX.gameObject.SetActive(value: false);
+			deckCard.UpdateCard(defaultSprite);
+			btnAdd.gameObject.SetActive(value: true);
+			deckCard.isEmpty = true;
 		}
 		UpdateUiTexts();
 	}
@@ -766,25 +762,22 @@ public class _DeckInit : MonoBehaviour
 	/// </summary>
 	public void UpdateStatus()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		int totalAtk = 0;
+		int totalDef = 0;
+		int totalMp = 0;
 		foreach (GameObject listItem in listItems)
 		{
-			_DeckCard component = listItem.transform.GetComponent<_DeckCard>();
-			if (!component.isEmpty)
+			_DeckCard deckCard = listItem.transform.GetComponent<_DeckCard>();
+			if (!deckCard.isEmpty)
 			{
-				int num4 = int.Parse(component.card.cardAtk);
-				int num5 = int.Parse(component.card.cardDef);
-				int num6 = int.Parse(component.card.cardMpCost);
-				num += num4;
-				num2 += num5;
-				num3 += num6;
+				totalAtk += int.Parse(deckCard.card.cardAtk);
+				totalDef += int.Parse(deckCard.card.cardDef);
+				totalMp += int.Parse(deckCard.card.cardMpCost);
 			}
 		}
-		textAtk.text = "Attack: " + num;
-		textDef.text = "Defense: " + num2;
-		textMp.text = "Mp Cost: " + num3;
+		textAtk.text = "Attack: " + totalAtk;
+		textDef.text = "Defense: " + totalDef;
+		textMp.text = "Mp Cost: " + totalMp;
 	}
 
 	public void ShowSelectScreen()
