@@ -89,8 +89,8 @@ public class _SacSelectCard : MonoBehaviour
 		}
 		else
 		{
-			string text = www.downloadHandler.text;
-			processData(text);
+			string dataString = www.downloadHandler.text;
+			processData(dataString);
 		}
 		FMessageBox.mb.EndSpinner(ob_spinner);
 	}
@@ -101,37 +101,37 @@ public class _SacSelectCard : MonoBehaviour
 	/// </summary>
 	private void processData(string pJsonData)
 	{
-		string value = "no_cards";
-		string value2 = "invaild_user";
-		string value3 = "no_access";
-		string value4 = "server_error";
+		string errorNoCards = "no_cards";
+		string errorInvaildUser = "invaild_user";
+		string errorNoAccess = "no_access";
+		string errorServer = "server_error";
 		JsonData jsonData = null;
 		try
 		{
 			jsonData = JsonMapper.ToObject(pJsonData);
 			if (FMessageBox.mb.JsonDataContainsKey(jsonData, "error"))
 			{
-				string text = (string)jsonData["error"];
-				if (text == value2)
+				string error = (string)jsonData["error"];
+				if (error == errorInvaildUser)
 				{
 					GameOffManage.gamemanage.OnLoginInvaild(pJsonData);
 					return;
 				}
-				if (text == value4)
+				if (error == errorServer)
 				{
 					string pTitle = jsonData["s_title"].ToString();
 					string pBody = jsonData["s_text"].ToString();
 					FMessageBox.mb.Show_MessageBoxInfo(pTitle, pBody, passCanvas);
 					return;
 				}
-				if (text == value3)
+				if (error == errorNoAccess)
 				{
 					FMessageBox.mb.Show_MessageBoxDanger(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvas);
 					return;
 				}
 				// "no_cards" is an empty result, not a failure, so it shows an info box rather
 				// than the danger box.
-				if (text == value)
+				if (error == errorNoCards)
 				{
 					string pTitle = "No Cards";
 					string pBody = "You do not have any cards";
@@ -162,57 +162,57 @@ public class _SacSelectCard : MonoBehaviour
 		for (int i = 0; i < count; i++)
 		{
 			FCard fCard = new FCard();
-			string text = mData[i]["card_uid"].ToString();
-			string text2 = mData[i]["card_path"].ToString();
-			string text3 = mData[i]["card_atk"].ToString();
-			string text4 = mData[i]["card_def"].ToString();
-			string text5 = mData[i]["card_lvl"].ToString();
-			string text6 = mData[i]["card_maxlvl"].ToString();
-			string text7 = mData[i]["card_skill_level"].ToString();
-			string text8 = mData[i]["card_maxskill_lvl"].ToString();
-			string text9 = mData[i]["card_has_skill"].ToString();
-			string text10 = mData[i]["card_type"].ToString();
-			string text11 = mData[i]["card_rare_type"].ToString();
-			string text12 = mData[i]["card_skill_id"].ToString();
-			string text13 = mData[i]["card_skill_name"].ToString();
-			string text14 = mData[i]["card_locked"].ToString();
-			string text15 = mData[i]["card_cur_xp"].ToString();
-			string text16 = mData[i]["card_xp_needed"].ToString();
-			string text17 = mData[i]["card_mp_spent"].ToString();
-			string text18 = mData[i]["card_oty"].ToString();
-			string text19 = mData[i]["card_value"].ToString();
-			string text20 = mData[i]["card_party_cost"].ToString();
-			string text21 = mData[i]["stage"].ToString();
-			FCard card = CardManager.cardManager.getFCard(text2);
-			if (text9 == "true")
+			string cardUid = mData[i]["card_uid"].ToString();
+			string cardPath = mData[i]["card_path"].ToString();
+			string cardAtk = mData[i]["card_atk"].ToString();
+			string cardDef = mData[i]["card_def"].ToString();
+			string cardLevel = mData[i]["card_lvl"].ToString();
+			string cardMaxLevel = mData[i]["card_maxlvl"].ToString();
+			string cardSkillLevel = mData[i]["card_skill_level"].ToString();
+			string cardMaxSkillLevel = mData[i]["card_maxskill_lvl"].ToString();
+			string cardHasSkill = mData[i]["card_has_skill"].ToString();
+			string cardType = mData[i]["card_type"].ToString();
+			string cardRareType = mData[i]["card_rare_type"].ToString();
+			string cardSkillId = mData[i]["card_skill_id"].ToString();
+			string cardSkillName = mData[i]["card_skill_name"].ToString();
+			string cardLocked = mData[i]["card_locked"].ToString();
+			string cardCurXp = mData[i]["card_cur_xp"].ToString();
+			string cardXpNeeded = mData[i]["card_xp_needed"].ToString();
+			string cardMpSpent = mData[i]["card_mp_spent"].ToString();
+			string cardOty = mData[i]["card_oty"].ToString();
+			string cardValue = mData[i]["card_value"].ToString();
+			string cardPartyCost = mData[i]["card_party_cost"].ToString();
+			string cardStage = mData[i]["stage"].ToString();
+			FCard localCard = CardManager.cardManager.getFCard(cardPath);
+			if (cardHasSkill == "true")
 			{
 				fCard.hasSkill = true;
 			}
-			if (card == null)
+			if (localCard == null)
 			{
-				Debug.Log("local card is null: " + text2 + " type: " + text11 + " ele type: " + text10);
+				Debug.Log("local card is null: " + cardPath + " type: " + cardRareType + " ele type: " + cardType);
 				continue;
 			}
-			fCard.CardInit(card.cardName, text2, card.cardInfo, text6, text10, text11, card.cardSkillInfo, card.cardImagePath);
-			if (text14 == "true")
+			fCard.CardInit(localCard.cardName, cardPath, localCard.cardInfo, cardMaxLevel, cardType, cardRareType, localCard.cardSkillInfo, localCard.cardImagePath);
+			if (cardLocked == "true")
 			{
 				fCard.isLocked = true;
 			}
-			fCard.cardStage = text21;
-			fCard.cardUID = text;
-			fCard.cardLevel = text5;
-			fCard.cardCurXp = text15;
-			fCard.cardNeededXp = text16;
-			fCard.cardAtk = text3;
-			fCard.cardDef = text4;
-			fCard.cardSkillName = text13;
-			fCard.cardSkillLevel = text7;
-			fCard.cardSkillID = text12;
-			fCard.cardMaxSkillLevel = text8;
-			fCard.cardMpSpent = text17;
-			fCard.cardOty = text18;
-			fCard.cardValue = text19;
-			fCard.cardPartyCost = text20;
+			fCard.cardStage = cardStage;
+			fCard.cardUID = cardUid;
+			fCard.cardLevel = cardLevel;
+			fCard.cardCurXp = cardCurXp;
+			fCard.cardNeededXp = cardXpNeeded;
+			fCard.cardAtk = cardAtk;
+			fCard.cardDef = cardDef;
+			fCard.cardSkillName = cardSkillName;
+			fCard.cardSkillLevel = cardSkillLevel;
+			fCard.cardSkillID = cardSkillId;
+			fCard.cardMaxSkillLevel = cardMaxSkillLevel;
+			fCard.cardMpSpent = cardMpSpent;
+			fCard.cardOty = cardOty;
+			fCard.cardValue = cardValue;
+			fCard.cardPartyCost = cardPartyCost;
 			listItems.Add(fCard);
 			// Both lists hold the same FCard instances: listItems is what is shown (possibly
 			// filtered), listItems_real stays the full set the filter works from.
