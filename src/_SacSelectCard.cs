@@ -239,11 +239,10 @@ public class _SacSelectCard : MonoBehaviour
 		FastLinks.fastLink.CleanUnusedAssets();
 		foreach (FCard item in pData)
 		{
-			EnshrineData item2 = new EnshrineData
+			list.Add(new EnshrineData
 			{
 				card = item
-			};
-			list.Add(item2);
+			});
 		}
 		mAdaptor.AddData(list);
 	}
