@@ -68,7 +68,7 @@ public class _RaidBattle : MonoBehaviour
   /// </summary>
   private void PlayAniAtk(string pVal)
   {
-    if (!((UnityEngine.Object) this.aniStrikes != (UnityEngine.Object) null))
+    if (this.aniStrikes == null)
       return;
     if (pVal.Equals(this.ani_atk1))
       this.aniStrikes.SetTrigger(this.ani_atk1);
@@ -97,10 +97,10 @@ public class _RaidBattle : MonoBehaviour
 
   private IEnumerator doSkipStart()
   {
-    if ((UnityEngine.Object) this.btnSkip == (UnityEngine.Object) null)
-      Debug.Log((object) "null");
+    if (this.btnSkip == null)
+      Debug.Log("null");
     this.btnSkip.gameObject.SetActive(false);
-    yield return (object) new WaitForSeconds(3f);
+    yield return new WaitForSeconds(3f);
     this.btnSkip.gameObject.SetActive(true);
   }
 
@@ -113,41 +113,40 @@ public class _RaidBattle : MonoBehaviour
     this.StartCoroutine(this.doSkipStart());
     this.boss.GetComponent<Image>().sprite = pBossSprite;
     this._isOwnBoss = isOwnBoss;
-    this.pro_cur = (double) cur_hp;
-    this.pro_max = (double) max_hp;
+    this.pro_cur = cur_hp;
+    this.pro_max = max_hp;
     this.raidBossClass = pRaidbossClass;
     this.start_delay = this.default_start_delay;
     this.txtName.text = string.Empty + pName;
     for (int index = 0; index < mCards.Count; ++index)
     {
-      string str1 = mCards[index]["card_img_id"].ToString();
-      string str2 = mCards[index]["card_rare_type"].ToString();
-      string str3 = mCards[index]["card_dps"].ToString();
-      string str4 = mCards[index]["is_hunt"].ToString();
+      string cardImgId = mCards[index]["card_img_id"].ToString();
+      string cardRareType = mCards[index]["card_rare_type"].ToString();
+      string cardDps = mCards[index]["card_dps"].ToString();
+      string isHunt = mCards[index]["is_hunt"].ToString();
       bool isHunted = false;
-      if (str4.Contains("1"))
+      if (isHunt.Contains("1"))
         isHunted = true;
-      float result = float.Parse(str3);
-      GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.passCardPrefab);
-      gameObject.SetActive(false);
+      float dps = float.Parse(cardDps);
+      GameObject card = UnityEngine.Object.Instantiate<GameObject>(this.passCardPrefab);
+      card.SetActive(false);
       // Each new card is parked far off screen and kept inactive. PlaceCards treats any card that
       // is not active in the hierarchy as still waiting for a slot.
-      gameObject.transform.position = new Vector3(-100000f, -100000f, -100000f);
-      gameObject.transform.SetParent((Transform) null);
-      Sprite thumbnailSprite = CardManager.cardManager.getFCardSpriteThumbnail(str1);
-      Text component1 = gameObject.transform.Find("TextDps").GetComponent<Text>();
-      GameObject gameObject1 = gameObject.transform.Find("ImageHunt").gameObject;
+      card.transform.position = new Vector3(-100000f, -100000f, -100000f);
+      card.transform.SetParent(null);
+      Sprite thumbnailSprite = CardManager.cardManager.getFCardSpriteThumbnail(cardImgId);
+      Text textDps = card.transform.Find("TextDps").GetComponent<Text>();
+      GameObject imageHunt = card.transform.Find("ImageHunt").gameObject;
       if (isHunted)
-        gameObject1.SetActive(true);
-      gameObject.GetComponent<Image>().sprite = thumbnailSprite;
-      component1.text = str3;
-      gameObject.GetComponent<_RaidVisualCardData>().SetUp(gameObject, str1, result, str2, isHunted);
-      this.arrayCards.Add(gameObject);
+        imageHunt.SetActive(true);
+      card.GetComponent<Image>().sprite = thumbnailSprite;
+      textDps.text = cardDps;
+      card.GetComponent<_RaidVisualCardData>().SetUp(card, cardImgId, dps, cardRareType, isHunted);
+      this.arrayCards.Add(card);
     }
     // Sorting by dps from high to low means the five slots get the strongest cards first. Any
     // extra cards stay inactive and off screen until a slot frees up.
-    List<GameObject> list1 = Enumerable.ToList<GameObject>((IEnumerable<GameObject>) Enumerable.OrderByDescending<GameObject, float>((IEnumerable<GameObject>) this.arrayCards, (Func<GameObject, float>) (tag => tag.GetComponent<_RaidVisualCardData>().dps)));
-    this.arrayCards = list1;
+    this.arrayCards = this.arrayCards.OrderByDescending(tag => tag.GetComponent<_RaidVisualCardData>().dps).ToList();
     this.updateProgress();
     this.StartCoroutine(this.PlaceCards());
     this.corPerformPlay = this.PerformPlayCards();
@@ -158,8 +157,7 @@ public class _RaidBattle : MonoBehaviour
   {
     // The slots are sorted by place_id so the free slot with the lowest id is filled first. The
     // sorted order is also written back to arrayPlaces.
-    List<GameObject> list1 = Enumerable.ToList<GameObject>((IEnumerable<GameObject>) Enumerable.OrderBy<GameObject, int>((IEnumerable<GameObject>) this.arrayPlaces, (Func<GameObject, int>) (tag => tag.GetComponent<_RaidVisualPlaces>().place_id)));
-    this.arrayPlaces = list1;
+    this.arrayPlaces = this.arrayPlaces.OrderBy(tag => tag.GetComponent<_RaidVisualPlaces>().place_id).ToList();
     using (List<GameObject>.Enumerator enumerator = this.arrayPlaces.GetEnumerator())
     {
       while (enumerator.MoveNext())
@@ -170,7 +168,7 @@ public class _RaidBattle : MonoBehaviour
       }
     }
     // This returns null once every slot is taken, which tells PlaceCards to stop.
-    return (GameObject) null;
+    return null;
   }
 
   public IEnumerator PlaceCards()
@@ -180,7 +178,7 @@ public class _RaidBattle : MonoBehaviour
       if (!arrayCard.activeInHierarchy)
       {
         GameObject emptyPlace = this.GetEmptyPlace();
-        if ((UnityEngine.Object) emptyPlace == (UnityEngine.Object) null)
+        if (emptyPlace == null)
         {
           // The done flag is set here too, because PerformPlayCards waits on it even when
           // placement stops early.
@@ -192,9 +190,9 @@ public class _RaidBattle : MonoBehaviour
         arrayCard.transform.position = emptyPlace.transform.position;
         arrayCard.transform.position = new Vector3(emptyPlace.transform.position.x, emptyPlace.transform.position.y - 0.5f, emptyPlace.transform.position.z);
         arrayCard.SetActive(true);
-        _RaidVisualCardData component1 = arrayCard.GetComponent<_RaidVisualCardData>();
-        component1.SetSelfTarget(emptyPlace);
-        component1.isPlaced = true;
+        _RaidVisualCardData cardData = arrayCard.GetComponent<_RaidVisualCardData>();
+        cardData.SetSelfTarget(emptyPlace);
+        cardData.isPlaced = true;
         emptyPlace.GetComponent<_RaidVisualPlaces>().isTaken = true;
         // The distance is checked before each step, so one extra move happens after arrival.
         // MoveTowards does not overshoot the target.
@@ -205,7 +203,7 @@ public class _RaidBattle : MonoBehaviour
           // Speed is in world units per second because it is scaled by deltaTime. The 0.01 second
           // wait only limits how often a step runs.
           arrayCard.transform.position = Vector3.MoveTowards(arrayCard.transform.position, emptyPlace.transform.position, this.speed_move_back * Time.deltaTime);
-          yield return (object) new WaitForSeconds(0.01f);
+          yield return new WaitForSeconds(0.01f);
         }
       }
     }
@@ -214,9 +212,9 @@ public class _RaidBattle : MonoBehaviour
 
   public IEnumerator PerformPlayCards()
   {
-    yield return (object) new WaitForSeconds(this.start_delay);
+    yield return new WaitForSeconds(this.start_delay);
     while (!this.isDonePlaceCards)
-      yield return (object) new WaitForSeconds(1f / 1000f);
+      yield return new WaitForSeconds(1f / 1000f);
     // The flag is cleared so the next round's wait blocks until that round's PlaceCards finishes.
     // After the first round the delay drops from 0.8 to 0.2 seconds.
     this.isDonePlaceCards = false;
@@ -243,13 +241,13 @@ public class _RaidBattle : MonoBehaviour
             // At 40 units per second, a 0.02 second frame moves the card 0.8 units toward the
             // boss.
             arrayCarditem.transform.position = Vector3.MoveTowards(arrayCarditem.transform.position, this.target.transform.position, this.move_speed_card * Time.deltaTime);
-            yield return (object) new WaitForSeconds(this.delay_speed);
+            yield return new WaitForSeconds(this.delay_speed);
           }
           Hashtable args1 = new Hashtable();
-          args1.Add((object) "x", (object) 0.3f);
-          args1.Add((object) "y", (object) 0.3f);
-          args1.Add((object) "islocal", (object) false);
-          args1.Add((object) "time", (object) 0.3f);
+          args1.Add("x", 0.3f);
+          args1.Add("y", 0.3f);
+          args1.Add("islocal", false);
+          args1.Add("time", 0.3f);
           iTween.ShakePosition(this.boss, args1);
           switch (cards)
           {
@@ -275,7 +273,7 @@ public class _RaidBattle : MonoBehaviour
           this.PlayBossAttacked();
           // The popup shows dpsfake, while the health bar loses dps.
           this.AlertScore(RVC.dpsfake);
-          this.pro_cur -= (double) RVC.dps;
+          this.pro_cur -= RVC.dps;
           this.dps_done += RVC.dps;
           // Health is clamped at zero so the bar and text never show a negative value.
           // StopAllCoroutines also ends PlaceCards and the skip-button timer.
@@ -288,7 +286,7 @@ public class _RaidBattle : MonoBehaviour
             yield break;
           }
           this.updateProgress();
-          yield return (object) new WaitForSeconds(0.05f);
+          yield return new WaitForSeconds(0.05f);
           GameObject oldtarget = RVC.GetSelfTarget();
           // The card snaps to 0.5 units below its own slot and then glides up into it, the same
           // entry used in PlaceCards.
@@ -298,18 +296,18 @@ public class _RaidBattle : MonoBehaviour
           {
             isFinishedBack = this.GetFinishedMoving(arrayCarditem, oldtarget);
             arrayCarditem.transform.position = Vector3.MoveTowards(arrayCarditem.transform.position, oldtarget.transform.position, this.speed_move_back * Time.deltaTime);
-            yield return (object) new WaitForSeconds(this.delay_speed);
+            yield return new WaitForSeconds(this.delay_speed);
           }
         }
       }
     }
-    yield return (object) new WaitForSeconds(0.25f);
+    yield return new WaitForSeconds(0.25f);
     this.PlayAniAtk(this.ani_atkboss);
     Hashtable args2 = new Hashtable();
-    args2.Add((object) "x", (object) 0.2f);
-    args2.Add((object) "y", (object) 0.2f);
-    args2.Add((object) "islocal", (object) false);
-    args2.Add((object) "time", (object) 0.2f);
+    args2.Add("x", 0.2f);
+    args2.Add("y", 0.2f);
+    args2.Add("islocal", false);
+    args2.Add("time", 0.2f);
     using (List<GameObject>.Enumerator enumerator = this.arrayCards.GetEnumerator())
     {
       while (enumerator.MoveNext())
@@ -325,15 +323,15 @@ public class _RaidBattle : MonoBehaviour
     }
     this.flashBg();
     Hashtable args3 = new Hashtable();
-    float num = 0.3f;
-    args3.Add((object) "x", (object) num);
-    args3.Add((object) "y", (object) num);
-    args3.Add((object) "amount", (object) new Vector3(1f, 40f, 1f));
-    args3.Add((object) "islocal", (object) true);
-    args3.Add((object) "time", (object) 0.3f);
+    float shakeTime = 0.3f;
+    args3.Add("x", shakeTime);
+    args3.Add("y", shakeTime);
+    args3.Add("amount", new Vector3(1f, 40f, 1f));
+    args3.Add("islocal", true);
+    args3.Add("time", 0.3f);
     iTween.ShakeRotation(this.boss, args3);
     // This waits for the 0.3 second shake plus 0.2 seconds before any cards are removed.
-    yield return (object) new WaitForSeconds(num + 0.2f);
+    yield return new WaitForSeconds(shakeTime + 0.2f);
     List<GameObject> arrayactive = new List<GameObject>();
     foreach (GameObject arrayCard in this.arrayCards)
     {
@@ -345,41 +343,41 @@ public class _RaidBattle : MonoBehaviour
     }
     // Sorting active cards by dps from low to high picks the two weakest for removal. If only one
     // card is active, only that one is removed.
-    List<GameObject> list = Enumerable.ToList<GameObject>((IEnumerable<GameObject>) Enumerable.OrderBy<GameObject, float>((IEnumerable<GameObject>) arrayactive, (Func<GameObject, float>) (tag => tag.GetComponent<_RaidVisualCardData>().dps)));
-    int cards1 = 0;
+    List<GameObject> list = arrayactive.OrderBy(tag => tag.GetComponent<_RaidVisualCardData>().dps).ToList();
+    int removed = 0;
     using (List<GameObject>.Enumerator enumerator = list.GetEnumerator())
     {
       while (enumerator.MoveNext())
       {
         GameObject cardMove = enumerator.Current;
-        ++cards1;
-        float num1 = 0.2f;
+        ++removed;
+        float dieTime = 0.2f;
         Hashtable args4 = new Hashtable();
-        args4.Add((object) "time", (object) num1);
-        args4.Add((object) "y", (object) -0.5f);
+        args4.Add("time", dieTime);
+        args4.Add("y", -0.5f);
         Hashtable args5 = new Hashtable();
-        args5.Add((object) "time", (object) num1);
-        args5.Add((object) "scale", (object) new Vector3(0.7f, 0.7f, 1f));
+        args5.Add("time", dieTime);
+        args5.Add("scale", new Vector3(0.7f, 0.7f, 1f));
         iTween.MoveBy(cardMove, args4);
         iTween.ScaleTo(cardMove, args5);
         // RemoveCard changes arrayCards, which is safe here because the loop walks the separate
         // list.
-        this.RemoveCard(cardMove, num1);
-        if (cards1 == 2)
+        this.RemoveCard(cardMove, dieTime);
+        if (removed == 2)
           break;
       }
     }
-    yield return (object) new WaitForSeconds(0.09f);
+    yield return new WaitForSeconds(0.09f);
     // Freed slots are refilled with the strongest waiting cards before the next round begins.
     this.StartCoroutine(this.PlaceCards());
     while (!this.isDonePlaceCards)
-      yield return (object) new WaitForSeconds(0.01f);
+      yield return new WaitForSeconds(0.01f);
     // The fight is lost only when no cards remain. Otherwise a fresh PerformPlayCards starts the
     // next round and this one ends.
     if (this.arrayCards.Count == 0)
     {
-      Debug.Log((object) "done");
-      Debug.Log((object) ("dps done: " + (object) this.dps_done));
+      Debug.Log("done");
+      Debug.Log("dps done: " + this.dps_done);
       this.StopAllCoroutines();
       this.ShowLost();
     }
@@ -410,7 +408,7 @@ public class _RaidBattle : MonoBehaviour
         arrayactive.Add(arrayCard);
       }
     }
-    List<GameObject> list = Enumerable.ToList<GameObject>((IEnumerable<GameObject>) Enumerable.OrderBy<GameObject, float>((IEnumerable<GameObject>) arrayactive, (Func<GameObject, float>) (tag => tag.GetComponent<_RaidVisualCardData>().dps)));
+    List<GameObject> list = arrayactive.OrderBy(tag => tag.GetComponent<_RaidVisualCardData>().dps).ToList();
     int cards = 0;
     using (List<GameObject>.Enumerator enumerator = list.GetEnumerator())
     {
@@ -423,7 +421,7 @@ public class _RaidBattle : MonoBehaviour
           break;
       }
     }
-    yield return (object) new WaitForSeconds(1f);
+    yield return new WaitForSeconds(1f);
     this.StartCoroutine(this.PlaceCards());
   }
 
@@ -437,14 +435,14 @@ public class _RaidBattle : MonoBehaviour
     for (int index = 0; index < this.arrayCards.Count; ++index)
     {
       GameObject arrayCard = this.arrayCards[index];
-      if ((UnityEngine.Object) arrayCard == (UnityEngine.Object) op)
+      if (arrayCard == op)
       {
         _RaidVisualCardData component = op.GetComponent<_RaidVisualCardData>();
         component.ShowDieEffect();
         GameObject selfTarget = component.GetSelfTarget();
         this.arrayCards.Remove(arrayCard);
         selfTarget.GetComponent<_RaidVisualPlaces>().isTaken = false;
-        UnityEngine.Object.Destroy((UnityEngine.Object) op, pTime);
+        UnityEngine.Object.Destroy(op, pTime);
         break;
       }
     }
@@ -452,40 +450,40 @@ public class _RaidBattle : MonoBehaviour
 
   private void AlertScore(float pVal)
   {
-    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.scoreUi);
-    gameObject.SetActive(true);
-    gameObject.transform.SetParent(this.passCanvas.transform, false);
-    gameObject.transform.SetSiblingIndex(this.scorePlace.transform.GetSiblingIndex());
-    gameObject.transform.position = this.scorePlace.transform.position;
-    TextMeshProUGUI component = gameObject.transform.Find("Text").GetComponent<TextMeshProUGUI>();
+    GameObject scoreObject = UnityEngine.Object.Instantiate<GameObject>(this.scoreUi);
+    scoreObject.SetActive(true);
+    scoreObject.transform.SetParent(this.passCanvas.transform, false);
+    scoreObject.transform.SetSiblingIndex(this.scorePlace.transform.GetSiblingIndex());
+    scoreObject.transform.position = this.scorePlace.transform.position;
+    TextMeshProUGUI textScore = scoreObject.transform.Find("Text").GetComponent<TextMeshProUGUI>();
     // A zero or negative value shows no number at all.
-    if ((double) pVal <= 0.0)
-      component.text = string.Empty;
+    if (pVal <= 0.0)
+      textScore.text = string.Empty;
     else
-      component.text = "-" + (object) pVal;
-    float num = 0.6f;
+      textScore.text = "-" + pVal;
+    float popTime = 0.6f;
     Hashtable args1 = new Hashtable();
-    args1.Add((object) "y", (object) 0.3f);
-    args1.Add((object) "time", (object) num);
+    args1.Add("y", 0.3f);
+    args1.Add("time", popTime);
     Hashtable args2 = new Hashtable();
-    args2.Add((object) "position", (object) this.target_txt_hp.transform.position);
-    args2.Add((object) "time", (object) num);
-    iTween.MoveTo(gameObject, args2);
+    args2.Add("position", this.target_txt_hp.transform.position);
+    args2.Add("time", popTime);
+    iTween.MoveTo(scoreObject, args2);
     Hashtable args3 = new Hashtable();
-    args3.Add((object) "scale", (object) new Vector3(5.2f, 5.2f, 1f));
-    args3.Add((object) "time", (object) num);
-    iTween.ScaleFrom(gameObject, args3);
+    args3.Add("scale", new Vector3(5.2f, 5.2f, 1f));
+    args3.Add("time", popTime);
+    iTween.ScaleFrom(scoreObject, args3);
     Hashtable args4 = new Hashtable();
-    args4.Add((object) "scale", (object) new Vector3(1.2f, 1.2f, 1f));
-    args4.Add((object) "time", (object) 0.5f);
+    args4.Add("scale", new Vector3(1.2f, 1.2f, 1f));
+    args4.Add("time", 0.5f);
     iTween.ScaleFrom(this.txtDpsLabel.gameObject, args4);
     // The popup is destroyed after 0.6 seconds, the same time as its move and scale tweens.
-    UnityEngine.Object.Destroy((UnityEngine.Object) gameObject, num);
+    UnityEngine.Object.Destroy(scoreObject, popTime);
   }
 
   private void PlayBossAttacked()
   {
-    if (!((UnityEngine.Object) this.aniBoss != (UnityEngine.Object) null))
+    if (this.aniBoss == null)
       return;
     this.aniBoss.SetTrigger("attacked");
   }
@@ -520,7 +518,7 @@ public class _RaidBattle : MonoBehaviour
     using (List<GameObject>.Enumerator enumerator = this.arrayCards.GetEnumerator())
     {
       while (enumerator.MoveNext())
-        UnityEngine.Object.Destroy((UnityEngine.Object) enumerator.Current);
+        UnityEngine.Object.Destroy(enumerator.Current);
     }
     this.arrayCards.Clear();
     using (List<GameObject>.Enumerator enumerator = this.arrayPlaces.GetEnumerator())
@@ -542,24 +540,24 @@ public class _RaidBattle : MonoBehaviour
     if (this.pro_cur >= this.pro_max)
     {
       this.proBar.fillAmount = 1f;
-      this.txtDpsLabel.text = string.Concat((object) this.pro_cur, (object) "/", (object) this.pro_max);
+      this.txtDpsLabel.text = string.Concat(this.pro_cur, "/", this.pro_max);
     }
     else
     {
-      double num = this.pro_cur / this.pro_max;
-      if (num <= 0.0)
+      double ratio = this.pro_cur / this.pro_max;
+      if (ratio <= 0.0)
       {
-        num = 0.0;
-        this.txtDpsLabel.text = string.Concat((object) this.pro_cur, (object) "/", (object) this.pro_max);
+        ratio = 0.0;
+        this.txtDpsLabel.text = string.Concat(this.pro_cur, "/", this.pro_max);
       }
-      this.proBar.fillAmount = (float) num;
-      this.txtDpsLabel.text = string.Concat((object) this.pro_cur, (object) "/", (object) this.pro_max);
+      this.proBar.fillAmount = (float) ratio;
+      this.txtDpsLabel.text = string.Concat(this.pro_cur, "/", this.pro_max);
     }
   }
 
   private bool GetFinishedMoving(GameObject NodeA, GameObject targetB)
   {
     // A card counts as arrived within 0.1 world units of the target.
-    return (double) Vector3.Distance(NodeA.transform.position, targetB.transform.position) < 0.100000001490116;
+    return Vector3.Distance(NodeA.transform.position, targetB.transform.position) < 0.1f;
   }
 }
