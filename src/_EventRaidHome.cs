@@ -181,8 +181,8 @@ public class _EventRaidHome : MonoBehaviour {
 				if(eResult == errorInvaildUser){
 					GameOffManage.gamemanage.OnLoginInvaild(www1.downloadHandler.text);
 				}else if(eResult == errorServer){
-					string errPopup = ((object) mData["s_title"]).ToString();
-					string errMsg = ((object) mData["s_text"]).ToString();
+					string errPopup = mData["s_title"].ToString();
+					string errMsg = mData["s_text"].ToString();
 					// pop up
 
 					FMessageBox.mb.Show_MessageBoxInfo(errPopup,errMsg,passCanvas,delegate(string ckResult) {
@@ -203,9 +203,9 @@ public class _EventRaidHome : MonoBehaviour {
 					yield break;
 				}else if(eResult == successSuccess){
 					isLoaded = true;
-					string timeLeft = ((object) mData["timeLeft"]).ToString();
-					string eventLocked = ((object) mData["lock"]).ToString();
-					string eventActive = ((object) mData["active"]).ToString();
+					string timeLeft = mData["timeLeft"].ToString();
+					string eventLocked = mData["lock"].ToString();
+					string eventActive = mData["active"].ToString();
 					// An "active" value containing 0 shows the personal reward button. The check
 					// is by substring, not exact match.
 					if(eventActive.Contains("0")){
@@ -231,14 +231,14 @@ public class _EventRaidHome : MonoBehaviour {
 					jsonScoutRank = mData["scout_data"];
 
 					// prizes
-					string ps_score = ((object) mData["prize_scout"]).ToString();
-					string ps_faction = ((object) mData["prize_faction"]).ToString();
-					string ps_personal = ((object) mData["prize_personal"]).ToString();
+					string ps_score = mData["prize_scout"].ToString();
+					string ps_faction = mData["prize_faction"].ToString();
+					string ps_personal = mData["prize_personal"].ToString();
 					textPrizeScout.text = ps_score;
 					textPrizeFaction.text = ps_faction;
 					textPrizePersonal.text = ps_personal;
 
-					boss_img_cache = ((object) mData["boss_cache"]).ToString();
+					boss_img_cache = mData["boss_cache"].ToString();
 					hasBoss = true;
 				}else{
 					FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorHostTitle,DataErrors.dataError.ErrorHostBody,passCanvas,delegate(string ac) {
@@ -323,10 +323,10 @@ public class _EventRaidHome : MonoBehaviour {
 			TextMeshProUGUI tRank = newItem.transform.Find ("TextRank").GetComponent<TextMeshProUGUI>();
 			Image iconRankImage = newItem.transform.Find ("iconRank").GetComponent<Image>();
 
-			string userName = ((object) rData[i]["name"]).ToString();
-			string isSelf = ((object) rData[i]["own"]).ToString();
-			string dps = ((object) rData[i]["dps"]).ToString();
-			string rank = ((object) rData[i]["rank"]).ToString();
+			string userName = rData[i]["name"].ToString();
+			string isSelf = rData[i]["own"].ToString();
+			string dps = rData[i]["dps"].ToString();
+			string rank = rData[i]["rank"].ToString();
 
 			tName.text = string.Empty + userName;
 			tDps.text = string.Empty + dps;
@@ -473,8 +473,8 @@ public class _EventRaidHome : MonoBehaviour {
 			// remove cache
 			for (int i = 0; i < mData.Count; i++) {
 				// pName = data location id
-				string pName = ((object) mData[i]["name"]).ToString();
-				string pUrl = ((object) mData[i]["url"]).ToString();
+				string pName = mData[i]["name"].ToString();
+				string pUrl = mData[i]["url"].ToString();
 				Debug.Log("Del: "+pName);
 				DeleteFile(pName);
 			}
@@ -490,8 +490,8 @@ public class _EventRaidHome : MonoBehaviour {
 		sceneDownload.SetActive (true);
 		for (int i = 0; i < mData.Count; i++) {
 			// pName = data location id
-			string pName = ((object) mData[i]["name"]).ToString();
-			string pUrl = ((object) mData[i]["url"]).ToString();
+			string pName = mData[i]["name"].ToString();
+			string pUrl = mData[i]["url"].ToString();
 
 			GetBossImages(pUrl,pName);
 		}

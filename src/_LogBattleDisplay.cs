@@ -152,14 +152,14 @@ public class _LogBattleDisplay : MonoBehaviour
                 {
                     no_item_ui.SetActive(false);
 
-                    string d = ((object)mData["data"]).ToString();
+                    string d = mData["data"].ToString();
                     
                     // Takes the page the server actually returned, which may differ from the one
                     // requested.
-                    page = Int32.Parse(((object) mData["page"]).ToString());
-                    var data_page = ((object) mData["page_num"]).ToString();
+                    page = Int32.Parse(mData["page"].ToString());
+                    var data_page = mData["page_num"].ToString();
                     
-                    int maxpage = Int32.Parse(((object)mData["max_pages"]).ToString());
+                    int maxpage = Int32.Parse(mData["max_pages"].ToString());
                     max = maxpage;
 
                     textData.text = d;
@@ -171,8 +171,8 @@ public class _LogBattleDisplay : MonoBehaviour
 
                 else if (e == ErrorServerError)
                 {
-                    string title = ((object)mData["s_title"]).ToString();
-                    string body = ((object)mData["s_text"]).ToString();
+                    string title = mData["s_title"].ToString();
+                    string body = mData["s_text"].ToString();
 
                     FMessageBox.mb.Show_MessageBoxInfo(title, body, this.passCanvasObject.gameObject, null);
                     return;
