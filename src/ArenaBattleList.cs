@@ -131,9 +131,9 @@ public class ArenaBattleList : MonoBehaviour {
 							FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas, null);
 							break;
 						case "server_error":
-							string e_title = ((object)post["s_title"]).ToString();
-							string e_text = ((object)post["s_text"]).ToString();
-							string s_control = ((object)post["s_control"]).ToString();
+							string e_title = post["s_title"].ToString();
+							string e_text = post["s_text"].ToString();
+							string s_control = post["s_control"].ToString();
 							FMessageBox.mb.Show_MessageBoxInfo(e_title, e_text, passCanvas, (string a) =>
 							{
 								if (s_control.Equals("1"))
@@ -175,7 +175,7 @@ public class ArenaBattleList : MonoBehaviour {
 				mRankLifeTime = post["ranklifetime"];
 				// "keys" is captured once per fetch and bound into every row's Fight handler, so a
 				// reload replaces it only for rows rendered afterwards.
-				string pKey = ((object)post["keys"]).ToString();
+				string pKey = post["keys"].ToString();
 
 				// The own team must be built before the list is rendered, so that
 				// _ArenaBattle.battleDataOwn is set before any Fight button can be pressed.
@@ -196,12 +196,12 @@ public class ArenaBattleList : MonoBehaviour {
 		for (int i = 0; i < mData.Count; i++)
 		{
 			FBattleData battleData = new FBattleData();
-			string uid = ((object)mData[i]["uid"]).ToString();
-			string uname = ((object)mData[i]["uname"]).ToString();
-			string cardimg = ((object)mData[i]["cardimg"]).ToString();
-			string season_mmr = ((object)mData[i]["season_mmr"]).ToString();
-			string season_wins = ((object)mData[i]["season_wins"]).ToString();
-			string comment = ((object)mData[i]["comment"]).ToString();
+			string uid = mData[i]["uid"].ToString();
+			string uname = mData[i]["uname"].ToString();
+			string cardimg = mData[i]["cardimg"].ToString();
+			string season_mmr = mData[i]["season_mmr"].ToString();
+			string season_wins = mData[i]["season_wins"].ToString();
+			string comment = mData[i]["comment"].ToString();
 
             #region ----Team----
             JsonData mTeam = mData[i]["def"];
@@ -215,16 +215,16 @@ public class ArenaBattleList : MonoBehaviour {
             // of 15.
             for (int t = 0; t < mTeam.Count; t++)
 			{
-				string slot_number = ((object)mTeam[t]["slot_number"]).ToString();
+				string slot_number = mTeam[t]["slot_number"].ToString();
 				JsonData mCard = mTeam[t]["card"];
 				JsonData mSpells = mTeam[t]["spells"];
 				int speed = 0;
 				for (int p = 0; p < mSpells.Count; p++)
 				{
-					string slot_number_spell = ((object)mSpells[p]["slot_number"]).ToString();
-					string spellImg = "" + ((object)mSpells[p]["spellimg"]).ToString();
-					string spellLevel = "" + ((object)mSpells[p]["lvl"]).ToString();
-					string spell_uid = "" + ((object)mSpells[p]["spelluid"]).ToString();
+					string slot_number_spell = mSpells[p]["slot_number"].ToString();
+					string spellImg = "" + mSpells[p]["spellimg"].ToString();
+					string spellLevel = "" + mSpells[p]["lvl"].ToString();
+					string spell_uid = "" + mSpells[p]["spelluid"].ToString();
 					// Spells that GetSpell does not recognise are skipped and add no speed.
 					ArenaSpell spell = mFSpellInfo.GetSpell(spellImg, int.Parse(spellLevel));
 					if (spell != null)
@@ -250,8 +250,8 @@ public class ArenaBattleList : MonoBehaviour {
 					string lvl = "" + mCard["lvl"];
 					string maxlvl = "" + mCard["maxlvl"];
 					string card_uid = "" + mCard["card_uid"];
-					string hp = ((object)mCard["hp"]).ToString();
-					string slot_speed = ((object)mCard["speed"]).ToString();
+					string hp = mCard["hp"].ToString();
+					string slot_speed = mCard["speed"].ToString();
 					FCard mFCard = CardManager.cardManager.getFCard(card_imgid);
 					// The card object returned by getFCard is changed in place with this battle's
 					// stats.
@@ -301,28 +301,28 @@ public class ArenaBattleList : MonoBehaviour {
 			// own team. Hoisting it out of the loop would make every button fight the last
 			// opponent.
 			FBattleData battleData = new FBattleData();
-			string _uid = ((object)mData[i]["uid"]).ToString();
-			string uname = ((object)mData[i]["uname"]).ToString();
-			string cardimg = ((object)mData[i]["cardimg"]).ToString();
-			string season_mmr = ((object)mData[i]["season_mmr"]).ToString();
-			string season_wins = ((object)mData[i]["season_wins"]).ToString();
-			string comment = ((object)mData[i]["comment"]).ToString();
-			string status = ((object)mData[i]["status"]).ToString();
+			string _uid = mData[i]["uid"].ToString();
+			string uname = mData[i]["uname"].ToString();
+			string cardimg = mData[i]["cardimg"].ToString();
+			string season_mmr = mData[i]["season_mmr"].ToString();
+			string season_wins = mData[i]["season_wins"].ToString();
+			string comment = mData[i]["comment"].ToString();
+			string status = mData[i]["status"].ToString();
 
 			#region ----Team----
 			JsonData mTeam = mData[i]["def"];
 			for (int t = 0; t < mTeam.Count; t++)
 			{
-				string slot_number = ((object)mTeam[t]["slot_number"]).ToString();
+				string slot_number = mTeam[t]["slot_number"].ToString();
 				JsonData mCard = mTeam[t]["card"];
 				JsonData mSpells = mTeam[t]["spells"];
 				int speed = 0;
 				for (int p = 0; p < mSpells.Count; p++)
 				{
-					string slot_number_spell = ((object)mSpells[p]["slot_number"]).ToString();
-					string spellImg = "" + ((object)mSpells[p]["spellimg"]).ToString();
-					string spellLevel = "" + ((object)mSpells[p]["lvl"]).ToString();
-					string spell_uid = "" + ((object)mSpells[p]["spelluid"]).ToString();
+					string slot_number_spell = mSpells[p]["slot_number"].ToString();
+					string spellImg = "" + mSpells[p]["spellimg"].ToString();
+					string spellLevel = "" + mSpells[p]["lvl"].ToString();
+					string spell_uid = "" + mSpells[p]["spelluid"].ToString();
 					// A spell with an unknown image id is dropped with "continue", so it adds no
 					// speed bonus.
 					ArenaSpell spell = mFSpellInfo.GetSpell(spellImg, int.Parse(spellLevel));
@@ -346,8 +346,8 @@ public class ArenaBattleList : MonoBehaviour {
 					string lvl = "" + mCard["lvl"];
 					string maxlvl = "" + mCard["maxlvl"];
 					string card_uid = "" + mCard["card_uid"];
-					string hp = ((object)mCard["hp"]).ToString();
-					string slot_speed = ((object)mCard["speed"]).ToString();
+					string hp = mCard["hp"].ToString();
+					string slot_speed = mCard["speed"].ToString();
 					FCard mFCard = CardManager.cardManager.getFCard(card_imgid);
 					mFCard._slot = int.Parse(slot_number);
 					mFCard.cardAtk = atk;
@@ -472,9 +472,9 @@ public class ArenaBattleList : MonoBehaviour {
 							FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas, null);
 							break;
 						case "server_error":
-							string e_title = ((object)post["s_title"]).ToString();
-							string e_text = ((object)post["s_text"]).ToString();
-							string s_control = ((object)post["s_control"]).ToString();
+							string e_title = post["s_title"].ToString();
+							string e_text = post["s_text"].ToString();
+							string s_control = post["s_control"].ToString();
 							FMessageBox.mb.Show_MessageBoxInfo(e_title, e_text, passCanvas, (string a) => {
 								if (s_control.Equals("1"))
 								{
@@ -565,9 +565,9 @@ public class ArenaBattleList : MonoBehaviour {
 							FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas, null);
 							break;
 						case "server_error":
-							string e_title = ((object)post["s_title"]).ToString();
-							string e_text = ((object)post["s_text"]).ToString();
-							string s_control = ((object)post["s_control"]).ToString();
+							string e_title = post["s_title"].ToString();
+							string e_text = post["s_text"].ToString();
+							string s_control = post["s_control"].ToString();
 							FMessageBox.mb.Show_MessageBoxInfo(e_title, e_text, passCanvas, (string a) => {
 								if (s_control.Equals("1"))
 								{
@@ -668,12 +668,12 @@ public class ArenaBattleList : MonoBehaviour {
 		foreach (JsonData dData in mData)
 		{
 			pos++;
-			string uid = ((object)dData["uid"]).ToString();
-			string uname = ((object)dData["uname"]).ToString();
-			string cardimg = ((object)dData["cardimg"]).ToString();
-			string season_mmr = ((object)dData["season_mmr"]).ToString();
-			string season_wins = ((object)dData["season_wins"]).ToString();
-			string rank = ((object)dData["rank"]).ToString();
+			string uid = dData["uid"].ToString();
+			string uname = dData["uname"].ToString();
+			string cardimg = dData["cardimg"].ToString();
+			string season_mmr = dData["season_mmr"].ToString();
+			string season_wins = dData["season_wins"].ToString();
+			string rank = dData["rank"].ToString();
 			GameObject row = Instantiate(rankRowDesign) as GameObject;
 			row.SetActive(true);
 			TextMeshProUGUI textName = row.transform.Find("textName").GetComponent<TextMeshProUGUI>();

@@ -90,9 +90,9 @@ public class ArenaHistory : MonoBehaviour
 							FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", this.passCanvas, null);
 							break;
 						case "server_error":
-							string s_title = ((object)dict["s_title"]).ToString();
-							string s_text = ((object)dict["s_text"]).ToString();
-							string s_control = ((object)dict["s_control"]).ToString();
+							string s_title = dict["s_title"].ToString();
+							string s_text = dict["s_text"].ToString();
+							string s_control = dict["s_control"].ToString();
 							FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, this.passCanvas, delegate(string t)
 							{
 								// Only an s_control of "1" leaves the scene; any other value just
@@ -167,10 +167,10 @@ public class ArenaHistory : MonoBehaviour
 		this.arrayObjects.Clear();
 		foreach (JsonData record in mData)
 		{
-			string nameU = ((object)record["user1Name"]).ToString();
-			string cardimg = ((object)record["cardimg"]).ToString();
-			string time = ((object)record["secs"]).ToString();
-			string won = ((object)record["won"]).ToString();
+			string nameU = record["user1Name"].ToString();
+			string cardimg = record["cardimg"].ToString();
+			string time = record["secs"].ToString();
+			string won = record["won"].ToString();
 			GameObject ob1 = UnityEngine.Object.Instantiate<GameObject>(this.rowDesign);
 			ob1.SetActive(true);
 			TextMeshProUGUI textN = ob1.transform.Find("textName").GetComponent<TextMeshProUGUI>();

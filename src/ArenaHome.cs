@@ -246,9 +246,9 @@ public class ArenaHome : MonoBehaviour
                         case "server_error":
                             // With s_control equal to "1", closing the server's message returns to
                             // the home scene. Any other value keeps the player here.
-                            string s_title = ((object)json_back["s_title"]).ToString();
-                            string s_text = ((object)json_back["s_text"]).ToString();
-                            string s_control = ((object)json_back["s_control"]).ToString();
+                            string s_title = json_back["s_title"].ToString();
+                            string s_text = json_back["s_text"].ToString();
+                            string s_control = json_back["s_control"].ToString();
 
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, delegate (string result)
                             {
@@ -289,14 +289,14 @@ public class ArenaHome : MonoBehaviour
                 JsonData arenatime = json_back["arenatime"];
 
 
-                ARENA_REWARD = ((object)json_back["arena_rewards"]).ToString();
+                ARENA_REWARD = json_back["arena_rewards"].ToString();
                 ARENA_REWARD = ARENA_REWARD.Replace("{gem}", string.Empty + EW.GetFontIcon(EW.ICON.GEM));
                 ARENA_REWARD = ARENA_REWARD.Replace("{mit}", string.Empty + EW.GetFontIcon(EW.ICON.MIT));
 
                 // "delay" above zero means the season has not started yet, and the start countdown
                 // is shown. At zero or below, the end countdown is shown.
-                string s_arena_start = ((object)arenatime["delay"]).ToString();
-                string s_arena_end = ((object)arenatime["end"]).ToString();
+                string s_arena_start = arenatime["delay"].ToString();
+                string s_arena_end = arenatime["end"].ToString();
 
                 long l_arena_end = long.Parse(s_arena_end);
                 long l_arena_start = long.Parse(s_arena_start);
@@ -312,8 +312,8 @@ public class ArenaHome : MonoBehaviour
 
                 JsonData isnew = json_back["isnew"];
 
-                string s_isnew = ((object)isnew["isnew"]).ToString();
-                string s_spelln = ((object)isnew["spelln"]).ToString();
+                string s_isnew = isnew["isnew"].ToString();
+                string s_spelln = isnew["spelln"].ToString();
 
                 if (s_isnew == "1")
                 {
@@ -355,27 +355,27 @@ public class ArenaHome : MonoBehaviour
     /// </summary>
     private void SetUserInfo(JsonData mData)
     {
-        string s_wings = ((object)mData["wings"]).ToString();
+        string s_wings = mData["wings"].ToString();
         wing_cur = int.Parse(s_wings);
 
-        wingsmax = int.Parse(((object)mData["wingsmax"]).ToString());
+        wingsmax = int.Parse(mData["wingsmax"].ToString());
 
-        string s_rank = ((object)mData["rank"]).ToString();
-        string s_arena_points = ((object)mData["arena_points"]).ToString();
-        string s_win_streak = ((object)mData["win_streak"]).ToString();
-        string s_season_mmr = ((object)mData["season_mmr"]).ToString();
-        string s_sec_cur = ((object)mData["time"]).ToString();
+        string s_rank = mData["rank"].ToString();
+        string s_arena_points = mData["arena_points"].ToString();
+        string s_win_streak = mData["win_streak"].ToString();
+        string s_season_mmr = mData["season_mmr"].ToString();
+        string s_sec_cur = mData["time"].ToString();
 
-        comment = ((object)mData["comment"]).ToString();
+        comment = mData["comment"].ToString();
 
         // "time" becomes the remaining refill seconds. sec_max keeps its default, so later cycles
         // still use 1800 whatever the server sends here.
         secs = int.Parse(s_sec_cur);
 
-        string s_total_win = ((object)mData["total_wins"]).ToString();
-        string s_total_losses = ((object)mData["total_losses"]).ToString();
-        string s_total_mmr = ((object)mData["total_mmr"]).ToString();
-        string s_lose_streak = ((object)mData["lose_streak"]).ToString();
+        string s_total_win = mData["total_wins"].ToString();
+        string s_total_losses = mData["total_losses"].ToString();
+        string s_total_mmr = mData["total_mmr"].ToString();
+        string s_lose_streak = mData["lose_streak"].ToString();
 
         string text_profile = string.Empty;
 

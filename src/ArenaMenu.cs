@@ -160,9 +160,9 @@ public class ArenaMenu : MonoBehaviour {
                             FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas);
                             break;
                         case "server_error":
-                            string s_title = ((object)json_back["s_title"]).ToString();
-                            string s_text = ((object)json_back["s_text"]).ToString();
-                            string s_control = ((object)json_back["s_control"]).ToString();
+                            string s_title = json_back["s_title"].ToString();
+                            string s_text = json_back["s_text"].ToString();
+                            string s_control = json_back["s_control"].ToString();
 
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, delegate (string result)
                             {

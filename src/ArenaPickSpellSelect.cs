@@ -74,9 +74,9 @@ public class ArenaPickSpellSelect : MonoBehaviour
                             FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas, null);
                             break;
                         case "server_error":
-                            string s_title = ((object)dict["s_title"]).ToString();
-                            string s_text = ((object)dict["s_text"]).ToString();
-                            string s_control = ((object)dict["s_control"]).ToString();
+                            string s_title = dict["s_title"].ToString();
+                            string s_text = dict["s_text"].ToString();
+                            string s_control = dict["s_control"].ToString();
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, (string t) =>
                             {
                                 if (s_control.Equals("1"))
@@ -114,8 +114,8 @@ public class ArenaPickSpellSelect : MonoBehaviour
                 FSpellInfo mSpells = new FSpellInfo();
                 for (int i = 0; i < mData.Count; i++)
                 {
-                    string uid_spell = ((object)mData[i]["id"]).ToString();
-                    string id = ((object)mData[i]["spell_id"]).ToString();
+                    string uid_spell = mData[i]["id"].ToString();
+                    string id = mData[i]["spell_id"].ToString();
 
                     // The match is on spell_id, not the row id, so every copy of a spell already
                     // in the defense is skipped.
@@ -124,7 +124,7 @@ public class ArenaPickSpellSelect : MonoBehaviour
                         continue;
                     }
 
-                    string level = ((object)mData[i]["level"]).ToString();
+                    string level = mData[i]["level"].ToString();
                     // int.Parse throws on a level that is not a number; this is outside the try,
                     // so the coroutine stops without a message.
                     int plevel = int.Parse(level);

@@ -138,9 +138,9 @@ public class ArenaPointsShop : MonoBehaviour
                             FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas);
                             break;
                         case "server_error":
-                            string s_title = ((object)json_back["s_title"]).ToString();
-                            string s_text = ((object)json_back["s_text"]).ToString();
-                            string s_control = ((object)json_back["s_control"]).ToString();
+                            string s_title = json_back["s_title"].ToString();
+                            string s_text = json_back["s_text"].ToString();
+                            string s_control = json_back["s_control"].ToString();
 
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, delegate (string result)
                             {
@@ -176,7 +176,7 @@ public class ArenaPointsShop : MonoBehaviour
             {
                 JsonData json_arr = json_back["shop"];
 
-                String mAP = ((object)json_back["ap"]).ToString();
+                String mAP = json_back["ap"].ToString();
 
                 UpdateTexts(mAP);
 
@@ -199,12 +199,12 @@ public class ArenaPointsShop : MonoBehaviour
 
         for (int i = 0, fCount = mData.Count; i < fCount; i++)
         {
-            string spackid = ((object)mData[i]["packid"]).ToString();
-            string sxname = ((object)mData[i]["xname"]).ToString();
-            string sxinfo = ((object)mData[i]["xinfo"]).ToString();
-            string sitem_id = ((object)mData[i]["item_id"]).ToString();
-            string stag = ((object)mData[i]["tag"]).ToString();
-            string sprice = ((object)mData[i]["price"]).ToString();
+            string spackid = mData[i]["packid"].ToString();
+            string sxname = mData[i]["xname"].ToString();
+            string sxinfo = mData[i]["xinfo"].ToString();
+            string sitem_id = mData[i]["item_id"].ToString();
+            string stag = mData[i]["tag"].ToString();
+            string sprice = mData[i]["price"].ToString();
 
             GameObject khov = Instantiate(rowDesign);
             khov.SetActive(true);
@@ -369,9 +369,9 @@ public class ArenaPointsShop : MonoBehaviour
                             FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas);
                             break;
                         case "server_error":
-                            string s_title = ((object)json_back["s_title"]).ToString();
-                            string s_text = ((object)json_back["s_text"]).ToString();
-                            string s_control = ((object)json_back["s_control"]).ToString();
+                            string s_title = json_back["s_title"].ToString();
+                            string s_text = json_back["s_text"].ToString();
+                            string s_control = json_back["s_control"].ToString();
 
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, delegate (string result)
                             {
@@ -409,13 +409,13 @@ public class ArenaPointsShop : MonoBehaviour
             {
                 JsonData jdata = json_back["data"];
 
-                String item_id = ((object)jdata["item_id"]).ToString();
+                String item_id = jdata["item_id"].ToString();
 
-                String tag = ((object)jdata["tag"]).ToString();
+                String tag = jdata["tag"].ToString();
 
-                String mAP = ((object)jdata["ap"]).ToString();
+                String mAP = jdata["ap"].ToString();
 
-                String mMsg = ((object)jdata["msg"]).ToString();
+                String mMsg = jdata["msg"].ToString();
 
                 UpdateTexts(mAP);
 

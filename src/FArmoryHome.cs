@@ -92,9 +92,9 @@ public class FArmoryHome : MonoBehaviour
                             FMessageBox.mb.Show_MessageBoxInfo("Error", "Invaild Request: please try again!", passCanvas, null);
                             break;
                         case "server_error":
-                            string s_title = ((object)rdata["s_title"]).ToString();
-                            string s_text = ((object)rdata["s_text"]).ToString();
-                            string s_control = ((object)rdata["s_control"]).ToString();
+                            string s_title = rdata["s_title"].ToString();
+                            string s_text = rdata["s_text"].ToString();
+                            string s_control = rdata["s_control"].ToString();
 
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, (string xff) =>
                             {
@@ -133,8 +133,8 @@ public class FArmoryHome : MonoBehaviour
             if (isSuccss)
             {
                 JsonData mData = rdata["udata"];
-                string mShards = ((object)rdata["mShards"]).ToString();
-                string mOre = ((object)rdata["mOre"]).ToString();
+                string mShards = rdata["mShards"].ToString();
+                string mOre = rdata["mOre"].ToString();
 
                 _upgrades.UpdateTextCurrancy(mShards, mOre);
 
@@ -150,12 +150,12 @@ public class FArmoryHome : MonoBehaviour
         int max = mData.Count;
         for (int i = 0; i < max; i++)
         {
-            string pID = ((object)mData[i]["id"]).ToString();
-            string info = ((object)mData[i]["info"]).ToString();
-            string pTitle = ((object)mData[i]["title"]).ToString();
-            string pPRice_sheards = ((object)mData[i]["price_shards"]).ToString();
-            string pPRice_Ore = ((object)mData[i]["price_ore"]).ToString();
-            string pMax = ((object)mData[i]["max"]).ToString();
+            string pID = mData[i]["id"].ToString();
+            string info = mData[i]["info"].ToString();
+            string pTitle = mData[i]["title"].ToString();
+            string pPRice_sheards = mData[i]["price_shards"].ToString();
+            string pPRice_Ore = mData[i]["price_ore"].ToString();
+            string pMax = mData[i]["max"].ToString();
 
             GameObject ob = Instantiate(rowDesign);
             ob.SetActive(true);
@@ -245,9 +245,9 @@ public class FArmoryHome : MonoBehaviour
                             FMessageBox.mb.Show_MessageBoxInfo("Error", "Invalid Request: please try again!", passCanvas, null);
                             break;
                         case "server_error":
-                            string s_title = ((object)rdata["s_title"]).ToString();
-                            string s_text = ((object)rdata["s_text"]).ToString();
-                            string s_control = ((object)rdata["s_control"]).ToString();
+                            string s_title = rdata["s_title"].ToString();
+                            string s_text = rdata["s_text"].ToString();
+                            string s_control = rdata["s_control"].ToString();
 
                             FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, (string xff) =>
                             {
@@ -285,12 +285,12 @@ public class FArmoryHome : MonoBehaviour
                 // single "data" object.
                 JsonData mData = rdata["data"];
 
-                string pID = ((object)mData["id"]).ToString();
-                string info = ((object)mData["info"]).ToString();
-                string pTitle = ((object)mData["title"]).ToString();
-                string pPRice_sheards = ((object)mData["price_shards"]).ToString();
-                string pPRice_Ore = ((object)mData["price_ore"]).ToString();
-                string pMax = ((object)mData["max"]).ToString();
+                string pID = mData["id"].ToString();
+                string info = mData["info"].ToString();
+                string pTitle = mData["title"].ToString();
+                string pPRice_sheards = mData["price_shards"].ToString();
+                string pPRice_Ore = mData["price_ore"].ToString();
+                string pMax = mData["max"].ToString();
 
                 // Once maxed, the item stays maxed; mStart below then hides its upgrade button.
                 if (pMax.Equals("1"))
@@ -298,8 +298,8 @@ public class FArmoryHome : MonoBehaviour
                     pitem.isMax = true;
                 }
 
-                string mShards = ((object)mData["mShards"]).ToString();
-                string mOre = ((object)mData["mOre"]).ToString();
+                string mShards = mData["mShards"].ToString();
+                string mOre = mData["mOre"].ToString();
 
                 _upgrades.UpdateTextCurrancy(mShards, mOre);
 

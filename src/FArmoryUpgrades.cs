@@ -132,9 +132,9 @@ public class FArmoryUpgrades : MonoBehaviour {
 						FMessageBox.mb.Show_MessageBoxInfo("Error", "Invalid Request: please try again!", passCanvas, null);
 						break;
 					case "server_error":
-						string e_t = ((object)jsonA["s_title"]).ToString();
-						string e_m = ((object)jsonA["s_text"]).ToString();
-						string s_control = ((object)jsonA["s_control"]).ToString();
+						string e_t = jsonA["s_title"].ToString();
+						string e_m = jsonA["s_text"].ToString();
+						string s_control = jsonA["s_control"].ToString();
 						FMessageBox.mb.Show_MessageBoxInfo(e_t, e_m, passCanvas, (string pScene) => {
 							// Only when s_control is "1" does closing the message go back home;
 							// otherwise the player stays on this screen.
@@ -165,7 +165,7 @@ public class FArmoryUpgrades : MonoBehaviour {
 				JsonData udata = jsonA ["udata"];
 				// The server's values replace the shown stats and balances, so the client never
 				// works out atk, def or currency itself.
-				string lvl = ((object)udata ["lvl"]).ToString (); string speed = ((object)udata ["speed"]).ToString (); string atk = ((object)udata ["atk"]).ToString (); string def = ((object)udata ["def"]).ToString (); current_shards = ((object)udata ["mShards"]).ToString (); current_or = ((object)udata ["mOre"]).ToString ();
+				string lvl = udata ["lvl"].ToString (); string speed = udata ["speed"].ToString (); string atk = udata ["atk"].ToString (); string def = udata ["def"].ToString (); current_shards = udata ["mShards"].ToString (); current_or = udata ["mOre"].ToString ();
 				UpdateTextCurrancy (current_shards, current_or);
 				if (selected_card != null) {
 					// These copies of the old values are not read below.
@@ -228,9 +228,9 @@ public class FArmoryUpgrades : MonoBehaviour {
 						FMessageBox.mb.Show_MessageBoxInfo("Error", "Invalid Request: please try again!", passCanvas, null);
 						break;
 					case "server_error":
-						string e_t = ((object)jsonA["s_title"]).ToString();
-						string e_m = ((object)jsonA["s_text"]).ToString();
-						string s_control = ((object)jsonA["s_control"]).ToString();
+						string e_t = jsonA["s_title"].ToString();
+						string e_m = jsonA["s_text"].ToString();
+						string s_control = jsonA["s_control"].ToString();
 						FMessageBox.mb.Show_MessageBoxInfo(e_t, e_m, passCanvas, (string pScene) => {
 							if(s_control.Equals("1")){
 								switchScene.OpenScene("sceneHome");
@@ -268,29 +268,29 @@ public class FArmoryUpgrades : MonoBehaviour {
 	private void make_cards(JsonData mData){
 		int count = mData.Count;
 		for (int i = 0; i < count; i++) {
-			string rid = ((object)mData [i] ["card_uid"]).ToString ();
-			string cPath = ((object)mData [i] ["card_path"]).ToString ();
-			string cAtk = ((object)mData [i] ["card_atk"]).ToString ();
-			string cDef = ((object)mData [i] ["card_def"]).ToString ();
-			string lvl = ((object)mData [i] ["card_lvl"]).ToString ();
-			string maxlvl = ((object)mData [i] ["card_maxlvl"]).ToString ();
-			string skillLvl = ((object)mData [i] ["card_skill_level"]).ToString ();
-			string maxskillLvl = ((object)mData [i] ["card_maxskill_lvl"]).ToString ();
-			string hasSkill = ((object)mData [i] ["card_has_skill"]).ToString ();
-			string type = ((object)mData [i] ["card_type"]).ToString ();
-			string rare_type = ((object)mData [i] ["card_rare_type"]).ToString ();
-			string skillId = ((object)mData [i] ["card_skill_id"]).ToString ();
-			string skillName = ((object)mData [i] ["card_skill_name"]).ToString ();
-			string locked = ((object)mData [i] ["card_locked"]).ToString ();
-			string card_cur_xp = ((object)mData [i] ["card_cur_xp"]).ToString ();
-			string card_xp_needed = ((object)mData [i] ["card_xp_needed"]).ToString ();
-			string card_mp_spent = ((object)mData [i] ["card_mp_spent"]).ToString ();
-			string card_oty = ((object)mData [i] ["card_oty"]).ToString ();
-			string card_value = ((object)mData [i] ["card_value"]).ToString ();
-			string card_pcost = ((object)mData [i] ["card_party_cost"]).ToString ();
-			string card_stage = ((object)mData [i] ["stage"]).ToString ();
-			string enhanceLvl = ((object)mData [i] ["enhancelevel"]).ToString ();
-			string bonusSpeed = ((object)mData [i] ["bonus_speed"]).ToString ();
+			string rid = mData [i] ["card_uid"].ToString ();
+			string cPath = mData [i] ["card_path"].ToString ();
+			string cAtk = mData [i] ["card_atk"].ToString ();
+			string cDef = mData [i] ["card_def"].ToString ();
+			string lvl = mData [i] ["card_lvl"].ToString ();
+			string maxlvl = mData [i] ["card_maxlvl"].ToString ();
+			string skillLvl = mData [i] ["card_skill_level"].ToString ();
+			string maxskillLvl = mData [i] ["card_maxskill_lvl"].ToString ();
+			string hasSkill = mData [i] ["card_has_skill"].ToString ();
+			string type = mData [i] ["card_type"].ToString ();
+			string rare_type = mData [i] ["card_rare_type"].ToString ();
+			string skillId = mData [i] ["card_skill_id"].ToString ();
+			string skillName = mData [i] ["card_skill_name"].ToString ();
+			string locked = mData [i] ["card_locked"].ToString ();
+			string card_cur_xp = mData [i] ["card_cur_xp"].ToString ();
+			string card_xp_needed = mData [i] ["card_xp_needed"].ToString ();
+			string card_mp_spent = mData [i] ["card_mp_spent"].ToString ();
+			string card_oty = mData [i] ["card_oty"].ToString ();
+			string card_value = mData [i] ["card_value"].ToString ();
+			string card_pcost = mData [i] ["card_party_cost"].ToString ();
+			string card_stage = mData [i] ["stage"].ToString ();
+			string enhanceLvl = mData [i] ["enhancelevel"].ToString ();
+			string bonusSpeed = mData [i] ["bonus_speed"].ToString ();
 			FCard lCard = CardManager.cardManager.getFCard (cPath);
 			// Only the exact string "true" sets hasSkill; it is never set back to false.
 			if (lCard != null && hasSkill == "true") {

@@ -301,8 +301,8 @@ public class FChat : MonoBehaviour
 
         Debug.Log("Message: " + jsonData[1]["data"]["message"]);
 
-        string bodyMsg = ((object)jsonData[1]["data"]["message"]).ToString();
-        string username = ((object)jsonData[1]["data"]["senderName"]).ToString();
+        string bodyMsg = jsonData[1]["data"]["message"].ToString();
+        string username = jsonData[1]["data"]["senderName"].ToString();
 
         AddMessge("" + bodyMsg);
     }
@@ -313,8 +313,8 @@ public class FChat : MonoBehaviour
 
         Debug.Log("Message: " + jsonData[1]["data"]["message"]);
 
-        string bodyMsg = ((object)jsonData[1]["data"]["message"]).ToString();
-        string username = ((object)jsonData[1]["data"]["senderName"]).ToString();
+        string bodyMsg = jsonData[1]["data"]["message"].ToString();
+        string username = jsonData[1]["data"]["senderName"].ToString();
 
         AddMessge("<b>[" + EscapeRichText(username) + "]</b> " + EscapeRichText(bodyMsg));
     }
@@ -323,8 +323,8 @@ public class FChat : MonoBehaviour
     {
         JsonData jsonData = LitJson.JsonMapper.ToObject(packet.ToString());
 
-        string bodyMsg = ((object)jsonData[1]["data"]["message"]).ToString();
-        string username = ((object)jsonData[1]["data"]["senderName"]).ToString();
+        string bodyMsg = jsonData[1]["data"]["message"].ToString();
+        string username = jsonData[1]["data"]["senderName"].ToString();
 
         AddMessgeGuild("<color=green><b>[" + EscapeRichText(username) + "]</b> " + EscapeRichText(bodyMsg) + "</color>", false);
     }
@@ -339,8 +339,8 @@ public class FChat : MonoBehaviour
 
         foreach(JsonData item in jsonData2)
         {
-            string bodyMsg = ((object)item["message"]).ToString();
-            string username = ((object)item["senderName"]).ToString();
+            string bodyMsg = item["message"].ToString();
+            string username = item["senderName"].ToString();
 
             AddMessgeGuild("<color=green><b>[" + EscapeRichText(username) + "]</b> " + EscapeRichText(bodyMsg) + "</color>", true);
         }
@@ -374,9 +374,9 @@ public class FChat : MonoBehaviour
     {
         JsonData jsonData = LitJson.JsonMapper.ToObject(packet.ToString());
 
-        string bodyMsg = ((object)jsonData[1]["data"]["message"]).ToString();
-        string username = ((object)jsonData[1]["data"]["senderName"]).ToString();
-        string channel = ((object)jsonData[1]["data"]["room"]).ToString();
+        string bodyMsg = jsonData[1]["data"]["message"].ToString();
+        string username = jsonData[1]["data"]["senderName"].ToString();
+        string channel = jsonData[1]["data"]["room"].ToString();
 
         currentChannel = 1;
         isConnected = true;
@@ -405,8 +405,8 @@ public class FChat : MonoBehaviour
     {
         JsonData jsonData = LitJson.JsonMapper.ToObject(packet.ToString());
 
-        string bodyMsg = ((object)jsonData[1]["data"]["message"]).ToString();
-        string username = ((object)jsonData[1]["data"]["senderName"]).ToString();
+        string bodyMsg = jsonData[1]["data"]["message"].ToString();
+        string username = jsonData[1]["data"]["senderName"].ToString();
 
         AddMessgeGuild("<color=yellow><b>[" + username + "]</b> " + bodyMsg + "</color>", false);
     }
@@ -417,8 +417,8 @@ public class FChat : MonoBehaviour
 
         Debug.Log("Message: " + jsonData[1]["data"]["message"]);
 
-        string bodyMsg = ((object)jsonData[1]["data"]["message"]).ToString();
-        string username = ((object)jsonData[1]["data"]["senderName"]).ToString();
+        string bodyMsg = jsonData[1]["data"]["message"].ToString();
+        string username = jsonData[1]["data"]["senderName"].ToString();
 
         AddMessgeGuild("<color=red><b>[" + username + "]</b> " + bodyMsg + "</color>", false);
     }

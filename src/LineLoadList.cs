@@ -234,8 +234,8 @@ public class LineLoadList : MonoBehaviour
                 else if (mS == server_error)
                 {
                     // The cast to object makes JsonData.ToString give the raw value of the field.
-                    string passErrorTitle = ((object)mData["s_title"]).ToString();
-                    string passErrorBody = ((object)mData["s_text"]).ToString();
+                    string passErrorTitle = mData["s_title"].ToString();
+                    string passErrorBody = mData["s_text"].ToString();
                     
                     FMessageBox.mb.Show_MessageBoxInfo(
                         passErrorTitle, 
@@ -398,8 +398,8 @@ public class LineLoadList : MonoBehaviour
                     }
                     else if (mS == errorServer)
                     {
-                        string passErrorTitle = ((object)mData["s_title"]).ToString();
-                        string passErrorBody = ((object)mData["s_text"]).ToString();
+                        string passErrorTitle = mData["s_title"].ToString();
+                        string passErrorBody = mData["s_text"].ToString();
                         
                         FMessageBox.mb.Show_MessageBoxInfo(
                             passErrorTitle, 

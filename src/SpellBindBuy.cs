@@ -135,9 +135,9 @@ public class SpellBindBuy : MonoBehaviour
                                 // server_error replies must carry s_title, s_text and s_control.
                                 // An s_control of "1" returns to the home scene once the message
                                 // is closed.
-                                string s_title = ((object)mData["s_title"]).ToString();
-                                string s_text = ((object)mData["s_text"]).ToString();
-                                string s_control = ((object)mData["s_control"]).ToString();
+                                string s_title = mData["s_title"].ToString();
+                                string s_text = mData["s_text"].ToString();
+                                string s_control = mData["s_control"].ToString();
 
                                 FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, delegate (string uName)
                                 {
@@ -186,7 +186,7 @@ public class SpellBindBuy : MonoBehaviour
     private void LoadDataOld()
     {
         JsonData mData = mDataOld;
-        sb_points = ((object)mData["sb"]).ToString();
+        sb_points = mData["sb"].ToString();
         UpdateUiTexts();
 
         JsonData pack = mData["pack"];
@@ -212,12 +212,12 @@ public class SpellBindBuy : MonoBehaviour
 
         for (int i = 0; i < mData.Count; i++)
         {
-            string packid = ((object)mData[i]["packid"]).ToString();
-            string packname = ((object)mData[i]["packname"]).ToString();
-            string packinfo = ((object)mData[i]["packinfo"]).ToString();
-            string price = ((object)mData[i]["price"]).ToString();
-            string t = ((object)mData[i]["t"]).ToString();
-            string img = ((object)mData[i]["img"]).ToString();
+            string packid = mData[i]["packid"].ToString();
+            string packname = mData[i]["packname"].ToString();
+            string packinfo = mData[i]["packinfo"].ToString();
+            string price = mData[i]["price"].ToString();
+            string t = mData[i]["t"].ToString();
+            string img = mData[i]["img"].ToString();
 
             GameObject stamp = Instantiate(itemDesign) as GameObject;
             stamp.SetActive(true);
@@ -349,7 +349,7 @@ public class SpellBindBuy : MonoBehaviour
                 {
                     // Points are refreshed before the summon scene opens, so the header is current
                     // when it closes.
-                    sb_points = ((object)mData["sb"]).ToString();
+                    sb_points = mData["sb"].ToString();
                     JsonData pack = mData["pack"];
                     UpdateUiTexts();
                     processArrayCards(pack);
@@ -383,8 +383,8 @@ public class SpellBindBuy : MonoBehaviour
 
         for (var i = 0; i < dataLenth; i++)
         {
-            string card_path = ((object)mData[i]["card_path"]).ToString();
-            string is_new = ((object)mData[i]["is_new"]).ToString();
+            string card_path = mData[i]["card_path"].ToString();
+            string is_new = mData[i]["is_new"].ToString();
 
             arrayList.Add(card_path);
         }

@@ -67,8 +67,8 @@ public class SpellBindRolledCards : MonoBehaviour
 
         for (int i = 0; i < mData.Count; i++)
         {
-            string card_path = ((object)mData[i]["card_path"]).ToString();
-            string is_new = ((object)mData[i]["is_new"]).ToString();
+            string card_path = mData[i]["card_path"].ToString();
+            string is_new = mData[i]["is_new"].ToString();
             FCard fCard = CardManager.cardManager.getFCard(card_path);
 
             // Rarity maps to card_power 1 (c) up to 6 (mr). An unknown type keeps whatever

@@ -274,8 +274,8 @@ public class UserLogin : MonoBehaviour {
                 if (err == errorServer) {
                     // For server_error, the reply provides its own title and text through s_title
                     // and s_text.
-                    string title = ((object)mData["s_title"]).ToString();
-                    string msg = ((object)mData["s_text"]).ToString();
+                    string title = mData["s_title"].ToString();
+                    string msg = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(title, msg, passCanvasObject.gameObject);
                 } else if (err == errorNoAccess) {
                     FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvasObject.gameObject);
@@ -391,8 +391,8 @@ public class UserLogin : MonoBehaviour {
             if (FMessageBox.mb.JsonDataContainsKey(mData, "error")) {
                 string err = (string)mData["error"];
                 if (err == errorServer) {
-                    string title = ((object)mData["s_title"]).ToString();
-                    string msg = ((object)mData["s_text"]).ToString();
+                    string title = mData["s_title"].ToString();
+                    string msg = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(title, msg, passCanvasObject.gameObject);
                 } else if (err == errorNoAccess) {
                     FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvasObject.gameObject);
@@ -465,8 +465,8 @@ public class UserLogin : MonoBehaviour {
             if (FMessageBox.mb.JsonDataContainsKey(mData, "error")) {
                 string err = (string)mData["error"];
                 if (err == errorServer) {
-                    string title = ((object)mData["s_title"]).ToString();
-                    string msg = ((object)mData["s_text"]).ToString();
+                    string title = mData["s_title"].ToString();
+                    string msg = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(title, msg, passCanvasObject.gameObject);
                 } else if (err == errorNoAccess) {
                     FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle, DataErrors.dataError.ErrorNoAccessBody, passCanvasObject.gameObject);

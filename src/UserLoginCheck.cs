@@ -139,7 +139,7 @@ public class UserLoginCheck : MonoBehaviour {
 					string tempHost = (string)jData1 ["serverHost"];
 					string tempGameVersion = (string)jData1 ["gameVersion"];
 					string update_url = (string)jData1 ["update_url"];
-					string server_cs = ((object)jData1 ["cs"]).ToString();
+					string server_cs = jData1 ["cs"].ToString();
 					PlayerStatus.chat_server = server_cs;
 
 					PlayerStatus.UPDATES_URL = update_url;
@@ -315,7 +315,7 @@ public class UserLoginCheck : MonoBehaviour {
 					UPDATE_URL = data_update_text;
 					// int.Parse throws on a missing or non-numeric "var", which the catch turns
 					// into the host error box.
-					int data_update_num = int.Parse( ((object)jData1 ["var"]).ToString () );
+					int data_update_num = int.Parse( jData1 ["var"].ToString () );
 					string data_update_explain = string.Empty + jData1 ["data_text"];
 					string data_update_title = string.Empty + jData1 ["data_title"];
 					// When the server version is newer, the update scene shows the title and text.

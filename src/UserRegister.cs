@@ -150,8 +150,8 @@ public class UserRegister : MonoBehaviour {
 				if(error_data == server_error){
 					// server_error replies must carry s_title and s_text; if either is missing,
 					// the catch shows the host error instead.
-					string s_title = ((object)jData1 ["s_title"]).ToString();
-					string s_body = ((object)jData1 ["s_text"]).ToString();
+					string s_title = jData1 ["s_title"].ToString();
+					string s_body = jData1 ["s_text"].ToString();
 					FMessageBox.mb.Show_MessageBoxInfo (s_title, s_body, passCanvasObject.gameObject,null);
 					return;
 				}

@@ -266,8 +266,8 @@ public class ViewRecruit : MonoBehaviour
           }else if (errorValue == errorServer){
 						// For "server_error" the message box title and body come from the server
 						// reply in s_title and s_text.
-						string xTitle = ((object)data["s_title"]).ToString();
-						string xBody = ((object)data["s_text"]).ToString();
+						string xTitle = data["s_title"].ToString();
+						string xBody = data["s_text"].ToString();
             FMessageBox.mb.Show_MessageBoxInfo(xTitle,xBody,passCanvas,null);
 					} else if (errorValue == errorAlreadySent) {
 						// An invite that already exists still switches the row to the sent state,

@@ -1266,9 +1266,9 @@ public class _ArenaBattle : MonoBehaviour
 							break;
 						case "server_error":
 
-							string serTitle = ((object)jsonData["s_title"]).ToString();
-							string serInfo = ((object)jsonData["s_text"]).ToString();
-							string s_control = ((object)jsonData["s_control"]).ToString();
+							string serTitle = jsonData["s_title"].ToString();
+							string serInfo = jsonData["s_text"].ToString();
+							string s_control = jsonData["s_control"].ToString();
 
 							FMessageBox.mb.Show_MessageBoxInfo(
 								serTitle, 

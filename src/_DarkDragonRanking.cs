@@ -124,9 +124,9 @@ public class _DarkDragonRanking : MonoBehaviour {
 
                         // These three fields must be present on "server_error"; a missing one
                         // throws and falls through to the generic host-error box in the catch.
-                        string title = ((object)json["s_title"]).ToString();
-                        string text = ((object)json["s_text"]).ToString();
-                        string s_control = ((object)json["s_control"]).ToString();
+                        string title = json["s_title"].ToString();
+                        string text = json["s_text"].ToString();
+                        string s_control = json["s_control"].ToString();
 
                         FMessageBox.mb.Show_MessageBoxInfo(title, text, passParentCanvas, (string yesno) =>
                         {
@@ -221,9 +221,9 @@ public class _DarkDragonRanking : MonoBehaviour {
         for (int prow = 0; prow < ncount; prow++)
         {
 
-            string rank = ((object)mData[prow]["rank"]).ToString();
-            string pname = ((object)mData[prow]["name"]).ToString();
-            string dmg = ((object)mData[prow]["dmg"]).ToString();
+            string rank = mData[prow]["rank"].ToString();
+            string pname = mData[prow]["name"].ToString();
+            string dmg = mData[prow]["dmg"].ToString();
 
             JsonData rewards = mData[prow]["rewards"];
 
@@ -260,10 +260,10 @@ public class _DarkDragonRanking : MonoBehaviour {
             for (int a = 0; a < rewards.Count; a++)
             {
 
-                string itemid = ((object)rewards[a]["item_id"]).ToString();
+                string itemid = rewards[a]["item_id"].ToString();
 
-                string amount = ((object)rewards[a]["amount"]).ToString();
-                string tag = ((object)rewards[a]["tag"]).ToString();
+                string amount = rewards[a]["amount"].ToString();
+                string tag = rewards[a]["tag"].ToString();
 
 
                 Sprite img = inven.GetItemIcon(itemid,tag);

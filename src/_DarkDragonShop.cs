@@ -127,9 +127,9 @@ public class _DarkDragonShop : MonoBehaviour {
                     else if (error == "server_error")
                     {
 
-                        string title = ((object)json["s_title"]).ToString();
-                        string text = ((object)json["s_text"]).ToString();
-                        string s_control = ((object)json["s_control"]).ToString();
+                        string title = json["s_title"].ToString();
+                        string text = json["s_text"].ToString();
+                        string s_control = json["s_control"].ToString();
 
                         FMessageBox.mb.Show_MessageBoxInfo(title, text, passParentCanvas, (string yesno) =>
                         {
@@ -186,7 +186,7 @@ public class _DarkDragonShop : MonoBehaviour {
                 JsonData bodyData = json["shopdata"];
                 JsonData settings = json["settings"];
 
-                string info = ((object)settings["info"]).ToString();
+                string info = settings["info"].ToString();
 
                 textInfo.text = "" + info;
                 SetShopRows(bodyData);
@@ -230,12 +230,12 @@ public class _DarkDragonShop : MonoBehaviour {
 
 
 
-            string ptitle = ((object)mData[prow]["title"]).ToString();
-            string pinfo = ((object)mData[prow]["info"]).ToString();
+            string ptitle = mData[prow]["title"].ToString();
+            string pinfo = mData[prow]["info"].ToString();
             // The "price" value is used only as the buy button's label; the server request later
             // sends the pack "id".
-            string btn_text = ((object)mData[prow]["price"]).ToString();
-            string pack_id = ((object)mData[prow]["id"]).ToString();
+            string btn_text = mData[prow]["price"].ToString();
+            string pack_id = mData[prow]["id"].ToString();
             JsonData card_data = mData[prow]["cards"];
 
 
@@ -306,8 +306,8 @@ public class _DarkDragonShop : MonoBehaviour {
         }
         for (int prow = 0; prow < ncount; prow++)
         { 
-            string cardimg = ((object)mData[prow]["cardimg"]).ToString();
-            string hunt = ((object)mData[prow]["hunt"]).ToString();
+            string cardimg = mData[prow]["cardimg"].ToString();
+            string hunt = mData[prow]["hunt"].ToString();
 
 
 
@@ -462,9 +462,9 @@ public class _DarkDragonShop : MonoBehaviour {
                     else if (error == "server_error")
                     {
 
-                        string title = ((object)json["s_title"]).ToString();
-                        string text = ((object)json["s_text"]).ToString();
-                        string s_control = ((object)json["s_control"]).ToString();
+                        string title = json["s_title"].ToString();
+                        string text = json["s_text"].ToString();
+                        string s_control = json["s_control"].ToString();
 
                         FMessageBox.mb.Show_MessageBoxInfo(title, text, passParentCanvas, (string yesno) =>
                         {
@@ -518,8 +518,8 @@ public class _DarkDragonShop : MonoBehaviour {
 
                 // "msg", "title", "cards" and "shopdata" are all required on success; a missing
                 // key throws outside the try block.
-                string msg = ((object)json["msg"]).ToString();
-                string title = ((object)json["title"]).ToString();
+                string msg = json["msg"].ToString();
+                string title = json["title"].ToString();
                 JsonData carddata = json["cards"];
                 JsonData shopdata = json["shopdata"];
 
@@ -562,8 +562,8 @@ public class _DarkDragonShop : MonoBehaviour {
         List<FCard> cardList = new List<FCard>();
         for (int prow = 0; prow < ncount; prow++)
         { 
-            string cardimg = ((object)mData[prow]["cardimg"]).ToString();
-            string hunt = ((object)mData[prow]["hunt"]).ToString();
+            string cardimg = mData[prow]["cardimg"].ToString();
+            string hunt = mData[prow]["hunt"].ToString();
 
             var cardf = CardManager.cardManager.getFCard(cardimg);
          

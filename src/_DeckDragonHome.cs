@@ -182,9 +182,9 @@ public class _DeckDragonHome : MonoBehaviour {
                     else if (error == "server_error")
                     {
 
-                        string title = ((object)json["s_title"]).ToString();
-                        string text = ((object)json["s_text"]).ToString();
-                        string s_control = ((object)json["s_control"]).ToString();
+                        string title = json["s_title"].ToString();
+                        string text = json["s_text"].ToString();
+                        string s_control = json["s_control"].ToString();
 
                         FMessageBox.mb.Show_MessageBoxInfo(title, text, passCanvas, (string yesno) =>
                         {
@@ -240,10 +240,10 @@ public class _DeckDragonHome : MonoBehaviour {
 
                 JsonData settings = json["settings"];
 
-                string timeEnd = ((object)settings["time_end"]).ToString();
-                string title_time = ((object)settings["time_text"]).ToString();
+                string timeEnd = settings["time_end"].ToString();
+                string title_time = settings["time_text"].ToString();
                
-                string end = ((object)settings["end"]).ToString();
+                string end = settings["end"].ToString();
                
                 // long.Parse throws on a non-numeric value, and the throw escapes the coroutine
                 // because this block is outside the try.
@@ -255,7 +255,7 @@ public class _DeckDragonHome : MonoBehaviour {
                 // case.
                 if (end.Contains("1")) {
                     EndScene();
-                    string endinfo = ((object)settings["endinfo"]).ToString();
+                    string endinfo = settings["endinfo"].ToString();
                     txtEndinfo.text = endinfo;
                 }
             }

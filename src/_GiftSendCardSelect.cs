@@ -159,27 +159,27 @@ public class _GiftSendCardSelect : MonoBehaviour
         for (int i = 0; i < Count; i++)
         {
             FCard new_card = new FCard();
-            string cuid = ((object)mData[i]["card_uid"]).ToString();
-            string cid = ((object)mData[i]["card_path"]).ToString();
-            string atk = ((object)mData[i]["card_atk"]).ToString();
-            string def = ((object)mData[i]["card_def"]).ToString();
-            string lvl = ((object)mData[i]["card_lvl"]).ToString();
-            string max_lvl = ((object)mData[i]["card_maxlvl"]).ToString();
-            string sk_lvl = ((object)mData[i]["card_skill_level"]).ToString();
-            string max_sk_lvl = ((object)mData[i]["card_maxskill_lvl"]).ToString();
-            string has_sk = ((object)mData[i]["card_has_skill"]).ToString();
-            string card_type = ((object)mData[i]["card_type"]).ToString();
-            string card_rare_type = ((object)mData[i]["card_rare_type"]).ToString();
-            string card_skill_id = ((object)mData[i]["card_skill_id"]).ToString();
-            string card_sk_name = ((object)mData[i]["card_skill_name"]).ToString();
-            string card_locked = ((object)mData[i]["card_locked"]).ToString();
-            string card_cur_xp = ((object)mData[i]["card_cur_xp"]).ToString();
-            string card_xp_needed = ((object)mData[i]["card_xp_needed"]).ToString();
-            string mp_spent = ((object)mData[i]["card_mp_spent"]).ToString();
-            string oty = ((object)mData[i]["card_oty"]).ToString();
-            string val = ((object)mData[i]["card_value"]).ToString();
-            string pcost = ((object)mData[i]["card_party_cost"]).ToString();
-            string stage = ((object)mData[i]["stage"]).ToString();
+            string cuid = mData[i]["card_uid"].ToString();
+            string cid = mData[i]["card_path"].ToString();
+            string atk = mData[i]["card_atk"].ToString();
+            string def = mData[i]["card_def"].ToString();
+            string lvl = mData[i]["card_lvl"].ToString();
+            string max_lvl = mData[i]["card_maxlvl"].ToString();
+            string sk_lvl = mData[i]["card_skill_level"].ToString();
+            string max_sk_lvl = mData[i]["card_maxskill_lvl"].ToString();
+            string has_sk = mData[i]["card_has_skill"].ToString();
+            string card_type = mData[i]["card_type"].ToString();
+            string card_rare_type = mData[i]["card_rare_type"].ToString();
+            string card_skill_id = mData[i]["card_skill_id"].ToString();
+            string card_sk_name = mData[i]["card_skill_name"].ToString();
+            string card_locked = mData[i]["card_locked"].ToString();
+            string card_cur_xp = mData[i]["card_cur_xp"].ToString();
+            string card_xp_needed = mData[i]["card_xp_needed"].ToString();
+            string mp_spent = mData[i]["card_mp_spent"].ToString();
+            string oty = mData[i]["card_oty"].ToString();
+            string val = mData[i]["card_value"].ToString();
+            string pcost = mData[i]["card_party_cost"].ToString();
+            string stage = mData[i]["stage"].ToString();
             // Name, description, skill info and image path are looked up locally by card_path; the
             // server supplies only per-copy stats.
             FCard fcard = CardManager.cardManager.getFCard(cid);
@@ -385,8 +385,8 @@ public class _GiftSendCardSelect : MonoBehaviour
                     GameOffManage.gamemanage.OnLoginInvaild(www1.downloadHandler.text);
                 }else if (e_v == errorServer)
                 {
-                    string m_title = ((object)mData["s_title"]).ToString();
-                    string m_text = ((object)mData["s_text"]).ToString();
+                    string m_title = mData["s_title"].ToString();
+                    string m_text = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(m_title, m_text, passCanvas, null); 
                 }
                 else if(e_v == errorNoAccess)

@@ -348,7 +348,7 @@ public class _GiftSender : MonoBehaviour
                 // build and isn't caught.
                 long item_max = long.Parse("" + mData[i]["max"]);
                 long item_cur = long.Parse("" + mData[i]["current"]);
-                string tag = ((object)mData[i]["tag"]).ToString();
+                string tag = mData[i]["tag"].ToString();
                 Sprite item_icon = this.inven.GetItemIcon(item_id, tag);
 
                 mImage.sprite = item_icon;
@@ -478,8 +478,8 @@ public class _GiftSender : MonoBehaviour
                 }
                 else if (e_v == errorServer)
                 {
-                    string m_title = ((object)mData["s_title"]).ToString();
-                    string m_text = ((object)mData["s_text"]).ToString();
+                    string m_title = mData["s_title"].ToString();
+                    string m_text = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(m_title, m_text, passCanvas, null);
                 }
                 else if (e_v == errorNoAccess)

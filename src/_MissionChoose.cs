@@ -376,8 +376,8 @@ public class _MissionChoose : MonoBehaviour
                 {
                     // A server_error response must carry s_title and s_text. If either is missing,
                     // the catch below shows the generic host error instead.
-                    string title = ((object)mData["s_title"]).ToString();
-                    string body = ((object)mData["s_text"]).ToString();
+                    string title = mData["s_title"].ToString();
+                    string body = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(title, body, passCanvas, null);
                 }
 
@@ -419,11 +419,11 @@ public class _MissionChoose : MonoBehaviour
         for(int i = 0; i < mData.Count; i++)
         {
             MissionData d = new MissionData();
-            int mNum = int.Parse(((object)mData[i]["mission_num"]).ToString());
-            int mPro = int.Parse(((object)mData[i]["mission_pro"]).ToString());
-            bool isCom = bool.Parse(((object)mData[i]["isCom"]).ToString());
-            bool isCur = bool.Parse(((object)mData[i]["isCurrent"]).ToString());
-            int attacks = int.Parse(((object)mData[i]["attacks"]).ToString());
+            int mNum = int.Parse(mData[i]["mission_num"].ToString());
+            int mPro = int.Parse(mData[i]["mission_pro"].ToString());
+            bool isCom = bool.Parse(mData[i]["isCom"].ToString());
+            bool isCur = bool.Parse(mData[i]["isCurrent"].ToString());
+            int attacks = int.Parse(mData[i]["attacks"].ToString());
             d.isComplete = isCom;
             d.isCurrent = isCur;
             d.mission_num = mNum;

@@ -718,8 +718,8 @@ public class _MissionHero : MonoBehaviour {
 
                     else if(err == errorServer)
                     {
-                        string title = ((object)mData["s_title"]).ToString();
-                        string body = ((object)mData["s_text"]).ToString();
+                        string title = mData["s_title"].ToString();
+                        string body = mData["s_text"].ToString();
                         SetAutoQuestOFf();
                         FMessageBox.mb.Show_MessageBoxInfo(title, body, passCanvas, null);
                     }

@@ -406,8 +406,8 @@ public class _MpPlay : MonoBehaviour {
 					} else if(s_error == errorEnergy) {
 						LoadEnegryScreen();
 					} else if(s_error == errorServer) {
-						string s_title = ((object)mData["s_title"]).ToString();
-						string s_text = ((object)mData["s_text"]).ToString();
+						string s_title = mData["s_title"].ToString();
+						string s_text = mData["s_text"].ToString();
 						FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, null);
 					} else if(s_error == errorMp) {
 						ShowComplete();

@@ -202,8 +202,8 @@ using UnityEngine.Networking;
                     }
                     else if (e == ErrorServerError)
                     {
-                        string title = ((object)mData["s_title"]).ToString();
-                        string body = ((object)mData["s_text"]).ToString();
+                        string title = mData["s_title"].ToString();
+                        string body = mData["s_text"].ToString();
 
                         FMessageBox.mb.Show_MessageBoxInfo(title, body, this.passCanvas, null);
                         return;

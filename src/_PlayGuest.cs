@@ -77,8 +77,8 @@ public class _PlayGuest : MonoBehaviour {
 				// that value is checked inside the error branch.
 				string error_data = (string)jData1 ["error"];
 				if (error_data == server_error) {
-					string s_title = ((object)jData1 ["s_title"]).ToString();
-					string s_body = ((object)jData1 ["s_text"]).ToString();
+					string s_title = jData1 ["s_title"].ToString();
+					string s_body = jData1 ["s_text"].ToString();
 					FMessageBox.mb.Show_MessageBoxInfo (s_title, s_body, passCanvasObject.gameObject,null);
 					return;
 				}

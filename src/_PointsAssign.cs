@@ -171,8 +171,8 @@ public class _PointsAssign : MonoBehaviour {
 					FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle,
 						DataErrors.dataError.ErrorNoAccessBody, passCanvas, null);
 				} else if(error == s_error) {
-					string s_title = ((object)a_json["s_title"]).ToString();
-					string s_text = ((object)a_json["s_text"]).ToString();
+					string s_title = a_json["s_title"].ToString();
+					string s_text = a_json["s_text"].ToString();
 					FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, null);
 				} else if(error == s_success) {
 					string a_points = "" + a_json["points"];
@@ -234,8 +234,8 @@ public class _PointsAssign : MonoBehaviour {
 						FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle,
 							DataErrors.dataError.ErrorNoAccessBody, passCanvas, null);
 					} else if(error == s_error) {
-						string s_title = ((object)a_json["s_title"]).ToString();
-						string s_text = ((object)a_json["s_text"]).ToString();
+						string s_title = a_json["s_title"].ToString();
+						string s_text = a_json["s_text"].ToString();
 						FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, null);
 					} else if(error == s_success) {
 						string a_points = "" + a_json["points"];

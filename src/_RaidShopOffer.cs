@@ -149,8 +149,8 @@ public class _RaidShopOffer : MonoBehaviour
                 }
                 else if (mError == errorServer)
                 {
-                    string tit = ((object)N["s_title"]).ToString();
-                    string txt = ((object)N["s_text"]).ToString();
+                    string tit = N["s_title"].ToString();
+                    string txt = N["s_text"].ToString();
 
                     FMessageBox.mb.Show_MessageBoxInfo(tit, txt, passCanvasObject, delegate (string a) { return; });
                 }
@@ -190,15 +190,15 @@ public class _RaidShopOffer : MonoBehaviour
         {
             JsonData gData = mData["data"];
 
-            string image_cache = ((object)gData["image_cache"]).ToString();
-            string pack_logo_url = ((object)gData["pack_logo_url"]).ToString();
+            string image_cache = gData["image_cache"].ToString();
+            string pack_logo_url = gData["pack_logo_url"].ToString();
             string imageURL = FastLinks.fastLink.HOST + pack_logo_url;
 
-            string item_img_version = ((object)gData["item_img_version"]).ToString();
-            string item_price = ((object)gData["item_price"]).ToString();
-            string item_info = ((object)gData["item_info"]).ToString();
-            string zitem_id = ((object)gData["item_id"]).ToString();
-            string item_name = ((object)gData["item_name"]).ToString();
+            string item_img_version = gData["item_img_version"].ToString();
+            string item_price = gData["item_price"].ToString();
+            string item_info = gData["item_info"].ToString();
+            string zitem_id = gData["item_id"].ToString();
+            string item_name = gData["item_name"].ToString();
 
             //for buying the pack
             packID = zitem_id;
@@ -317,8 +317,8 @@ public class _RaidShopOffer : MonoBehaviour
                 }
                 else if (mError == errorServer)
                 {
-                    string tit = ((object)N["s_title"]).ToString();
-                    string txt = ((object)N["s_text"]).ToString();
+                    string tit = N["s_title"].ToString();
+                    string txt = N["s_text"].ToString();
 
                     FMessageBox.mb.Show_MessageBoxInfo(tit, txt, passCanvasObject, delegate (string a) { return; });
                 }
@@ -366,8 +366,8 @@ public class _RaidShopOffer : MonoBehaviour
         List<FCard> mCards = new List<FCard>();
         for (int i = 0; i < mData.Count; i++)
         {
-            string mId = ((object)mData[i]["card_id"]).ToString();
-            string mIsHunt = ((object)mData[i]["is_hunt"]).ToString();
+            string mId = mData[i]["card_id"].ToString();
+            string mIsHunt = mData[i]["is_hunt"].ToString();
 
             FCard card = CardManager.cardManager.getFCard(mId);
 

@@ -95,8 +95,8 @@ public class _RaidViewBosses : MonoBehaviour {
                     GameOffManage.gamemanage.OnLoginInvaild(pJsonData);
                 }
                 else if (error_str == errorServer) {
-                    string s_title = ((object)mData["s_title"]).ToString();
-                    string s_text = ((object)mData["s_text"]).ToString();
+                    string s_title = mData["s_title"].ToString();
+                    string s_text = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, (string a) => {
                         return;
                     });
@@ -159,15 +159,15 @@ public class _RaidViewBosses : MonoBehaviour {
             ob.SetActive(true);
             _RaidBossUiScript bossUi = ob.GetComponent<_RaidBossUiScript>();
 
-            string name = ((object)mData[i]["name"]).ToString();
-            string boss_uid = ((object)mData[i]["boss_uid"]).ToString();
-            string hp_cur = ((object)mData[i]["hp_cur"]).ToString();
-            string hp_max = ((object)mData[i]["hp_max"]).ToString();
-            string own = ((object)mData[i]["own"]).ToString();
-            string boss_id = ((object)mData[i]["boss_id"]).ToString();
-            string time_s = ((object)mData[i]["time"]).ToString();
-            string is_dead = ((object)mData[i]["is_dead"]).ToString();
-            string form = ((object)mData[i]["form"]).ToString();
+            string name = mData[i]["name"].ToString();
+            string boss_uid = mData[i]["boss_uid"].ToString();
+            string hp_cur = mData[i]["hp_cur"].ToString();
+            string hp_max = mData[i]["hp_max"].ToString();
+            string own = mData[i]["own"].ToString();
+            string boss_id = mData[i]["boss_id"].ToString();
+            string time_s = mData[i]["time"].ToString();
+            string is_dead = mData[i]["is_dead"].ToString();
+            string form = mData[i]["form"].ToString();
             Sprite icon = FastDataManager.fastData.GetBossImage(boss_id);
 
             // This is a substring test, so any "own" value containing a 1 marks the player as
@@ -213,13 +213,13 @@ public class _RaidViewBosses : MonoBehaviour {
             GameObject ob = Instantiate(passAidItem);
             ob.SetActive(true);
 
-            string from_id = ((object)mData[i]["from_id"]).ToString();
-            string name = ((object)mData[i]["name"]).ToString();
-            string bossname = ((object)mData[i]["bossname"]).ToString();
-            string boss_id = ((object)mData[i]["boss_id"]).ToString();
-            string boss_uid = ((object)mData[i]["boss_uid"]).ToString();
+            string from_id = mData[i]["from_id"].ToString();
+            string name = mData[i]["name"].ToString();
+            string bossname = mData[i]["bossname"].ToString();
+            string boss_id = mData[i]["boss_id"].ToString();
+            string boss_uid = mData[i]["boss_uid"].ToString();
 
-            string form = ((object)mData[i]["form"]).ToString();
+            string form = mData[i]["form"].ToString();
             Button b_accept = null;
             TextMeshProUGUI tname = null;
             TextMeshProUGUI tbossname = null;
@@ -296,8 +296,8 @@ public class _RaidViewBosses : MonoBehaviour {
                     GameOffManage.gamemanage.OnLoginInvaild(www.downloadHandler.text);
                 }
                 else if (error_str == errorServer) {
-                    string s_title = ((object)mData["s_title"]).ToString();
-                    string s_text = ((object)mData["s_text"]).ToString();
+                    string s_title = mData["s_title"].ToString();
+                    string s_text = mData["s_text"].ToString();
                     FMessageBox.mb.Show_MessageBoxInfo(s_title, s_text, passCanvas, (string a) => {
                         return;
                     });
