@@ -23,9 +23,9 @@ public class _FilterController : MonoBehaviour
 
 	private int _Sort;
 
-	private Dropdown d1;
+	private Dropdown dropdownFilter;
 
-	private Dropdown d2;
+	private Dropdown dropdownSort;
 
 	private void Start()
 	{
@@ -43,21 +43,21 @@ public class _FilterController : MonoBehaviour
 		// changes, so a restored filter index alone does not filter.
 		_Filter = PlayerPrefs.GetInt("_filter", 0);
 		_Sort = PlayerPrefs.GetInt("_sort", 0);
-		d1 = base.gameObject.transform.Find("content/Dropdown1").GetComponent<Dropdown>();
-		d2 = base.gameObject.transform.Find("content/Dropdown2").GetComponent<Dropdown>();
+		dropdownFilter = base.gameObject.transform.Find("content/Dropdown1").GetComponent<Dropdown>();
+		dropdownSort = base.gameObject.transform.Find("content/Dropdown2").GetComponent<Dropdown>();
 		// Options are appended in this order; _FilterString comes from the option text, so the
 		// text must match the case labels below once lowercased.
-		d1.options.Add(new Dropdown.OptionData("MR"));
-		d1.options.Add(new Dropdown.OptionData("SR"));
-		d1.options.Add(new Dropdown.OptionData("HR"));
-		d1.options.Add(new Dropdown.OptionData("R"));
-		d1.options.Add(new Dropdown.OptionData("UC"));
-		d1.options.Add(new Dropdown.OptionData("C"));
-		d1.options.Add(new Dropdown.OptionData("WATER"));
-		d1.options.Add(new Dropdown.OptionData("WIND"));
-		d1.options.Add(new Dropdown.OptionData("FIRE"));
-		d1.value = _Filter;
-		d2.value = _Sort;
+		dropdownFilter.options.Add(new Dropdown.OptionData("MR"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("SR"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("HR"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("R"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("UC"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("C"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("WATER"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("WIND"));
+		dropdownFilter.options.Add(new Dropdown.OptionData("FIRE"));
+		dropdownFilter.value = _Filter;
+		dropdownSort.value = _Sort;
 	}
 
 	public void ShowFilter()
@@ -75,10 +75,10 @@ public class _FilterController : MonoBehaviour
 
 	public void OnValChanged1(int pV)
 	{
-		List<Dropdown.OptionData> options = d1.GetComponent<Dropdown>().options;
-		string text = options[pV].text;
-		Debug.Log("val: " + text);
-		_FilterString = text.ToLower();
+		List<Dropdown.OptionData> options = dropdownFilter.GetComponent<Dropdown>().options;
+		string filterText = options[pV].text;
+		Debug.Log("val: " + filterText);
+		_FilterString = filterText.ToLower();
 		_Filter = pV;
 	}
 
@@ -100,100 +100,55 @@ public class _FilterController : MonoBehaviour
 		switch (_FilterString)
 		{
 		case "mr":
-		{
-			List<FCard> list13 = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("mr")).ToList();
-			list = list13;
+			list = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("mr")).ToList();
 			break;
-		}
 		case "sr":
-		{
-			List<FCard> list12 = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("sr")).ToList();
-			list = list12;
+			list = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("sr")).ToList();
 			break;
-		}
 		case "hr":
-		{
-			List<FCard> list11 = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("hr")).ToList();
-			list = list11;
+			list = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("hr")).ToList();
 			break;
-		}
 		case "r":
-		{
-			List<FCard> list10 = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("r")).ToList();
-			list = list10;
+			list = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("r")).ToList();
 			break;
-		}
 		case "uc":
-		{
-			List<FCard> list9 = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("uc")).ToList();
-			list = list9;
+			list = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("uc")).ToList();
 			break;
-		}
 		case "c":
-		{
-			List<FCard> list8 = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("c")).ToList();
-			list = list8;
+			list = _list.Where((FCard p) => p.cardRareType.ToLower().Equals("c")).ToList();
 			break;
-		}
 		case "water":
-		{
-			List<FCard> list7 = _list.Where((FCard p) => p.cardType.ToLower().Equals("water")).ToList();
-			list = list7;
+			list = _list.Where((FCard p) => p.cardType.ToLower().Equals("water")).ToList();
 			break;
-		}
 		case "wind":
-		{
-			List<FCard> list6 = _list.Where((FCard p) => p.cardType.ToLower().Equals("wind")).ToList();
-			list = list6;
+			list = _list.Where((FCard p) => p.cardType.ToLower().Equals("wind")).ToList();
 			break;
-		}
 		case "fire":
-		{
-			List<FCard> list5 = _list.Where((FCard p) => p.cardType.ToLower().Equals("fire")).ToList();
-			list = list5;
+			list = _list.Where((FCard p) => p.cardType.ToLower().Equals("fire")).ToList();
 			break;
-		}
 		}
 		// Sort index 0 keeps the order; odd indices sort descending and even ones ascending, in
 		// pairs for attack, defence and level.
 		switch (_Sort)
 		{
 		case 1:
-		{
-			List<FCard> list4 = list.OrderByDescending((FCard x) => x.GetATK()).ToList();
-			list = list4;
+			list = list.OrderByDescending((FCard x) => x.GetATK()).ToList();
 			break;
-		}
 		case 2:
-		{
-			List<FCard> list3 = list.OrderBy((FCard x) => x.GetATK()).ToList();
-			list = list3;
+			list = list.OrderBy((FCard x) => x.GetATK()).ToList();
 			break;
-		}
 		case 3:
-		{
-			List<FCard> list4 = list.OrderByDescending((FCard x) => x.GetDEF()).ToList();
-			list = list4;
+			list = list.OrderByDescending((FCard x) => x.GetDEF()).ToList();
 			break;
-		}
 		case 4:
-		{
-			List<FCard> list3 = list.OrderBy((FCard x) => x.GetDEF()).ToList();
-			list = list3;
+			list = list.OrderBy((FCard x) => x.GetDEF()).ToList();
 			break;
-		}
 		case 5:
-		{
-			List<FCard> list4 = list.OrderByDescending((FCard x) => x.GetLevel()).ToList();
-			list = list4;
+			list = list.OrderByDescending((FCard x) => x.GetLevel()).ToList();
 			break;
-		}
 		case 6:
-		{
-			List<FCard> list3 = list.OrderBy((FCard x) => x.GetLevel()).ToList();
-			list = list3;
+			list = list.OrderBy((FCard x) => x.GetLevel()).ToList();
 			break;
-		}
 		}
 		PlayerPrefs.SetInt("_filter", _Filter);
 		PlayerPrefs.SetInt("_sort", _Sort);
