@@ -827,13 +827,13 @@ public class _ArenaBattle : MonoBehaviour
 		uiPopUpSpellInfo.SetActive(true);
 		uiPopUpSpellInfo.transform.DOScale(1, 0.2f);
 		
-		TextMeshProUGUI text01 = uiPopUpSpellInfo.transform.Find("textData").GetComponent<TextMeshProUGUI>();
+		TextMeshProUGUI textData = uiPopUpSpellInfo.transform.Find("textData").GetComponent<TextMeshProUGUI>();
 		TextMeshProUGUI textTitle = uiPopUpSpellInfo.transform.Find("textTitle").GetComponent<TextMeshProUGUI>();
 		string textContent = string.Empty;
 
 		textContent = textContent + pSpell.SpellInfo + "" ;
 
-		text01.text = textContent;
+		textData.text = textContent;
 		textTitle.text = pSpell.SpellName;
 		infoboxDuration = 300;
 	}
@@ -1296,18 +1296,18 @@ public class _ArenaBattle : MonoBehaviour
 
 			if (isSuccss) {
 				JsonData resultData = jsonData["data"];
-				string text = string.Concat(string.Empty, resultData["mit"]);
-				string text2 = string.Concat(string.Empty, resultData["gem"]);
-				string text3 = string.Concat(string.Empty, resultData["ap"]);
-				string text4 = string.Concat(string.Empty, resultData["info"]);
-				string text5 = string.Concat(string.Empty, resultData["win"]);
-				if (text5.Equals("1"))
+				string mit = string.Concat(string.Empty, resultData["mit"]);
+				string gem = string.Concat(string.Empty, resultData["gem"]);
+				string ap = string.Concat(string.Empty, resultData["ap"]);
+				string info = string.Concat(string.Empty, resultData["info"]);
+				string win = string.Concat(string.Empty, resultData["win"]);
+				if (win.Equals("1"))
 				{
-					ShowWin(text, text2, text3, text4);
+					ShowWin(mit, gem, ap, info);
 				}
 				else
 				{
-					ShowLose(text4);
+					ShowLose(info);
 				}
 			}
 		}
