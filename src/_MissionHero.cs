@@ -211,13 +211,13 @@ public class _MissionHero : MonoBehaviour {
         }
         else
         {
-            float num303 = fakepro_cur / fakepro_max;
+            float ratio = fakepro_cur / fakepro_max;
 
-            if (num303 <= 0)
+            if (ratio <= 0)
             {
-                num303 = 0;
+                ratio = 0;
             }
-            proBar.fillAmount = num303;
+            proBar.fillAmount = ratio;
         }
     }
 

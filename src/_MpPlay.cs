@@ -174,26 +174,26 @@ public class _MpPlay : MonoBehaviour {
 		Image i = obj.GetComponent<Image>();
 
 		// Display only. An unknown stage shows "+ 0 MP".
-		int num = 0;
+		int mpGain = 0;
 		switch(mp_stage) {
 		case 1:
-			num = 10;
+			mpGain = 10;
 			break;
 		case 2:
-			num = 15;
+			mpGain = 15;
 			break;
 		case 3:
-			num = 20;
+			mpGain = 20;
 			break;
 		case 4:
-			num = 25;
+			mpGain = 25;
 			break;
 		case 5:
-			num = 34;
+			mpGain = 34;
 			break;
 		}
 
-		t.text = "+ " + num + " MP";
+		t.text = "+ " + mpGain + " MP";
 		Destroy(obj, 0.8f);
 	}
 
