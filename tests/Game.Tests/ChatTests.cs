@@ -163,7 +163,7 @@ public class ChatTests
 		Assert.Equal("Not connected: Not connected to chat server", Assert.Single(game.Host.Boxes));
 	}
 
-	// Issue 19 (mended): the closed panel's channel callback is cleared, so the next channel message still lands.
+	// The closed panel's channel callback is cleared, so the next channel message still lands.
 	[Fact]
 	public void ChannelMessageAfterPanelClosedStillReachesChat()
 	{
@@ -176,7 +176,7 @@ public class ChatTests
 		Assert.Contains("You are now in channel 4", game.Text("Canvas/ChatPanel/textNormal"));
 	}
 
-	// Issue 4: a request to a server that is down ends in GameOffManage's host-error box, not a hang.
+	// A request to a server that is down ends in GameOffManage's host-error box, not a hang.
 	[Fact]
 	public void LoginWithServerDownShowsHostError()
 	{

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// <summary>
-/// Arena spells (issue 10), one per family: a real fight opened from the Battle tab (battle_start), the player's
+/// Arena spells, one per family: a real fight opened from the Battle tab (battle_start), the player's
 /// first attack card holding the spell in its slot 2; on that card's turn the player taps slot 2 and attacks,
 /// and the test reads the cards (ArenaPlayer) and the floating texts that showed.
 /// </summary>
