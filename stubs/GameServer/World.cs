@@ -5,8 +5,8 @@
 // - World is partial: each area keeps its state in World.<Area>.cs and seeds it in an instance method
 //   Seed<Area>() without parameters; Seed() runs them in name order (SeedAccounts, with the players, first).
 //   Seeding is deterministic: what is drawn at random (in seeding and in answers) comes from Rng, seeded once.
-// - Routes1.On maps a path (GET and POST) for a logged-in player (userid/token, else "invaild_user") and
-//   runs it under World.Lock; Routes1.Open maps one without the session check. Req holds the query and
+// - Routes.On maps a path (GET and POST) for a logged-in player (userid/token, else "invaild_user") and
+//   runs it under World.Lock; Routes.Open maps one without the session check. Req holds the query and
 //   form fields; answers carry the keys and JSON types the screen reads ((string) needs a JSON string,
 //   (int) a JSON number, int.Parse a numeric string).
 // - Per-player state of an area lives in its own fields of World.Extra (Ext(p)) or in a dictionary

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: game config, login, register, guest, character creation, account link,
 // password recovery and the profile pages.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the arena paths (home, opponents and fights, teams, spells, collection,
 // history, comment, points shop) answered from the world's arena state.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the armory (FArmoryHome: upgrades; FArmoryUpgrades: card enhance),
 // paid with the dungeon's shards and ore.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

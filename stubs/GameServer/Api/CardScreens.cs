@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the card screens: decks, evolve and XP-card upgrade, sacrifice,
 // sell, manage (protect, showcase) and the hall of eternals.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

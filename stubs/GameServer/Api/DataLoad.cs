@@ -2,7 +2,7 @@
 // PNG images at the catalogue's image paths, built here) and the item icons.
 using System.IO.Compression;
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

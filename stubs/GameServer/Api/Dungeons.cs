@@ -2,7 +2,7 @@
 // the map, enemy and boss fights (paid before, reported after: the fight itself runs on the client),
 // chests, the mine and the deck the dungeon fights with.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

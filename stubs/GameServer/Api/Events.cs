@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the dark dragon paths (home, matchmaking with stones, the boss fight, the
 // tomb feed, ranking, shop) and the challenge of time, battle royal and lunar wheel events.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

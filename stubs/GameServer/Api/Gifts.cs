@@ -1,6 +1,6 @@
 // Stand-in for the game's server: sending items and cards to friends, and the gift box that receives them.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

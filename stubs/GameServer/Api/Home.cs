@@ -2,7 +2,7 @@
 // the web pages (events, forum) and the battle timer.
 using System.Text;
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the two inventory screens (list, use, sell, add slots).
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: missions (_MissionChoose, _MissionHero, _MissionBoss), MP missions
 // (_MpChoose, _MpPlay), stat points (_PointsAssign) and the energy-jar use.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

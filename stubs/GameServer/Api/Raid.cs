@@ -2,7 +2,7 @@
 // boss fights and rewards, helper invites, personal-rank reward, the normal, special and chest shops).
 using System.Globalization;
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

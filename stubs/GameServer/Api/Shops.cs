@@ -3,7 +3,7 @@
 // purchases (ipa_process*.php) need a store receipt, which the unpaid billing stand-in never gives.
 using System.Text;
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

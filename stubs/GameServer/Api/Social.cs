@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the friends paths (lists, requests, search) and the faction paths (info,
 // rename, history, list and join, members and their roles, recruiting, join requests, invites, line-up).
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

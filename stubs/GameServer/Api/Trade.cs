@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the trade board (_ViewTrade, _ViewTradeListItem, _ViewTradeAddedItems):
 // browse, view a listing and accept it, list a card, see and cancel own listings.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the faction war (_BattleCheck, _BattleView, _LogBattleDisplay,
 // _BattleLogLoad, _NoBattle): view, attack with cards, refill HP, refresh cards, support, log, report, result.
 using System.Text.Json.Nodes;
-using static GameServer.Routes1;
+using static GameServer.Routes;
 
 namespace GameServer;
 

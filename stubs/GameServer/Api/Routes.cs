@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer;
 
-static class Routes1
+static class Routes
 {
 	/// <summary>Maps path (GET and POST) for a logged-in player: checks userid/token, then runs f under the world's lock.</summary>
 	public static void On(WebApplication app, World w, string path, Func<Req, World.Player, JsonNode> f) =>
