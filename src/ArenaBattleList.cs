@@ -74,7 +74,7 @@ public class ArenaBattleList : MonoBehaviour {
 	public void Show()
 	{
 		arenaHome.HideAllTabs();
-		arenaHome.SetButton(7);
+		arenaHome.SetButton(ArenaHome.BTN_BATTLE);
 		sceneBattleList.GetComponent<CanvasGroup>().alpha = 0f;
 		sceneBattleList.SetActive(true);
 		Juice.Instance.FadeGroup(sceneBattleList.GetComponent<CanvasGroup>(), 0.3f, 1f, true, () =>

@@ -235,11 +235,11 @@ public class ArenaDefense : MonoBehaviour
         // change the focus of both buttons!
         if(pd == 2)
         {
-            arenaHome.SetButton(1);
+            arenaHome.SetButton(ArenaHome.BTN_ATK);
         }
         else
         {
-            arenaHome.SetButton(2);
+            arenaHome.SetButton(ArenaHome.BTN_DEF);
         }
 
         CanvasGroup cg = sceneDef.GetComponent<CanvasGroup>();
