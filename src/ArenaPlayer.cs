@@ -347,7 +347,7 @@ public class ArenaPlayer : MonoBehaviour
 
 		if (HasDeBuff(ArenaSpell.OPCODE_DEBUFF_BUFFSBLOCKED))
 		{
-			ShowEffect("Buffs Blocked", this, 3);
+			ShowEffect("Buffs Blocked", this, EFFECT_COLOR_GRAY);
 			return;
 		}
 
@@ -471,7 +471,7 @@ public class ArenaPlayer : MonoBehaviour
 		if (HasBuff(ArenaSpell.OPCODE_BUFF_IMMUNITY))
 		{
 			Debug.Log("Debuff blocked!");
-			ShowEffect("Debuff blocked!", this, 1);
+			ShowEffect("Debuff blocked!", this, EFFECT_COLOR_RED);
 			return;
 		}
 
@@ -509,38 +509,38 @@ public class ArenaPlayer : MonoBehaviour
 		switch (pBuff)
 		{
 			case ArenaSpell.OPCODE_DEBUFF_STUN:
-				ShowEffect("Stun!", this, 3);
+				ShowEffect("Stun!", this, EFFECT_COLOR_GRAY);
 				buff.ob_stun_effect = arenaEffects.ShowStunEffect(this.gameObject);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_FREEZE:
-				ShowEffect("FREEZE!", this, 3);
+				ShowEffect("FREEZE!", this, EFFECT_COLOR_GRAY);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_BUFFSBLOCKED:
-				ShowEffect("Buffs block!", this, 3);
+				ShowEffect("Buffs block!", this, EFFECT_COLOR_GRAY);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_SLEEP:
-				ShowEffect("sleep!", this, 3);
+				ShowEffect("sleep!", this, EFFECT_COLOR_GRAY);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_UNRECOVERABLE:
-				ShowEffect("UNRECOVERABLE!", this, 1);
+				ShowEffect("UNRECOVERABLE!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_SILENCE:
-				ShowEffect("SILENCE!", this, 1);
+				ShowEffect("SILENCE!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_CURSE:
-				ShowEffect("CURSE!", this, 1);
+				ShowEffect("CURSE!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_DAMAGEDOWN:
 				buff.percent = 0.5f;
-				ShowEffect("Attack down!", this, 1);
+				ShowEffect("Attack down!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_DEFENCEDOWN:
 				buff.percent = 0.7f;
-				ShowEffect("defense down!", this, 1);
+				ShowEffect("defense down!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_DOT:
 				buff.percent = 0.05f;
-				ShowEffect("dot!", this, 1);
+				ShowEffect("dot!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_BOMB:
 				buff.percent = 1.5f;
@@ -549,15 +549,15 @@ public class ArenaPlayer : MonoBehaviour
 				float atk_b = pPlayer.getAtkTotal(null);
 				atk_b = atk_b + (atk_b * buff.percent);
 				buff.bomb_atk = atk_b;
-				ShowEffect("bomb!", this, 1);
+				ShowEffect("bomb!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_BLIND:
 				buff.percent = 0.7f;
-				ShowEffect("blind!", this, 1);
+				ShowEffect("blind!", this, EFFECT_COLOR_RED);
 				break;
 			case ArenaSpell.OPCODE_DEBUFF_WEAKNESS:
 				buff.percent = 0.25f;
-				ShowEffect("WEAKNESS!", this, 1);
+				ShowEffect("WEAKNESS!", this, EFFECT_COLOR_RED);
 				break;
 			default:
 				isBuffAdded = false;
@@ -739,7 +739,7 @@ public class ArenaPlayer : MonoBehaviour
 				if (!EW.GetRNG(x.percent, 1f))
 				{
 					Debug.Log("miss!");
-					ShowEffect("Miss", this, 4);
+					ShowEffect("Miss", this, EFFECT_COLOR_GOLD);
 				}
 				else
 				{
@@ -1146,7 +1146,7 @@ public class ArenaPlayer : MonoBehaviour
 						float hpmx = (float)hpmax;
 						float dmg_dot = hpmx * x.percent;
 						xdodps((long)dmg_dot, null);
-						ShowEffect("dot " + (long)dmg_dot, this, 1);
+						ShowEffect("dot " + (long)dmg_dot, this, EFFECT_COLOR_RED);
 						UpdateUi();
 					}
 					break;
@@ -1170,7 +1170,7 @@ public class ArenaPlayer : MonoBehaviour
 						float dmg_dot = x.bomb_atk;
 						if (dmg_dot <= 0) dmg_dot = 1;
 						xdodps((long)dmg_dot, null);
-						ShowEffect("bomb -" + dmg_dot, this, 4);
+						ShowEffect("bomb -" + dmg_dot, this, EFFECT_COLOR_GOLD);
 						_arenaBattle.PlaySound(1, "Explode");
 						arenaEffects.ShowBombEffect(this.gameObject);
 						AddDeBuff(ArenaSpell.OPCODE_DEBUFF_STUN, 1, null);
@@ -1256,7 +1256,7 @@ public class ArenaPlayer : MonoBehaviour
 				// Only the first shield counts. At 0.15, 100 damage becomes 85.
 				float res_apply = res_dmg * x.percent;
 				res_dmg -= res_apply;
-				ShowEffect("Shield [Passive]", this, 2);
+				ShowEffect("Shield [Passive]", this, EFFECT_COLOR_GREEN);
 				break;
 			}
 		}
@@ -1339,7 +1339,7 @@ public class ArenaPlayer : MonoBehaviour
 						{
 							float def = res_dmg * px.percent;
 							res_dmg -= def;
-							ShowEffect("Stead Fast [Passive]", this, 2);
+							ShowEffect("Stead Fast [Passive]", this, EFFECT_COLOR_GREEN);
 						}
 						break;
 					default:
@@ -1371,7 +1371,7 @@ public class ArenaPlayer : MonoBehaviour
 					pAttack.xdodps((long)res_apply, this);
 					pAttack.inReflect = false;
 					pAttack.UpdateUi();
-					ShowEffect("reflect damage " + (long)res_apply, this, 4);
+					ShowEffect("reflect damage " + (long)res_apply, this, EFFECT_COLOR_GOLD);
 				}
 
 				break;
@@ -1415,7 +1415,7 @@ public class ArenaPlayer : MonoBehaviour
 
 
 		hp -= (long)res_dmg;
-		ShowEffect("DMG " + (long)res_dmg, this, 1);
+		ShowEffect("DMG " + (long)res_dmg, this, EFFECT_COLOR_RED);
 		_arenaBattle.PlaySound(2, "Damage taken");
 
 		if (pAttack != null)
@@ -1563,7 +1563,7 @@ public class ArenaPlayer : MonoBehaviour
 
 		Debug.Log("on dead: " + card_uid);
 
-		ShowEffect("dead", this, 1);
+		ShowEffect("dead", this, EFFECT_COLOR_RED);
 	}
 
 	public void OnTurnUsed()
@@ -1646,7 +1646,7 @@ public class ArenaPlayer : MonoBehaviour
 		if (HasDeBuff(ArenaSpell.OPCODE_DEBUFF_UNRECOVERABLE))
 		{
 			Debug.Log("can't heal!");
-			ShowEffect("heal blocked!", this, 1);
+			ShowEffect("heal blocked!", this, EFFECT_COLOR_RED);
 			return;
 		}
 
@@ -1656,7 +1656,7 @@ public class ArenaPlayer : MonoBehaviour
 			hp = hpmax;
 		}
 		arenaEffects.ShowHealEffect(this.gameObject);
-		ShowEffect("heal +" + pAmount, this, 2);
+		ShowEffect("heal +" + pAmount, this, EFFECT_COLOR_GREEN);
 
 
 		UpdateUi();
@@ -1690,7 +1690,7 @@ public class ArenaPlayer : MonoBehaviour
 		RemoveAllDeBuffs();
 
 		Debug.Log("revive player");
-		ShowEffect("revive!", this, 2);
+		ShowEffect("revive!", this, EFFECT_COLOR_GREEN);
 	}
 
 	public int RemoveAllBuffs()
