@@ -1063,7 +1063,7 @@ public class ArenaPlayer : MonoBehaviour
 			Sprite sp = curSpell.icon;
 			yield return StartCoroutine(ShootToEnemy(ap, sp));
 			curSpell.cooldown = curSpell.maxCooldown;
-			_arenaBattle.PlaySound(5,"Attack");
+			_arenaBattle.PlaySound(_ArenaBattle.SOUND_SWOSH,"Attack");
 			isCastcompleted = true;
 		}
 		else
@@ -1171,7 +1171,7 @@ public class ArenaPlayer : MonoBehaviour
 						if (dmg_dot <= 0) dmg_dot = 1;
 						xdodps((long)dmg_dot, null);
 						ShowEffect("bomb -" + dmg_dot, this, EFFECT_COLOR_GOLD);
-						_arenaBattle.PlaySound(1, "Explode");
+						_arenaBattle.PlaySound(_ArenaBattle.SOUND_EXPLOSION, "Explode");
 						arenaEffects.ShowBombEffect(this.gameObject);
 						AddDeBuff(ArenaSpell.OPCODE_DEBUFF_STUN, 1, null);
 						UpdateUi();
@@ -1416,7 +1416,7 @@ public class ArenaPlayer : MonoBehaviour
 
 		hp -= (long)res_dmg;
 		ShowEffect("DMG " + (long)res_dmg, this, EFFECT_COLOR_RED);
-		_arenaBattle.PlaySound(2, "Damage taken");
+		_arenaBattle.PlaySound(_ArenaBattle.SOUND_BLADE1, "Damage taken");
 
 		if (pAttack != null)
 		{

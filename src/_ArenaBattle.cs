@@ -1064,15 +1064,15 @@ public class _ArenaBattle : MonoBehaviour
 				StartCoroutine(DoDelayedAttack(startPlayer));
 			}else{
 
-				if(startPlayer.HasDeBuff(13))
+				if(startPlayer.HasDeBuff(ArenaSpell.OPCODE_DEBUFF_STUN))
 				{
 					StartCoroutine(DoDelayedAttack(startPlayer));
 				}
-				else if(startPlayer.HasDeBuff(18))
+				else if(startPlayer.HasDeBuff(ArenaSpell.OPCODE_DEBUFF_SLEEP))
 				{
 					StartCoroutine(DoDelayedAttack(startPlayer));
 				}
-				else if(startPlayer.HasDeBuff(14))
+				else if(startPlayer.HasDeBuff(ArenaSpell.OPCODE_DEBUFF_FREEZE))
 				{
 					StartCoroutine(DoDelayedAttack(startPlayer));
 				}else{
