@@ -169,13 +169,13 @@ public class CardManager : MonoBehaviour {
     public Sprite GetSpellIconX(string pSpell, string pElement = "") {
         FSpellInfo fSpellIFO = new FSpellInfo();
         ArenaSpell spell = fSpellIFO.GetSpell(pSpell, 1);
-        string path = spell == null ? string.Empty : string.Empty + "spellicons/" + spell.Rarity + "/" + pSpell;
         if (pSpell == "normal") {
             return Resources.Load<Sprite>("spellicons/" + "normal_attack");
         }
         if (spell == null) {
             return null;
         }
+        string path = string.Empty + "spellicons/" + spell.Rarity + "/" + pSpell;
         Sprite sprite = Resources.Load<Sprite>(string.Empty + path);
         sprite = null; //We are using very big icons we need to reduce the icons sizes first
         if (sprite != null) {
