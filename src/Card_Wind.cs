@@ -436,13 +436,13 @@ public class Card_Wind
         FCard ad = new FCard(); name = "Woodland Fae"; id = "woodland_fae_evo4"; description = "Beautiful Fae creature, guardian of the forest with immense magical powers"; damage = "80"; element = FCard.WIND; ability = FCard.MR; skill = "Entangle , Medium + Large, Awakens with another Wind Card"; path = "cards/MR/Wind/woodland_fae/4";
         ad.CardInit(name, id, description, damage, element, ability, skill, path); array.Add(id, ad);
 
-        FCard dsza = new FCard(); name = "Wyvern"; id = "wyvern_evo1"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "60"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/R/Wind/wyvern/1";
+        FCard dsza = new FCard(); name = "Wyvern"; id = "wyvern_evo1"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "60"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/SR/Wind/wyvern/1";
         dsza.CardInit(name, id, description, damage, element, ability, skill, path); array.Add(id, dsza);
-        FCard asd = new FCard(); name = "Wyvern"; id = "wyvern_evo2"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "60"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/R/Wind/wyvern/2";
+        FCard asd = new FCard(); name = "Wyvern"; id = "wyvern_evo2"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "60"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/SR/Wind/wyvern/2";
         asd.CardInit(name, id, description, damage, element, ability, skill, path); array.Add(id, asd);
-        FCard adsv = new FCard(); name = "Wyvern"; id = "wyvern_evo3"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "60"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/R/Wind/wyvern/3";
+        FCard adsv = new FCard(); name = "Wyvern"; id = "wyvern_evo3"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "60"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/SR/Wind/wyvern/3";
         adsv.CardInit(name, id, description, damage, element, ability, skill, path); array.Add(id, adsv);
-        FCard aszfd = new FCard(); name = "Wyvern"; id = "wyvern_evo4"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "70"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/R/Wind/wyvern/4";
+        FCard aszfd = new FCard(); name = "Wyvern"; id = "wyvern_evo4"; description = "Dragon like being, used by armies in war to gain the upper hand on openents"; damage = "70"; element = FCard.WIND; ability = FCard.SR; skill = "Fire breath, Medium + Large, Awakens with another Wind card"; path = "cards/SR/Wind/wyvern/4";
         aszfd.CardInit(name, id, description, damage, element, ability, skill, path); array.Add(id, aszfd);
 
 	}

@@ -128,6 +128,8 @@ public class ViewFriendRequests : MonoBehaviour {
                     FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorNoAccessTitle,DataErrors.dataError.ErrorNoAccessBody, passCanvas, null);
                 }else if (error == errorNoFriends) {
                     no_item_ui.SetActive(true);
+                    _listDataApapter.SetDatas(new FriendRequestData[0]);
+                    UpdateTexts();
                 }else {
                     FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorHostTitle,DataErrors.dataError.ErrorHostBody, passCanvas, null);
                 }

@@ -129,9 +129,10 @@ public class ViewFriendSentRequests : MonoBehaviour {
                     }
                     else if(error_type == error_no_sent_requests){
                         // An empty result comes back as this error code rather than as an empty
-                        // array, so the empty-state UI is turned on here and the list keeps its
-                        // old contents.
+                        // array, so the empty-state UI is turned on and the list emptied here.
                         no_item_ui.SetActive(true);
+                        _listDataApapter.SetDatas(new FriendRequestSentData[0]);
+                        UpdateTexts();
                     }
                     else{
                         FMessageBox.mb.Show_MessageBoxInfo(DataErrors.dataError.ErrorHostTitle,DataErrors.dataError.ErrorHostBody,passCanvas);

@@ -158,6 +158,8 @@ public class ViewFriends : MonoBehaviour
                 {
                     // no friends
                     no_item_ui.SetActive(true);
+                    _listDataApapter.SetDatas(new FriendsData[0]);
+                    UpdateTexts();
                 }
                 else
                 {

@@ -516,6 +516,7 @@ public class _EventRaidHome : MonoBehaviour {
 				current_download.Value += 1;
 			},
 			ex => {
+				failDownloadCount += 1;
 				// update count
 				current_download.Value += 1;
 			}

@@ -41,8 +41,8 @@ public class _ManageShowCard : MonoBehaviour {
    }
 
     /// <summary>
-    /// Starts the slide-and-flip animation before the sprite lookup, so when the sprite is missing
-    /// the panel still opens but keeps the previous card's title, buttons and text.
+    /// Starts the slide-and-flip animation before the sprite lookup; when the sprite is missing
+    /// the panel still shows this card's title, buttons and text, with no image.
     /// </summary>
     public void Show (FCard pCard, _ManageViewCards pScript) {
         card = pCard;
@@ -70,7 +70,6 @@ public class _ManageShowCard : MonoBehaviour {
         Sprite sp = CardManager.cardManager.getFCardSprite(pCard.cardId);
         if (sp == null) {
             Debug.Log("sprite is null returned");
-            return;
         }
 
         textCardTitle.text = card.cardName + " (" + card.cardRareType.ToUpper() + ")";

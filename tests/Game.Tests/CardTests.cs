@@ -260,6 +260,19 @@ public class CardTests
 		Assert.Contains("ELEMENT TYPE: <color=white> " + element + " </color>", game.Text("Manage/textCardInfo"));
 	}
 
+	[Fact]
+	public void ACardWithoutArtStillShowsItsOwnDetail()
+	{
+		GameServer.OwnedCard fox = null, wyvern = null;
+		using var game = new TestGame(w => { fox = w.GiveCard(w.Players[1], "fire_fox_evo1"); wyvern = w.GiveCard(w.Players[1], "wyvern_evo1"); }).LogIn("sceneManageEternals");
+		PickRow(game, "Manage/mAdaptor/listView", "" + fox.Uid);
+		File.Delete(Path.Combine(UnityEngine.Application.persistentDataPath, CardManager.cardManager.getFCard("wyvern_evo1").cardImagePath + ".png"));
+		CardManager.cardManager.defaulCard = null; // a scene with no default art
+		PickRow(game, "Manage/mAdaptor/listView", "" + wyvern.Uid);
+		Assert.Equal("Wyvern (SR)", game.Text("Manage/textCardTitle"));
+		Assert.Contains("ELEMENT TYPE: <color=white> wind </color>", game.Text("Manage/textCardInfo"));
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)] // a player who has seen no card still sees the whole gallery, every card unseen

@@ -39,6 +39,22 @@ public class FriendTests
 		Assert.Empty(game.Host.Boxes);
 	}
 
+	[Theory]
+	[InlineData("ViewFriends", "Friends", "textNumFriends", "Friends (0)")]
+	[InlineData("ViewFriendRequests", "FriendRequests", "textNum", "Friend Requests (0)")]
+	[InlineData("ViewFriendSentRequests", "SentRequests", "textNum", "Sent Requests (0)")]
+	public void ShownAgainAfterTheLastEntryWentElsewhereTheListEmpties(string screen, string root, string counter, string none)
+	{
+		using var game = Open(screen);
+		Assert.NotEmpty(Names(game, root));
+		foreach (var p in game.World.Players.Values) p.Friends.Clear();
+		game.World.FriendRequests.Clear();
+		game.Host.Command("call " + screen + ".Show");
+		Assert.Empty(Names(game, root));
+		Assert.Equal(none, game.Text(root + "/" + counter));
+		game.Host.Get(root + "/no_item_ui");
+	}
+
 	[Fact]
 	public void ProfileButtonShowsTheFriendsProfileWithName()
 	{

@@ -48,6 +48,14 @@ public class RaidTests
 	}
 
 	[Fact]
+	public void AnArtImageTheServerLacksAsksToRetryAndKeepsTheCacheStale()
+	{
+		using var game = TestGame.In("sceneEventRaidHome", w => w.RaidArt.Add("lost/boss9")); // its address answers 404
+		Assert.Contains("Download Error: Failed to download new data please try again, press ok to retry.", game.Host.Boxes);
+		Assert.Equal("-1", PlayerPrefs.GetString("boss_cache", "-1"));
+	}
+
+	[Fact]
 	public void AnEmptyArtListWithANewCacheOpensNoDownloadAndAnEndedEventShowsTheLockout()
 	{
 		using var game = TestGame.In("sceneEventRaidHome", w => { w.RaidArt.Clear(); w.RaidBossCache = "7"; w.RaidEnds = DateTime.UtcNow.AddHours(-1); });
